@@ -8,6 +8,16 @@ using System;
 /// </summary>
 public class AdMobController : Singleton<AdMobController> {
 
+	public enum AdPlacement
+	{
+		BoostScreen
+	}
+
+	public enum AdType
+	{
+		Video
+	}
+
 	RewardBasedVideoAd rewardBasedVideo;
 	
 	public static event Action OnAdVideoCompleted;
@@ -50,6 +60,14 @@ public class AdMobController : Singleton<AdMobController> {
 	}
 	
 	
+	/// <summary>
+	/// A rewarded video is available once one has loaded.
+	/// </summary>
+	public bool IsAdAvailable(AdPlacement placement, AdType type)
+	{
+		return rewardBasedVideo != null && rewardBasedVideo.IsLoaded();
+	}
+
 	private void RequestVideo()
     {
 		Debug.Log(" AdMob :: RequestVideo");

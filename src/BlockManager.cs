@@ -6,6 +6,11 @@ using System.Collections.Generic;
 /// </summary>
 public class BlockManager
 {
+	/// <summary>
+	/// Block type numbers, the same as the top-level BlockType.
+	/// </summary>
+	public class BlockType : global::BlockType { }
+
 	public BlockManager _LeftDownAdjacentBlock;
 	public BlockManager _LeftUpperAdjacentBlock;
 	public BlockManager _RightUpperAdjacentBlock;

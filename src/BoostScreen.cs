@@ -3,13 +3,11 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using LannoLin.Controllers;
-using LannoLin.Data;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using System.Xml.Linq;
 using DG.Tweening;
-using UnityEngine.Serialization;
 
 /// <summary>
 /// booster screen

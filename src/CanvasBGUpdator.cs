@@ -14,7 +14,7 @@ using UnityEngine.UI;
  		OrientationDetector.OnOrientationChanged += OrientationDetector_OnOrientationChanged;
 		// Drawn first among siblings so every other child renders on top of the background.
 		transform.SetAsFirstSibling();
-		int thisLevelNo = UserProfile.instance.GetEpisodeNumberFromLevelNumber(UserProfile.CurrentLevel, string.Empty);
+		int thisLevelNo = UserProfile.instance.GetEpisodeNumberFromLevelNumber(UserProfile.CurrentLevel);
  		if (imgBackground != null && imgBackground.sprite != null && imgBackground.sprite.name != "bg-map-"+thisLevelNo)
  		{
  			// Maps episodes onto sprites 1-4, e.g. episode 6 -> 2 and episode 8 -> 0 -> 4; the

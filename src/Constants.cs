@@ -65,5 +65,13 @@ public class Constants : MonoBehaviour
     public static bool isFlurryEnable = true;
     public static bool isAdMobAdsEnable = true;
     public static bool isAgeAbove13 = true;
+    public static bool isAgeAbove16 = true;
+    public static bool isFacebookAvaiable = true;
+    #endregion
+
+    #region Level tournament repeat rounds (set from the server's settings)
+    public static bool LevelTournamentWithRepeatMode;
+    public static int LT_RepeatModeStartSeconds;
+    public static int LT_EndSecondsbeforEndTime;
     #endregion
 }

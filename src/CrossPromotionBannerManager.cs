@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.IO;
-using SpaceAsteroids.SocialManager;
-using UnityEngine.Networking;
 using System;
 using System.Collections.Generic;
 using UnityEngine.UI;
@@ -15,6 +13,10 @@ public class CrossPromotionBannerManager : Singleton<CrossPromotionBannerManager
     private List<LocalBannersData> lstLocalBanners = new List<LocalBannersData>();
     [SerializeField]
     public LocalBannersData LastShowedBanner;
+    /// <summary>
+    /// Spot ad pictures per game and kind, filled by LoadSpotAdSprites.
+    /// </summary>
+    public List<SpotAdIconAndBanner> spotAdSpriteList = new List<SpotAdIconAndBanner>();
 
     private void Awake()
     {
@@ -95,6 +97,33 @@ public class CrossPromotionBannerManager : Singleton<CrossPromotionBannerManager
                     lstLocalBanners.Add(newBanner);
                 }
             }
+        }
+    }
+    /// <summary>
+    /// Reloads the spot ad pictures from the folder: part 0 of a file name ("Title-...") is the
+    /// game, and a name containing "icon" is an icon, any other a banner.
+    /// </summary>
+    public void LoadSpotAdSprites(string folderName)
+    {
+        spotAdSpriteList.Clear();
+        DirectoryInfo checkDirectory = new DirectoryInfo(Application.persistentDataPath + "/" + folderName);
+        if (!checkDirectory.Exists)
+        {
+            return;
+        }
+        foreach (FileInfo f in checkDirectory.GetFiles("*.png"))
+        {
+            string gameName = f.Name.Split('-')[0];
+            string imageType = f.Name.ToLower().Contains("icon") ? "Icon" : "Banner";
+            SpotAdIconAndBanner entry = spotAdSpriteList.Find(s => s.GameName == gameName && s.ImageType == imageType);
+            if (entry == null)
+            {
+                entry = new SpotAdIconAndBanner(gameName, imageType);
+                spotAdSpriteList.Add(entry);
+            }
+            Texture2D image = LoadTextureFromFile(f.Name);
+            image.name = f.Name;
+            entry.ImageList.Add(CreateBannerSprite(image));
         }
     }
     public void RemoveClickedBanner()

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using LannoLin.AWSCognitoIdentityProvider;
 using LannoLin.Controllers;
 using UnityEngine;
 

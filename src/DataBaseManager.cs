@@ -10,10 +10,8 @@ using Amazon.S3;
 using Amazon.S3.Model;
 using Amazon.DynamoDBv2.DocumentModel;
 using Amazon.DynamoDBv2.DataModel;
-using ExtraMethodController;
 using Amazon.DynamoDBv2;
 using Amazon.CognitoIdentity;
-using Puzzle3.Js;
 using System.Collections;
 using Firebase.Analytics;
 
@@ -313,7 +311,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 		callback ();
 	}
 
-	public void EnableCommonSync (bool ShouldCallDisableLoading, float delay = 0f)
+	public void EnableCommonSync (bool ShouldCallDisableLoading = false, float delay = 0f)
 	{
 		// Cancels any earlier delayed hide so an old timer cannot close this overlay early.
 		StopCoroutine ("DisableCommonSycWithDelay");

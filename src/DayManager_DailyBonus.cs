@@ -142,8 +142,8 @@ public class DayManager_DailyBonus : Singleton<DayManager_DailyBonus>
 
         DateTime LastActiveDate = Convert.ToDateTime(LastRewardTakenDate);
 
-        // The reward day is only advanced when online and for non-normal user types.
-        if (UserProfile.instance.isInternetAvailable() && Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUserType.Normal)
+        // The reward day is only advanced when online and once the IP lookup has set the user type.
+        if (UserProfile.instance.isInternetAvailable() && Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUser.NotDefined)
         {
             if ((!isRewardAvailable || CurrentDate.Date > LastActiveDate.Date || PlayerPrefs.GetString("lastRewardTakenDate", string.Empty) == string.Empty))
             {

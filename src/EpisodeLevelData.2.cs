@@ -1,5 +1,9 @@
 [System.Serializable]
-public class EpisodeLevelData{
+public partial class EpisodeLevelData{
+	/// <summary>
+	/// Episode number 0 is treated as "not yet chosen"; the screen manager fills it from the last
+	/// unlocked level when it sees 0.
+	/// </summary>
 	public int _currentEpisodeNumber;
 	public bool _unlockLevel;
 	public bool _unlockEpisode;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DynamoDB;
 using Amazon.DynamoDBv2.DataModel;
 using Amazon.DynamoDBv2;
 using Amazon;

@@ -39,6 +39,36 @@ public class EpisodeScreenManager : MonoBehaviour
     /// and for the highlighting purposes on starting the game
     public EpisodeScreenFrameMove _movingObject;
 
+    /// The map's buttons that open the running 5-level and 10-level tournaments.
+    public Transform btn_5LevelTournament;
+    public Transform btn_10LevelTournament;
+
+    /// Level of a failed 5-level tournament run whose progress starts again; 0 when none.
+    [HideInInspector]
+    public int ResetEventProgress;
+
+    /// Shows the button of the tournament that is running now and hides the other.
+    public void CheckForTournamentPopup()
+    {
+        TournamentTypes type = Singleton<LevelTournamentManager>.Instance.CurrentTournamentDetails.tournamentType;
+        btn_5LevelTournament.gameObject.SetActive(type == TournamentTypes.Level_5);
+        btn_10LevelTournament.gameObject.SetActive(type == TournamentTypes.Level_10);
+    }
+
+    /// Shows or hides the gift box ("Giftbox" child) on the map's level buttons above fromLevel.
+    public void SetLevelGiftboxes(int fromLevel, bool show)
+    {
+        for (int i = fromLevel + 1; i <= _container_episodeLevel.childCount; i++)
+        {
+            Transform level = _container_episodeLevel.Find("Level-" + i);
+            Transform box = (level != null) ? level.Find("Giftbox") : null;
+            if (box != null)
+            {
+                box.gameObject.SetActive(show);
+            }
+        }
+    }
+
     /// This image is the sprite dispplayed as the level is the current level we unlocked
     public Sprite img_currentLevel;
 

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Linq;
 using System.Collections.Generic;
-using UnityEngine.SocialPlatforms;
-using LannoLin.Achievements;
 using UnityEngine.UI;
 
 /************************************

@@ -119,6 +119,11 @@ public class FacebookManager : Singleton<FacebookManager>
 	// A bool variable which helps us to identify facebook is available or not.
 	[HideInInspector]
 	public bool isFacebookAvaiable = true;
+	public bool isTwitterAvaiable = true;
+	/// <summary>
+	/// The store link posted with tweets, set on the profile (UserProfile.TWITTERLINK).
+	/// </summary>
+	public string TWStoreLink { get { return UserProfile.instance.TWITTERLINK; } }
 	// A bool variable which helps us to identify invite friend is available or not.
 	[HideInInspector]
 	public bool isInviteFriendAvaiable = true;

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using DynamoDB;
 using Amazon.DynamoDBv2.DataModel;
 using Amazon.DynamoDBv2;
 using Amazon;

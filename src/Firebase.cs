@@ -11,7 +11,6 @@ using Amazon.Runtime;
 using Amazon;
 using Amazon.CognitoIdentity;
 using Amazon.S3;
-using UnityEngine.Networking;
 
 [DynamoDBTable("gp_feedbackdata")]
 public class FeedbackData

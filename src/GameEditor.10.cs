@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 using System.IO;
 using UnityEngine;
-using DarkTonic.MasterAudio;
 using DG.Tweening;
 using Facebook.Unity;
 

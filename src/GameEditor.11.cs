@@ -1,10 +1,7 @@
-using CnControls;
-using MoreMountains.NiceVibrations;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using UnityStandardAssets.ImageEffects;
 
 public partial class GameEditor : MonoBehaviour {
     #region Parameter

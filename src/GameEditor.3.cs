@@ -1,7 +1,5 @@
 using UnityEngine;
-using ProtectIcecream;
 #if UNITY_EDITOR
-using UnityEditor;
 #endif
 
 public partial class GameEditor : MonoBehaviour

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.IO;
 using System.Collections.Generic;
-using SimpleJSON;
 public partial class GameEditor : MonoBehaviour {
 	 /// <summary>
 	 /// IMGUI window callback. It runs on every GUI event for the window, so every statement here,

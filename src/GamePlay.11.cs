@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Threading;
 using System.Collections.Generic;
-using Com.Lannolin.SugarCrush.P31V2;
 using DG.Tweening;
 using System.Linq;
 using System;
@@ -958,9 +957,9 @@ public partial class GamePlay : MonoBehaviour
 	
 	public void reduceMoveCounter()
 	{
-		// Despite the name, this increments moveCount. The rest of the method treats moveCount as
-		// a running count and compares it with totalMoves: moves left = totalMoves - moveCount.
-		GamePlayUI.instance.moveCount++;
+		// moveCount holds the moves left, so a move used takes one off; the level is judged once
+		// it reaches 0.
+		GamePlayUI.instance.moveCount--;
 	}
 	
 	/// <summary>

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using LannoLin;
-using LannoLin.Utilities;
 using LannoLin.Controllers;
 using System;
 

@@ -183,7 +183,7 @@ public partial class GamePlay : MonoBehaviour
 		}
 	}
 
-	private void MoveObjectToPosition(GameObject _Object, BlockManager targetBlock, float moveTime, float Delay, bool keepZzero = true)
+	private void MoveObjectToPosition(GameObject _Object, BlockManager targetBlock, float moveTime, float Delay = 0f, bool keepZzero = true)
 	{
 		// Returns without moving anything if the object is missing or the target is the current
 		// ghost block, so that ghost block stays untouched.
@@ -226,7 +226,7 @@ public partial class GamePlay : MonoBehaviour
 		iTween.PunchScale(g, iTween.Hash("x", 0.4f, "y", -0.15f, "time", 1f));
 	}
 
-	private void MoveObjectToPositionForSwipeDiamond(GameObject _Object, BlockManager targetBlock, float moveTime, float Delay)
+	private void MoveObjectToPositionForSwipeDiamond(GameObject _Object, BlockManager targetBlock, float moveTime, float Delay = 0f)
 	{
 		if (!(_Object != null))
 		{
@@ -252,7 +252,7 @@ public partial class GamePlay : MonoBehaviour
 		}
 	}
 
-	private void MoveObjectToPositionForSwipe(GameObject _Object, BlockManager targetBlock, float moveTime, float Delay)
+	private void MoveObjectToPositionForSwipe(GameObject _Object, BlockManager targetBlock, float moveTime, float Delay = 0f)
 	{
 		if (!(_Object != null))
 		{

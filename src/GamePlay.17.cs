@@ -314,11 +314,11 @@ public partial class GamePlay : MonoBehaviour
             // the index adds an offset of 9 per board for each board before the current one.
             if (LevelReader.instance.CheckQuestMode)
             {
-                middleBlock = _BlockList[TakeBoundry.LowerBoundry - 1][TotalColumnCount / 2].gameObject;
+                middleBlock = _BlockList[TakeBoundry.LowerBoundry - 1][TotalColumnCount / 2]._Block.gameObject;
             }
             else
             {
-                middleBlock = _BlockList[(TotalColumnCount / 2) + ((GamePlayUI.instance.CurrentBoard - 1) * 9)][TotalRowCount / 2].gameObject;
+                middleBlock = _BlockList[(TotalColumnCount / 2) + ((GamePlayUI.instance.CurrentBoard - 1) * 9)][TotalRowCount / 2]._Block.gameObject;
             }
 
             // Seven pairs of column and row waves spread out from the centre, each ring 0.05 s

@@ -4,11 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System;
 using System.IO;
-using Extensions;
-using DarkTonic.MasterAudio;
-using Candy3D;
 using LannoLin.Controllers;
-using LannoLin.ConstDatas;
 
 /*
 * All basic Code for Gameplay

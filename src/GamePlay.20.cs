@@ -13,7 +13,7 @@ public partial class GamePlay : MonoBehaviour
     /// leave gaps, which send the board back through CheckAllAffectedColumns. Otherwise the move is
     /// finished.
     /// </summary>
-    IEnumerator CheckMatchingAutoUpdatedBlocks(bool finishMove)
+    IEnumerator CheckMatchingAutoUpdatedBlocks(bool finishMove = true)
     {
 
         // Every per-pass list and flag is reset here, before any goal is checked. Values left over

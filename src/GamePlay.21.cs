@@ -1,13 +1,8 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Candy_Bomb_Scripts;
 
-public class GamePlay : MonoBehaviour {
-	public static GamePlay instance;
-
-	[HideInInspector]
-	public List<GameObject> _GarbageList; // to store all the garbage candies so that their color can be change after color of a candy has been changed 
+public partial class GamePlay : MonoBehaviour {
 
 	// get random candy as per probablity
 	public int getCandyAsPerProb () {

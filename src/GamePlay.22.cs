@@ -1,14 +1,11 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using AssetBundleManager;
-using DigitalRuby.SoundManagerNamespace;
 using DG.Tweening;
 using Facebook.Unity;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using I2.Loc;
 using Firebase.Analytics;
 using UnityEngine.EventSystems;
 

@@ -2,12 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 using System;
-using com.lannolin.infinite.connect.four;
-using Com.LannoLin.ConnectFour;
 using DG.Tweening;
 using LannoLin.Controllers;
-using LannoLin.Singleton;
-using DG.Tweening.Plugins.Options;
 
 public partial class GamePlay : MonoBehaviour
 {
@@ -19,7 +15,7 @@ public partial class GamePlay : MonoBehaviour
 	/// downgradedBlocks keeps a tile from being worn twice while it stays in that set, so recursion
 	/// through neighbours ends and a tile hit from several sides loses only one layer.
 	/// </summary>
-	public void DowngradeBlockEnergy(BlockManager Block, bool checkForAdjacent, bool fromSwap = true, bool fromSwipe = false , List<StickManager> StickDowngraded = null , List<StickManager> StickDowngradedRemov = null)
+	public void DowngradeBlockEnergy(BlockManager Block, bool checkForAdjacent = false, bool fromSwap = true, bool fromSwipe = false , List<StickManager> StickDowngraded = null , List<StickManager> StickDowngradedRemov = null)
 	{
 		// Rock candy (57) hit other than by a swap is taken out of downgradedBlocks first, so it
 		// is worn again even if it was already worn earlier in the same pass.

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System;
 using DG.Tweening;
 using DG.Tweening.Core;
-using DG.Tweening.Plugins.Options;
 
 public partial class GamePlay : MonoBehaviour {
 

@@ -1,11 +1,8 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using GameKit;
 using System;
 using DG.Tweening;
-using PrimeCore;
-using MatchitStory;
 
 public partial class GamePlay : MonoBehaviour
 {
@@ -15,7 +12,7 @@ public partial class GamePlay : MonoBehaviour
 	/// 38); any other value only applies the downgrade, counter cleanup and scale reset. It runs as
 	/// a coroutine, so it must be started with StartCoroutine for the waits to take effect.
 	/// </summary>
-	public IEnumerator AddPowerEffectToCandy(BlockManager Block, int PowerType, bool downgrade, bool generatedByMove = true, bool onFireEffect = true, bool instantBlast = false, int candyNo = 0, string wrapperShape = "R", bool isFromSugercrush = false, bool isFromAnim = false, bool isFromLevelStart=false)
+	public IEnumerator AddPowerEffectToCandy(BlockManager Block, int PowerType, bool downgrade = false, bool generatedByMove = true, bool onFireEffect = true, bool instantBlast = false, int candyNo = 0, string wrapperShape = "R", bool isFromSugercrush = false, bool isFromAnim = false, bool isFromLevelStart=false)
 	{
 		// Counters are updated before the null check, so a downgrade with a null Block or candy
 		// still reaches UpdateCandyCounter and UpdateNewCandyCounter.

@@ -5,9 +5,7 @@ using System.Xml.Linq;
 
 using DG.Tweening;
 using Firebase.Analytics;
-using Prime31;
 using LannoLin.Controllers;
-using tk2dRuntime.TileMap;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -23,7 +21,7 @@ public partial class GamePlay : MonoBehaviour
     /// </summary>
     /// <param name="b">candy to be added</param>
     /// <param name="increase">should increase in counter</param>
-    void UpdateCandyCounter(BlockManager b, bool increase)
+    void UpdateCandyCounter(BlockManager b, bool increase = false)
     {
         // Only candies tagged "0" are counted. The name must be at least 7 characters long,
         // because Substring(0, 7) throws on anything shorter.
@@ -264,7 +262,7 @@ public partial class GamePlay : MonoBehaviour
     /// This copies the current counters into the display fields for the candy's colour. The
     /// counters are assumed to be updated by UpdateCandyCounter before this runs.
     /// </summary>
-    void UpdateNewCandyCounter(BlockManager b, bool increase)
+    void UpdateNewCandyCounter(BlockManager b, bool increase = false)
     {
         if (b != null && b._Candy != null && b._Candy.tag == "0")
         {

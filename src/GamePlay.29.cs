@@ -10,11 +10,6 @@ using Firebase;
 using Firebase.Analytics;
 
 using LannoLin.Controllers;
-using LannoLin.ScriptableObjects;
-using LannoLin.Test;
-using LannoLin.Commons;
-using LannoLin.Enums;
-using LannoLin.Popups;
 
 public partial class GamePlay : MonoBehaviour {
 

@@ -11,7 +11,7 @@ using UnityEngine.UI;
 public partial class GamePlay : MonoBehaviour
 {
 	// begins wave effect
-	IEnumerator rowWaveEffect(BlockManager b, int No, float delay, bool doFroze = false, bool doSuger = false, bool fromStart = false)
+	IEnumerator rowWaveEffect(BlockManager b, int No, float delay = 0f, bool doFroze = false, bool doSuger = false, bool fromStart = false)
 	{
 		// Waits so that staggered calls from callWaveOnStart start one after another; the delay
 		// applies once, before the first step.
@@ -559,7 +559,7 @@ public partial class GamePlay : MonoBehaviour
 	}
 
 	// to run wave effect on top/bottom side
-	IEnumerator columnWaveEffect(BlockManager b, int No, float delay, bool doFroze = false, bool doSuger = false, bool fromStart = false)
+	IEnumerator columnWaveEffect(BlockManager b, int No, float delay = 0f, bool doFroze = false, bool doSuger = false, bool fromStart = false)
 	{
 		yield return new WaitForSeconds(delay);
 		float newDelay = 0f;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using Prime31;
 using Random = UnityEngine.Random;
 using DG.Tweening;
 using Firebase.Analytics;
@@ -780,7 +779,7 @@ public partial class GamePlay : MonoBehaviour
     /// Adds each new block to matchedBlock unless its type is in the excluded set. Energy is still
     /// downgraded unless bombTap is set. Blocks already in matchedBlock are skipped entirely.
     /// </summary>
-    public void addToMatchedBlock(List<BlockManager> blockToAdd, bool checkForAdjacent, int matchFromSwiped = 0, bool bombTap = false)
+    public void addToMatchedBlock(List<BlockManager> blockToAdd, bool checkForAdjacent = false, int matchFromSwiped = 0, bool bombTap = false)
     {
         if (blockToAdd.Count > 0)
         {

@@ -4,16 +4,11 @@ using System.Collections.Generic;
 using UnityEngine;
 using LannoLin.Controllers;
 
-using CYRETORChinchoriScript;
-using CYRETORForMatch3Script;
 
-using LannoLin.Match3;
 using LannoLin;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using System;
-using P31RestKit.MiniJSON;
-using LannoLin.Utils;
 
 
 public partial class GamePlay : MonoBehaviour

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using LannoLin.Controllers;
-using LannoLin.Utils;
 using DG.Tweening;
 
 #region CANDYBLEND

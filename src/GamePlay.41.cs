@@ -11,7 +11,6 @@ using LannoLin;
 using LannoLin.Controllers;
 using Firebase;
 using DG.Tweening.Core;
-using DG.Tweening.Plugins.Options;
 
 
 

@@ -1,24 +1,13 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using LannoLin.Booster;
-using LannoLin.GameLanguage;
-using LannoLin.ScriptableObjects;
-using pathmatics;
 
-using LannoLin.Managers;
-using LannoLin.Refills;
 
 
 using UnityEngine.UI;
 using UnityEngine;
-using ProUI.Effects;
-using LannoLin.Debug;
 using LannoLin.Controllers;
 
-using SoundManager.Tools;
-using LannoLin.LevelMode.LevelFailedControllers;
-using LannoLin.Analytics;
 
 public partial class GamePlay : MonoBehaviour {
 

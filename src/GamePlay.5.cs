@@ -1,11 +1,6 @@
 using UnityEngine;
 using LannoLin;
-using UnityEngine.Networking;
 using DG.Tweening;
-using LannoLin.Popup;
-using LannoLin.Audio;
-using LannoLin.TaskSystem;
-using Controllers;
 using LannoLin.Controllers;
 
 public partial class GamePlay : MonoBehaviour

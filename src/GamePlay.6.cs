@@ -1,26 +1,16 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using LannoLin.DataParser;
 using UnityEngine.SceneManagement;
 using LannoLin.Controllers;
 using DG.Tweening;
-using LannoLin.Analytics;
-using LannoLin.Base;
-using LannoLin.RC;
 using System;
-using LannoLin.Utility;
 using Firebase.Analytics;
-using LannoLin.Managers;
 using Random = UnityEngine.Random;
-public class GamePlay : MonoBehaviour
+public partial class GamePlay : MonoBehaviour
 {
-    public static GamePlay instance;
     [HideInInspector]
     public int bossNo = 0;
-    private bool shouldCallBoostPowers = false;
-    public List<BlockManager> totalUsebleBlockList;
-    bool CallPlacePowerFlag = false;
     /// <summary>
     /// Places each selected or free booster onto a random ordinary candy at level start, charges
     /// stock for the spent ones, records usage, adds bonus score, then saves the profile and
@@ -179,7 +169,7 @@ public class GamePlay : MonoBehaviour
                             AddScore(dst, new Vector3(), "-1");
                             // StartCoroutine here is not awaited, so the candy change runs
                             // alongside the next booster.
-                            StartCoroutine(AddPowerEffectToCandy(NormalBlocks[BlockIndex], 4, possibleSingleTime: false, CheckForCount: false, reglowCandy : false, CrossCount : false, CandyNo : candyNo, "R"));
+                            StartCoroutine(AddPowerEffectToCandy(NormalBlocks[BlockIndex], 4, false, false, false, false, candyNo, "R"));
                         }
                         else if (power_id.power_id == 8)
                         {
@@ -201,7 +191,7 @@ public class GamePlay : MonoBehaviour
                             // Booster 8 changes the chosen candy and then also one neighbour. The
                             // first search looks only at neighbours tagged "0", in the order
                             // right, left, down, up.
-                            StartCoroutine(AddPowerEffectToCandy(NormalBlocks[BlockIndex], 2, possibleSingleTime: false, CheckForCount: false, reglowCandy: true, CrossCount : false, CandyNo : candyNo, "R"));
+                            StartCoroutine(AddPowerEffectToCandy(NormalBlocks[BlockIndex], 2, false, false, true, false, candyNo, "R"));
                             bool isPowerGenerated = false;
                             // The right-neighbour branch spawns no particle of its own, unlike the
                             // other three directions.
@@ -210,7 +200,7 @@ public class GamePlay : MonoBehaviour
                                 int candyNo1 = int.Parse(NormalBlocks[BlockIndex]._RightAdjacentBlock._Candy.name.Substring(6, 1));
                                 yield return new WaitForSeconds(0.2f);
                                 isPowerGenerated = true;
-                                StartCoroutine(AddPowerEffectToCandy(NormalBlocks[BlockIndex]._RightAdjacentBlock, 1, possibleSingleTime: false, CheckForCount: false, reglowCandy: false, CrossCount: false, CandyNo: candyNo1, "R"));
+                                StartCoroutine(AddPowerEffectToCandy(NormalBlocks[BlockIndex]._RightAdjacentBlock, 1, false, false, false, false, candyNo1, "R"));
                             }
                             else if (NormalBlocks[BlockIndex]._LeftAdjacentBlock != null && NormalBlocks[BlockIndex]._LeftAdjacentBlock._Candy != null && NormalBlocks[BlockIndex]._LeftAdjacentBlock._Candy.tag == "0")
                             {
@@ -219,7 +209,7 @@ public class GamePlay : MonoBehaviour
                                 powerAnim1.position = new Vector3(NormalBlocks[BlockIndex]._LeftAdjacentBlock._Block.position.x, NormalBlocks[BlockIndex]._LeftAdjacentBlock._Block.position.y, NormalBlocks[BlockIndex]._LeftAdjacentBlock._Block.position.z - 6f);
                                 yield return new WaitForSeconds(0.2f);
                                 isPowerGenerated = true;
-                                StartCoroutine(AddPowerEffectToCandy(NormalBlocks[BlockIndex]._LeftAdjacentBlock, 1, possibleSingleTime: false, CheckForCount: false, reglowCandy: false, CrossCount: false, CandyNo: candyNo1, "R"));
+                                StartCoroutine(AddPowerEffectToCandy(NormalBlocks[BlockIndex]._LeftAdjacentBlock, 1, false, false, false, false, candyNo1, "R"));
                             }
                             else if (NormalBlocks[BlockIndex]._DownAdjacentBlock != null && NormalBlocks[BlockIndex]._DownAdjacentBlock._Candy != null && NormalBlocks[BlockIndex]._DownAdjacentBlock._Candy.tag == "0")
                             {
@@ -228,7 +218,7 @@ public class GamePlay : MonoBehaviour
                                 powerAnim1.position = new Vector3(NormalBlocks[BlockIndex]._DownAdjacentBlock._Block.position.x, NormalBlocks[BlockIndex]._DownAdjacentBlock._Block.position.y, NormalBlocks[BlockIndex]._DownAdjacentBlock._Block.position.z - 6f);
                                 yield return new WaitForSeconds(0.2f);
                                 isPowerGenerated = true;
-                                StartCoroutine(AddPowerEffectToCandy(NormalBlocks[BlockIndex]._DownAdjacentBlock, 1, possibleSingleTime: false, CheckForCount: false, reglowCandy: false, CrossCount: false, CandyNo: candyNo1, "R"));
+                                StartCoroutine(AddPowerEffectToCandy(NormalBlocks[BlockIndex]._DownAdjacentBlock, 1, false, false, false, false, candyNo1, "R"));
                             }
                             else if (NormalBlocks[BlockIndex]._UpAdjacentBlock != null && NormalBlocks[BlockIndex]._UpAdjacentBlock._Candy != null && NormalBlocks[BlockIndex]._UpAdjacentBlock._Candy.tag == "0")
                             {
@@ -237,7 +227,7 @@ public class GamePlay : MonoBehaviour
                                 powerAnim1.position = new Vector3(NormalBlocks[BlockIndex]._UpAdjacentBlock._Block.position.x, NormalBlocks[BlockIndex]._UpAdjacentBlock._Block.position.y, NormalBlocks[BlockIndex]._UpAdjacentBlock._Block.position.z - 6f);
                                 yield return new WaitForSeconds(0.2f);
                                 isPowerGenerated = true;
-                                StartCoroutine(AddPowerEffectToCandy(NormalBlocks[BlockIndex]._UpAdjacentBlock, 1, possibleSingleTime: false, CheckForCount: false, reglowCandy: false, CrossCount: false, CandyNo: candyNo1, "R"));
+                                StartCoroutine(AddPowerEffectToCandy(NormalBlocks[BlockIndex]._UpAdjacentBlock, 1, false, false, false, false, candyNo1, "R"));
                             }
                             // If no neighbour holds an ordinary candy, the same order is searched
                             // again for a neighbour holding any candy. The bonus score is added
@@ -251,7 +241,7 @@ public class GamePlay : MonoBehaviour
                                     powerAnim1.position = new Vector3(NormalBlocks[BlockIndex]._RightAdjacentBlock._Block.position.x, NormalBlocks[BlockIndex]._RightAdjacentBlock._Block.position.y, NormalBlocks[BlockIndex]._RightAdjacentBlock._Block.position.z - 6f);
                                     yield return new WaitForSeconds(0.2f);
                                     isPowerGenerated = true;
-                                    StartCoroutine(AddPowerEffectToCandy(NormalBlocks[BlockIndex]._RightAdjacentBlock, 1, possibleSingleTime: false, CheckForCount: false, reglowCandy: false, CrossCount: false, CandyNo: candyNo1, "R"));
+                                    StartCoroutine(AddPowerEffectToCandy(NormalBlocks[BlockIndex]._RightAdjacentBlock, 1, false, false, false, false, candyNo1, "R"));
                                 }
                                 else if (NormalBlocks[BlockIndex]._LeftAdjacentBlock != null && NormalBlocks[BlockIndex]._LeftAdjacentBlock._Candy != null)
                                 {
@@ -260,7 +250,7 @@ public class GamePlay : MonoBehaviour
                                     powerAnim1.position = new Vector3(NormalBlocks[BlockIndex]._LeftAdjacentBlock._Block.position.x, NormalBlocks[BlockIndex]._LeftAdjacentBlock._Block.position.y, NormalBlocks[BlockIndex]._LeftAdjacentBlock._Block.position.z - 6f);
                                     yield return new WaitForSeconds(0.2f);
                                     isPowerGenerated = true;
-                                    StartCoroutine(AddPowerEffectToCandy(NormalBlocks[BlockIndex]._LeftAdjacentBlock, 1, possibleSingleTime: false, CheckForCount: false, reglowCandy: false, CrossCount: false, CandyNo: candyNo1, "R"));
+                                    StartCoroutine(AddPowerEffectToCandy(NormalBlocks[BlockIndex]._LeftAdjacentBlock, 1, false, false, false, false, candyNo1, "R"));
                                 }
                                 else if (NormalBlocks[BlockIndex]._DownAdjacentBlock != null && NormalBlocks[BlockIndex]._DownAdjacentBlock._Candy != null)
                                 {
@@ -269,7 +259,7 @@ public class GamePlay : MonoBehaviour
                                     powerAnim1.position = new Vector3(NormalBlocks[BlockIndex]._DownAdjacentBlock._Block.position.x, NormalBlocks[BlockIndex]._DownAdjacentBlock._Block.position.y, NormalBlocks[BlockIndex]._DownAdjacentBlock._Block.position.z - 6f);
                                     yield return new WaitForSeconds(0.2f);
                                     isPowerGenerated = true;
-                                    StartCoroutine(AddPowerEffectToCandy(NormalBlocks[BlockIndex]._DownAdjacentBlock, 1, possibleSingleTime: false, CheckForCount: false, reglowCandy: false, CrossCount: false, CandyNo: candyNo1, "R"));
+                                    StartCoroutine(AddPowerEffectToCandy(NormalBlocks[BlockIndex]._DownAdjacentBlock, 1, false, false, false, false, candyNo1, "R"));
                                 }
                                 else if (NormalBlocks[BlockIndex]._UpAdjacentBlock != null && NormalBlocks[BlockIndex]._UpAdjacentBlock._Candy != null)
                                 {
@@ -278,7 +268,7 @@ public class GamePlay : MonoBehaviour
                                     powerAnim1.position = new Vector3(NormalBlocks[BlockIndex]._UpAdjacentBlock._Block.position.x, NormalBlocks[BlockIndex]._UpAdjacentBlock._Block.position.y, NormalBlocks[BlockIndex]._UpAdjacentBlock._Block.position.z - 6f);
                                     yield return new WaitForSeconds(0.2f);
                                     isPowerGenerated = true;
-                                    StartCoroutine(AddPowerEffectToCandy(NormalBlocks[BlockIndex]._UpAdjacentBlock, 1, possibleSingleTime: false, CheckForCount: false, reglowCandy: false, CrossCount: false, CandyNo: candyNo1, "R"));
+                                    StartCoroutine(AddPowerEffectToCandy(NormalBlocks[BlockIndex]._UpAdjacentBlock, 1, false, false, false, false, candyNo1, "R"));
                                 }
                                 int jsz = 2500;
                                 AddScore(jsz, new Vector3(), "-1");
@@ -316,7 +306,7 @@ public class GamePlay : MonoBehaviour
                             yield return new WaitForSeconds(0.3f);
                             int jtg = 1500;
                             AddScore(jtg, new Vector3(), "-1");
-                            StartCoroutine(AddPowerEffectToCandy(NormalBlocks[BlockIndex], 3, possibleSingleTime: false, CheckForCount: false, reglowCandy: false, CrossCount: false, CandyNo: candyNo, "R"));
+                            StartCoroutine(AddPowerEffectToCandy(NormalBlocks[BlockIndex], 3, false, false, false, false, candyNo, "R"));
                         }
                         else if (power_id.power_id == 10)
                         {
@@ -337,14 +327,14 @@ public class GamePlay : MonoBehaviour
 
                             // Booster 10 is booster 8 with effect type 3 and side "L" on the
                             // centre candy, followed by the same neighbour search.
-                            StartCoroutine(AddPowerEffectToCandy(NormalBlocks[BlockIndex], 3, possibleSingleTime: false, CheckForCount: false, reglowCandy: true, CrossCount: false, CandyNo: candyNo, "L"));
+                            StartCoroutine(AddPowerEffectToCandy(NormalBlocks[BlockIndex], 3, false, false, true, false, candyNo, "L"));
                             bool isPowerGenerated = false;
                             if (NormalBlocks[BlockIndex]._RightAdjacentBlock != null && NormalBlocks[BlockIndex]._RightAdjacentBlock._Candy != null && NormalBlocks[BlockIndex]._RightAdjacentBlock._Candy.tag == "0")
                             {
                                 int candyNo1 = int.Parse(NormalBlocks[BlockIndex]._RightAdjacentBlock._Candy.name.Substring(6, 1));
                                 yield return new WaitForSeconds(0.2f);
                                 isPowerGenerated = true;
-                                StartCoroutine(AddPowerEffectToCandy(NormalBlocks[BlockIndex]._RightAdjacentBlock, 1, possibleSingleTime: false, CheckForCount: false, reglowCandy: false, CrossCount: false, CandyNo: candyNo1, "R"));
+                                StartCoroutine(AddPowerEffectToCandy(NormalBlocks[BlockIndex]._RightAdjacentBlock, 1, false, false, false, false, candyNo1, "R"));
                             }
                             else if (NormalBlocks[BlockIndex]._LeftAdjacentBlock != null && NormalBlocks[BlockIndex]._LeftAdjacentBlock._Candy != null && NormalBlocks[BlockIndex]._LeftAdjacentBlock._Candy.tag == "0")
                             {
@@ -353,7 +343,7 @@ public class GamePlay : MonoBehaviour
                                 powerAnim1.position = new Vector3(NormalBlocks[BlockIndex]._LeftAdjacentBlock._Block.position.x, NormalBlocks[BlockIndex]._LeftAdjacentBlock._Block.position.y, NormalBlocks[BlockIndex]._LeftAdjacentBlock._Block.position.z - 6f);
                                 yield return new WaitForSeconds(0.2f);
                                 isPowerGenerated = true;
-                                StartCoroutine(AddPowerEffectToCandy(NormalBlocks[BlockIndex]._LeftAdjacentBlock, 1, possibleSingleTime: false, CheckForCount: false, reglowCandy: false, CrossCount: false, CandyNo: candyNo1, "R"));
+                                StartCoroutine(AddPowerEffectToCandy(NormalBlocks[BlockIndex]._LeftAdjacentBlock, 1, false, false, false, false, candyNo1, "R"));
                             }
                             else if (NormalBlocks[BlockIndex]._DownAdjacentBlock != null && NormalBlocks[BlockIndex]._DownAdjacentBlock._Candy != null && NormalBlocks[BlockIndex]._DownAdjacentBlock._Candy.tag == "0")
                             {
@@ -362,7 +352,7 @@ public class GamePlay : MonoBehaviour
                                 powerAnim1.position = new Vector3(NormalBlocks[BlockIndex]._DownAdjacentBlock._Block.position.x, NormalBlocks[BlockIndex]._DownAdjacentBlock._Block.position.y, NormalBlocks[BlockIndex]._DownAdjacentBlock._Block.position.z - 6f);
                                 yield return new WaitForSeconds(0.2f);
                                 isPowerGenerated = true;
-                                StartCoroutine(AddPowerEffectToCandy(NormalBlocks[BlockIndex]._DownAdjacentBlock, 1, possibleSingleTime: false, CheckForCount: false, reglowCandy: false, CrossCount: false, CandyNo: candyNo1, "R"));
+                                StartCoroutine(AddPowerEffectToCandy(NormalBlocks[BlockIndex]._DownAdjacentBlock, 1, false, false, false, false, candyNo1, "R"));
                             }
                             else if (NormalBlocks[BlockIndex]._UpAdjacentBlock != null && NormalBlocks[BlockIndex]._UpAdjacentBlock._Candy != null && NormalBlocks[BlockIndex]._UpAdjacentBlock._Candy.tag == "0")
                             {
@@ -371,7 +361,7 @@ public class GamePlay : MonoBehaviour
                                 powerAnim1.position = new Vector3(NormalBlocks[BlockIndex]._UpAdjacentBlock._Block.position.x, NormalBlocks[BlockIndex]._UpAdjacentBlock._Block.position.y, NormalBlocks[BlockIndex]._UpAdjacentBlock._Block.position.z - 6f);
                                 yield return new WaitForSeconds(0.2f);
                                 isPowerGenerated = true;
-                                StartCoroutine(AddPowerEffectToCandy(NormalBlocks[BlockIndex]._UpAdjacentBlock, 1, possibleSingleTime: false, CheckForCount: false, reglowCandy: false, CrossCount: false, CandyNo: candyNo1, "R"));
+                                StartCoroutine(AddPowerEffectToCandy(NormalBlocks[BlockIndex]._UpAdjacentBlock, 1, false, false, false, false, candyNo1, "R"));
                             }
                             // As with booster 8, the 3500 bonus is added only when the second,
                             // looser neighbour search runs.
@@ -384,7 +374,7 @@ public class GamePlay : MonoBehaviour
                                     powerAnim1.position = new Vector3(NormalBlocks[BlockIndex]._RightAdjacentBlock._Block.position.x, NormalBlocks[BlockIndex]._RightAdjacentBlock._Block.position.y, NormalBlocks[BlockIndex]._RightAdjacentBlock._Block.position.z - 6f);
                                     yield return new WaitForSeconds(0.2f);
                                     isPowerGenerated = true;
-                                    StartCoroutine(AddPowerEffectToCandy(NormalBlocks[BlockIndex]._RightAdjacentBlock, 1, possibleSingleTime: false, CheckForCount: false, reglowCandy: false, CrossCount: false, CandyNo: candyNo1, "R"));
+                                    StartCoroutine(AddPowerEffectToCandy(NormalBlocks[BlockIndex]._RightAdjacentBlock, 1, false, false, false, false, candyNo1, "R"));
 
                                 }
                                 else if (NormalBlocks[BlockIndex]._LeftAdjacentBlock != null && NormalBlocks[BlockIndex]._LeftAdjacentBlock._Candy != null)
@@ -394,7 +384,7 @@ public class GamePlay : MonoBehaviour
                                     powerAnim1.position = new Vector3(NormalBlocks[BlockIndex]._LeftAdjacentBlock._Block.position.x, NormalBlocks[BlockIndex]._LeftAdjacentBlock._Block.position.y, NormalBlocks[BlockIndex]._LeftAdjacentBlock._Block.position.z - 6f);
                                     yield return new WaitForSeconds(0.2f);
                                     isPowerGenerated = true;
-                                    StartCoroutine(AddPowerEffectToCandy(NormalBlocks[BlockIndex]._LeftAdjacentBlock, 1, possibleSingleTime: false, CheckForCount: false, reglowCandy: false, CrossCount: false, CandyNo: candyNo1, "R"));
+                                    StartCoroutine(AddPowerEffectToCandy(NormalBlocks[BlockIndex]._LeftAdjacentBlock, 1, false, false, false, false, candyNo1, "R"));
                                 }
                                 else if (NormalBlocks[BlockIndex]._DownAdjacentBlock != null && NormalBlocks[BlockIndex]._DownAdjacentBlock._Candy != null)
                                 {
@@ -403,7 +393,7 @@ public class GamePlay : MonoBehaviour
                                     powerAnim1.position = new Vector3(NormalBlocks[BlockIndex]._DownAdjacentBlock._Block.position.x, NormalBlocks[BlockIndex]._DownAdjacentBlock._Block.position.y, NormalBlocks[BlockIndex]._DownAdjacentBlock._Block.position.z - 6f);
                                     yield return new WaitForSeconds(0.2f);
                                     isPowerGenerated = true;
-                                    StartCoroutine(AddPowerEffectToCandy(NormalBlocks[BlockIndex]._DownAdjacentBlock, 1, possibleSingleTime: false, CheckForCount: false, reglowCandy: false, CrossCount: false, CandyNo: candyNo1, "R"));
+                                    StartCoroutine(AddPowerEffectToCandy(NormalBlocks[BlockIndex]._DownAdjacentBlock, 1, false, false, false, false, candyNo1, "R"));
                                 }
                                 else if (NormalBlocks[BlockIndex]._UpAdjacentBlock != null && NormalBlocks[BlockIndex]._UpAdjacentBlock._Candy != null)
                                 {
@@ -412,7 +402,7 @@ public class GamePlay : MonoBehaviour
                                     powerAnim1.position = new Vector3(NormalBlocks[BlockIndex]._UpAdjacentBlock._Block.position.x, NormalBlocks[BlockIndex]._UpAdjacentBlock._Block.position.y, NormalBlocks[BlockIndex]._UpAdjacentBlock._Block.position.z - 6f);
                                     yield return new WaitForSeconds(0.2f);
                                     isPowerGenerated = true;
-                                    StartCoroutine(AddPowerEffectToCandy(NormalBlocks[BlockIndex]._UpAdjacentBlock, 1, possibleSingleTime: false, CheckForCount: false, reglowCandy: false, CrossCount: false, CandyNo: candyNo1, "R"));
+                                    StartCoroutine(AddPowerEffectToCandy(NormalBlocks[BlockIndex]._UpAdjacentBlock, 1, false, false, false, false, candyNo1, "R"));
                                 }
                                 AddScore(3500, new Vector3(), "-1");
                             }

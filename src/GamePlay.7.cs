@@ -9,12 +9,6 @@ using DG.Tweening;
 using Firebase.Analytics;
 using LannoLin;
 using LannoLin.Controllers;
-using LannoLin.Data;
-using LannoLin.GalleryHunt;
-using LannoLin.Localization;
-using LannoLin.Model.Data;
-using LannoLin.SocialMedia;
-using LannoLin.Utils;
 using Debug = UnityEngine.Debug;
 
 public partial class GamePlay : MonoBehaviour

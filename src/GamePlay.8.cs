@@ -6,7 +6,6 @@ using UnityEngine.UI;
 using DG.Tweening;
 using LannoLin.Controllers;
 using System;
-using BlocksData.Levels;
 
 public partial class GamePlay : MonoBehaviour
 {

@@ -1,8 +1,6 @@
 using System;
 using System.Xml.Linq;
 using DG.Tweening;
-using DG.Tweening.Plugins.Core.PathCore;
-using DG.Tweening.Plugins.Options;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;

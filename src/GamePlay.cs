@@ -246,9 +246,6 @@ public partial class GamePlay : MonoBehaviour {
     public int bossHealthCount;
 
     [HideInInspector]
-    public int bossNo;
-
-    [HideInInspector]
     public int partypackObjCounter;
 
     [HideInInspector]

@@ -117,6 +117,17 @@ public class GamePlayUI : MonoBehaviour, INavigationController {
 	public bool isPowerInUse;
 	[HideInInspector]
 	public bool isHelpOnScreen = true;
+	/// <summary>
+	/// Set while a tutorial's steps are done and it is closing; the tutorial clears it again.
+	/// </summary>
+	public bool isHelpCompleted;
+
+	/// <summary>
+	/// A closing tutorial gives the board back to the player.
+	/// </summary>
+	public void disablehelpOnScreen ( ) {
+		isHelpOnScreen = false;
+	}
 	[System.NonSerialized]
 	public List<BlockManager> HelpMatchCandyCount = new List<BlockManager> ( );
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Asset.Scripts.GamePlay;
 
 /// <summary>
 /// Tutorial overlay that builds a small demo board, moves an animated hand over it to show taps and

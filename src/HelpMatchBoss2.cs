@@ -5,7 +5,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using LannoLin.Controllers;
 using DG.Tweening;
-using BoardDefs;
 
 public class HelpMatchBoss2 : MonoBehaviour
 {

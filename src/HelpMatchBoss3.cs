@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using I2.Loc;
 using LannoLin.Controllers;
 using UnityEngine;
 using UnityEngine.SceneManagement;

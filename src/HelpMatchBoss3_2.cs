@@ -2,19 +2,9 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using ACE.BaseLib;
-using ACE.BaseLib.Utilities;
 using System;
 using DG.Tweening;
-using ACE.Ads;
-using ACE.Ads.Purchasing;
-using ACE.Localization;
 using LannoLin.Controllers;
-using LannoLin.Utils;
-using ACE.GameData;
-using ACE.BaseLib.Storage;
-using CandyUnexpected.InApp;
-using ACE.Core.Player.Stats;
 using System.Linq;
 using LannoLin;
 
@@ -222,7 +212,7 @@ public class HelpMatchBoss3_2 : MonoBehaviour {
 				if(AudioManager.isSoundEnabled)
                 	GameUIController.Instance.transform.audioSource().PlayOneShot(GameUIController.Instance.ButtonTapSound2);
 
-				GameUIController.Instance.OnButtonTap(hit2D.transform);
+				GameUIController.Instance.OnButtonTap(hit2D.transform, GameUIController.ButtonTypes.None, true);
 				hit2D.transform.Find("particle").gameObject.SetActive(true);
 				// The 0.5 second delay lets the tap particle play before the overlay is destroyed.
 				Invoke ("finishThisHelp", 0.5f);

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
-using DoozyUI;
 using LannoLin.Controllers;
 using System.Collections.Generic;
 using LannoLin;

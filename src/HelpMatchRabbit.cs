@@ -5,8 +5,6 @@ using DG.Tweening;
 using UnityEngine.UI;
 using DG;
 using LannoLin.Controllers;
-using LannoLin.Data.Models;
-using LannoLin.Utils;
 using System;
 
 public class HelpMatchRabbit : MonoBehaviour {

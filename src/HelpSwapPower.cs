@@ -574,7 +574,7 @@ public class HelpSwapPower : MonoBehaviour
 				GameUIController.Instance.transform.audioSource().PlayOneShot(GameUIController.Instance.ButtonTapSound2);
 				
 			}
-			GameUIController.Instance.OnButtonTap(hit.transform);
+			GameUIController.Instance.OnButtonTap(hit.transform, GameUIController.ButtonTypes.None, true);
 			
 			hit.transform.Find("particle").gameObject.SetActive(true);
 			StartCoroutine("callMe");

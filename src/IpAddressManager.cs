@@ -22,6 +22,10 @@ public class IpAddressManager : Singleton<IpAddressManager>
 	private float pauseEndTime;
 
 	public GameUser gameUserType;
+	/// <summary>
+	/// True while the clock runs from the device's UTC time, false once a server date was read.
+	/// </summary>
+	public bool isLocalTimeUsed = true;
 
 	private List<string> localIpAddress = new List<string>();
 
@@ -56,6 +60,7 @@ public class IpAddressManager : Singleton<IpAddressManager>
 		{
 			// Stays MinValue if there are headers but none has "date" in its name.
 			newServerTime = DateTime.MinValue;
+			isLocalTimeUsed = false;
 			if (www.responseHeaders.Count > 0)
 			{
 				foreach (KeyValuePair<string, string> entry in www.responseHeaders)
@@ -71,6 +76,7 @@ public class IpAddressManager : Singleton<IpAddressManager>
 			else
 			{
 				newServerTime = DateTime.UtcNow;
+				isLocalTimeUsed = true;
 			}
 
 			if (localIpAddress.Contains(www.text.Trim()))
@@ -85,6 +91,7 @@ public class IpAddressManager : Singleton<IpAddressManager>
 		else
 		{
 			newServerTime = DateTime.UtcNow;
+			isLocalTimeUsed = true;
 		}
 		// Cancelling first keeps repeated lookups from running two one-second tickers.
 		if (IsInvoking("UpdateSeconds"))

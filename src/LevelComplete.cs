@@ -21,6 +21,7 @@ public class LevelComplete : MonoBehaviour, INavigationController
     /// score count-up are skipped.
     /// </summary>
     public static LevelData levData;
+    public static bool pressedNext = false;
     public Animator        StarAnimations;
 
     public Transform Levelparticle;
@@ -784,7 +785,7 @@ public class LevelComplete : MonoBehaviour, INavigationController
                         if (equalFriendsList.Count > 0)
                         {
                             var popup = StackManager.Instance.SpawnUIScreen("Facebook-AheadOfFriends", false);
-                            popup.GetComponent<FacebookAheadFriend>().SetAhedadFriendData(UserProfile.CurrentLevel);
+                            popup.GetComponent<FacebookAheadFriend>().SetAhedadFriendData(UserProfile.CurrentLevel, false);
                             PlayerPrefs.SetInt("BragLevel", UserProfile.CurrentLevel);
                         }
                     }

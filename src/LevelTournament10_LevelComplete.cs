@@ -98,7 +98,7 @@ public class LevelTournament10_LevelComplete : MonoBehaviour
 		GamePlayUI.instance.gameplayBG.Stop();
 		levelTitle.setTextWithID("txtEvent_levelComplete");
 
-		LifeController.Instance.AddLife(1, false);
+		LifeController.Instance.AddLife(1);
 		LifeController.Instance.RefreshTimerData();
 
 		StartCoroutine("UpdateLevelData");

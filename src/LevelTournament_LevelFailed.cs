@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using LannoLin.Controllers;
-using LannoLin.Events;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using LannoLin.Controllers;
-using LannoLin.Events;
 using UnityEngine;
 using UnityEngine.UI;
 

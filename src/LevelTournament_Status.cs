@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using DG.Tweening;
 using LannoLin.Controllers;
-using LannoLin.TournamentData;
 using UnityEngine;
 using UnityEngine.UI;
 

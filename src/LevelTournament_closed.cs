@@ -1,5 +1,4 @@
 using LannoLin.Controllers;
-using LannoLin.Events;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -4,7 +4,6 @@ using System;
 using Firebase.Analytics;
 using LannoLin.Controllers;
 using System.Linq;
-using containers;
 
 /// <summary>
 /// Main menu screen. Startup work runs once, after both the data load and the menu animation have

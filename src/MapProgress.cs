@@ -1,4 +1,3 @@
-using containers;
 using LannoLin.Controllers;
 using System.Collections.Generic;
 using System.Linq;

@@ -3,8 +3,6 @@ using System;
 using System.Collections.Generic;
 using LannoLin;
 using LannoLin.Controllers;
-using LannoLin.Networks;
-using LannoLin.Soomla.Profile;
 
 public class OneSignalController : Singleton<OneSignalController>
 {

@@ -89,6 +89,15 @@ public class TWManager
 	}
 
 	/// <summary>
+	/// The form the event screens use, with a session; this plugin keeps no session object, so the
+	/// callback gets none.
+	/// </summary>
+	public void Login(Action<bool, TwitterKit.Unity.TwitterSession> isLoggedIn)
+	{
+		Login((bool result) => isLoggedIn(result, null));
+	}
+
+	/// <summary>
 	/// Logout from system.
 	/// </summary>
 	public void Logout()
@@ -128,6 +137,15 @@ public class TWManager
 	{
 		postDialogHandlerInstance = completionHandler;
 		TwitterCombo.postStatusUpdate( Messages, imgPath );
+	}
+
+	/// <summary>
+	/// The form the event screens use, with the session from Login; the plugin posts as the logged-in
+	/// user.
+	/// </summary>
+	public void PostDialog(string Messages, TwitterKit.Unity.TwitterSession session, Action<bool> completionHandler)
+	{
+		PostDialog(Messages, completionHandler);
 	}
 
 	/// <summary>

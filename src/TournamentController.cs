@@ -24,11 +24,15 @@ public class TournamentController : Singleton<TournamentController>
     [HideInInspector] public bool doShowCloseScreen = false;
     [HideInInspector] public int UserRank = -1;
     [HideInInspector] public bool isTournamentStarted = false;
+    [HideInInspector] public bool isRewardpopupViewed = false;
+    [HideInInspector] public bool doShowLeaderboardInEpisode = false;
 
     // Tournament data updates
     public static event Action<bool> OnTournamentDataFetched = delegate { };
     public static event Action OnTournamentUserListFetched = delegate { };
     public static event Action<int> OnTournamentScreenStatus = delegate { };
+    public static event Action OnTournamentRankUpdate = delegate { };
+    public static event Action OnTournamentScoreUpdate = delegate { };
    
     public void InitTournament()
     {
@@ -420,6 +424,7 @@ public class TournamentController : Singleton<TournamentController>
                 if (playerRank > 0 && playerRank < 10)
                 {
                     UserRank = playerRank;
+                    OnTournamentRankUpdate();
                     doShowRewardScreen = true;
                     OnTournamentScreenStatus(3);                   
                 }
@@ -440,13 +445,13 @@ public class TournamentController : Singleton<TournamentController>
         OnTournamentDataFetched(false);
         GetUsersList();
     }
-    public void CallClaim()
+    public void CallClaim(Action<DataBaseManager.RequestStatus> callback)
     {
         if (isTournamentAvailable)
-            StartCoroutine(ClaimReward());
+            StartCoroutine(ClaimReward(callback));
     }
 
-    public IEnumerator ClaimReward()
+    public IEnumerator ClaimReward(Action<DataBaseManager.RequestStatus> callback)
     {
         string url = "https://api.example/dev/tournamentchk.php";
         bool responseStatus = false;
@@ -480,6 +485,7 @@ public class TournamentController : Singleton<TournamentController>
                 ResetTournamentData();
             }
         }
+        callback(responseStatus ? DataBaseManager.RequestStatus.Success : DataBaseManager.RequestStatus.Exception);
     }
 
     public void ResetTournamentData()
@@ -516,6 +522,7 @@ public class TournamentController : Singleton<TournamentController>
         if (isTournamentAvailable && isTournamentStarted && UserProfile.instance.isInternetAvailable())
         {
             TournamentTotalScore += score;
+            OnTournamentScoreUpdate();
             CallUpdateTournamentScore();
         }
     }

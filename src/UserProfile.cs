@@ -110,9 +110,11 @@ public partial class UserProfile : MonoBehaviour
         _isRuntimeEpisode = status;
     }
 
+    // Expert to Poor are indices 0..3 (LevelAverageRetryController) and 4, NotDefined, is the
+    // "not classified yet" default of the CurrentUserType pref.
     public enum UserType
     {
-        NotDefined, Regular, Whale
+        Expert, Good, Average, Poor, NotDefined, Regular, Whale
     }
     public UserType currentUserType = UserType.NotDefined;
 

@@ -1,8 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
 #if UNITY_EDITOR
-using UnityEditor;
-using UnityEditor.SceneManagement;
 #endif
 
 

@@ -1,11 +1,9 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
-using iTween_Examples;
 using System;
 using System.Collections.Generic;
 using LannoLin;
-using SimpleJSON;
 
 
 namespace LannoLin.Controllers
@@ -48,6 +46,8 @@ namespace LannoLin.Controllers
         [HideInInspector]
 		public bool isSidePanelOpen;
         public GameObject particleSpawnerObject;
+        // Black background behind the tournament boost screen.
+        public GameObject BoostBG;
         [HideInInspector]
         public bool isGetLocalnotificationReward;
         int  getLocalnotificationDay;
@@ -186,6 +186,11 @@ namespace LannoLin.Controllers
             AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             AndroidJavaObject activity = unity.GetStatic<AndroidJavaObject>("currentActivity");
             activity.Call<bool>("moveTaskToBack", true);
+        }
+
+        public void DisableBlackScreenForboostScreen()
+        {
+            BoostBG.SetActive(false);
         }
 
         public void DisableBGSoundForUI()

@@ -1,0 +1,555 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using LannoLin.Controllers;
+using UnityEngine;
+
+/// <summary>
+/// Runs one level on the gameplay panel: builds the board that LevelReader read (blocks, candies,
+/// sticks and the pool of spare candies), answers which block a touched object is, carries out
+/// the boosters and single taps that GamePlayInput hands over, and opens the result once GamePlay
+/// has finished the level. The matching itself is GamePlay's.
+/// </summary>
+public class GameProcess : MonoBehaviour
+{
+	public static GameProcess instance;
+
+	/// <summary>
+	/// Raised when the board is laid out again, so goal paths fit their blocks.
+	/// </summary>
+	public static event Action UpdateGoalPath;
+
+	/// <summary>
+	/// Candy colours (1 to 7) new candies are drawn from, and their chances in percent (empty for
+	/// equal chances).
+	/// </summary>
+	public List<int> ColorComb = new List<int>();
+	public List<float> ColorCombProb = new List<float>();
+
+	public Camera boardCam;
+	public GameObject gameBoard;
+	public Transform _BlockRoot;
+	public Transform _CandyRoot;
+	public Transform _GarbaseRoot;
+	public Transform _Temp;
+
+	/// <summary>
+	/// Boosters picked before the level (BoostScreen).
+	/// </summary>
+	public List<PowerDetails> powerDetails = new List<PowerDetails>();
+
+	/// <summary>
+	/// The chain a tutorial asks for; empty when any chain counts.
+	/// </summary>
+	public List<BlockManager> helpBlockMatchList = new List<BlockManager>();
+
+	[HideInInspector] public int TotalLevelScore;
+	[HideInInspector] public bool isHighScore;
+	[HideInInspector] public bool isRescueUsed;
+	[HideInInspector] public int isRescueUsedCount;
+	[HideInInspector] public bool levelResultCalled;
+	[HideInInspector] public bool isPrincessObjective;
+	[HideInInspector] public bool introDone;
+
+	// Booster taps waiting for a block.
+	[HideInInspector] public bool swapOnce;
+	[HideInInspector] public bool hammerPower;
+	[HideInInspector] public bool BombPowerOn;
+	[HideInInspector] public bool HorizontalStripeOn;
+	bool powerForHelp;
+	BlockManager swapFirstBlock;
+
+	/// <summary>
+	/// Centre of the top-left cell; each cell is ObjectBaseScale apart.
+	/// </summary>
+	float FirstPoint_X, FirstPoint_Y;
+
+	void Awake()
+	{
+		instance = this;
+	}
+
+	void OnDestroy()
+	{
+		if (instance == this)
+		{
+			instance = null;
+		}
+	}
+
+	void Start()
+	{
+		boardCam = Camera.main;
+		LevelReader.instance.ReadLevel(LevelReader.instance.LoadLevelXml());
+		BuildBoard();
+	}
+
+	/// <summary>
+	/// Finds the board child named name, or makes it.
+	/// </summary>
+	Transform BoardPart(Transform parent, string name)
+	{
+		Transform part = parent.Find(name);
+		if (part == null)
+		{
+			part = new GameObject(name).transform;
+			part.SetParent(parent);
+			part.localPosition = Vector3.zero;
+			part.localScale = Vector3.one;
+		}
+		return part;
+	}
+
+	/// <summary>
+	/// Works out where cell (0, 0) sits so a board of that many columns and rows is centred.
+	/// </summary>
+	public void CalculatedFirstPoint(int _TotalColumnCount, int _TotalRowCount, int board)
+	{
+		float scale = GamePlay.instance.ObjectBaseScale;
+		FirstPoint_X = -(scale * (_TotalColumnCount - 1)) / 2f;
+		FirstPoint_Y = (scale * (_TotalRowCount - 1)) / 2f;
+		if (UpdateGoalPath != null)
+		{
+			UpdateGoalPath();
+		}
+	}
+
+	/// <summary>
+	/// Builds every board of the level: a block per cell (named "row_column", on layer 8), a candy
+	/// on every block that holds one, the neighbour links, the sticks, and a pool of spare
+	/// candies under _GarbaseRoot that GamePlay refills the board from.
+	/// </summary>
+	public void BuildBoard()
+	{
+		GamePlay play = GamePlay.instance;
+		LevelReader reader = LevelReader.instance;
+		int rows = reader.BlockTags.Count;
+		int cols = play.TotalColumnCount;
+		float scale = play.ObjectBaseScale;
+
+		play._BlockList.Clear();
+		play.totalBlockList.Clear();
+		play.totalUsebleBlockList.Clear();
+		play._GarbageList.Clear();
+		play.groupOfStick.Clear();
+
+		for (int r = 0; r < rows; r++)
+		{
+			int board = r / 9 + 1;
+			int boardRow = r - (board - 1) * 9;
+			if (boardRow == 0)
+			{
+				Transform boardObject = BoardPart(transform, board == 1 ? "Board" : "Board_" + board);
+				gameBoard = boardObject.gameObject;
+				_BlockRoot = BoardPart(boardObject, "_BlockRoot");
+				_CandyRoot = BoardPart(boardObject, "_CandyRoot");
+				_GarbaseRoot = BoardPart(boardObject, "_GarbaseRoot");
+				_Temp = BoardPart(boardObject, "_Temp");
+				CalculatedFirstPoint(cols, System.Math.Min(9, rows - (board - 1) * 9), board);
+			}
+			List<BlockManager> blockRow = new List<BlockManager>();
+			for (int c = 0; c < cols; c++)
+			{
+				int blockType = reader.BlockTags[r][c];
+				Vector3 position = new Vector3(FirstPoint_X + c * scale, FirstPoint_Y - boardRow * scale, 0f);
+				GameObject block = MakeBlock(r, c, position);
+				GameObject candy = null;
+				if (blockType > 1)
+				{
+					string tag = r < reader.CandyTags.Count && c < reader.CandyTags[r].Count ? reader.CandyTags[r][c] : "0";
+					candy = MakeCandy(_CandyRoot, tag);
+					candy.transform.localPosition = position;
+				}
+				tk2dSprite outer = block.transform.Find("root/Jelly_Outer").GetComponent<tk2dSprite>();
+				tk2dSprite inner = block.transform.Find("root/Jelly_Inner").GetComponent<tk2dSprite>();
+				BlockManager blockManager = new BlockManager(block.transform, candy, r, c, outer, inner, blockType);
+				blockRow.Add(blockManager);
+				if (board == 1)
+				{
+					play.totalBlockList.Add(blockManager);
+					if (blockType > 1)
+					{
+						play.totalUsebleBlockList.Add(blockManager);
+					}
+				}
+				if (blockType == 0)
+				{
+					block.SetActive(false);
+				}
+			}
+			play._BlockList.Add(blockRow);
+		}
+
+		LinkNeighbours(play._BlockList);
+
+		foreach (LevelReader.StickData data in reader.Sticks)
+		{
+			BlockManager first = play._BlockList[data.Block1Row][data.Block1Col];
+			BlockManager second = play._BlockList[data.Block2Row][data.Block2Col];
+			StickManager stick = new StickManager(first, second, data.IsBreakable, first._Block.parent, data.Count);
+			stick.setDirection(data.Block1Row == data.Block2Row ? Direction.Horizontal : StickDirection.Up);
+			play.groupOfStick.Add(stick);
+			play.isStickUsed = true;
+		}
+
+		// The first board is the one played first.
+		Transform firstBoard = transform.Find("Board");
+		if (firstBoard != null)
+		{
+			gameBoard = firstBoard.gameObject;
+			_BlockRoot = firstBoard.Find("_BlockRoot");
+			_CandyRoot = firstBoard.Find("_CandyRoot");
+			_GarbaseRoot = firstBoard.Find("_GarbaseRoot");
+			_Temp = firstBoard.Find("_Temp");
+			CalculatedFirstPoint(cols, play.TotalRowCount, 1);
+		}
+		for (int i = 0; i < rows * cols + cols; i++)
+		{
+			GameObject spare = MakeCandy(_GarbaseRoot, "0");
+			spare.SetActive(false);
+			play._GarbageList.Add(spare);
+		}
+	}
+
+	GameObject MakeBlock(int row, int column, Vector3 position)
+	{
+		GameObject block = GamePlayUI.instance.PrefabBlock != null ? (GameObject)Instantiate(GamePlayUI.instance.PrefabBlock) : new GameObject();
+		block.name = row + "_" + column;
+		block.layer = 8;
+		block.transform.SetParent(_BlockRoot);
+		block.transform.localScale = Vector3.one;
+		block.transform.localPosition = position;
+		if (block.GetComponent<PolygonCollider2D>() == null)
+		{
+			block.AddComponent<PolygonCollider2D>();
+		}
+		Transform root = BoardPart(block.transform, "root");
+		foreach (string part in new string[] { "Jelly_Outer", "Jelly_Inner" })
+		{
+			Transform sprite = BoardPart(root, part);
+			if (sprite.GetComponent<tk2dSprite>() == null)
+			{
+				sprite.gameObject.AddComponent<tk2dSprite>();
+			}
+		}
+		return block;
+	}
+
+	/// <summary>
+	/// A candy of a colour drawn from ColorComb, named "Candy_N" (the colour digit at index 6, as
+	/// the rest of the game reads it) and tagged with its kind ("0" a plain candy).
+	/// </summary>
+	GameObject MakeCandy(Transform parent, string tag)
+	{
+		List<GameObject> prefabs = GamePlayUI.instance.PrefabCandy;
+		GameObject candy = prefabs != null && prefabs.Count > 0 && prefabs[0] != null ? (GameObject)Instantiate(prefabs[0]) : new GameObject();
+		int colour = GamePlay.instance.getCandyAsPerProb();
+		candy.name = "Candy_" + colour;
+		candy.tag = tag;
+		candy.transform.SetParent(parent);
+		candy.transform.localScale = Vector3.one;
+		if (candy.GetComponent<tk2dSprite>() == null)
+		{
+			candy.AddComponent<tk2dSprite>();
+		}
+		if (candy.GetComponent<Renderer>() == null)
+		{
+			candy.AddComponent<MeshRenderer>();
+		}
+		if (candy.GetComponent<Animator>() == null)
+		{
+			candy.AddComponent<Animator>();
+		}
+		if (candy.GetComponent<CandyEffect>() == null)
+		{
+			candy.AddComponent<CandyEffect>();
+		}
+		candy.GetComponent<tk2dSprite>().SetSprite(candy.name);
+		return candy;
+	}
+
+	/// <summary>
+	/// Links every block to its eight neighbours; rows count down the screen, so "up" is the row
+	/// before.
+	/// </summary>
+	void LinkNeighbours(List<List<BlockManager>> grid)
+	{
+		for (int r = 0; r < grid.Count; r++)
+		{
+			for (int c = 0; c < grid[r].Count; c++)
+			{
+				BlockManager b = grid[r][c];
+				if (r > 0) b.initUpAdjacentBlock(grid[r - 1][c]);
+				if (r < grid.Count - 1) b.initDownAdjacentBlock(grid[r + 1][c]);
+				if (c > 0) b.initLeftAdjacentBlock(grid[r][c - 1]);
+				if (c < grid[r].Count - 1) b.initRightAdjacentBlock(grid[r][c + 1]);
+				b._LeftUpperAdjacentBlock = (r > 0 && c > 0) ? grid[r - 1][c - 1] : null;
+				b._RightUpperAdjacentBlock = (r > 0 && c < grid[r].Count - 1) ? grid[r - 1][c + 1] : null;
+				b._LeftDownAdjacentBlock = (r < grid.Count - 1 && c > 0) ? grid[r + 1][c - 1] : null;
+				b._RightDownAdjacentBlock = (r < grid.Count - 1 && c < grid[r].Count - 1) ? grid[r + 1][c + 1] : null;
+			}
+		}
+	}
+
+	/// <summary>
+	/// The block whose block object, or whose candy, is obj; null for anything else.
+	/// </summary>
+	public BlockManager GetBlockByIndex(GameObject obj)
+	{
+		if (obj == null || GamePlay.instance == null)
+		{
+			return null;
+		}
+		foreach (List<BlockManager> row in GamePlay.instance._BlockList)
+		{
+			foreach (BlockManager b in row)
+			{
+				if ((b._Block != null && b._Block.gameObject == obj) || (b._Candy != null && b._Candy == obj))
+				{
+					return b;
+				}
+			}
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// The block under the pointer, as GamePlayInput finds it (a ray against layer 8).
+	/// </summary>
+	BlockManager BlockUnderPointer()
+	{
+		Camera cam = boardCam != null ? boardCam : Camera.main;
+		Ray ray = cam.ScreenPointToRay(Input.mousePosition);
+		RaycastHit2D hit = Physics2D.Raycast(ray.origin, ray.direction, 10f, 1 << 8);
+		return hit.collider != null ? GetBlockByIndex(hit.transform.gameObject) : null;
+	}
+
+	void EndPower()
+	{
+		swapOnce = false;
+		hammerPower = false;
+		BombPowerOn = false;
+		HorizontalStripeOn = false;
+		powerForHelp = false;
+		swapFirstBlock = null;
+		GamePlayUI.instance.isPowerInUse = false;
+	}
+
+	void StartPower()
+	{
+		EndPower();
+		GamePlayUI.instance.isPowerInUse = true;
+		MatchIndicator.instance.StopHint();
+	}
+
+	public void TriggerSwapPower()
+	{
+		StartPower();
+		swapOnce = true;
+	}
+
+	public void TriggerSwapPowerForHelp()
+	{
+		TriggerSwapPower();
+		powerForHelp = true;
+	}
+
+	public void TriggerHammerPower()
+	{
+		StartPower();
+		hammerPower = true;
+	}
+
+	public void TriggerHammerPowerHelp()
+	{
+		TriggerHammerPower();
+		powerForHelp = true;
+	}
+
+	public void TriggerBombPower()
+	{
+		StartPower();
+		BombPowerOn = true;
+	}
+
+	public void TriggerBombPowerForHelp()
+	{
+		TriggerBombPower();
+		powerForHelp = true;
+	}
+
+	public void TriggerHorizontalStripe()
+	{
+		StartPower();
+		HorizontalStripeOn = true;
+	}
+
+	static bool HoldsCandy(BlockManager b)
+	{
+		return b != null && b._Candy != null && b._BlockType > 41 && b._BlockType < 52;
+	}
+
+	/// <summary>
+	/// Swap booster: the first tap picks a candy, the second tap on a neighbouring candy swaps the
+	/// two.
+	/// </summary>
+	public IEnumerator swappingProcess()
+	{
+		BlockManager b = BlockUnderPointer();
+		if (!HoldsCandy(b))
+		{
+			yield break;
+		}
+		if (swapFirstBlock == null)
+		{
+			swapFirstBlock = b;
+			yield break;
+		}
+		BlockManager first = swapFirstBlock;
+		bool neighbours = first._AdjacentBlocks.Contains(b) || first._LeftUpperAdjacentBlock == b || first._RightUpperAdjacentBlock == b
+			|| first._LeftDownAdjacentBlock == b || first._RightDownAdjacentBlock == b;
+		if (b == first || !neighbours)
+		{
+			swapFirstBlock = b;
+			yield break;
+		}
+		EndPower();
+		yield return StartCoroutine(GamePlay.instance.ReplaceTheseCandiesBySwapPower(first, b));
+	}
+
+	/// <summary>
+	/// Hammer booster: breaks the tapped candy, then the board refills.
+	/// </summary>
+	public IEnumerator HammerPower(bool fromTap)
+	{
+		BlockManager b = BlockUnderPointer();
+		if (!HoldsCandy(b))
+		{
+			yield break;
+		}
+		EndPower();
+		Singleton<InputController>.Instance.DisableInput();
+		GamePlay play = GamePlay.instance;
+		play.addToMatchedBlock(new List<BlockManager>() { b }, true);
+		yield return StartCoroutine(play.UpdateMatchBlocks());
+		yield return StartCoroutine(play.CheckAllAffectedColumns(false));
+	}
+
+	/// <summary>
+	/// Bomb booster on the tapped candy.
+	/// </summary>
+	public IEnumerator BombBlastPower()
+	{
+		BlockManager b = BlockUnderPointer();
+		if (!HoldsCandy(b))
+		{
+			yield break;
+		}
+		EndPower();
+		yield return StartCoroutine(GamePlay.instance.OnBombBlastPower(b));
+	}
+
+	/// <summary>
+	/// Horizontal stripe booster on the tapped candy's row.
+	/// </summary>
+	public IEnumerator HorizontalStripePower()
+	{
+		BlockManager b = BlockUnderPointer();
+		if (!HoldsCandy(b))
+		{
+			yield break;
+		}
+		EndPower();
+		yield return StartCoroutine(GamePlay.instance.OnHorizontalStripePower(b));
+	}
+
+	/// <summary>
+	/// A single tap: a power candy (stripe, bomb, diagonal stripe) on the tapped block goes off on
+	/// its own; any other tap does nothing.
+	/// </summary>
+	public IEnumerator triggerThis(GameObject touched)
+	{
+		BlockManager b = GetBlockByIndex(touched);
+		if (!HoldsCandy(b))
+		{
+			yield break;
+		}
+		string tag = b._Candy.tag;
+		if (tag == "1" || tag == "2" || tag == "3" || tag == "37" || tag == "38")
+		{
+			Singleton<InputController>.Instance.DisableInput();
+			MatchIndicator.instance.StopHint();
+			yield return StartCoroutine(GamePlay.instance.CheckMatchingForSwipedBlocks(new List<BlockManager>() { b }, false));
+		}
+	}
+
+	/// <summary>
+	/// Opens the level's result once GamePlay has settled it: the level complete screen after the
+	/// final sugar crush, or the rescue offer when the moves or time ran out with objectives left
+	/// (declining it fails the level).
+	/// </summary>
+	void Update()
+	{
+		GamePlay play = GamePlay.instance;
+		if (levelResultCalled || play == null)
+		{
+			return;
+		}
+		if (play.sugerCrushComplete)
+		{
+			levelResultCalled = true;
+			TotalLevelScore = play.levelScore;
+			GamePlayUI.instance.StartCoroutine("LevelCompleteAnimation", UserProfile.instance.GetLevelData(UserProfile.CurrentLevel));
+		}
+		else if (play.gameOver)
+		{
+			levelResultCalled = true;
+			TotalLevelScore = play.levelScore;
+			if (isRescueUsed)
+			{
+				isRescueUsedCount++;
+				isRescueUsed = false;
+			}
+			GamePlayUI.instance.OpenRescueScreen();
+		}
+	}
+
+	/// <summary>
+	/// Clears the played board: its objects and GamePlay's lists of it.
+	/// </summary>
+	public void RemoveBoardData()
+	{
+		GamePlay play = GamePlay.instance;
+		if (play != null)
+		{
+			play._BlockList.Clear();
+			play.totalBlockList.Clear();
+			play.totalUsebleBlockList.Clear();
+			play._GarbageList.Clear();
+			play.groupOfStick.Clear();
+		}
+		List<Transform> boards = new List<Transform>();
+		foreach (Transform child in transform)
+		{
+			if (child.name == "Board" || child.name.StartsWith("Board_"))
+			{
+				boards.Add(child);
+			}
+		}
+		foreach (Transform board in boards)
+		{
+			foreach (Transform part in board)
+			{
+				List<GameObject> objects = new List<GameObject>();
+				foreach (Transform o in part)
+				{
+					objects.Add(o.gameObject);
+				}
+				objects.ForEach(o => Destroy(o));
+			}
+		}
+		EndPower();
+		helpBlockMatchList.Clear();
+		introDone = false;
+	}
+}

@@ -1,0 +1,266 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using UnityEngine;
+
+/// <summary>
+/// Reads the current level's XML, in the format the level editor (GameEditor.9) writes, into
+/// what the board game uses: the block and candy grids and the sticks for GameProcess to build,
+/// and the moves or time, objectives, targets, stars and colours for GamePlay, GamePlayUI and
+/// GameProcess.
+/// </summary>
+public class LevelReader : MonoBehaviour
+{
+	public static LevelReader instance;
+
+	/// <summary>
+	/// Direction a goal path leaves a board by.
+	/// </summary>
+	public enum GoalPathDirectionDetais { Up, Down, Left, Right }
+
+	/// <summary>
+	/// The level is a quest (cage) level: its board scrolls, showing a window of rows.
+	/// </summary>
+	[HideInInspector]
+	public bool CheckQuestMode;
+
+	/// <summary>
+	/// Empty rows under the last row that holds blocks, in a quest level.
+	/// </summary>
+	[HideInInspector]
+	public int CurrentAddedSpaceRowForCage;
+
+	/// <summary>
+	/// BlockTag values of every row, all boards one under the other.
+	/// </summary>
+	[HideInInspector]
+	public List<List<int>> BlockTags = new List<List<int>>();
+
+	/// <summary>
+	/// CandyTag values of every row; "0" is a plain candy of a random colour.
+	/// </summary>
+	[HideInInspector]
+	public List<List<string>> CandyTags = new List<List<string>>();
+
+	/// <summary>
+	/// Sticks as read: first block row and column, second block row and column, breakable, count.
+	/// </summary>
+	public class StickData
+	{
+		public int Block1Row, Block1Col, Block2Row, Block2Col, Count;
+		public bool IsBreakable;
+	}
+
+	[HideInInspector]
+	public List<StickData> Sticks = new List<StickData>();
+
+	void Awake()
+	{
+		instance = this;
+	}
+
+	void OnDestroy()
+	{
+		if (instance == this)
+		{
+			instance = null;
+		}
+	}
+
+	/// <summary>
+	/// The current level's XML, from the same places the booster screen and the editor load it:
+	/// the editable copy in persistent storage for creator builds, the bundled level otherwise.
+	/// </summary>
+	public XDocument LoadLevelXml()
+	{
+		string saved = Application.persistentDataPath + "/Level-" + UserProfile.CurrentLevel + ".xml";
+		if (GamePlayUI.withCreator && File.Exists(saved))
+		{
+			return XDocument.Load(saved);
+		}
+		if (UserProfile.CurrentLevel <= 6 && UserProfile.GetLevelSequence() == 2 && Resources.Load("Xmls/Levels/Sequence-2/Level-" + UserProfile.CurrentLevel) != null)
+		{
+			return XDocument.Parse(Resources.Load("Xmls/Levels/Sequence-2/Level-" + UserProfile.CurrentLevel).ToString());
+		}
+		return XDocument.Parse(Resources.Load("Xmls/Levels/Level-" + UserProfile.CurrentLevel).ToString());
+	}
+
+	/// <summary>
+	/// Reads xdoc into the level's grids and settings. Elements a level leaves out keep the
+	/// game's defaults.
+	/// </summary>
+	public void ReadLevel(XDocument xdoc)
+	{
+		XElement root = xdoc.Root;
+		GamePlay play = GamePlay.instance;
+		GamePlayUI ui = GamePlayUI.instance;
+
+		BlockTags.Clear();
+		CandyTags.Clear();
+		Sticks.Clear();
+		foreach (XElement row in xdoc.Descendants("BlockTag"))
+		{
+			BlockTags.Add(row.Value.Split(',').Select(int.Parse).ToList());
+		}
+		foreach (XElement row in xdoc.Descendants("CandyTag"))
+		{
+			CandyTags.Add(row.Value.Split(',').Select(s => s.Trim()).ToList());
+		}
+		foreach (XElement stick in xdoc.Descendants("Stick"))
+		{
+			StickData data = new StickData();
+			data.Block1Row = int.Parse(stick.Element("Block1Row").Value);
+			data.Block1Col = int.Parse(stick.Element("Block1Col").Value);
+			data.Block2Row = int.Parse(stick.Element("Block2Row").Value);
+			data.Block2Col = int.Parse(stick.Element("Block2Col").Value);
+			data.IsBreakable = bool.Parse(stick.Element("IsBreakable").Value);
+			data.Count = stick.Element("Count") != null ? int.Parse(stick.Element("Count").Value) : 1;
+			Sticks.Add(data);
+		}
+
+		// Boards are 9 rows each; a one-board level may have fewer rows.
+		int boards = root.Element("TotalScreens") != null ? root.Element("TotalScreens").Value.TryParseInt(1) : 1;
+		ui.TotalBoard = boards < 1 ? 1 : boards;
+		ui.CurrentBoard = 1;
+		CheckQuestMode = root.Element("QuestMode") != null;
+		play.TotalRowCount = ui.TotalBoard > 1 || CheckQuestMode ? System.Math.Min(9, BlockTags.Count) : BlockTags.Count;
+		play.TotalColumnCount = BlockTags.Count > 0 ? BlockTags[0].Count : 0;
+		CurrentAddedSpaceRowForCage = 0;
+		for (int r = BlockTags.Count - 1; r >= 0 && BlockTags[r].All(t => t == 0); r--)
+		{
+			CurrentAddedSpaceRowForCage++;
+		}
+		if (CheckQuestMode)
+		{
+			play.TakeBoundry.HigherBoundry = 0;
+			play.TakeBoundry.LowerBoundry = play.TotalRowCount;
+		}
+
+		// Colours: 1 to NoOfColors, or the first board's ColorNo/ColorProb lists.
+		GameProcess process = GameProcess.instance;
+		process.ColorComb.Clear();
+		process.ColorCombProb.Clear();
+		int colors = root.Element("NoOfColors") != null ? root.Element("NoOfColors").Value.TryParseInt(7) : 7;
+		XElement colorToDisplay = root.Element("ColorToDisplay");
+		XElement colorNo = colorToDisplay != null ? colorToDisplay.Elements("ColorNo").FirstOrDefault() : null;
+		if (colorNo != null)
+		{
+			process.ColorComb.AddRange(colorNo.Value.Split(',').Select(int.Parse));
+			XElement colorProb = colorToDisplay.Elements("ColorProb").FirstOrDefault();
+			if (colorProb != null)
+			{
+				process.ColorCombProb.AddRange(colorProb.Value.Split(',').Select(float.Parse));
+			}
+		}
+		else
+		{
+			for (int c = 1; c <= colors; c++)
+			{
+				process.ColorComb.Add(c);
+			}
+		}
+
+		// Moves or time
+		string mode = root.Element("Mode") != null ? root.Element("Mode").Value : "Moves";
+		play.mode = mode == "Time" ? "Time" : "Moves";
+		if (play.mode == "Time")
+		{
+			play.timeCounter = root.Element("TotalTime").Value.TryParseInt(60);
+			ui.totalMoves = -1;
+			ui.moveCount = -1;
+		}
+		else
+		{
+			int moves = root.Element("NoOfMoves") != null ? root.Element("NoOfMoves").Value.TryParseInt(25) : 25;
+			ui.totalMoves = moves;
+			ui.moveCount = moves;
+		}
+		if (root.Element("TimeAddValue") != null)
+		{
+			play.extraTime = root.Element("TimeAddValue").Value;
+		}
+		if (root.Element("MoveAddValue") != null)
+		{
+			play.extraMove = root.Element("MoveAddValue").Value;
+		}
+
+		// Objectives, in the editor's fixed order: score, jelly, order, stone, princess,
+		// ingredient, flower, special object, boss, bears, quest.
+		string[] flags = root.Element("Objectives").Value.Split(',');
+		play.objectives = new bool[11];
+		for (int i = 0; i < flags.Length && i < play.objectives.Length; i++)
+		{
+			play.objectives[i] = flags[i].Trim() == "True";
+		}
+		if (root.Element("TargetScore") != null)
+		{
+			play.targetScore = root.Element("TargetScore").Value.TryParseInt(0);
+		}
+		if (root.Element("JellyObjectiveCount") != null)
+		{
+			play.totalJelly = play.jellyCounter = root.Element("JellyObjectiveCount").Value.TryParseInt(0);
+		}
+		if (root.Element("StoneObjectiveCount") != null)
+		{
+			play.totalStone = play.stoneCounter = root.Element("StoneObjectiveCount").Value.TryParseInt(0);
+		}
+		if (root.Element("Ingredient") != null)
+		{
+			play.totalIng = play.ingCounter = root.Element("Ingredient").Value.TryParseInt(0);
+		}
+		play.orderNo.Clear();
+		play.orderCounts.Clear();
+		play.TotalOrderCounts.Clear();
+		XElement orders = root.Element("Orders");
+		if (orders != null)
+		{
+			play.orderNo.AddRange(orders.Element("No").Value.Split(',').Select(int.Parse));
+			play.orderCounts.AddRange(orders.Element("Counts").Value.Split(',').Select(int.Parse));
+			play.TotalOrderCounts.AddRange(play.orderCounts);
+		}
+		process.isPrincessObjective = root.Element("IsPrincessObj") != null && bool.Parse(root.Element("IsPrincessObj").Value);
+
+		// Stars: three score targets.
+		string[] stars = root.Element("Star") != null ? root.Element("Star").Value.Split(',') : new string[0];
+		play.starTarget = new int[3];
+		for (int i = 0; i < 3; i++)
+		{
+			play.starTarget[i] = i < stars.Length ? stars[i].TryParseInt(1000 * (i + 1)) : 1000 * (i + 1);
+		}
+
+		// On-fire energies, one value per board joined by '|'.
+		if (root.Element("stripeHEnergy") != null)
+		{
+			play.stripeHEnergystring = root.Element("stripeHEnergy").Value;
+			play.stripeVEnergystring = root.Element("stripeVEnergy").Value;
+			play.stripeLEnergystring = root.Element("stripeLEnergy").Value;
+			play.stripeREnergystring = root.Element("stripeREnergy").Value;
+			play.bombEnergystring = root.Element("bombEnergy").Value;
+			play.rainbowEnergystring = root.Element("rainbowEnergy").Value;
+			play.combEnergystring = root.Element("combEnergy").Value;
+			play.stripeHEnergy = play.stripeHEnergystring.Split('|')[0].TryParseInt(play.stripeHEnergy);
+			play.stripeVEnergy = play.stripeVEnergystring.Split('|')[0].TryParseInt(play.stripeVEnergy);
+			play.stripeLEnergy = play.stripeLEnergystring.Split('|')[0].TryParseInt(play.stripeLEnergy);
+			play.stripeREnergy = play.stripeREnergystring.Split('|')[0].TryParseInt(play.stripeREnergy);
+			play.bombEnergy = play.bombEnergystring.Split('|')[0].TryParseInt(play.bombEnergy);
+			play.rainbowEnergy = play.rainbowEnergystring.Split('|')[0].TryParseInt(play.rainbowEnergy);
+			play.combEnergy = play.combEnergystring.Split('|')[0].TryParseInt(play.combEnergy);
+		}
+
+		ObjectiveMode objective = ObjectiveMode.Regular;
+		if (CheckQuestMode)
+		{
+			objective = ObjectiveMode.QuestMode;
+		}
+		else if (play.objectives[1])
+		{
+			objective = ObjectiveMode.Jelly;
+		}
+		else if (play.objectives[3])
+		{
+			objective = ObjectiveMode.Stone;
+		}
+		ui.SetObjectiveMode(objective);
+	}
+}

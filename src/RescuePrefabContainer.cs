@@ -1,0 +1,2 @@
+/// <summary>The rescue screens, Rescue-Objective-NN.</summary>
+public class RescuePrefabContainer : PrefabContainer { }

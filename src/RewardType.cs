@@ -1,0 +1,6 @@
+/// <summary>
+/// Kind of a RewardData. No code names a value yet.
+/// </summary>
+public enum RewardType
+{
+}

@@ -1,0 +1,90 @@
+// Stand-in for UnityEngine.WWW and WWWForm: real requests through HttpClient (a GET, or a form POST),
+// with a five-second timeout; a file:// URL reads the file. A coroutine that yields a WWW waits until
+// it is done. Failures end in the error path as in Unity (error set, text empty). A URL whose host is
+// a literal IP address is not requested (no run may call a fixed address named in the code): it ends
+// in the error path at once.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+    public partial class WWWForm
+    {
+        readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
+
+        public void AddField(string fieldName, string value) => fields.Add(new KeyValuePair<string, string>(fieldName, value ?? ""));
+        public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
+
+        internal HttpContent Content() => new FormUrlEncodedContent(fields);
+    }
+
+    public partial class WWW : CustomYieldInstruction
+    {
+        static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
+
+        readonly Task task;
+        byte[] body = new byte[0];
+        string _error;
+        Dictionary<string, string> headers = new Dictionary<string, string>();
+
+        public WWW(string url) : this(url, null) { }
+
+        public WWW(string url, WWWForm form)
+        {
+            task = Fetch(url, form);
+        }
+
+        async Task Fetch(string url, WWWForm form)
+        {
+            try
+            {
+                var uri = new Uri(url);
+                if (uri.IsFile)
+                {
+                    body = File.ReadAllBytes(uri.LocalPath);
+                    return;
+                }
+                if (IPAddress.TryParse(uri.Host, out _))
+                {
+                    _error = "Cannot connect to destination host";
+                    return;
+                }
+                using var response = form == null ? await client.GetAsync(uri) : await client.PostAsync(uri, form.Content());
+                foreach (var h in response.Headers.Concat(response.Content.Headers))
+                    headers[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
+                body = await response.Content.ReadAsByteArrayAsync();
+                if (!response.IsSuccessStatusCode) _error = $"{(int)response.StatusCode} {response.ReasonPhrase}";
+            }
+            catch (Exception e)
+            {
+                _error = e is TaskCanceledException ? "Request timeout" : e.GetBaseException().Message;
+                body = new byte[0];
+            }
+        }
+
+        public bool isDone => task.IsCompleted;
+        public override bool keepWaiting => !isDone;
+
+        public string error => isDone ? _error : null;
+        public byte[] bytes => isDone ? body : new byte[0];
+        public string text => Encoding.UTF8.GetString(bytes);
+        public Dictionary<string, string> responseHeaders => isDone ? headers : new Dictionary<string, string>();
+
+        // A new texture of the downloaded image on each call (2 x 2 if the bytes are not a PNG or JPEG).
+        public Texture2D texture
+        {
+            get
+            {
+                var t = new Texture2D(2, 2);
+                t.LoadImage(bytes);
+                return t;
+            }
+        }
+    }
+}

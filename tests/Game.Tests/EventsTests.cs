@@ -1,0 +1,114 @@
+using System;
+using System.Collections.Generic;
+using LannoLin.Controllers;
+using UnityEngine;
+using Xunit;
+
+public class EventsTests
+{
+    // The daily cage-mode challenge is open once per server day: collecting its reward closes it,
+    // checking again the same day keeps it closed, and the next day opens it again.
+    [Fact]
+    public void DailyRewardIsClaimedOnceADay()
+    {
+        EngineLoop.Reset();
+        DailyRewardManager daily = DailyRewardManager.Instance;
+        Assert.True(daily.isDayChanged());
+
+        daily.OnDailyRewardCollect();
+        Assert.False(daily.isDayChanged());
+
+        // The episode map checks the stored day each time it opens.
+        daily.CheckLastStoredTime();
+        Assert.False(daily.isDayChanged());
+
+        // The claim stored as made the day before.
+        string yesterday = IpAddressManager.Instance.GetCurrentServerTime().AddDays(-1).ToString("yyyy-MM-dd");
+        PlayerPrefs.SetString("CageModeLastPlayedDate", yesterday);
+        daily.CheckLastStoredTime();
+        Assert.True(daily.isDayChanged());
+    }
+
+    // Starting a level spends a life (EpisodeScreen.StartGame), and a failed level does not give
+    // it back; the refill timer returns it when its countdown reaches zero.
+    [Fact]
+    public void LifeLostOnFailedLevelIsRefilledByTheTimer()
+    {
+        EngineLoop.Reset();
+        LifeController lives = LifeController.Instance;
+        lives.Init();
+        Assert.Equal(lives.maxLivesCount, lives.livesCount);
+
+        lives.ReduceLife(1);
+        EngineLoop.Run(3f);
+        Assert.Equal(lives.maxLivesCount - 1, lives.livesCount);
+        Assert.True(lives.refillTimer > DateTime.Now.AddSeconds(lives.lifeRefillTime.TotalSeconds - 10));
+
+        // The countdown reaches zero.
+        lives.refillTimer = DateTime.Now;
+        EngineLoop.Run(1.5f);
+        Assert.Equal(lives.maxLivesCount, lives.livesCount);
+    }
+
+    // A store purchase (what the offer screens' buy buttons start) that the store leaves unpaid is
+    // reported as failed, and the player's coins and gems stay as they were.
+    [Fact]
+    public void UnpaidPurchaseLeavesCoinsUnchanged()
+    {
+        EngineLoop.Reset();
+        EngineLoop.Placeholder("UserProfile", typeof(UserProfile));
+        EngineLoop.Placeholder("DataBaseManager", typeof(DataBaseManager));
+        EngineLoop.Run(0.5f);
+        int coins = UserProfile.CurrencyBalance;
+        int gems = UserProfile.GemsBalance;
+
+        var results = new List<(string, bool)>();
+        Action<string, bool> onPurchase = (productId, didSucceed) => results.Add((productId, didSucceed));
+        InAppDataManager.OnPurchaseCompleted += onPurchase;
+        try
+        {
+            InAppDataManager.Instance.PurchaseProduct("com.lannolin.gummy.paradise.startupoffergems1");
+            EngineLoop.Run(1f);
+        }
+        finally
+        {
+            InAppDataManager.OnPurchaseCompleted -= onPurchase;
+        }
+
+        Assert.Equal(new[] { ("com.lannolin.gummy.paradise.startupoffergems1", false) }, results);
+        Assert.Equal(coins, UserProfile.CurrencyBalance);
+        Assert.Equal(gems, UserProfile.GemsBalance);
+    }
+
+    // Each showing of the startup offer raises its show count, and the count (modulo 3) picks the
+    // product on the buy button: the first gems pack, the second, then the bundle.
+    [Fact]
+    public void StartupOfferProductFollowsShowCount()
+    {
+        EngineLoop.Reset();
+        EngineLoop.Placeholder("GameUIController", typeof(GameUIController));
+        EngineLoop.Placeholder("UserProfile", typeof(UserProfile));
+        EngineLoop.Run(0.5f);
+
+        var skus = new List<string>();
+        for (int i = 0; i < 3; i++)
+        {
+            StartupOfferController.Instance.ShowStartupOffer(true);
+            StartupScreen screen = StackManager.Instance.PeekScreen().GetComponent<StartupScreen>();
+            // The gems packs fill the button beside CoinsContent, the bundle the one beside BundleContent.
+            string coinsSku = screen.CoinsContent.parent.Find("btn-buy").GetComponent<StoreSKU>().sku;
+            string bundleSku = screen.BundleContent.parent.Find("btn-buy").GetComponent<StoreSKU>().sku;
+            skus.Add(string.IsNullOrEmpty(coinsSku) ? bundleSku : coinsSku);
+            StackManager.Instance.OnBackButtonPressed();
+            EngineLoop.Run(0.5f);
+        }
+
+        Assert.Equal(3, StartupOfferController.Instance.GetOfferShowCount());
+        Assert.Equal(new[]
+        {
+            "com.lannolin.gummy.paradise.startupoffergems1",
+            "com.lannolin.gummy.paradise.startupoffergems2",
+            "com.lannolin.gummy.paradise.startupofferbundle1",
+        }, skus);
+    }
+}

@@ -1,0 +1,78 @@
+using LannoLin.Controllers;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// The main menu: the program starts in the loading scene, which loads MainScene; the menu shows its
+// play button, and a press of it spawns the next screen through StackManager.
+public class MainMenuTests
+{
+    // Builds the scenes as the host does, a root for each object that starts the scene: the main
+    // menu (named "MainMenu", the name the game looks for on the stack), the player's profile and
+    // the "Cameras" object whose loader tells the menu when the data is loaded.
+    static MainScene StartGame()
+    {
+        EngineLoop.Reset();
+        InputController.Instance.EnableInput();
+        // The language check of a first start asks the Android plugin for the country, which is not
+        // here; the player has started the game before (but has not played yet).
+        PlayerPrefs.SetInt("systemLanguageOnLaunch", 1);
+        EngineLoop.SceneBuilder = scene =>
+        {
+            if (scene == "LoadingScene") EngineLoop.Placeholder(scene, typeof(Loading), typeof(LoadingScreen));
+            if (scene == "MainScene")
+            {
+                EngineLoop.Placeholder("MainMenu", typeof(MainScene));
+                EngineLoop.Placeholder("UserProfile", typeof(UserProfile));
+                EngineLoop.Placeholder("Cameras", typeof(MainMenuDataLoadAsync));
+            }
+        };
+        SceneManager.LoadScene("LoadingScene");
+        Assert.True(EngineLoop.RunUntil(() => Object.FindObjectOfType<MainScene>() != null, 10f));
+        MainScene menu = Object.FindObjectOfType<MainScene>();
+        Assert.True(EngineLoop.RunUntil(() => menu.DataLoadDone, 10f));
+        return menu;
+    }
+
+    // First launch: play opens the first story board (level 1) on top of the main menu, and input
+    // stays locked through the screen change.
+    [Fact]
+    public void PlayOpensTheFirstStoryBoard()
+    {
+        MainScene menu = StartGame();
+        Assert.Same(menu.gameObject, StackManager.Instance.PeekScreen());
+
+        menu.btnPlay.onClick.Invoke();
+        EngineLoop.Run(1.5f);
+
+        GameObject next = StackManager.Instance.PeekScreen();
+        Assert.Equal("StoryBoard1", next.name);
+        Assert.Equal(1, next.GetComponent<StoryBoard>().levelToPlay);
+        Assert.Equal(1, PlayerPrefs.GetInt("FirstLevelOnLaunch", 0));
+        Assert.False(InputController.canInput);
+    }
+
+    // Later launches go to the episode map: the map covers the main menu, and the back key, which
+    // the map lets go, closes it and brings the main menu back.
+    [Fact]
+    public void BackFromTheMapReturnsToTheMainMenu()
+    {
+        MainScene menu = StartGame();
+        PlayerPrefs.SetInt("FirstLevelOnLaunch", 2);
+
+        menu.btnPlay.onClick.Invoke();
+        EngineLoop.Run(3f);
+        GameObject map = StackManager.Instance.PeekScreen();
+        Assert.Equal("EpisodeScreen", map.name);
+        Assert.False(menu.gameObject.activeSelf);
+        Assert.True(StackManager.isStackReady);
+
+        EngineLoop.Run(8f);
+        Input.SetKey(KeyCode.Escape);
+        EngineLoop.Run(1f);
+
+        Assert.Same(menu.gameObject, StackManager.Instance.PeekScreen());
+        Assert.True(menu.gameObject.activeSelf);
+        Assert.False(StackManager.isStackReady);
+    }
+}

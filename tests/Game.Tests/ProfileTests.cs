@@ -1,0 +1,133 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The player's progress: kept by UserProfile in its XML files (and lives in PlayerPrefs), and synced
+// with the server stand-in (DynamoDB tables on disk) through DataBaseManager.
+public class ProfileTests : IDisposable
+{
+    const string PlayerId = "us-east-1:profile-test";
+
+    // The next test finds a new install and the default settings.
+    public void Dispose()
+    {
+        NewInstall(false);
+        Constants.AWSSync = true;
+        UserProfile.uniqueId = string.Empty;
+    }
+
+    // Nothing of the player on the device: the saved files and prefs are gone. With keepServer the
+    // server's tables stay, as after a reinstall.
+    static void NewInstall(bool keepServer)
+    {
+        EngineLoop.Reset();
+        foreach (string file in Directory.GetFiles(Application.persistentDataPath))
+            File.Delete(file);
+        string server = Path.Combine(Application.persistentDataPath, "DynamoDB");
+        if (!keepServer && Directory.Exists(server))
+            Directory.Delete(server, true);
+    }
+
+    // Starts the profile as the main scene does and lets its loader run (one frame, then 0.5 s).
+    static UserProfile StartProfile()
+    {
+        UserProfile profile = new GameObject("UserProfile").AddComponent<UserProfile>();
+        for (int i = 0; i < 10; i++)
+            EngineLoop.Tick(0.1f);
+        return profile;
+    }
+
+    // A level won as LevelComplete records it: the profile keeps it and, with sync on, the server
+    // gets the row.
+    static void WinLevel(UserProfile profile, int levelNo, int stars, int score)
+    {
+        profile.CreatenodeWithDefaultValue(levelNo);
+        LevelData level = profile.GetLevelData(levelNo);
+        level.LevelStar = stars;
+        level.LevelScore = score;
+        profile.UpdateLevelData(level);
+        DataBaseManager.Instance.UpdateUserLevelData(level);
+    }
+
+    [Fact]
+    public void StarsScoreCoinsAndLivesAreReadBackAfterARestart()
+    {
+        NewInstall(false);
+        Constants.AWSSync = false;
+        UserProfile profile = StartProfile();
+        WinLevel(profile, 1, 3, 4200);
+        profile.CreatenodeWithDefaultValue(2);
+        UserProfile.AddCurrency(25, false, "Free");
+        LifeController.Instance.Init();
+        LifeController.Instance.ReduceLife();
+
+        // The balance is forgotten in memory only, so the restarted profile has to read the file.
+        UserProfile.ResetCurrency(0, false);
+        UnityEngine.Object.Destroy(profile.gameObject);
+        UnityEngine.Object.Destroy(LifeController.Instance.gameObject);
+        EngineLoop.Tick(0.1f);
+        profile = StartProfile();
+        LifeController.Instance.Init();
+
+        Assert.Equal(3, profile.GetLevelData(1).LevelStar);
+        Assert.Equal(4200, profile.GetLevelData(1).LevelScore);
+        Assert.Equal(0, profile.GetLevelData(2).LevelScore);
+        Assert.Equal(2, UserProfile.LastUnlokedLevel);
+        Assert.Equal(25, UserProfile.CurrencyBalance);
+        Assert.Equal(25, UserProfile.GetFreeGold());
+        Assert.Equal(4, LifeController.Instance.livesCount);
+    }
+
+    [Fact]
+    public void ALevelResultComesBackFromTheServerAfterAReinstall()
+    {
+        NewInstall(false);
+        PlayerPrefs.SetString("UserUniqueId", PlayerId);
+        UserProfile profile = StartProfile();
+        WinLevel(profile, 1, 2, 3100);
+
+        NewInstall(true);
+        PlayerPrefs.SetString("UserUniqueId", PlayerId);
+        profile = StartProfile();
+        Assert.Equal(0, profile.GetLevelData(1).LevelScore);
+
+        DataBaseManager.Instance.GetUserProfileData(UserProfile.uniqueId);
+        EngineLoop.Tick(0.1f);
+
+        Assert.True(DataBaseManager.Instance.isSyncBefore);
+        Assert.Equal(2, profile.GetLevelData(1).LevelStar);
+        Assert.Equal(3100, profile.GetLevelData(1).LevelScore);
+    }
+
+    // Device and server each have something the other lacks: the sync keeps the better score on
+    // both sides and brings down the level the device never played.
+    [Fact]
+    public void SyncKeepsTheBetterScoreOnBothSides()
+    {
+        NewInstall(false);
+        PlayerPrefs.SetString("UserUniqueId", PlayerId);
+        UserProfile profile = StartProfile();
+        WinLevel(profile, 1, 1, 1000);
+        WinLevel(profile, 2, 2, 2500);
+
+        NewInstall(true);
+        PlayerPrefs.SetString("UserUniqueId", PlayerId);
+        profile = StartProfile();
+        Constants.AWSSync = false;
+        WinLevel(profile, 1, 3, 5000);
+        Constants.AWSSync = true;
+
+        DataBaseManager.Instance.GetUserProfileData(UserProfile.uniqueId);
+        EngineLoop.Tick(0.1f);
+
+        Assert.Equal(5000, profile.GetLevelData(1).LevelScore);
+        Assert.Equal(3, profile.GetLevelData(1).LevelStar);
+        Assert.Equal(2500, profile.GetLevelData(2).LevelScore);
+        Assert.Equal(2, UserProfile.LastUnlokedLevel);
+        int serverScore = 0;
+        DataBaseManager.Instance.Context.LoadAsync<LevelData>(PlayerId, 1, result => serverScore = result.Result.LevelScore);
+        EngineLoop.Tick(0.1f);
+        Assert.Equal(5000, serverScore);
+    }
+}
