@@ -115,7 +115,8 @@ public class GameProcess : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Builds every board of the level: a block per cell (named "row_column", on layer 8), a candy
+	/// Builds every board of the level: a block per cell (named "row_column", tagged with its block
+	/// type as the level editor tags them, on layer 8; GamePlayInput links only tagged blocks), a candy
 	/// on every block that holds one, the neighbour links, the sticks, and a pool of spare
 	/// candies under _GarbaseRoot that GamePlay refills the board from.
 	/// </summary>
@@ -153,6 +154,7 @@ public class GameProcess : MonoBehaviour
 				int blockType = reader.BlockTags[r][c];
 				Vector3 position = new Vector3(FirstPoint_X + c * scale, FirstPoint_Y - boardRow * scale, 0f);
 				GameObject block = MakeBlock(r, c, position);
+				block.tag = blockType.ToString();
 				GameObject candy = null;
 				if (blockType > 1)
 				{

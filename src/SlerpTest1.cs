@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Flies this object from one point to another along a bowed path, like the other SlerpTest
-/// scripts; the component removes itself when the object is disabled.
+/// scripts; the component removes itself when the object is disabled. SlerpTest2, 5, 10 to 13 are
+/// the same flight under the names their callers add.
 /// </summary>
 public class SlerpTest1 : MonoBehaviour
 {
@@ -13,9 +14,9 @@ public class SlerpTest1 : MonoBehaviour
 
     private Vector3 bending = Vector3.down;
 
-    private float timeToTravel = 0.8f;
+    public float timeToTravel = 0.8f;
 
-    public void startAnimation(Vector3 sPos, Vector3 ePos)
+    public void startAnimation(Vector3 sPos, Vector3 ePos, int tag = 0)
     {
         startPos = sPos;
         endPos = ePos;
@@ -43,6 +44,6 @@ public class SlerpTest1 : MonoBehaviour
 
     private void OnDisable()
     {
-        Object.Destroy(base.gameObject.GetComponent<SlerpTest1>());
+        Object.Destroy(this);
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the Android Native billing types under Ultimate Mobile (AndroidInAppPurchaseManager,
-// BillingResult, GooglePurchaseTemplate): consumption answers come from the UM_ stand-in's store.
+// BillingResult, GooglePurchaseTemplate): nothing is owned, so a consumption always fails.
 using System;
 using UnityEngine;
 

@@ -1,15 +1,9 @@
 // Stand-in for the Ultimate Mobile in-app billing plug-in (UM_* types) over Google Play billing:
 // there is no store and no payment here. The client connects and lists the products the code
-// registered (no store price), and every purchase ends failed, unpaid. Only a test can pay for a
-// purchase, through the internal PayNextPurchaseForTest, which src/ cannot reach.
+// registered (no store price), and every purchase ends failed, unpaid; nothing is ever owned.
 using System;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using UnityEngine;
-
-// Game.Tests is the test project; Tests is the name the dev harness builds it under.
-[assembly: InternalsVisibleTo("Game.Tests")]
-[assembly: InternalsVisibleTo("Tests")]
 
 public enum UM_InAppType
 {
@@ -55,8 +49,7 @@ public class UM_PurchaseResult
 
 public class UM_InAppPurchaseManager
 {
-    /// <summary>Google Play billing's answer codes: OK, and the general error a failed payment gets.</summary>
-    const int ResultOk = 0;
+    /// <summary>Google Play billing's answer code for the general error a failed payment gets.</summary>
     const int ResultError = 6;
 
     public static readonly List<UM_InAppProduct> InAppProducts = new List<UM_InAppProduct>();
@@ -70,10 +63,6 @@ public class UM_InAppPurchaseManager
 
     public event Action<UM_BillingConnectionResult> OnServiceConnected;
     public event Action<UM_PurchaseResult> OnPurchaseFinished;
-
-    /// <summary>Bought and not yet consumed, by sku.</summary>
-    readonly Dictionary<string, GooglePurchaseTemplate> owned = new Dictionary<string, GooglePurchaseTemplate>();
-    bool payNextPurchase;
 
     UM_InAppPurchaseManager()
     {
@@ -93,56 +82,24 @@ public class UM_InAppPurchaseManager
             product = new UM_InAppProduct { id = productId };
 
         UM_PurchaseResult result = new UM_PurchaseResult { product = product, ResponceCode = ResultError };
-        if (payNextPurchase)
-        {
-            payNextPurchase = false;
-            string orderId = "TEST." + Guid.NewGuid().ToString("N");
-            GooglePurchaseTemplate purchase = new GooglePurchaseTemplate
-            {
-                SKU = productId,
-                OrderId = orderId,
-                OriginalJson = "{\"orderId\":\"" + orderId + "\",\"productId\":\"" + productId + "\"}",
-                Signature = string.Empty,
-            };
-            owned[productId] = purchase;
-            result.isSuccess = true;
-            result.ResponceCode = ResultOk;
-            result.Google_PurchaseInfo = purchase;
-        }
-        Debug.Log("Billing: purchase of " + productId + (result.isSuccess ? " paid by the test" : " failed, unpaid"));
+        Debug.Log("Billing: purchase of " + productId + " failed, unpaid");
         if (OnPurchaseFinished != null)
             OnPurchaseFinished(result);
     }
 
     public bool IsProductPurchased(string productId)
     {
-        return productId != null && owned.ContainsKey(productId);
+        return false;
     }
 
-    /// <summary>Uses up an owned product; one that is not owned cannot be consumed.</summary>
+    /// <summary>Nothing is owned, so nothing can be consumed.</summary>
     public void Consume(string productId)
     {
-        GooglePurchaseTemplate purchase;
-        BillingResult result = new BillingResult();
-        if (productId != null && owned.TryGetValue(productId, out purchase))
-        {
-            owned.Remove(productId);
-            result.IsSuccess = true;
-            result.Purchase = purchase;
-        }
-        AndroidInAppPurchaseManager.RaiseProductConsumed(result);
-    }
-
-    /// <summary>For tests only: the next purchase is paid.</summary>
-    internal static void PayNextPurchaseForTest()
-    {
-        instance.payNextPurchase = true;
+        AndroidInAppPurchaseManager.RaiseProductConsumed(new BillingResult());
     }
 
     void Reset()
     {
-        payNextPurchase = false;
-        owned.Clear();
         InAppProducts.Clear();
         OnServiceConnected = null;
         OnPurchaseFinished = null;

@@ -16,7 +16,17 @@ public class BoardTests
         var camera = new GameObject("Main Camera");
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
+        EngineLoop.Placeholder("UserProfile", typeof(UserProfile));
         UserProfile.SetCurrentLevel(level);
+        // The screens a level start spawns are absent prefabs: the GamePlay screen carries
+        // GamePlayUI with the board's input and sounds, and the art lists they read by position (a
+        // chain line per candy colour, the sugar crush stars, a clip per chain length up to 11);
+        // the level objective popup carries LevelObjective.
+        GameObject screen = AbsentPrefab(Singleton<StackManager>.Instance.UIScreensContainer, "GamePlay", typeof(GamePlayUI), typeof(GamePlayInput), typeof(GamePlaySounds));
+        Blanks(screen.GetComponent<GamePlayUI>().DragSprite, 7);
+        Blanks(screen.GetComponent<GamePlayUI>().sugarCrushStars, 8);
+        Blanks(screen.GetComponent<GamePlaySounds>().CandyCountSounds, 11);
+        AbsentPrefab((PrefabContainer)Resources.Load("Scriptables/LevelObjectivePrefabContainer"), "Level-Objective-00", typeof(LevelObjective));
         Singleton<StackManager>.Instance.SpawnUIScreen("GamePlay", true, 1.5f, true);
         GameObject panel = GamePlayUI.instance.GamePlayRootPanel;
         panel.AddComponent<GameProcess>();
@@ -25,6 +35,22 @@ public class BoardTests
         panel.AddComponent<MatchIndicator>();
         EngineLoop.RunUntil(() => InputController.canInput && GamePlay.instance.totalUsebleBlockList.Count > 0, 20f);
         return GamePlay.instance;
+    }
+
+    // Lists in the container, under the name the game spawns it by, the prefab the absent asset
+    // would be: an unspawned placeholder (the stand-in's blank prefab) carrying these components.
+    static GameObject AbsentPrefab(PrefabContainer container, string name, params System.Type[] components)
+    {
+        GameObject prefab = Resources.Load<GameObject>("Prefabs/" + components[0].Name);
+        prefab.name = name;
+        foreach (var c in components.Skip(1)) prefab.AddComponent(c);
+        container.prefabs.Add(prefab);
+        return prefab;
+    }
+
+    static void Blanks<T>(List<T> list, int count) where T : Object
+    {
+        for (int i = 1; i <= count; i++) list.Add(Resources.Load<T>("Art/" + typeof(T).Name + i));
     }
 
     static void Paint(BlockManager b, int colour)
@@ -66,27 +92,27 @@ public class BoardTests
     [Fact]
     public void LevelFromXmlBuildsItsBoard()
     {
-        GamePlay play = StartLevel(1);
+        GamePlay play = StartLevel(3);
 
-        Assert.Equal(6, play._BlockList.Count);
-        Assert.All(play._BlockList, row => Assert.Equal(6, row.Count));
-        Assert.Equal(36, play.totalUsebleBlockList.Count);
+        Assert.Equal(8, play._BlockList.Count);
+        Assert.All(play._BlockList, row => Assert.Equal(8, row.Count));
+        Assert.Equal(64, play.totalUsebleBlockList.Count);
         Assert.All(play.totalUsebleBlockList, b =>
         {
             Assert.Equal(b._RowID + "_" + b._ColumnID, b._Block.name);
-            Assert.Matches("^Candy_[1-4]$", b._Candy.name);
+            Assert.Matches("^Candy_[1-5]$", b._Candy.name);
         });
         Assert.Same(play._BlockList[1][0], play._BlockList[0][0]._DownAdjacentBlock);
         Assert.Same(play._BlockList[1][1], play._BlockList[0][0]._RightDownAdjacentBlock);
-        Assert.Equal(20, GamePlayUI.instance.moveCount);
-        Assert.Equal(1000, play.targetScore);
+        Assert.Equal(25, GamePlayUI.instance.moveCount);
+        Assert.Equal(2500, play.targetScore);
         Assert.True(play.objectives[0]);
     }
 
     [Fact]
     public void ChainOfThreeIsRemovedScoredRefilledAndUsesAMove()
     {
-        GamePlay play = StartLevel(1);
+        GamePlay play = StartLevel(3);
         PaintNoMatches(play);
         var chain = new[] { play._BlockList[5][0], play._BlockList[5][1], play._BlockList[4][2] };
         foreach (var b in chain) Paint(b, 1);
@@ -97,7 +123,7 @@ public class BoardTests
         EngineLoop.RunUntil(() => InputController.canInput, 10f);
 
         Assert.True(play.levelScore > score);
-        Assert.Equal(19, GamePlayUI.instance.moveCount);
+        Assert.Equal(24, GamePlayUI.instance.moveCount);
         Assert.All(play.totalUsebleBlockList, b => Assert.NotNull(b._Candy));
         Assert.All(chain, b => Assert.DoesNotContain(b._Candy, oldCandies));
     }
@@ -105,7 +131,7 @@ public class BoardTests
     [Fact]
     public void ChainOfTwoMatchesNothingAndGoesBack()
     {
-        GamePlay play = StartLevel(1);
+        GamePlay play = StartLevel(3);
         PaintNoMatches(play);
         var pair = new[] { play._BlockList[5][0], play._BlockList[5][1] };
         foreach (var b in pair) Paint(b, 1);
@@ -114,7 +140,7 @@ public class BoardTests
         Drag(pair);
         EngineLoop.RunUntil(() => InputController.canInput, 10f);
 
-        Assert.Equal(20, GamePlayUI.instance.moveCount);
+        Assert.Equal(25, GamePlayUI.instance.moveCount);
         Assert.Equal(candies, play.totalUsebleBlockList.Select(b => b._Candy).ToList());
         Assert.Equal(0, play.levelScore);
     }
@@ -122,7 +148,7 @@ public class BoardTests
     [Fact]
     public void RunningOutOfMovesFailsTheLevel()
     {
-        GamePlay play = StartLevel(1);
+        GamePlay play = StartLevel(3);
         play.targetScore = int.MaxValue;
         GamePlayUI.instance.moveCount = 1;
         PaintNoMatches(play);
@@ -140,7 +166,7 @@ public class BoardTests
     [Fact]
     public void ReachingTheTargetCompletesTheLevel()
     {
-        GamePlay play = StartLevel(1);
+        GamePlay play = StartLevel(3);
         play.targetScore = 1;
         PaintNoMatches(play);
         var chain = new[] { play._BlockList[5][0], play._BlockList[5][1], play._BlockList[5][2] };

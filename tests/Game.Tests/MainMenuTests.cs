@@ -7,9 +7,7 @@ using Xunit;
 // play button, and a press of it spawns the next screen through StackManager.
 public class MainMenuTests
 {
-    // Builds the scenes as the host does, a root for each object that starts the scene: the main
-    // menu (named "MainMenu", the name the game looks for on the stack), the player's profile and
-    // the "Cameras" object whose loader tells the menu when the data is loaded.
+    // Starts the program as the host does, from the loading scene.
     static MainScene StartGame()
     {
         EngineLoop.Reset();
@@ -17,16 +15,7 @@ public class MainMenuTests
         // The language check of a first start asks the Android plugin for the country, which is not
         // here; the player has started the game before (but has not played yet).
         PlayerPrefs.SetInt("systemLanguageOnLaunch", 1);
-        EngineLoop.SceneBuilder = scene =>
-        {
-            if (scene == "LoadingScene") EngineLoop.Placeholder(scene, typeof(Loading), typeof(LoadingScreen));
-            if (scene == "MainScene")
-            {
-                EngineLoop.Placeholder("MainMenu", typeof(MainScene));
-                EngineLoop.Placeholder("UserProfile", typeof(UserProfile));
-                EngineLoop.Placeholder("Cameras", typeof(MainMenuDataLoadAsync));
-            }
-        };
+        EngineLoop.SceneBuilder = Scenes.Build;
         SceneManager.LoadScene("LoadingScene");
         Assert.True(EngineLoop.RunUntil(() => Object.FindObjectOfType<MainScene>() != null, 10f));
         MainScene menu = Object.FindObjectOfType<MainScene>();

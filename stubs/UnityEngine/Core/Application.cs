@@ -23,8 +23,10 @@ namespace UnityEngine
         public static string identifier => "com.DefaultCompany.Game";
         public static SystemLanguage systemLanguage => SystemLanguage.English;
         public static int targetFrameRate { get; set; } = -1;
-        // There is no network here.
-        public static NetworkReachability internetReachability => NetworkReachability.NotReachable;
+        // There is no network here. NOT Unity's API: a test may set it (Unity's is read-only) to run the
+        // code's online branches; EngineLoop.Reset puts it back.
+        public static NetworkReachability internetReachability { get; set; }
+        static Application() { EngineLoop.Resetting += () => internetReachability = NetworkReachability.NotReachable; }
 
         public static void OpenURL(string url) => Debug.Log("Application.OpenURL: " + url);
 
