@@ -573,8 +573,9 @@ public partial class GamePlay : MonoBehaviour
                         }
                     }
                     // This is a separate if, not an else. A block that just handed its candy down
-                    // is still checked here as a blocker for the holes queued above it.
-                    if (_block._BlockType == Mathf.Clamp(_block._BlockType, 1, 41) || _block._BlockType == Mathf.Clamp(_block._BlockType, 91, 93) || _block._BlockType == Mathf.Clamp(_block._BlockType, 52, 57) || blockInStick || _block._Candy.tag == "32" || _block._Candy.tag == "23" || _block._Candy.tag == "15" || _block._Candy.tag == "36" || _block._Candy.tag == "30" || _block._Candy.tag == "21" || _block._Candy.tag == "18")
+                    // is still checked here as a blocker for the holes queued above it, by its type
+                    // and stick only, as it holds no candy now.
+                    if (_block._BlockType == Mathf.Clamp(_block._BlockType, 1, 41) || _block._BlockType == Mathf.Clamp(_block._BlockType, 91, 93) || _block._BlockType == Mathf.Clamp(_block._BlockType, 52, 57) || blockInStick || _block._Candy != null && (_block._Candy.tag == "32" || _block._Candy.tag == "23" || _block._Candy.tag == "15" || _block._Candy.tag == "36" || _block._Candy.tag == "30" || _block._Candy.tag == "21" || _block._Candy.tag == "18"))
                     {
                         if (!princess && !TreePlace || blockInStick)
                         {
@@ -734,7 +735,7 @@ public partial class GamePlay : MonoBehaviour
                             }
                         }
                     }
-                    if (_block._BlockType == Mathf.Clamp(_block._BlockType, 1, 41) || _block._BlockType == Mathf.Clamp(_block._BlockType, 91, 93) || _block._BlockType == Mathf.Clamp(_block._BlockType, 52, 57) || blockInStick || _block._Candy.tag == "32" || _block._Candy.tag == "8" || _block._Candy.tag == "23" || _block._Candy.tag == "15" || _block._Candy.tag == "36" || _block._Candy.tag == "30" || _block._Candy.tag == "21" || _block._Candy.tag == "40" || _block._Candy.tag == "18")
+                    if (_block._BlockType == Mathf.Clamp(_block._BlockType, 1, 41) || _block._BlockType == Mathf.Clamp(_block._BlockType, 91, 93) || _block._BlockType == Mathf.Clamp(_block._BlockType, 52, 57) || blockInStick || _block._Candy != null && (_block._Candy.tag == "32" || _block._Candy.tag == "8" || _block._Candy.tag == "23" || _block._Candy.tag == "15" || _block._Candy.tag == "36" || _block._Candy.tag == "30" || _block._Candy.tag == "21" || _block._Candy.tag == "40" || _block._Candy.tag == "18"))
                     {
                         if (!princess && !TreePlace || blockInStick)
                         {

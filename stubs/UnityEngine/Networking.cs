@@ -1,8 +1,8 @@
 // Stand-in for UnityEngine.WWW and WWWForm: real requests through HttpClient (a GET, or a form POST),
 // with a five-second timeout; a file:// URL reads the file. A coroutine that yields a WWW waits until
 // it is done. Failures end in the error path as in Unity (error set, text empty). A URL whose host is
-// a literal IP address is not requested (no run may call a fixed address named in the code): it ends
-// in the error path at once.
+// a literal IP address (a fixed server address named in the code) goes to this machine instead, the
+// host set in WWW.FixedAddressHost (not Unity's API), where no such server runs.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -40,6 +40,8 @@ namespace UnityEngine
             task = Fetch(url, form);
         }
 
+        public static string FixedAddressHost = "127.0.0.1";
+
         async Task Fetch(string url, WWWForm form)
         {
             try
@@ -50,11 +52,8 @@ namespace UnityEngine
                     body = File.ReadAllBytes(uri.LocalPath);
                     return;
                 }
-                if (IPAddress.TryParse(uri.Host, out _))
-                {
-                    _error = "Cannot connect to destination host";
-                    return;
-                }
+                if (IPAddress.TryParse(uri.Host, out var ip) && !IPAddress.IsLoopback(ip))
+                    uri = new UriBuilder(uri) { Host = FixedAddressHost }.Uri;
                 using var response = form == null ? await client.GetAsync(uri) : await client.PostAsync(uri, form.Content());
                 foreach (var h in response.Headers.Concat(response.Content.Headers))
                     headers[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);

@@ -6,6 +6,8 @@ using Xunit;
 
 // The board game: a level read from its XML builds the board; the player links candies of one
 // colour by dragging across them (GamePlayInput), and GamePlay removes, scores and refills them.
+// The tests play level 3: level 1 opens with its looping video tutorial (VideoMatch4), which
+// pauses the game until the player closes it.
 public class BoardTests
 {
     // Starts level `level` the way EpisodeScreen does: the GamePlay screen is spawned and the four
@@ -17,15 +19,19 @@ public class BoardTests
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
         EngineLoop.Placeholder("UserProfile", typeof(UserProfile));
+        EngineLoop.Placeholder("ParticleSpawner", typeof(ParticleSpawner));
         UserProfile.SetCurrentLevel(level);
         // The screens a level start spawns are absent prefabs: the GamePlay screen carries
         // GamePlayUI with the board's input and sounds, and the art lists they read by position (a
         // chain line per candy colour, the sugar crush stars, a clip per chain length up to 11);
         // the level objective popup carries LevelObjective.
         GameObject screen = AbsentPrefab(Singleton<StackManager>.Instance.UIScreensContainer, "GamePlay", typeof(GamePlayUI), typeof(GamePlayInput), typeof(GamePlaySounds));
-        Blanks(screen.GetComponent<GamePlayUI>().DragSprite, 7);
-        Blanks(screen.GetComponent<GamePlayUI>().sugarCrushStars, 8);
+        GamePlayUI ui = screen.GetComponent<GamePlayUI>();
+        Blanks(ui.DragSprite, 7);
+        Blanks(ui.sugarCrushStars, 8);
         Blanks(screen.GetComponent<GamePlaySounds>().CandyCountSounds, 11);
+        // The characters are spawned by the level; the prefab holds none.
+        ui.FairyCharacter = ui.RabbitCharacter = ui.Rabbit_Cat_Character = ui.CatCharacter = ui.BossCharacter = ui.ParrotCharacter = null;
         AbsentPrefab((PrefabContainer)Resources.Load("Scriptables/LevelObjectivePrefabContainer"), "Level-Objective-00", typeof(LevelObjective));
         Singleton<StackManager>.Instance.SpawnUIScreen("GamePlay", true, 1.5f, true);
         GameObject panel = GamePlayUI.instance.GamePlayRootPanel;
@@ -33,7 +39,7 @@ public class BoardTests
         panel.AddComponent<GamePlay>();
         panel.AddComponent<LevelReader>();
         panel.AddComponent<MatchIndicator>();
-        EngineLoop.RunUntil(() => InputController.canInput && GamePlay.instance.totalUsebleBlockList.Count > 0, 20f);
+        EngineLoop.RunUntil(() => InputController.canInput && !GamePlayUI.instance.isHelpOnScreen, 20f);
         return GamePlay.instance;
     }
 
@@ -58,8 +64,8 @@ public class BoardTests
         b._Candy.name = "Candy_" + colour;
     }
 
-    // Paints the board in stripes of colours 2 to 4 so no chain of three exists, except what a
-    // test paints itself.
+    // Paints the board in colours 2 to 4 so no two neighbours in a row or a column share a colour
+    // (only the down-right diagonals do); the tests paint their chain in colour 1.
     static void PaintNoMatches(GamePlay play)
     {
         foreach (var row in play._BlockList)
@@ -109,12 +115,14 @@ public class BoardTests
         Assert.True(play.objectives[0]);
     }
 
+    // A straight chain: the stand-in's colliders are unit squares, wider than a cell, so a
+    // diagonal drag meets a side neighbour's collider before the diagonal one.
     [Fact]
     public void ChainOfThreeIsRemovedScoredRefilledAndUsesAMove()
     {
         GamePlay play = StartLevel(3);
         PaintNoMatches(play);
-        var chain = new[] { play._BlockList[5][0], play._BlockList[5][1], play._BlockList[4][2] };
+        var chain = new[] { play._BlockList[5][0], play._BlockList[5][1], play._BlockList[5][2] };
         foreach (var b in chain) Paint(b, 1);
         var oldCandies = chain.Select(b => b._Candy).ToList();
         int score = play.levelScore;
