@@ -23,7 +23,7 @@ public class CommonPopup_episodeClaim : MonoBehaviour {
 
         // The prefs keys are written with this exact spelling, so keep it unchanged to read saved
         // data.
-        PlayerPrefs.SetInt("EpisdoeCompleteReward_" + _episodeNo + "_", 0);
+        PlayerPrefs.SetInt("EpisdoeCompleteReward_" + _episodeNo, 0);
         // -1 means no reward type is stored yet; an existing value is kept, so the first type
         // recorded per episode stays.
         if (PlayerPrefs.GetInt("EpisdoeCompleteReward_" + _episodeNo + "_RewardType", -1) == -1)

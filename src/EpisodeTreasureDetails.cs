@@ -124,12 +124,12 @@ public class EpisodeTreasureDetails : MonoBehaviour
 		// for the newest unlocked episode has run.
 		if (PlayerPrefs.GetInt ("introOverForEpisode", 0) == CurrentUnlockedEpisode) {
 			if (EpisodeScreenManager.instance.EpisodeData._currentEpisodeNumber == CurrentUnlockedEpisode) {
-				if (PlayerPrefs.GetInt ("EpisdoeCompleteReward_" + EpisodeScreenManager.instance.EpisodeData._currentEpisodeNumber + "_", -1) < 1) {
+				if (PlayerPrefs.GetInt ("EpisdoeCompleteReward_" + EpisodeScreenManager.instance.EpisodeData._currentEpisodeNumber, -1) < 1) {
 					DisplayTreasureBox (true);
 				}
 			}
 		} else if (EpisodeScreenManager.instance.EpisodeData._currentEpisodeNumber < CurrentUnlockedEpisode) {
-			if (PlayerPrefs.GetInt ("EpisdoeCompleteReward_" + EpisodeScreenManager.instance.EpisodeData._currentEpisodeNumber + "_", -1) < 1) {
+			if (PlayerPrefs.GetInt ("EpisdoeCompleteReward_" + EpisodeScreenManager.instance.EpisodeData._currentEpisodeNumber, -1) < 1) {
 				DisplayTreasureBox (false);
 			} else {
 				foreach (Transform child in this.transform) {
@@ -405,7 +405,7 @@ public class EpisodeTreasureDetails : MonoBehaviour
 
 			} else if (episodeNo > EpisodeScreenManager.instance.EpisodeData._currentEpisodeNumber) {
 				// Earlier episodes open only while their reward is unclaimed (the key is below 1).
-				if (PlayerPrefs.GetInt ("EpisdoeCompleteReward_" + EpisodeScreenManager.instance.EpisodeData._currentEpisodeNumber + "_", -1) < 1) {
+				if (PlayerPrefs.GetInt ("EpisdoeCompleteReward_" + EpisodeScreenManager.instance.EpisodeData._currentEpisodeNumber, -1) < 1) {
 
 					if (UserProfile.instance.isInternetAvailable ()) {
 

@@ -131,19 +131,22 @@ public static class ExtentionMenthods
     }
 
     /// <summary>
-    /// The window leaves the screen: it plays its despawn (WindowTransition) and is hidden. Its place
-    /// on the StackManager's stack is left as it is.
+    /// The window leaves the screen: it plays its despawn (WindowTransition). Its place on the
+    /// StackManager's stack is left as it is; a window still on the stack stays active, so what it
+    /// runs goes on (BoostScreen.StartGame waits 0.8 s after this before it starts the level), and
+    /// the stack hides it once the next screen covers it. Any other window is hidden.
     /// </summary>
     public static void OnWindowDepawned(this GameObject window)
     {
+        Action hide = () => { if (!StackManager.Instance.GameWindowStack.Contains(window)) window.SetActive(false); };
         WindowTransition transition = window.GetComponent<WindowTransition>();
         if (transition != null)
         {
-            transition.Despawn(() => window.SetActive(false));
+            transition.Despawn(hide);
         }
         else
         {
-            window.SetActive(false);
+            hide();
         }
     }
 }

@@ -8,7 +8,8 @@ using UnityEngine;
 /// Runs one level on the gameplay panel: builds the board that LevelReader read (blocks, candies,
 /// sticks and the pool of spare candies), answers which block a touched object is, carries out
 /// the boosters and single taps that GamePlayInput hands over, and opens the result once GamePlay
-/// has finished the level. The matching itself is GamePlay's.
+/// has finished the level. The matching itself is GamePlay's. The instance stays set after the
+/// level's components are destroyed: the level complete screen reads the score from it.
 /// </summary>
 public class GameProcess : MonoBehaviour
 {
@@ -67,14 +68,6 @@ public class GameProcess : MonoBehaviour
 	void Awake()
 	{
 		instance = this;
-	}
-
-	void OnDestroy()
-	{
-		if (instance == this)
-		{
-			instance = null;
-		}
 	}
 
 	void Start()
@@ -344,46 +337,90 @@ public class GameProcess : MonoBehaviour
 		MatchIndicator.instance.StopHint();
 	}
 
+	/// <summary>
+	/// True when the player holds the booster; otherwise its purchase popup opens.
+	/// </summary>
+	bool OwnsPower(int powerId)
+	{
+		if (UserProfile.instance.GetPowerCount(powerId) > 0)
+		{
+			return true;
+		}
+		GameObject popup = Singleton<StackManager>.Instance.SpawnUIScreen("PowerPurchase_Gameplay", false, 0.5f, true);
+		if (popup != null)
+		{
+			popup.GetComponent<PowerPurchase_Gameplay>().Power_Id = powerId;
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// Uses up one of the booster once it has gone off (a tutorial's booster is free).
+	/// </summary>
+	void UsePower(int powerId)
+	{
+		if (!powerForHelp)
+		{
+			UserProfile.instance.SetPowerCount(powerId, UserProfile.instance.GetPowerCount(powerId) - 1, powerId < 3);
+			GamePlayUI.instance.setGamePowerTextCount(powerId);
+		}
+	}
+
 	public void TriggerSwapPower()
 	{
-		StartPower();
-		swapOnce = true;
+		if (OwnsPower(2))
+		{
+			StartPower();
+			swapOnce = true;
+		}
 	}
 
 	public void TriggerSwapPowerForHelp()
 	{
-		TriggerSwapPower();
+		StartPower();
+		swapOnce = true;
 		powerForHelp = true;
 	}
 
 	public void TriggerHammerPower()
 	{
-		StartPower();
-		hammerPower = true;
+		if (OwnsPower(1))
+		{
+			StartPower();
+			hammerPower = true;
+		}
 	}
 
 	public void TriggerHammerPowerHelp()
 	{
-		TriggerHammerPower();
+		StartPower();
+		hammerPower = true;
 		powerForHelp = true;
 	}
 
 	public void TriggerBombPower()
 	{
-		StartPower();
-		BombPowerOn = true;
+		if (OwnsPower(3))
+		{
+			StartPower();
+			BombPowerOn = true;
+		}
 	}
 
 	public void TriggerBombPowerForHelp()
 	{
-		TriggerBombPower();
+		StartPower();
+		BombPowerOn = true;
 		powerForHelp = true;
 	}
 
 	public void TriggerHorizontalStripe()
 	{
-		StartPower();
-		HorizontalStripeOn = true;
+		if (OwnsPower(4))
+		{
+			StartPower();
+			HorizontalStripeOn = true;
+		}
 	}
 
 	static bool HoldsCandy(BlockManager b)
@@ -415,6 +452,7 @@ public class GameProcess : MonoBehaviour
 			swapFirstBlock = b;
 			yield break;
 		}
+		UsePower(2);
 		EndPower();
 		yield return StartCoroutine(GamePlay.instance.ReplaceTheseCandiesBySwapPower(first, b));
 	}
@@ -429,6 +467,7 @@ public class GameProcess : MonoBehaviour
 		{
 			yield break;
 		}
+		UsePower(1);
 		EndPower();
 		Singleton<InputController>.Instance.DisableInput();
 		GamePlay play = GamePlay.instance;
@@ -447,8 +486,11 @@ public class GameProcess : MonoBehaviour
 		{
 			yield break;
 		}
+		UsePower(3);
 		EndPower();
 		yield return StartCoroutine(GamePlay.instance.OnBombBlastPower(b));
+		yield return StartCoroutine(GamePlay.instance.UpdateMatchBlocks());
+		yield return StartCoroutine(GamePlay.instance.CheckAllAffectedColumns(false));
 	}
 
 	/// <summary>
@@ -461,8 +503,11 @@ public class GameProcess : MonoBehaviour
 		{
 			yield break;
 		}
+		UsePower(4);
 		EndPower();
 		yield return StartCoroutine(GamePlay.instance.OnHorizontalStripePower(b));
+		yield return StartCoroutine(GamePlay.instance.UpdateMatchBlocks());
+		yield return StartCoroutine(GamePlay.instance.CheckAllAffectedColumns(false));
 	}
 
 	/// <summary>
@@ -487,7 +532,7 @@ public class GameProcess : MonoBehaviour
 
 	/// <summary>
 	/// Opens the level's result once GamePlay has settled it: the level complete screen after the
-	/// final sugar crush, or the rescue offer when the moves or time ran out with objectives left
+	/// final sugar crush (the stars and score recorded first), or the rescue offer when the moves or time ran out with objectives left
 	/// (declining it fails the level).
 	/// </summary>
 	void Update()
@@ -501,7 +546,17 @@ public class GameProcess : MonoBehaviour
 		{
 			levelResultCalled = true;
 			TotalLevelScore = play.levelScore;
-			GamePlayUI.instance.StartCoroutine("LevelCompleteAnimation", UserProfile.instance.GetLevelData(UserProfile.CurrentLevel));
+			// The screen shows this result (the stars the score reached); the profile keeps the
+			// level's best. Coins are paid only for stars above those held before, and the screen
+			// shows a new best when the score beats the old one.
+			LevelData best = UserProfile.instance.GetLevelData(UserProfile.CurrentLevel);
+			GamePlayUI.instance.InitialLevelStar = best.LevelStar;
+			isHighScore = TotalLevelScore > best.LevelScore;
+			LevelData level = best.Copy();
+			level.LevelStar = play.starsInLevel;
+			level.LevelScore = TotalLevelScore;
+			UserProfile.instance.UpdateLevelData(level.Copy());
+			GamePlayUI.instance.StartCoroutine("LevelCompleteAnimation", level);
 		}
 		else if (play.gameOver)
 		{

@@ -72,4 +72,12 @@ public class LevelData
     [DynamoDBProperty] public int PurchaseCount;
     [DynamoDBProperty] public int ShopOpenCount;
     [DynamoDBProperty] public int DifficultyBy;
+
+    /// <summary>
+    /// A separate record with the same values (GameProcess: one level's result beside its best).
+    /// </summary>
+    public LevelData Copy()
+    {
+        return (LevelData)MemberwiseClone();
+    }
 }

@@ -18,7 +18,7 @@ public class LevelSelector : MonoBehaviour
     private void OnEnable()
     {
         // A stored LevelName takes priority over CurrentLevel.
-        if (UserProfile.LevelName != null)
+        if (UserProfile.LevelName != string.Empty)
         {
             this.inputLevelNo.text = UserProfile.LevelName; 
         }

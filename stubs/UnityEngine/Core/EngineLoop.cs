@@ -124,6 +124,10 @@ namespace UnityEngine
 
         public static void Reset()
         {
+            // Live objects go as when their scene is unloaded (OnDisable, OnDestroy), so none of them
+            // stays subscribed to a static event into the next test.
+            foreach (var root in sceneObjects.Where(g => g.transform.parent == null).ToList())
+                Object.DestroyNow(root);
             Resetting?.Invoke();
             foreach (var go in sceneObjects)
             {

@@ -1,0 +1,236 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using LannoLin.Controllers;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// Boosters. Before a level the BoostScreen lets the player pick the boosters he holds (ids 7 to 12 in
+// the profile); play starts the level with the picked ones placed on the board and one of each taken.
+// In the level the power panel arms a power (1 hammer, 2 swap, 3 bomb, 4 horizontal stripe) that the
+// next tap on a candy sets off, using one up. The tests play level 3 (plain 8x8 board) as a player who
+// has reached level 40, so boosters 7, 9, 11 and 12 are unlocked.
+public class BoosterTests : IDisposable
+{
+    // The next test finds a new install.
+    public void Dispose()
+    {
+        EngineLoop.Reset();
+        foreach (string file in Directory.GetFiles(Application.persistentDataPath))
+            File.Delete(file);
+    }
+    static GameObject AbsentPrefab(PrefabContainer container, string name, params System.Type[] components)
+    {
+        GameObject prefab = Resources.Load<GameObject>("Prefabs/" + components[0].Name);
+        prefab.name = name;
+        foreach (var c in components.Skip(1)) prefab.AddComponent(c);
+        container.prefabs.Add(prefab);
+        return prefab;
+    }
+
+    static void Blanks<T>(List<T> list, int count) where T : UnityEngine.Object
+    {
+        for (int i = 1; i <= count; i++) list.Add(Resources.Load<T>("Art/" + typeof(T).Name + i));
+    }
+
+    // Opens the BoostScreen of level 3 as the map does, for a player online who has reached level
+    // `lastUnlocked` and holds `owned` of booster `powerId`. The map scene holds LevelSymbolGetter; the
+    // GamePlay screen and the objective popup are absent prefabs, supplied as in BoardTests (with
+    // the butterflies that fly over a level after 15 s).
+    static BoostScreen OpenBoostScreen(int powerId, int owned, int lastUnlocked = 40)
+    {
+        new BoosterTests().Dispose();
+        var camera = new GameObject("Main Camera");
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+        EngineLoop.Placeholder("UserProfile", typeof(UserProfile));
+        EngineLoop.Placeholder("ParticleSpawner", typeof(ParticleSpawner));
+        EngineLoop.Placeholder("LevelSymbolGetter", typeof(LevelSymbolGetter));
+        EngineLoop.Run(1f);
+        InputController.Instance.EnableInput();
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        UserProfile.SetLastUnlokedLevel(lastUnlocked);
+        UserProfile.SetCurrentLevel(3);
+        UserProfile.instance.CreatenodeWithDefaultValue(3);
+        UserProfile.instance.SetPowerCount(powerId, owned);
+        GameObject screen = AbsentPrefab(Singleton<StackManager>.Instance.UIScreensContainer, "GamePlay", typeof(GamePlayUI), typeof(GamePlayInput), typeof(GamePlaySounds));
+        GamePlayUI ui = screen.GetComponent<GamePlayUI>();
+        Blanks(ui.DragSprite, 7);
+        Blanks(ui.sugarCrushStars, 8);
+        Blanks(ui.butterFlySprites, 3);
+        Blanks(screen.GetComponent<GamePlaySounds>().CandyCountSounds, 11);
+        ui.FairyCharacter = ui.RabbitCharacter = ui.Rabbit_Cat_Character = ui.CatCharacter = ui.BossCharacter = ui.ParrotCharacter = null;
+        AbsentPrefab((PrefabContainer)Resources.Load("Scriptables/LevelObjectivePrefabContainer"), "Level-Objective-00", typeof(LevelObjective));
+        GameObject boost = Singleton<StackManager>.Instance.SpawnUIScreen("BoostScreen", false, true);
+        EngineLoop.Run(2f);
+        return boost.GetComponent<BoostScreen>();
+    }
+
+    // The play button, then the level's intro until the board takes input.
+    static GamePlay Play(BoostScreen boost)
+    {
+        boost.OnPlayButtonPressed(new GameObject("btn-play").AddComponent<Button>());
+        Assert.True(EngineLoop.RunUntil(() => GamePlay.instance != null, 5f));
+        Assert.True(EngineLoop.RunUntil(() => InputController.canInput && !GamePlayUI.instance.isHelpOnScreen, 20f));
+        return GamePlay.instance;
+    }
+
+    // A level started with no booster picked, the player holding `owned` of in-game power `powerId`
+    // (unlocked); the board painted so that nothing matches.
+    static GamePlay StartLevel(int powerId, int owned)
+    {
+        GamePlay play = Play(OpenBoostScreen(powerId, owned));
+        PlayerPrefs.SetInt("Power_" + powerId + "_Status", 1);
+        foreach (var b in play.totalUsebleBlockList)
+            b._Candy.name = "Candy_" + (2 + (b._RowID + 2 * b._ColumnID) % 3);
+        return play;
+    }
+
+    static void PressPower(int powerId)
+    {
+        GamePlayUI.instance.OnPowerSelected(GamePlayUI.instance.PowerPanel.transform.Find("Power-" + powerId));
+        EngineLoop.Run(0.6f);
+    }
+
+    static void Tap(BlockManager b)
+    {
+        Camera cam = Camera.main;
+        Vector3 p = b._Block.position - cam.transform.position;
+        float h = cam.orthographicSize, w = h * Screen.width / Screen.height;
+        Vector3 point = new Vector3((p.x / w + 1) / 2 * Screen.width, (p.y / h + 1) / 2 * Screen.height, 0);
+        Input.SetMouse(point, true);
+        EngineLoop.Tick(1 / 30f);
+        Input.SetMouse(point, false);
+        EngineLoop.Tick(1 / 30f);
+        EngineLoop.Run(5f);
+    }
+
+    // Marks a candy so the test sees whether the board removed it: a removed candy is put away
+    // (deactivated) in the pool the board refills from, and may come back from there as a new one.
+    class Removal : MonoBehaviour
+    {
+        public bool removed;
+        void OnDisable() => removed = true;
+    }
+
+    static Removal Watch(BlockManager b) => b._Candy.AddComponent<Removal>();
+
+    [Fact]
+    public void PickedBoosterIsPlacedOnTheBoardAndUsedUp()
+    {
+        BoostScreen boost = OpenBoostScreen(7, 2);
+
+        boost.OnPowerClick(7);
+        GamePlay play = Play(boost);
+
+        Assert.Single(play.totalUsebleBlockList, b => b._Candy.tag == "4");
+        Assert.Equal(1, UserProfile.instance.GetPowerCount(7));
+    }
+
+    [Fact]
+    public void HammerRemovesTheTappedCandyAndUsesOneUp()
+    {
+        GamePlay play = StartLevel(1, 2);
+        BlockManager target = play._BlockList[7][3];
+        var others = play.totalUsebleBlockList.Where(b => b != target).Select(Watch).ToList();
+        Removal hit = Watch(target);
+
+        PressPower(1);
+        Tap(target);
+
+        Assert.True(hit.removed);
+        Assert.All(others, c => Assert.False(c.removed));
+        Assert.Equal(1, UserProfile.instance.GetPowerCount(1));
+        Assert.Equal(25, GamePlayUI.instance.moveCount);
+    }
+
+    // A second tap on a picked booster puts it back: nothing is placed and the player keeps it.
+    [Fact]
+    public void BoosterTappedTwiceIsNeitherPlacedNorUsed()
+    {
+        BoostScreen boost = OpenBoostScreen(7, 2);
+
+        boost.OnPowerClick(7);
+        boost.OnPowerClick(7);
+        GamePlay play = Play(boost);
+
+        Assert.All(play.totalUsebleBlockList, b => Assert.Equal("0", b._Candy.tag));
+        Assert.Equal(2, UserProfile.instance.GetPowerCount(7));
+    }
+
+    // A booster the player holds none of opens its purchase screen (which stays unpaid); a booster
+    // not yet unlocked (before level 25 for booster 7) does nothing, however many he holds. Neither
+    // is picked.
+    [Theory]
+    [InlineData(40, 0, "PowerPurchase")]
+    [InlineData(20, 2, "BoostScreen")]
+    public void BoosterThatCannotBePickedStaysUnpicked(int lastUnlocked, int owned, string screen)
+    {
+        BoostScreen boost = OpenBoostScreen(7, owned, lastUnlocked);
+
+        boost.OnPowerClick(7);
+        EngineLoop.Run(1f);
+
+        Assert.Equal(screen, StackManager.Instance.PeekScreen().name);
+        Assert.False(boost.powerDetails.Find(o => o.power_id == 7).isUsed);
+        Assert.Equal(owned, UserProfile.instance.GetPowerCount(7));
+    }
+
+    // Booster 12 acts on the level, not on a candy: three more moves.
+    [Fact]
+    public void MovesBoosterAddsThreeMoves()
+    {
+        BoostScreen boost = OpenBoostScreen(12, 1);
+
+        boost.OnPowerClick(12);
+        Play(boost);
+        EngineLoop.Run(3f);
+
+        Assert.Equal(28, GamePlayUI.instance.moveCount);
+        Assert.Equal(0, UserProfile.instance.GetPowerCount(12));
+    }
+
+    // With none of a power, its button opens the power's purchase screen and arms nothing: a tap on
+    // the board then removes nothing.
+    [Fact]
+    public void PowerNoneOwnedOpensItsPurchaseScreen()
+    {
+        GamePlay play = StartLevel(1, 0);
+        var candies = play.totalUsebleBlockList.Select(Watch).ToList();
+
+        PressPower(1);
+
+        GameObject top = StackManager.Instance.PeekScreen();
+        Assert.Equal("PowerPurchase_Gameplay", top.name);
+        Assert.Equal(1, top.GetComponent<PowerPurchase_Gameplay>().Power_Id);
+        Assert.False(GameProcess.instance.hammerPower);
+        Tap(play._BlockList[7][3]);
+        Assert.All(candies, c => Assert.False(c.removed));
+        Assert.Equal(0, UserProfile.instance.GetPowerCount(1));
+    }
+
+    // The bomb clears the tapped candy's column, the horizontal stripe its row; each uses one up.
+    // The striped candy they make carries its idle effect, an absent prefab holding its sprite.
+    [Theory]
+    [InlineData(3, true)]
+    [InlineData(4, false)]
+    public void LinePowerClearsItsLine(int powerId, bool column)
+    {
+        GamePlay play = StartLevel(powerId, 1);
+        GameObject idle = Resources.Load<GameObject>("GamePlay/stripe_idle_" + (powerId - 2));
+        new GameObject("stripe").AddComponent<SpriteRenderer>().transform.SetParent(idle.transform);
+        BlockManager target = play._BlockList[7][3];
+        var line = play.totalUsebleBlockList.Where(b => column ? b._ColumnID == 3 : b._RowID == 7).ToList();
+        var inLine = line.Select(Watch).ToList();
+        var others = play.totalUsebleBlockList.Except(line).Select(Watch).ToList();
+
+        PressPower(powerId);
+        Tap(target);
+
+        Assert.All(inLine, c => Assert.True(c.removed));
+        Assert.All(others, c => Assert.False(c.removed));
+        Assert.Equal(0, UserProfile.instance.GetPowerCount(powerId));
+    }
+}

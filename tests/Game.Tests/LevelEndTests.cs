@@ -1,0 +1,219 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using LannoLin.Controllers;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+// The end of a level: reaching the target runs the sugar crush and opens the level complete screen,
+// which flies in the stars the score earned, pays coins for new stars, unlocks the next level and
+// gives back the life the start took; running out of moves offers the rescue, and declining it
+// fails the level. The shipped episode table holds levels 1 to 3.
+public class LevelEndTests : IDisposable
+{
+    // The next test finds a new install and the tutorials on.
+    public void Dispose()
+    {
+        Constants.showHelp = true;
+        EngineLoop.Reset();
+        NewInstall();
+    }
+
+    static void NewInstall()
+    {
+        foreach (string file in Directory.GetFiles(Application.persistentDataPath))
+            File.Delete(file);
+    }
+
+    // A new install whose player has unlocked levels 1 to `reached` starts `level` as EpisodeScreen
+    // does (the GamePlay screen, the gameplay components on its root panel, a life spent).
+    static GamePlay StartLevel(int level, int reached)
+    {
+        EngineLoop.Reset();
+        NewInstall();
+        var camera = new GameObject("Main Camera");
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+        EngineLoop.Placeholder("UserProfile", typeof(UserProfile));
+        EngineLoop.Placeholder("ParticleSpawner", typeof(ParticleSpawner));
+        EngineLoop.Run(1f);
+        for (int n = 2; n <= reached; n++)
+            UserProfile.instance.CreatenodeWithDefaultValue(n);
+        UserProfile.instance.LoadLevelData();
+        UserProfile.SetCurrentLevel(level);
+        // The absent prefabs, as BoardTests supplies them; the fairy that ends the level carries its
+        // animation controller, and the screen's canvas renders through the UI camera and holds the
+        // background (a canvas of its own) and the clouds that the level complete slide moves; the
+        // level complete screen's stars wait hidden until they fly in.
+        GameObject screen = AbsentPrefab(Singleton<StackManager>.Instance.UIScreensContainer, "GamePlay", typeof(GamePlayUI), typeof(GamePlayInput), typeof(GamePlaySounds));
+        GamePlayUI ui = screen.GetComponent<GamePlayUI>();
+        Blanks(ui.DragSprite, 7);
+        Blanks(ui.sugarCrushStars, 8);
+        Blanks(screen.GetComponent<GamePlaySounds>().CandyCountSounds, 11);
+        ui.FairyCharacter = ui.RabbitCharacter = ui.Rabbit_Cat_Character = ui.CatCharacter = ui.BossCharacter = ui.ParrotCharacter = null;
+        AbsentPrefab((PrefabContainer)Resources.Load("Scriptables/LevelObjectivePrefabContainer"), "Level-Objective-00", typeof(LevelObjective));
+        ((GameObject)Resources.Load("Fairy")).AddComponent<FairyAnimationController>();
+        Camera uiCamera = new GameObject("UICamera").AddComponent<Camera>();
+        Singleton<GameUIController>.Instance.UICamera = uiCamera;
+        Transform canvas = screen.transform.Find("Canvas");
+        canvas.GetComponent<Canvas>().worldCamera = uiCamera;
+        canvas.Find("Background").GetComponent<Canvas>();
+        canvas.Find("cloudsContainer");
+        LevelComplete complete = Resources.Load<GameObject>("Prefabs/LevelComplete").GetComponent<LevelComplete>();
+        foreach (Transform star in new[] { complete.star1, complete.star2, complete.star3 })
+            star.Find("star-active").gameObject.SetActive(false);
+
+        Singleton<StackManager>.Instance.SpawnUIScreen("GamePlay", true, 1.5f, true);
+        GameObject panel = GamePlayUI.instance.GamePlayRootPanel;
+        panel.AddComponent<GameProcess>();
+        panel.AddComponent<GamePlay>();
+        panel.AddComponent<LevelReader>();
+        panel.AddComponent<MatchIndicator>();
+        Singleton<LifeController>.Instance.Init();
+        Singleton<LifeController>.Instance.ReduceLife(1);
+        EngineLoop.RunUntil(() => InputController.canInput && !GamePlayUI.instance.isHelpOnScreen, 20f);
+        return GamePlay.instance;
+    }
+
+    static GameObject AbsentPrefab(PrefabContainer container, string name, params Type[] components)
+    {
+        GameObject prefab = Resources.Load<GameObject>("Prefabs/" + components[0].Name);
+        prefab.name = name;
+        foreach (var c in components.Skip(1)) prefab.AddComponent(c);
+        container.prefabs.Add(prefab);
+        return prefab;
+    }
+
+    static void Blanks<T>(List<T> list, int count) where T : Object
+    {
+        for (int i = 1; i <= count; i++) list.Add(Resources.Load<T>("Art/" + typeof(T).Name + i));
+    }
+
+    static Vector3 ScreenPoint(BlockManager b)
+    {
+        Camera cam = Camera.main;
+        Vector3 p = b._Block.position - cam.transform.position;
+        float h = cam.orthographicSize, w = h * Screen.width / Screen.height;
+        return new Vector3((p.x / w + 1) / 2 * Screen.width, (p.y / h + 1) / 2 * Screen.height, 0);
+    }
+
+    // Paints the board so that only a chain of three in row 5 matches, and drags across it.
+    static void PlayChain(GamePlay play)
+    {
+        foreach (var row in play._BlockList)
+            foreach (var b in row)
+                b._Candy.name = "Candy_" + (2 + (b._RowID + 2 * b._ColumnID) % 3);
+        var chain = new[] { play._BlockList[5][0], play._BlockList[5][1], play._BlockList[5][2] };
+        foreach (var b in chain) b._Candy.name = "Candy_1";
+        foreach (var b in chain)
+        {
+            Input.SetMouse(ScreenPoint(b), true);
+            EngineLoop.Tick(1 / 30f);
+        }
+        Input.SetMouse(ScreenPoint(chain[2]), false);
+        EngineLoop.Tick(1 / 30f);
+    }
+
+    // Plays one chain to the target (score 1) with the star targets given, and waits until the
+    // level complete screen has run its stars, count-up and popups.
+    static LevelComplete Win(GamePlay play, params int[] starTargets)
+    {
+        play.targetScore = 1;
+        play.starTarget = starTargets;
+        PlayChain(play);
+        EngineLoop.RunUntil(() => Object.FindObjectOfType<LevelComplete>() != null, 60f);
+        EngineLoop.Run(5f);
+        return Object.FindObjectOfType<LevelComplete>();
+    }
+
+    static bool StarShown(Transform star) => star.Find("star-active").gameObject.activeSelf;
+
+    static string Reward(LevelComplete screen) => screen.ScoreTitleText.transform.parent.Find("Text-Reward").GetComponent<Text>().text;
+
+    [Fact]
+    public void ReachingTheTargetShowsTheStarsRecordsThemAndUnlocksTheNextLevel()
+    {
+        GamePlay play = StartLevel(2, 2);
+
+        LevelComplete screen = Win(play, 1, 2, int.MaxValue);
+
+        Assert.Same(screen.gameObject, Singleton<StackManager>.Instance.PeekScreen());
+        Assert.True(StarShown(screen.star1) && StarShown(screen.star2));
+        Assert.False(StarShown(screen.star3));
+        LevelData level = UserProfile.instance.GetLevelData(2);
+        Assert.Equal(2, level.LevelStar);
+        Assert.True(level.LevelScore > 0);
+        Assert.Equal(level.LevelScore.ToString("##,#", System.Globalization.CultureInfo.InvariantCulture), screen.ScoreText.text);
+        Assert.Equal(3, UserProfile.LastUnlokedLevel);
+        Assert.NotNull(UserProfile.instance.GetLevelData(3));
+        // Two new stars pay 26 to 35 coins; the life the start took is given back.
+        Assert.InRange(int.Parse(Reward(screen)), 26, 35);
+        Assert.Equal(int.Parse(Reward(screen)), UserProfile.CurrencyBalance);
+        Assert.Equal(5, LifeController.Instance.livesCount);
+    }
+
+    [Fact]
+    public void RunningOutOfMovesAndDecliningTheRescueFailsTheLevel()
+    {
+        GamePlay play = StartLevel(2, 2);
+        AbsentPrefab((PrefabContainer)Resources.Load("Scriptables/RescuePrefabContainer"), "Rescue-Objective-" + ((int)GamePlayUI.instance.thisLevelObjective).ToString("00"), typeof(RescueScreen));
+        play.targetScore = int.MaxValue;
+        GamePlayUI.instance.moveCount = 1;
+
+        PlayChain(play);
+        EngineLoop.RunUntil(() => Object.FindObjectOfType<RescueScreen>() != null, 20f);
+        RescueScreen rescue = Object.FindObjectOfType<RescueScreen>();
+        Assert.NotNull(rescue);
+        EngineLoop.RunUntil(() => InputController.canInput, 5f);
+        rescue.OnCloseButtonPress(rescue.transform);
+        EngineLoop.Run(3f);
+
+        Assert.Equal("LevelFail", Singleton<StackManager>.Instance.PeekScreen().name);
+        Assert.Null(Object.FindObjectOfType<LevelComplete>());
+        Assert.Equal(0, UserProfile.instance.GetLevelData(2).LevelStar);
+        Assert.Equal(0, UserProfile.instance.GetLevelData(2).LevelScore);
+        Assert.Equal(2, UserProfile.LastUnlokedLevel);
+        Assert.Equal(4, LifeController.Instance.livesCount);
+    }
+
+    // The score is checked against the three star targets from the highest down; each star earned
+    // flies in on the screen and is kept by the profile.
+    [Theory]
+    [InlineData(int.MaxValue, int.MaxValue, 1)]
+    [InlineData(1, 1, 3)]
+    public void StarsComeFromTheScoreAgainstTheTargets(int second, int third, int stars)
+    {
+        GamePlay play = StartLevel(2, 2);
+
+        LevelComplete screen = Win(play, 1, second, third);
+
+        Assert.Equal(stars, UserProfile.instance.GetLevelData(2).LevelStar);
+        Assert.Equal(new[] { true, stars >= 2, stars == 3 }, new[] { screen.star1, screen.star2, screen.star3 }.Select(StarShown));
+    }
+
+    // Replaying an earlier level with a weaker result keeps the level's best stars and score, shows
+    // this result's stars, pays no coins, and unlocks nothing: only the furthest level unlocks the
+    // next one. Level 1's video tutorial is switched off.
+    [Fact]
+    public void ReplayingAnEarlierLevelKeepsItsBestAndUnlocksNothing()
+    {
+        Constants.showHelp = false;
+        GamePlay play = StartLevel(1, 3);
+        LevelData best = UserProfile.instance.GetLevelData(1);
+        best.LevelStar = 3;
+        best.LevelScore = 1000000000;
+        UserProfile.instance.UpdateLevelData(best);
+
+        LevelComplete screen = Win(play, 1, int.MaxValue, int.MaxValue);
+
+        Assert.Equal(3, UserProfile.instance.GetLevelData(1).LevelStar);
+        Assert.Equal(1000000000, UserProfile.instance.GetLevelData(1).LevelScore);
+        Assert.False(StarShown(screen.star2));
+        Assert.Equal("0", Reward(screen));
+        Assert.Equal(0, UserProfile.CurrencyBalance);
+        Assert.Equal(3, UserProfile.LastUnlokedLevel);
+    }
+}

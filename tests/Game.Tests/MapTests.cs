@@ -1,0 +1,192 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using LannoLin.Controllers;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+// The map of episodes: play on the main menu (a first launch, so the package name check of later
+// launches is not reached) opens EpisodeScreen on the episode of the player's last unlocked level;
+// a level button opens that level's BoostScreen. The game ships one 3-level episode, so the tests
+// give the profile the map of the game the code is written for: episodes of 40 levels.
+public class MapTests : System.IDisposable
+{
+    // The next test finds a new install (the profile files hold the levels given here).
+    public void Dispose()
+    {
+        NewInstall();
+    }
+
+    static void NewInstall()
+    {
+        EngineLoop.Reset();
+        foreach (string file in Directory.GetFiles(Application.persistentDataPath))
+            File.Delete(file);
+    }
+
+    // The player's profile holds levels 1 to lastUnlocked; the map opens from the main menu and
+    // settles (the frame moves to the last unlocked level, input comes back).
+    static EpisodeScreenManager OpenMap(int lastUnlocked)
+    {
+        NewInstall();
+        InputController.Instance.EnableInput();
+        PlayerPrefs.SetInt("systemLanguageOnLaunch", 1);
+        EngineLoop.SceneBuilder = Scenes.Build;
+        SceneManager.LoadScene("LoadingScene");
+        Assert.True(EngineLoop.RunUntil(() => Object.FindObjectOfType<MainScene>() != null, 10f));
+        MainScene menu = Object.FindObjectOfType<MainScene>();
+        Assert.True(EngineLoop.RunUntil(() => menu.DataLoadDone, 10f));
+
+        // The main scene's level tables (filled in the inspector; no levels marked).
+        EngineLoop.Placeholder("LevelDifficultiesGetter", typeof(LevelDifficultiesGetter)).GetComponent<LevelDifficultiesGetter>().levelDifficultiesInfo.levelDifficultiesData = new List<LevelDifficultiesData>();
+        EngineLoop.Placeholder("LevelSymbolGetter", typeof(LevelSymbolGetter));
+        UserProfile profile = UserProfile.instance;
+        profile.AllEpisodeLastLevelDetails = new List<EpisodeLevels> { new EpisodeLevels(1, 40, 40), new EpisodeLevels(2, 40, 80) };
+        profile.InGameEpisodes = 2;
+        UserProfile.SetTotalLevel(80);
+        for (int i = 2; i <= lastUnlocked; i++) profile.CreatenodeWithDefaultValue(i);
+        profile.LoadLevelData();
+        UserProfile.SetCurrentLevel(0);
+
+        // The absent prefabs: the map screen with its sprite lists, and each episode's content
+        // (level buttons labelled with their level, the chest with its three tiers and the
+        // episode rewards).
+        var map = AbsentPrefab(StackManager.Instance.UIScreensContainer, "EpisodeScreen", typeof(EpisodeScreen), typeof(EpisodeScreenManager), typeof(SetHardLevelData), typeof(FacebookEpisodeFriendsData)).GetComponent<EpisodeScreenManager>();
+        map._container_episodeContent = null;
+        foreach (var list in new[] { map.UnlockLevelSprites, map.LastUnlockLevelSprites, map.LockLevelSprites, map.HardLevelSprites, map.LevelButtonSprites })
+            for (int i = 1; i <= 2; i++) list.Add(Resources.Load<Sprite>("Art/Sprite" + i));
+        map.LevelTextColors.AddRange(new[] { Color.white, Color.black });
+        var rewards = ScriptableObject.CreateInstance<EpisodeCompleteReward>();
+        var container = (PrefabContainer)Resources.Load("Scriptables/EpisodePrefabContainer");
+        for (int episode = 1; episode <= 2; episode++)
+        {
+            rewards.RewardData.Add(new EpisodeCompleteRewardData(episode, new List<RewardTimerDetails> {
+                new RewardTimerDetails(72, treasureType.gold, new List<RewardDetails>()),
+                new RewardTimerDetails(120, treasureType.silver, new List<RewardDetails>()),
+                new RewardTimerDetails(0, treasureType.wood, new List<RewardDetails>()) }));
+            Transform levels = AbsentPrefab(container, "EpisodeScreen-Content-" + episode).transform.Find("EpisodeContainer/LevelContainer");
+            for (int i = 1; i <= 40; i++)
+                levels.Find("Level-" + i + "/txt-level-" + i).GetComponent<Text>().text = (40 * (episode - 1) + i).ToString();
+            Transform chest = levels.Find("TreasureBox");
+            foreach (string tier in new[] { "Gold", "Silver", "Wood" }) chest.Find(tier + "/btn-Claim");
+            chest.gameObject.AddComponent<EpisodeTreasureDetails>().AllRewardsForEpisodes = rewards;
+        }
+
+        PlayerPrefs.SetInt("FirstLevelOnLaunch", 2);
+        menu.btnPlay.onClick.Invoke();
+        EngineLoop.Run(3f);
+        Assert.True(EngineLoop.RunUntil(() => InputController.canInput, 10f));
+        Assert.Equal("EpisodeScreen", StackManager.Instance.PeekScreen().name);
+        return EpisodeScreenManager.instance;
+    }
+
+    static GameObject AbsentPrefab(PrefabContainer container, string name, params System.Type[] components)
+    {
+        GameObject prefab = Resources.Load<GameObject>("Prefabs/" + (components.Length > 0 ? components[0].Name : name));
+        prefab.name = name;
+        foreach (var c in components.Skip(1)) prefab.AddComponent(c);
+        container.prefabs.Add(prefab);
+        return prefab;
+    }
+
+    // The tap is checked as it lands: the boost screen then reads the level's XML, which ships for
+    // levels 1 to 3 only.
+    static void Tap(EpisodeScreenManager map, string button)
+    {
+        EpisodeScreen.instance.OnLevelButtonPressed(map._container_episodeLevel.Find(button));
+    }
+
+    // Level 45 is in episode 2: the map shows episode 2 with the current level marker on its 5th
+    // button, and button 3 there is level 43, whose boost screen opens.
+    [Fact]
+    public void TapOnAnUnlockedLevelOpensItsBoostScreen()
+    {
+        EpisodeScreenManager map = OpenMap(45);
+
+        Assert.Equal(2, map.EpisodeData._currentEpisodeNumber);
+        Assert.Equal("EpisodeScreen-Content-2", map._container_episodeContent.name);
+        Assert.Same(map._container_episodeLevel.Find("Level-5/enable"), map.p_currentLevel.parent);
+        Assert.True(map._container_episodeLevel.Find("Level-6/disable").gameObject.activeSelf);
+
+        Tap(map, "Level-3");
+
+        Assert.Equal("BoostScreen", StackManager.Instance.PeekScreen().name);
+        Assert.Equal(43, UserProfile.CurrentLevel);
+    }
+
+    // A locked level starts nothing of its own: the boost screen comes up for the last unlocked
+    // level. Without lives a tap opens the life refill instead and picks no level.
+    [Theory]
+    [InlineData(false, "Level-12", "BoostScreen", 8)]
+    [InlineData(true, "Level-3", "Life-Refill", 0)]
+    public void ALockedLevelOrNoLivesDoesNotOpenTheTappedLevel(bool noLives, string button, string screen, int level)
+    {
+        EpisodeScreenManager map = OpenMap(8);
+        if (noLives) LifeController.Instance.ReduceLife(LifeController.Instance.livesCount);
+
+        Tap(map, button);
+
+        Assert.Equal(screen, StackManager.Instance.PeekScreen().name);
+        Assert.Equal(level, UserProfile.CurrentLevel);
+    }
+
+    // Up to level 6 the map skips the boost screen and starts the level itself, spending a life.
+    // The GamePlay screen and the objective popup are absent prefabs, supplied as in BoardTests.
+    [Fact]
+    public void EarlyLevelsStartWithoutTheBoostScreen()
+    {
+        EpisodeScreenManager map = OpenMap(4);
+        GameObject screen = AbsentPrefab(StackManager.Instance.UIScreensContainer, "GamePlay", typeof(GamePlayUI), typeof(GamePlayInput), typeof(GamePlaySounds));
+        GamePlayUI ui = screen.GetComponent<GamePlayUI>();
+        ui.DragSprite.AddRange(Enumerable.Range(1, 7).Select(i => Resources.Load<Sprite>("Art/Sprite" + i)));
+        ui.sugarCrushStars.AddRange(Enumerable.Range(1, 8).Select(i => Resources.Load<Sprite>("Art/Sprite" + i)));
+        screen.GetComponent<GamePlaySounds>().CandyCountSounds.AddRange(Enumerable.Range(1, 11).Select(i => Resources.Load<AudioClip>("Art/AudioClip" + i)));
+        ui.FairyCharacter = ui.RabbitCharacter = ui.Rabbit_Cat_Character = ui.CatCharacter = ui.BossCharacter = ui.ParrotCharacter = null;
+        AbsentPrefab((PrefabContainer)Resources.Load("Scriptables/LevelObjectivePrefabContainer"), "Level-Objective-00", typeof(LevelObjective));
+        int lives = LifeController.Instance.livesCount;
+
+        Tap(map, "Level-3");
+        EngineLoop.Run(1f);
+
+        Assert.Equal("GamePlay", StackManager.Instance.PeekScreen().name);
+        Assert.Equal(3, UserProfile.CurrentLevel);
+        Assert.Equal(lives - 1, LifeController.Instance.livesCount);
+    }
+
+    // A level belongs to the first episode whose last level is at or above it; past the last
+    // episode it is the next one (coming soon); tournament levels count as episode 1.
+    [Theory]
+    [InlineData(40, false, 1)]
+    [InlineData(81, false, 3)]
+    [InlineData(45, true, 1)]
+    public void LevelsMapToTheirEpisode(int level, bool special, int episode)
+    {
+        EngineLoop.Reset();
+        var profile = EngineLoop.Placeholder("UserProfile", typeof(UserProfile)).GetComponent<UserProfile>();
+        profile.AllEpisodeLastLevelDetails = new List<EpisodeLevels> { new EpisodeLevels(2, 40, 80), new EpisodeLevels(1, 40, 40) };
+
+        Assert.Equal(episode, profile.GetEpisodeNumberFromLevelNumber(level, special));
+    }
+
+    // Going back to a finished episode: its chest waits with a claim button while the completion
+    // reward is not taken, and is gone once the reward screen has recorded it.
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void AFinishedEpisodeShowsItsChestUntilTheRewardIsClaimed(bool claimed)
+    {
+        EpisodeScreenManager map = OpenMap(45);
+        PlayerPrefs.SetInt("EpisdoeCompleteReward_1_RewardType", (int)treasureType.gold);
+        if (claimed) PlayerPrefs.SetInt("EpisdoeCompleteReward_1", 1);
+
+        EpisodeScreen.instance.OnPreviousbuttonPressed(new GameObject("btn-previous").transform);
+        EngineLoop.Run(3f);
+
+        Assert.Equal("EpisodeScreen-Content-1", map._container_episodeContent.name);
+        Transform chest = map._container_episodeLevel.Find("TreasureBox");
+        Assert.Equal(!claimed, chest.Find("Gold/btn-Claim").gameObject.activeInHierarchy);
+        Assert.False(chest.Find("Silver").gameObject.activeSelf);
+    }
+}

@@ -1,0 +1,229 @@
+using System;
+using System.IO;
+using LannoLin.Controllers;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// The in-game purchases: a booster bought with coins (PowerPurchase, opened by the boost screen),
+// lives refilled with gems (LifeScreen). The price is taken, the item granted; short of the price
+// the player is sent to the shop and nothing is granted.
+public class ShopTests : IDisposable
+{
+    // The screen a test opened: EngineLoop.Reset runs no OnDisable, so a screen left open would
+    // stay subscribed to DataBaseManager.OnUserGoldDetailFetched and buy again in later tests.
+    Behaviour opened;
+
+    // The next test finds the default settings.
+    public void Dispose()
+    {
+        if (opened != null) opened.gameObject.SetActive(false);
+        NewInstall();
+        Constants.AWSSync = true;
+        UserProfile.allowToUseGoldDirectly = false;
+        Application.internetReachability = NetworkReachability.NotReachable;
+        UserProfile.uniqueId = string.Empty;
+    }
+
+    // Nothing of the player on the device or the server: the profile files the purchases wrote are
+    // gone (as ProfileTests leaves them).
+    static void NewInstall()
+    {
+        EngineLoop.Reset();
+        foreach (string file in Directory.GetFiles(Application.persistentDataPath))
+            File.Delete(file);
+        string server = Path.Combine(Application.persistentDataPath, "DynamoDB");
+        if (Directory.Exists(server))
+            Directory.Delete(server, true);
+    }
+
+    // Starts the profile (with or without server sync, as the game is set) and gives the player
+    // `coins`; UserProfile decides on Awake whether gold may be spent without asking the server.
+    static void StartProfile(bool awsSync, int coins)
+    {
+        NewInstall();
+        Constants.AWSSync = awsSync;
+        UserProfile.allowToUseGoldDirectly = false;
+        EngineLoop.Placeholder("UserProfile", typeof(UserProfile));
+        EngineLoop.Placeholder("DataBaseManager", typeof(DataBaseManager));
+        EngineLoop.Run(0.5f);
+        InputController.Instance.EnableInput();
+        // The spend is recorded on the level about to be played (the first, always unlocked).
+        UserProfile.SetCurrentLevel(1);
+        UserProfile.ResetCurrency(coins);
+    }
+
+    // The booster offer as BoostScreen opens it for a booster the player has none of (a new
+    // install owns none).
+    PowerPurchase OpenBoosterOffer(int powerId)
+    {
+        GameObject screen = StackManager.Instance.SpawnUIScreen("PowerPurchase", false, 0.5f, true);
+        PowerPurchase offer = screen.GetComponent<PowerPurchase>();
+        offer.Power_Id = powerId;
+        opened = offer;
+        EngineLoop.Run(0.5f);
+        return offer;
+    }
+
+    // The coin shop's prefab, listed as the absent asset would hold it: its name (picked by the
+    // profile's "ShopScreenType") differs from the class it carries, ShopScreen_Coins.
+    static void CoinShopPrefab()
+    {
+        GameObject prefab = Resources.Load<GameObject>("Prefabs/ShopScreen_Coins");
+        prefab.name = "ShopScreen_Coin_" + PlayerPrefs.GetInt("ShopScreenType", 0);
+        StackManager.Instance.UIScreensContainer.prefabs.Add(prefab);
+    }
+
+    static string MessageOnTop()
+    {
+        CommonPopup popup = StackManager.Instance.PeekScreen().GetComponent<CommonPopup>();
+        return popup == null ? null : popup.txtContent.GetComponent<LocaleText_uGUI>().txtID;
+    }
+
+    static Button BuyButton(Component screen)
+    {
+        return screen.transform.Find("btn-buy").GetComponent<Button>();
+    }
+
+    // Offline game (no server sync): the bomb booster costs 25 coins for 3, taken and granted at
+    // once, and the offer closes.
+    [Fact]
+    public void BoosterIsBoughtWithCoins()
+    {
+        StartProfile(false, 100);
+        PowerPurchase offer = OpenBoosterOffer(8);
+        Assert.Equal("25", offer.CoinTex.text);
+
+        offer.OnBuyButtonClick(BuyButton(offer));
+        EngineLoop.Run(1.5f);
+
+        Assert.Equal(75, UserProfile.CurrencyBalance);
+        Assert.Equal(3, UserProfile.instance.GetPowerCount(8));
+        Assert.True(offer == null);
+    }
+
+    // Short of the price: nothing is taken or granted, the coin shop takes the offer's place and
+    // knows why it opened; closing it brings the booster offer back while the player has none.
+    [Fact]
+    public void TooFewCoinsOpenTheCoinShopAndGrantNothing()
+    {
+        StartProfile(false, 24);
+        CoinShopPrefab();
+        PowerPurchase offer = OpenBoosterOffer(8);
+
+        offer.OnBuyButtonClick(BuyButton(offer));
+        EngineLoop.Run(1f);
+
+        Assert.Equal(24, UserProfile.CurrencyBalance);
+        Assert.Equal(0, UserProfile.instance.GetPowerCount(8));
+        Assert.True(offer == null);
+        ShopScreen_Coins shop = StackManager.Instance.PeekScreen().GetComponent<ShopScreen_Coins>();
+        Assert.NotNull(shop);
+        Assert.Equal(1, PlayerPrefs.GetInt("NotEnoughConditionTriggerd", 0));
+
+        shop.OnCloseButtonPressed(shop.transform.Find("btn-close"));
+        EngineLoop.Run(1f);
+
+        PowerPurchase again = StackManager.Instance.PeekScreen().GetComponent<PowerPurchase>();
+        opened = again;
+        Assert.NotNull(again);
+        Assert.Equal(8, again.Power_Id);
+    }
+
+    // Each booster has its own price and count: the rainbow booster (7) is 150 coins for a single
+    // one, and a balance of exactly the price is enough.
+    [Fact]
+    public void SingleBoosterCostsItsOwnPriceAndTheExactBalanceIsEnough()
+    {
+        StartProfile(false, 150);
+        PowerPurchase offer = OpenBoosterOffer(7);
+        Assert.Equal("150", offer.CoinTex.text);
+
+        offer.OnBuyButtonClick(BuyButton(offer));
+        EngineLoop.Run(1.5f);
+
+        Assert.Equal(0, UserProfile.CurrencyBalance);
+        Assert.Equal(1, UserProfile.instance.GetPowerCount(7));
+    }
+
+    // With server sync on, gold is not spent directly: with no network the buy stops at the
+    // connection message, and nothing is taken or granted.
+    [Fact]
+    public void WithSyncOnAndNoNetworkTheBuyStopsAtTheConnectionMessage()
+    {
+        StartProfile(true, 100);
+        Assert.False(UserProfile.allowToUseGoldDirectly);
+        PowerPurchase offer = OpenBoosterOffer(8);
+
+        offer.OnBuyButtonClick(BuyButton(offer));
+        EngineLoop.Run(1.5f);
+
+        Assert.Equal("msg_internet", MessageOnTop());
+        Assert.Equal(100, UserProfile.CurrencyBalance);
+        Assert.Equal(0, UserProfile.instance.GetPowerCount(8));
+        Assert.True(offer != null);
+    }
+
+    // With sync on and a connection, the buy first reads the balance from the server (coins got
+    // on another device count), then spends, and grants once the server has the new balance.
+    [Fact]
+    public void WithSyncOnTheServerBalanceIsReadBeforeTheSpend()
+    {
+        StartProfile(true, 100);
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        UserProfile.uniqueId = "us-east-1:shop-test";
+        DataBaseManager.Instance.UpdateUserProfileData(false);
+        UserProfile.ResetCurrency(10);
+        PowerPurchase offer = OpenBoosterOffer(8);
+
+        offer.OnBuyButtonClick(BuyButton(offer));
+        EngineLoop.Run(1.5f);
+
+        Assert.Equal(75, UserProfile.CurrencyBalance);
+        Assert.Equal(3, UserProfile.instance.GetPowerCount(8));
+        int serverGold = -1;
+        DataBaseManager.Instance.Context.LoadAsync<UsersProfileData>(UserProfile.uniqueId, r => serverGold = r.Result.Gold);
+        Assert.Equal(75, serverGold);
+    }
+
+    // The life refill screen as the episode map opens it with no lives left: the prefab
+    // "Life-Refill" carries LifeScreen and five hearts.
+    LifeScreen OpenLifeRefill(int gems)
+    {
+        UserProfile.ResetGems(gems);
+        LifeController.Instance.Init();
+        LifeController.Instance.ReduceLife(LifeController.Instance.maxLivesCount);
+        GameObject prefab = Resources.Load<GameObject>("Prefabs/LifeScreen");
+        prefab.name = "Life-Refill";
+        Transform hearts = prefab.transform.Find("MainContent/Content/Image-Hearts");
+        for (int i = 0; i < 5; i++) new GameObject("heart").transform.SetParent(hearts, false);
+        StackManager.Instance.UIScreensContainer.prefabs.Add(prefab);
+        LifeScreen screen = StackManager.Instance.SpawnUIScreen("Life-Refill", false, true).GetComponent<LifeScreen>();
+        opened = screen;
+        EngineLoop.Run(0.6f);
+        return screen;
+    }
+
+    // A full refill costs 15 gems: with 15 the gems are taken and all lives given; with 14 nothing
+    // is taken or given and the gem shop opens in the refill screen's place.
+    [Theory]
+    [InlineData(15, 0, true)]
+    [InlineData(14, 14, false)]
+    public void LivesAreRefilledForFifteenGemsElseTheGemShopOpens(int gems, int gemsLeft, bool refilled)
+    {
+        StartProfile(false, 0);
+        LifeScreen screen = OpenLifeRefill(gems);
+
+        screen.OnReloadClick(screen.btnReload.GetComponent<Button>());
+        EngineLoop.Run(1.5f);
+
+        Assert.Equal(gemsLeft, UserProfile.GemsBalance);
+        Assert.Equal(refilled ? LifeController.Instance.maxLivesCount : 0, LifeController.Instance.livesCount);
+        Assert.True(screen == null);
+        if (!refilled)
+        {
+            Assert.Equal("ShopScreen", StackManager.Instance.PeekScreen().name);
+            Assert.Equal("LifeScreen", ShopScreen_Coins.lastScreen);
+        }
+    }
+}
