@@ -7,8 +7,9 @@ using UnityEngine.SceneManagement;
 public static class Scenes
 {
     // The roots of each scene: LoadingScene is started by Loading and LoadingScreen; MainScene by the
-    // main menu (named "MainMenu", the name the game looks for on the stack), the player's profile and
-    // the "Cameras" object whose loader tells the menu when the data is loaded.
+    // main menu (named "MainMenu", the name the game looks for on the stack), the player's profile,
+    // the "Cameras" object whose loader tells the menu when the data is loaded, and the level tables
+    // that the map reads.
     public static void Build(string scene)
     {
         Console.WriteLine($"[host] scene {scene}");
@@ -18,6 +19,8 @@ public static class Scenes
             EngineLoop.Placeholder("MainMenu", typeof(MainScene));
             EngineLoop.Placeholder("UserProfile", typeof(UserProfile));
             EngineLoop.Placeholder("Cameras", typeof(MainMenuDataLoadAsync));
+            EngineLoop.Placeholder("LevelDifficultiesGetter", typeof(LevelDifficultiesGetter));
+            EngineLoop.Placeholder("LevelSymbolGetter", typeof(LevelSymbolGetter));
         }
     }
 }

@@ -39,9 +39,6 @@ public class MapTests : System.IDisposable
         MainScene menu = Object.FindObjectOfType<MainScene>();
         Assert.True(EngineLoop.RunUntil(() => menu.DataLoadDone, 10f));
 
-        // The main scene's level tables (filled in the inspector; no levels marked).
-        EngineLoop.Placeholder("LevelDifficultiesGetter", typeof(LevelDifficultiesGetter)).GetComponent<LevelDifficultiesGetter>().levelDifficultiesInfo.levelDifficultiesData = new List<LevelDifficultiesData>();
-        EngineLoop.Placeholder("LevelSymbolGetter", typeof(LevelSymbolGetter));
         UserProfile profile = UserProfile.instance;
         profile.AllEpisodeLastLevelDetails = new List<EpisodeLevels> { new EpisodeLevels(1, 40, 40), new EpisodeLevels(2, 40, 80) };
         profile.InGameEpisodes = 2;

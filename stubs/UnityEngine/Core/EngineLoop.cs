@@ -188,10 +188,19 @@ namespace UnityEngine
                         f.SetValue(c, value);
                         child.transform.SetParent(owner.transform, false);
                     }
-                    // Assets (clips, sprites, materials, scriptable objects) and curves: a blank one.
+                    // Assets (clips, sprites, materials, scriptable objects) and curves: a blank one, whose
+                    // serialized lists and strings are empty, never null, as Unity loads them.
                     else if ((typeof(Object).IsAssignableFrom(ft) && !typeof(Component).IsAssignableFrom(ft) || ft == typeof(AnimationCurve))
                              && !ft.IsAbstract && ft.GetConstructor(Type.EmptyTypes) != null)
-                        f.SetValue(c, Activator.CreateInstance(ft));
+                    {
+                        object asset = Activator.CreateInstance(ft);
+                        foreach (var af in ft.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public))
+                            if (af.GetValue(asset) == null && (af.FieldType == typeof(string) || af.FieldType.IsArray
+                                    || af.FieldType.IsGenericType && af.FieldType.GetGenericTypeDefinition() == typeof(List<>)))
+                                af.SetValue(asset, af.FieldType == typeof(string) ? "" : af.FieldType.IsArray
+                                    ? Array.CreateInstance(af.FieldType.GetElementType(), 0) : Activator.CreateInstance(af.FieldType));
+                        f.SetValue(c, asset);
+                    }
                 }
         }
     }
