@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using LannoLin.Controllers;
 using UnityEngine;
@@ -10,55 +9,6 @@ using Xunit;
 // pauses the game until the player closes it.
 public class BoardTests
 {
-    // Starts level `level` the way EpisodeScreen does: the GamePlay screen is spawned and the four
-    // gameplay components are added to its root panel; then the level intro runs.
-    static GamePlay StartLevel(int level)
-    {
-        EngineLoop.Reset();
-        var camera = new GameObject("Main Camera");
-        camera.tag = "MainCamera";
-        camera.AddComponent<Camera>();
-        EngineLoop.Placeholder("UserProfile", typeof(UserProfile));
-        EngineLoop.Placeholder("ParticleSpawner", typeof(ParticleSpawner));
-        UserProfile.SetCurrentLevel(level);
-        // The screens a level start spawns are absent prefabs: the GamePlay screen carries
-        // GamePlayUI with the board's input and sounds, and the art lists they read by position (a
-        // chain line per candy colour, the sugar crush stars, a clip per chain length up to 11);
-        // the level objective popup carries LevelObjective.
-        GameObject screen = AbsentPrefab(Singleton<StackManager>.Instance.UIScreensContainer, "GamePlay", typeof(GamePlayUI), typeof(GamePlayInput), typeof(GamePlaySounds));
-        GamePlayUI ui = screen.GetComponent<GamePlayUI>();
-        Blanks(ui.DragSprite, 7);
-        Blanks(ui.sugarCrushStars, 8);
-        Blanks(screen.GetComponent<GamePlaySounds>().CandyCountSounds, 11);
-        // The characters are spawned by the level; the prefab holds none.
-        ui.FairyCharacter = ui.RabbitCharacter = ui.Rabbit_Cat_Character = ui.CatCharacter = ui.BossCharacter = ui.ParrotCharacter = null;
-        AbsentPrefab((PrefabContainer)Resources.Load("Scriptables/LevelObjectivePrefabContainer"), "Level-Objective-00", typeof(LevelObjective));
-        Singleton<StackManager>.Instance.SpawnUIScreen("GamePlay", true, 1.5f, true);
-        GameObject panel = GamePlayUI.instance.GamePlayRootPanel;
-        panel.AddComponent<GameProcess>();
-        panel.AddComponent<GamePlay>();
-        panel.AddComponent<LevelReader>();
-        panel.AddComponent<MatchIndicator>();
-        EngineLoop.RunUntil(() => InputController.canInput && !GamePlayUI.instance.isHelpOnScreen, 20f);
-        return GamePlay.instance;
-    }
-
-    // Lists in the container, under the name the game spawns it by, the prefab the absent asset
-    // would be: an unspawned placeholder (the stand-in's blank prefab) carrying these components.
-    static GameObject AbsentPrefab(PrefabContainer container, string name, params System.Type[] components)
-    {
-        GameObject prefab = Resources.Load<GameObject>("Prefabs/" + components[0].Name);
-        prefab.name = name;
-        foreach (var c in components.Skip(1)) prefab.AddComponent(c);
-        container.prefabs.Add(prefab);
-        return prefab;
-    }
-
-    static void Blanks<T>(List<T> list, int count) where T : Object
-    {
-        for (int i = 1; i <= count; i++) list.Add(Resources.Load<T>("Art/" + typeof(T).Name + i));
-    }
-
     static void Paint(BlockManager b, int colour)
     {
         b._Candy.name = "Candy_" + colour;
@@ -98,7 +48,7 @@ public class BoardTests
     [Fact]
     public void LevelFromXmlBuildsItsBoard()
     {
-        GamePlay play = StartLevel(3);
+        GamePlay play = Start.Level(3);
 
         Assert.Equal(8, play._BlockList.Count);
         Assert.All(play._BlockList, row => Assert.Equal(8, row.Count));
@@ -120,7 +70,7 @@ public class BoardTests
     [Fact]
     public void ChainOfThreeIsRemovedScoredRefilledAndUsesAMove()
     {
-        GamePlay play = StartLevel(3);
+        GamePlay play = Start.Level(3);
         PaintNoMatches(play);
         var chain = new[] { play._BlockList[5][0], play._BlockList[5][1], play._BlockList[5][2] };
         foreach (var b in chain) Paint(b, 1);
@@ -139,7 +89,7 @@ public class BoardTests
     [Fact]
     public void ChainOfTwoMatchesNothingAndGoesBack()
     {
-        GamePlay play = StartLevel(3);
+        GamePlay play = Start.Level(3);
         PaintNoMatches(play);
         var pair = new[] { play._BlockList[5][0], play._BlockList[5][1] };
         foreach (var b in pair) Paint(b, 1);
@@ -156,7 +106,7 @@ public class BoardTests
     [Fact]
     public void RunningOutOfMovesFailsTheLevel()
     {
-        GamePlay play = StartLevel(3);
+        GamePlay play = Start.Level(3);
         play.targetScore = int.MaxValue;
         GamePlayUI.instance.moveCount = 1;
         PaintNoMatches(play);
@@ -174,7 +124,7 @@ public class BoardTests
     [Fact]
     public void ReachingTheTargetCompletesTheLevel()
     {
-        GamePlay play = StartLevel(3);
+        GamePlay play = Start.Level(3);
         play.targetScore = 1;
         PaintNoMatches(play);
         var chain = new[] { play._BlockList[5][0], play._BlockList[5][1], play._BlockList[5][2] };

@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using LannoLin.Controllers;
 using UnityEngine;
@@ -17,36 +15,16 @@ public class BoosterTests : IDisposable
     // The next test finds a new install.
     public void Dispose()
     {
-        EngineLoop.Reset();
-        foreach (string file in Directory.GetFiles(Application.persistentDataPath))
-            File.Delete(file);
-    }
-    static GameObject AbsentPrefab(PrefabContainer container, string name, params System.Type[] components)
-    {
-        GameObject prefab = Resources.Load<GameObject>("Prefabs/" + components[0].Name);
-        prefab.name = name;
-        foreach (var c in components.Skip(1)) prefab.AddComponent(c);
-        container.prefabs.Add(prefab);
-        return prefab;
-    }
-
-    static void Blanks<T>(List<T> list, int count) where T : UnityEngine.Object
-    {
-        for (int i = 1; i <= count; i++) list.Add(Resources.Load<T>("Art/" + typeof(T).Name + i));
+        Start.NewInstall();
     }
 
     // Opens the BoostScreen of level 3 as the map does, for a player online who has reached level
     // `lastUnlocked` and holds `owned` of booster `powerId`. The map scene holds LevelSymbolGetter; the
-    // GamePlay screen and the objective popup are absent prefabs, supplied as in BoardTests (with
-    // the butterflies that fly over a level after 15 s).
+    // GamePlay screen and the objective popup are absent prefabs (Start.GamePlayPrefabs).
     static BoostScreen OpenBoostScreen(int powerId, int owned, int lastUnlocked = 40)
     {
-        new BoosterTests().Dispose();
-        var camera = new GameObject("Main Camera");
-        camera.tag = "MainCamera";
-        camera.AddComponent<Camera>();
-        EngineLoop.Placeholder("UserProfile", typeof(UserProfile));
-        EngineLoop.Placeholder("ParticleSpawner", typeof(ParticleSpawner));
+        Start.NewInstall();
+        Start.LevelScene();
         EngineLoop.Placeholder("LevelSymbolGetter", typeof(LevelSymbolGetter));
         EngineLoop.Run(1f);
         InputController.Instance.EnableInput();
@@ -55,14 +33,7 @@ public class BoosterTests : IDisposable
         UserProfile.SetCurrentLevel(3);
         UserProfile.instance.CreatenodeWithDefaultValue(3);
         UserProfile.instance.SetPowerCount(powerId, owned);
-        GameObject screen = AbsentPrefab(Singleton<StackManager>.Instance.UIScreensContainer, "GamePlay", typeof(GamePlayUI), typeof(GamePlayInput), typeof(GamePlaySounds));
-        GamePlayUI ui = screen.GetComponent<GamePlayUI>();
-        Blanks(ui.DragSprite, 7);
-        Blanks(ui.sugarCrushStars, 8);
-        Blanks(ui.butterFlySprites, 3);
-        Blanks(screen.GetComponent<GamePlaySounds>().CandyCountSounds, 11);
-        ui.FairyCharacter = ui.RabbitCharacter = ui.Rabbit_Cat_Character = ui.CatCharacter = ui.BossCharacter = ui.ParrotCharacter = null;
-        AbsentPrefab((PrefabContainer)Resources.Load("Scriptables/LevelObjectivePrefabContainer"), "Level-Objective-00", typeof(LevelObjective));
+        Start.GamePlayPrefabs();
         GameObject boost = Singleton<StackManager>.Instance.SpawnUIScreen("BoostScreen", false, true);
         EngineLoop.Run(2f);
         return boost.GetComponent<BoostScreen>();

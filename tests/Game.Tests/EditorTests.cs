@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -117,47 +116,12 @@ public class EditorTests : IDisposable
 
     static void ObjectiveWindow(GameEditor editor) => Call(editor, "ObjectiveWindow", 0);
 
-    // Plays the level as EpisodeScreen starts it (BoardTests' setup): the GamePlay screen with
-    // the four gameplay components; a creator build reads the saved level.
+    // Plays the level as EpisodeScreen starts it (Start.Level); a creator build reads the saved
+    // level.
     static GamePlay Play(int level)
     {
-        EngineLoop.Reset();
         GamePlayUI.withCreator = true;
-        var camera = new GameObject("Main Camera");
-        camera.tag = "MainCamera";
-        camera.AddComponent<Camera>();
-        EngineLoop.Placeholder("UserProfile", typeof(UserProfile));
-        EngineLoop.Placeholder("ParticleSpawner", typeof(ParticleSpawner));
-        UserProfile.SetCurrentLevel(level);
-        GameObject screen = AbsentPrefab(Singleton<StackManager>.Instance.UIScreensContainer, "GamePlay", typeof(GamePlayUI), typeof(GamePlayInput), typeof(GamePlaySounds));
-        GamePlayUI ui = screen.GetComponent<GamePlayUI>();
-        Blanks(ui.DragSprite, 7);
-        Blanks(ui.sugarCrushStars, 8);
-        Blanks(screen.GetComponent<GamePlaySounds>().CandyCountSounds, 11);
-        ui.FairyCharacter = ui.RabbitCharacter = ui.Rabbit_Cat_Character = ui.CatCharacter = ui.BossCharacter = ui.ParrotCharacter = null;
-        AbsentPrefab((PrefabContainer)Resources.Load("Scriptables/LevelObjectivePrefabContainer"), "Level-Objective-00", typeof(LevelObjective));
-        Singleton<StackManager>.Instance.SpawnUIScreen("GamePlay", true, 1.5f, true);
-        GameObject panel = GamePlayUI.instance.GamePlayRootPanel;
-        panel.AddComponent<GameProcess>();
-        panel.AddComponent<GamePlay>();
-        panel.AddComponent<LevelReader>();
-        panel.AddComponent<MatchIndicator>();
-        EngineLoop.RunUntil(() => InputController.canInput && !GamePlayUI.instance.isHelpOnScreen, 20f);
-        return GamePlay.instance;
-    }
-
-    static GameObject AbsentPrefab(PrefabContainer container, string name, params Type[] components)
-    {
-        GameObject prefab = Resources.Load<GameObject>("Prefabs/" + components[0].Name);
-        prefab.name = name;
-        foreach (var c in components.Skip(1)) prefab.AddComponent(c);
-        container.prefabs.Add(prefab);
-        return prefab;
-    }
-
-    static void Blanks<T>(List<T> list, int count) where T : UnityEngine.Object
-    {
-        for (int i = 1; i <= count; i++) list.Add(Resources.Load<T>("Art/" + typeof(T).Name + i));
+        return Start.Level(level);
     }
 
     [Fact]

@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using LannoLin.Controllers;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -17,28 +16,6 @@ public class FrameworkTests : IDisposable
         InputController.isLoading = false;
     }
 
-    // The program started as the host does, played on to the episode map (a later launch).
-    static GameObject OpenTheMap()
-    {
-        EngineLoop.Reset();
-        InputController.Instance.EnableInput();
-        PlayerPrefs.SetInt("systemLanguageOnLaunch", 1);
-        EngineLoop.SceneBuilder = Scenes.Build;
-        SceneManager.LoadScene("LoadingScene");
-        Assert.True(EngineLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<MainScene>() != null, 10f));
-        MainScene menu = UnityEngine.Object.FindObjectOfType<MainScene>();
-        Assert.True(EngineLoop.RunUntil(() => menu.DataLoadDone, 10f));
-        PlayerPrefs.SetInt("FirstLevelOnLaunch", 2);
-        // The map's absent prefab holds its manager (EpisodeScreenManager.instance, which the map's
-        // settings panel and level buttons use) beside EpisodeScreen.
-        Resources.Load<GameObject>("Prefabs/EpisodeScreen").AddComponent<EpisodeScreenManager>();
-        menu.btnPlay.onClick.Invoke();
-        EngineLoop.Run(11f);
-        GameObject map = StackManager.Instance.PeekScreen();
-        Assert.Equal("EpisodeScreen", map.name);
-        return map;
-    }
-
     static void PressBack()
     {
         Input.SetKey(KeyCode.Escape);
@@ -51,7 +28,7 @@ public class FrameworkTests : IDisposable
     [Fact]
     public void BackKeyClosesOnlyWhatTheTopScreenLetsGo()
     {
-        GameObject map = OpenTheMap();
+        GameObject map = Start.Map();
         SettingsPanel settings = map.GetComponent<EpisodeScreen>().SettingsPanel.GetComponent<SettingsPanel>();
         settings.OnSettingsMainButtonPressed(true);
         EngineLoop.Run(1f);

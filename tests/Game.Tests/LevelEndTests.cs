@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using LannoLin.Controllers;
 using UnityEngine;
@@ -18,78 +16,7 @@ public class LevelEndTests : IDisposable
     public void Dispose()
     {
         Constants.showHelp = true;
-        EngineLoop.Reset();
-        NewInstall();
-    }
-
-    static void NewInstall()
-    {
-        foreach (string file in Directory.GetFiles(Application.persistentDataPath))
-            File.Delete(file);
-    }
-
-    // A new install whose player has unlocked levels 1 to `reached` starts `level` as EpisodeScreen
-    // does (the GamePlay screen, the gameplay components on its root panel, a life spent).
-    static GamePlay StartLevel(int level, int reached)
-    {
-        EngineLoop.Reset();
-        NewInstall();
-        var camera = new GameObject("Main Camera");
-        camera.tag = "MainCamera";
-        camera.AddComponent<Camera>();
-        EngineLoop.Placeholder("UserProfile", typeof(UserProfile));
-        EngineLoop.Placeholder("ParticleSpawner", typeof(ParticleSpawner));
-        EngineLoop.Run(1f);
-        for (int n = 2; n <= reached; n++)
-            UserProfile.instance.CreatenodeWithDefaultValue(n);
-        UserProfile.instance.LoadLevelData();
-        UserProfile.SetCurrentLevel(level);
-        // The absent prefabs, as BoardTests supplies them; the fairy that ends the level carries its
-        // animation controller, and the screen's canvas renders through the UI camera and holds the
-        // background (a canvas of its own) and the clouds that the level complete slide moves; the
-        // level complete screen's stars wait hidden until they fly in.
-        GameObject screen = AbsentPrefab(Singleton<StackManager>.Instance.UIScreensContainer, "GamePlay", typeof(GamePlayUI), typeof(GamePlayInput), typeof(GamePlaySounds));
-        GamePlayUI ui = screen.GetComponent<GamePlayUI>();
-        Blanks(ui.DragSprite, 7);
-        Blanks(ui.sugarCrushStars, 8);
-        Blanks(screen.GetComponent<GamePlaySounds>().CandyCountSounds, 11);
-        ui.FairyCharacter = ui.RabbitCharacter = ui.Rabbit_Cat_Character = ui.CatCharacter = ui.BossCharacter = ui.ParrotCharacter = null;
-        AbsentPrefab((PrefabContainer)Resources.Load("Scriptables/LevelObjectivePrefabContainer"), "Level-Objective-00", typeof(LevelObjective));
-        ((GameObject)Resources.Load("Fairy")).AddComponent<FairyAnimationController>();
-        Camera uiCamera = new GameObject("UICamera").AddComponent<Camera>();
-        Singleton<GameUIController>.Instance.UICamera = uiCamera;
-        Transform canvas = screen.transform.Find("Canvas");
-        canvas.GetComponent<Canvas>().worldCamera = uiCamera;
-        canvas.Find("Background").GetComponent<Canvas>();
-        canvas.Find("cloudsContainer");
-        LevelComplete complete = Resources.Load<GameObject>("Prefabs/LevelComplete").GetComponent<LevelComplete>();
-        foreach (Transform star in new[] { complete.star1, complete.star2, complete.star3 })
-            star.Find("star-active").gameObject.SetActive(false);
-
-        Singleton<StackManager>.Instance.SpawnUIScreen("GamePlay", true, 1.5f, true);
-        GameObject panel = GamePlayUI.instance.GamePlayRootPanel;
-        panel.AddComponent<GameProcess>();
-        panel.AddComponent<GamePlay>();
-        panel.AddComponent<LevelReader>();
-        panel.AddComponent<MatchIndicator>();
-        Singleton<LifeController>.Instance.Init();
-        Singleton<LifeController>.Instance.ReduceLife(1);
-        EngineLoop.RunUntil(() => InputController.canInput && !GamePlayUI.instance.isHelpOnScreen, 20f);
-        return GamePlay.instance;
-    }
-
-    static GameObject AbsentPrefab(PrefabContainer container, string name, params Type[] components)
-    {
-        GameObject prefab = Resources.Load<GameObject>("Prefabs/" + components[0].Name);
-        prefab.name = name;
-        foreach (var c in components.Skip(1)) prefab.AddComponent(c);
-        container.prefabs.Add(prefab);
-        return prefab;
-    }
-
-    static void Blanks<T>(List<T> list, int count) where T : Object
-    {
-        for (int i = 1; i <= count; i++) list.Add(Resources.Load<T>("Art/" + typeof(T).Name + i));
+        Start.NewInstall();
     }
 
     static Vector3 ScreenPoint(BlockManager b)
@@ -136,7 +63,7 @@ public class LevelEndTests : IDisposable
     [Fact]
     public void ReachingTheTargetShowsTheStarsRecordsThemAndUnlocksTheNextLevel()
     {
-        GamePlay play = StartLevel(2, 2);
+        GamePlay play = Start.Level(2, 2);
 
         LevelComplete screen = Win(play, 1, 2, int.MaxValue);
 
@@ -158,8 +85,8 @@ public class LevelEndTests : IDisposable
     [Fact]
     public void RunningOutOfMovesAndDecliningTheRescueFailsTheLevel()
     {
-        GamePlay play = StartLevel(2, 2);
-        AbsentPrefab((PrefabContainer)Resources.Load("Scriptables/RescuePrefabContainer"), "Rescue-Objective-" + ((int)GamePlayUI.instance.thisLevelObjective).ToString("00"), typeof(RescueScreen));
+        GamePlay play = Start.Level(2, 2);
+        Start.AbsentPrefab((PrefabContainer)Resources.Load("Scriptables/RescuePrefabContainer"), "Rescue-Objective-" + ((int)GamePlayUI.instance.thisLevelObjective).ToString("00"), typeof(RescueScreen));
         play.targetScore = int.MaxValue;
         GamePlayUI.instance.moveCount = 1;
 
@@ -186,7 +113,7 @@ public class LevelEndTests : IDisposable
     [InlineData(1, 1, 3)]
     public void StarsComeFromTheScoreAgainstTheTargets(int second, int third, int stars)
     {
-        GamePlay play = StartLevel(2, 2);
+        GamePlay play = Start.Level(2, 2);
 
         LevelComplete screen = Win(play, 1, second, third);
 
@@ -201,7 +128,7 @@ public class LevelEndTests : IDisposable
     public void ReplayingAnEarlierLevelKeepsItsBestAndUnlocksNothing()
     {
         Constants.showHelp = false;
-        GamePlay play = StartLevel(1, 3);
+        GamePlay play = Start.Level(1, 3);
         LevelData best = UserProfile.instance.GetLevelData(1);
         best.LevelStar = 3;
         best.LevelScore = 1000000000;

@@ -1,34 +1,17 @@
 using LannoLin.Controllers;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 // The main menu: the program starts in the loading scene, which loads MainScene; the menu shows its
 // play button, and a press of it spawns the next screen through StackManager.
 public class MainMenuTests
 {
-    // Starts the program as the host does, from the loading scene.
-    static MainScene StartGame()
-    {
-        EngineLoop.Reset();
-        InputController.Instance.EnableInput();
-        // The language check of a first start asks the Android plugin for the country, which is not
-        // here; the player has started the game before (but has not played yet).
-        PlayerPrefs.SetInt("systemLanguageOnLaunch", 1);
-        EngineLoop.SceneBuilder = Scenes.Build;
-        SceneManager.LoadScene("LoadingScene");
-        Assert.True(EngineLoop.RunUntil(() => Object.FindObjectOfType<MainScene>() != null, 10f));
-        MainScene menu = Object.FindObjectOfType<MainScene>();
-        Assert.True(EngineLoop.RunUntil(() => menu.DataLoadDone, 10f));
-        return menu;
-    }
-
     // First launch: play opens the first story board (level 1) on top of the main menu, and input
     // stays locked through the screen change.
     [Fact]
     public void PlayOpensTheFirstStoryBoard()
     {
-        MainScene menu = StartGame();
+        MainScene menu = Start.Game();
         Assert.Same(menu.gameObject, StackManager.Instance.PeekScreen());
 
         menu.btnPlay.onClick.Invoke();
@@ -46,7 +29,7 @@ public class MainMenuTests
     [Fact]
     public void BackFromTheMapReturnsToTheMainMenu()
     {
-        MainScene menu = StartGame();
+        MainScene menu = Start.Game();
         PlayerPrefs.SetInt("FirstLevelOnLaunch", 2);
 
         menu.btnPlay.onClick.Invoke();

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
-using System.IO;
-using System.Linq;
 using LannoLin.Controllers;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -16,28 +13,14 @@ public class MapTests : System.IDisposable
     // The next test finds a new install (the profile files hold the levels given here).
     public void Dispose()
     {
-        NewInstall();
-    }
-
-    static void NewInstall()
-    {
-        EngineLoop.Reset();
-        foreach (string file in Directory.GetFiles(Application.persistentDataPath))
-            File.Delete(file);
+        Start.NewInstall();
     }
 
     // The player's profile holds levels 1 to lastUnlocked; the map opens from the main menu and
     // settles (the frame moves to the last unlocked level, input comes back).
     static EpisodeScreenManager OpenMap(int lastUnlocked)
     {
-        NewInstall();
-        InputController.Instance.EnableInput();
-        PlayerPrefs.SetInt("systemLanguageOnLaunch", 1);
-        EngineLoop.SceneBuilder = Scenes.Build;
-        SceneManager.LoadScene("LoadingScene");
-        Assert.True(EngineLoop.RunUntil(() => Object.FindObjectOfType<MainScene>() != null, 10f));
-        MainScene menu = Object.FindObjectOfType<MainScene>();
-        Assert.True(EngineLoop.RunUntil(() => menu.DataLoadDone, 10f));
+        MainScene menu = Start.Game();
 
         UserProfile profile = UserProfile.instance;
         profile.AllEpisodeLastLevelDetails = new List<EpisodeLevels> { new EpisodeLevels(1, 40, 40), new EpisodeLevels(2, 40, 80) };
@@ -50,7 +33,7 @@ public class MapTests : System.IDisposable
         // The absent prefabs: the map screen with its sprite lists, and each episode's content
         // (level buttons labelled with their level, the chest with its three tiers and the
         // episode rewards).
-        var map = AbsentPrefab(StackManager.Instance.UIScreensContainer, "EpisodeScreen", typeof(EpisodeScreen), typeof(EpisodeScreenManager), typeof(SetHardLevelData), typeof(FacebookEpisodeFriendsData)).GetComponent<EpisodeScreenManager>();
+        var map = Start.AbsentPrefab(StackManager.Instance.UIScreensContainer, "EpisodeScreen", typeof(EpisodeScreen), typeof(EpisodeScreenManager), typeof(SetHardLevelData), typeof(FacebookEpisodeFriendsData)).GetComponent<EpisodeScreenManager>();
         map._container_episodeContent = null;
         foreach (var list in new[] { map.UnlockLevelSprites, map.LastUnlockLevelSprites, map.LockLevelSprites, map.HardLevelSprites, map.LevelButtonSprites })
             for (int i = 1; i <= 2; i++) list.Add(Resources.Load<Sprite>("Art/Sprite" + i));
@@ -63,7 +46,7 @@ public class MapTests : System.IDisposable
                 new RewardTimerDetails(72, treasureType.gold, new List<RewardDetails>()),
                 new RewardTimerDetails(120, treasureType.silver, new List<RewardDetails>()),
                 new RewardTimerDetails(0, treasureType.wood, new List<RewardDetails>()) }));
-            Transform levels = AbsentPrefab(container, "EpisodeScreen-Content-" + episode).transform.Find("EpisodeContainer/LevelContainer");
+            Transform levels = Start.AbsentPrefab(container, "EpisodeScreen-Content-" + episode).transform.Find("EpisodeContainer/LevelContainer");
             for (int i = 1; i <= 40; i++)
                 levels.Find("Level-" + i + "/txt-level-" + i).GetComponent<Text>().text = (40 * (episode - 1) + i).ToString();
             Transform chest = levels.Find("TreasureBox");
@@ -77,15 +60,6 @@ public class MapTests : System.IDisposable
         Assert.True(EngineLoop.RunUntil(() => InputController.canInput, 10f));
         Assert.Equal("EpisodeScreen", StackManager.Instance.PeekScreen().name);
         return EpisodeScreenManager.instance;
-    }
-
-    static GameObject AbsentPrefab(PrefabContainer container, string name, params System.Type[] components)
-    {
-        GameObject prefab = Resources.Load<GameObject>("Prefabs/" + (components.Length > 0 ? components[0].Name : name));
-        prefab.name = name;
-        foreach (var c in components.Skip(1)) prefab.AddComponent(c);
-        container.prefabs.Add(prefab);
-        return prefab;
     }
 
     // The tap is checked as it lands: the boost screen then reads the level's XML, which ships for
@@ -130,18 +104,12 @@ public class MapTests : System.IDisposable
     }
 
     // Up to level 6 the map skips the boost screen and starts the level itself, spending a life.
-    // The GamePlay screen and the objective popup are absent prefabs, supplied as in BoardTests.
+    // The GamePlay screen and the objective popup are absent prefabs (Start.GamePlayPrefabs).
     [Fact]
     public void EarlyLevelsStartWithoutTheBoostScreen()
     {
         EpisodeScreenManager map = OpenMap(4);
-        GameObject screen = AbsentPrefab(StackManager.Instance.UIScreensContainer, "GamePlay", typeof(GamePlayUI), typeof(GamePlayInput), typeof(GamePlaySounds));
-        GamePlayUI ui = screen.GetComponent<GamePlayUI>();
-        ui.DragSprite.AddRange(Enumerable.Range(1, 7).Select(i => Resources.Load<Sprite>("Art/Sprite" + i)));
-        ui.sugarCrushStars.AddRange(Enumerable.Range(1, 8).Select(i => Resources.Load<Sprite>("Art/Sprite" + i)));
-        screen.GetComponent<GamePlaySounds>().CandyCountSounds.AddRange(Enumerable.Range(1, 11).Select(i => Resources.Load<AudioClip>("Art/AudioClip" + i)));
-        ui.FairyCharacter = ui.RabbitCharacter = ui.Rabbit_Cat_Character = ui.CatCharacter = ui.BossCharacter = ui.ParrotCharacter = null;
-        AbsentPrefab((PrefabContainer)Resources.Load("Scriptables/LevelObjectivePrefabContainer"), "Level-Objective-00", typeof(LevelObjective));
+        Start.GamePlayPrefabs();
         int lives = LifeController.Instance.livesCount;
 
         Tap(map, "Level-3");

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -10,17 +9,13 @@ public class ProfileRulesTests : IDisposable
 {
     public ProfileRulesTests()
     {
-        EngineLoop.Reset();
-        foreach (string file in Directory.GetFiles(Application.persistentDataPath))
-            File.Delete(file);
+        Start.NewInstall();
         Constants.AWSSync = false;
     }
 
     public void Dispose()
     {
-        EngineLoop.Reset();
-        foreach (string file in Directory.GetFiles(Application.persistentDataPath))
-            File.Delete(file);
+        Start.NewInstall();
         Constants.AWSSync = true;
     }
 

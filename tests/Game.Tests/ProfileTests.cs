@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -12,21 +11,9 @@ public class ProfileTests : IDisposable
     // The next test finds a new install and the default settings.
     public void Dispose()
     {
-        NewInstall(false);
+        Start.NewInstall();
         Constants.AWSSync = true;
         UserProfile.uniqueId = string.Empty;
-    }
-
-    // Nothing of the player on the device: the saved files and prefs are gone. With keepServer the
-    // server's tables stay, as after a reinstall.
-    static void NewInstall(bool keepServer)
-    {
-        EngineLoop.Reset();
-        foreach (string file in Directory.GetFiles(Application.persistentDataPath))
-            File.Delete(file);
-        string server = Path.Combine(Application.persistentDataPath, "DynamoDB");
-        if (!keepServer && Directory.Exists(server))
-            Directory.Delete(server, true);
     }
 
     // Starts the profile as the main scene does and lets its loader run (one frame, then 0.5 s).
@@ -53,7 +40,7 @@ public class ProfileTests : IDisposable
     [Fact]
     public void StarsScoreCoinsAndLivesAreReadBackAfterARestart()
     {
-        NewInstall(false);
+        Start.NewInstall();
         Constants.AWSSync = false;
         UserProfile profile = StartProfile();
         WinLevel(profile, 1, 3, 4200);
@@ -82,12 +69,12 @@ public class ProfileTests : IDisposable
     [Fact]
     public void ALevelResultComesBackFromTheServerAfterAReinstall()
     {
-        NewInstall(false);
+        Start.NewInstall();
         PlayerPrefs.SetString("UserUniqueId", PlayerId);
         UserProfile profile = StartProfile();
         WinLevel(profile, 1, 2, 3100);
 
-        NewInstall(true);
+        Start.NewInstall(keepServer: true);
         PlayerPrefs.SetString("UserUniqueId", PlayerId);
         profile = StartProfile();
         Assert.Equal(0, profile.GetLevelData(1).LevelScore);
@@ -105,13 +92,13 @@ public class ProfileTests : IDisposable
     [Fact]
     public void SyncKeepsTheBetterScoreOnBothSides()
     {
-        NewInstall(false);
+        Start.NewInstall();
         PlayerPrefs.SetString("UserUniqueId", PlayerId);
         UserProfile profile = StartProfile();
         WinLevel(profile, 1, 1, 1000);
         WinLevel(profile, 2, 2, 2500);
 
-        NewInstall(true);
+        Start.NewInstall(keepServer: true);
         PlayerPrefs.SetString("UserUniqueId", PlayerId);
         profile = StartProfile();
         Constants.AWSSync = false;

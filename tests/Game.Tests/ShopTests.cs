@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using LannoLin.Controllers;
 using UnityEngine;
 using UnityEngine.UI;
@@ -18,30 +17,18 @@ public class ShopTests : IDisposable
     public void Dispose()
     {
         if (opened != null) opened.gameObject.SetActive(false);
-        NewInstall();
+        Start.NewInstall();
         Constants.AWSSync = true;
         UserProfile.allowToUseGoldDirectly = false;
         Application.internetReachability = NetworkReachability.NotReachable;
         UserProfile.uniqueId = string.Empty;
     }
 
-    // Nothing of the player on the device or the server: the profile files the purchases wrote are
-    // gone (as ProfileTests leaves them).
-    static void NewInstall()
-    {
-        EngineLoop.Reset();
-        foreach (string file in Directory.GetFiles(Application.persistentDataPath))
-            File.Delete(file);
-        string server = Path.Combine(Application.persistentDataPath, "DynamoDB");
-        if (Directory.Exists(server))
-            Directory.Delete(server, true);
-    }
-
     // Starts the profile (with or without server sync, as the game is set) and gives the player
     // `coins`; UserProfile decides on Awake whether gold may be spent without asking the server.
     static void StartProfile(bool awsSync, int coins)
     {
-        NewInstall();
+        Start.NewInstall();
         Constants.AWSSync = awsSync;
         UserProfile.allowToUseGoldDirectly = false;
         EngineLoop.Placeholder("UserProfile", typeof(UserProfile));
@@ -69,9 +56,7 @@ public class ShopTests : IDisposable
     // profile's "ShopScreenType") differs from the class it carries, ShopScreen_Coins.
     static void CoinShopPrefab()
     {
-        GameObject prefab = Resources.Load<GameObject>("Prefabs/ShopScreen_Coins");
-        prefab.name = "ShopScreen_Coin_" + PlayerPrefs.GetInt("ShopScreenType", 0);
-        StackManager.Instance.UIScreensContainer.prefabs.Add(prefab);
+        Start.AbsentPrefab(StackManager.Instance.UIScreensContainer, "ShopScreen_Coin_" + PlayerPrefs.GetInt("ShopScreenType", 0), typeof(ShopScreen_Coins));
     }
 
     static string MessageOnTop()
@@ -193,11 +178,9 @@ public class ShopTests : IDisposable
         UserProfile.ResetGems(gems);
         LifeController.Instance.Init();
         LifeController.Instance.ReduceLife(LifeController.Instance.maxLivesCount);
-        GameObject prefab = Resources.Load<GameObject>("Prefabs/LifeScreen");
-        prefab.name = "Life-Refill";
+        GameObject prefab = Start.AbsentPrefab(StackManager.Instance.UIScreensContainer, "Life-Refill", typeof(LifeScreen));
         Transform hearts = prefab.transform.Find("MainContent/Content/Image-Hearts");
         for (int i = 0; i < 5; i++) new GameObject("heart").transform.SetParent(hearts, false);
-        StackManager.Instance.UIScreensContainer.prefabs.Add(prefab);
         LifeScreen screen = StackManager.Instance.SpawnUIScreen("Life-Refill", false, true).GetComponent<LifeScreen>();
         opened = screen;
         EngineLoop.Run(0.6f);

@@ -3,33 +3,16 @@ using System.Collections.Generic;
 using System.Linq;
 using LannoLin.Controllers;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 // Level tournaments (5 or 10 levels against the clock): the server's event details start one, its
 // start popup starts its levels, the tournament timer counts to its end and closes it.
 public class TournamentTests
 {
-    // The game opened on the episode map (a player past level 20), as in MainMenuTests.
+    // The game opened on the episode map (Start.Map), for a player past level 20.
     static void StartOnTheMap()
     {
-        EngineLoop.Reset();
-        InputController.Instance.EnableInput();
-        PlayerPrefs.SetInt("systemLanguageOnLaunch", 1);
-        PlayerPrefs.SetInt("FirstLevelOnLaunch", 2);
-        EngineLoop.SceneBuilder = Scenes.Build;
-        SceneManager.LoadScene("LoadingScene");
-        Assert.True(EngineLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<MainScene>() != null, 10f));
-        MainScene menu = UnityEngine.Object.FindObjectOfType<MainScene>();
-        Assert.True(EngineLoop.RunUntil(() => menu.DataLoadDone, 10f));
-        // The map's prefab holds the map's manager beside EpisodeScreen (EpisodeScreenManager reads
-        // its EpisodeScreen from its own transform).
-        GameObject map = Resources.Load<GameObject>("Prefabs/EpisodeScreen");
-        map.AddComponent<EpisodeScreenManager>();
-        StackManager.Instance.UIScreensContainer.prefabs.Add(map);
-        menu.btnPlay.onClick.Invoke();
-        EngineLoop.Run(3f);
-        Assert.Equal("EpisodeScreen", StackManager.Instance.PeekScreen().name);
+        Start.Map();
         UserProfile.SetLastUnlokedLevel(25);
         // The level slots asset (TournamentLevelsManager) as it would be set on TournamentManager:
         // one slot of each kind for players from level 21.
@@ -60,9 +43,7 @@ public class TournamentTests
     // carrying the component.
     static void Prefab<T>(string name) where T : Component
     {
-        GameObject prefab = Resources.Load<GameObject>("Prefabs/" + typeof(T).Name);
-        prefab.name = name;
-        StackManager.Instance.UIScreensContainer.prefabs.Add(prefab);
+        Start.AbsentPrefab(StackManager.Instance.UIScreensContainer, name, typeof(T));
     }
 
     static T Spawn<T>(string name) where T : Component
@@ -183,12 +164,9 @@ public class TournamentTests
         TournamentController.Instance.UserRank = 2;
 
         // The prizes by rank and the win sound, as the screen's prefab holds them.
-        var prizes = Resources.Load<GameObject>("Prefabs/Tournament_winner").GetComponent<Tournament_winner>();
-        prizes.gameObject.AddComponent<AudioSource>();
+        var prizes = Start.AbsentPrefab(StackManager.Instance.UIScreensContainer, "Tournament_Winner", typeof(Tournament_winner), typeof(AudioSource)).GetComponent<Tournament_winner>();
         Rewards(prizes, 1, (99, 500));
         Rewards(prizes, 2, (7, 3), (20, 24));
-        prizes.gameObject.name = "Tournament_Winner";
-        StackManager.Instance.UIScreensContainer.prefabs.Add(prizes.gameObject);
         var screen = StackManager.Instance.SpawnUIScreen("Tournament_Winner", true, 0f, false).GetComponent<Tournament_winner>();
         // The error message shows once the claim has failed.
         Assert.True(WaitForRequest(() => UnityEngine.Object.FindObjectOfType<CommonPopup>() != null));
