@@ -155,9 +155,9 @@ public partial class GamePlay : MonoBehaviour
                             }
                             if (levelData != null)
                             {
-                                int totalCount = ExtentionMenthods.TryParseInt(levelDataNormal.RainbowPower.Split('_')[1], 0);
+                                int totalCount = ExtentionMenthods.TryParseInt(levelData.RainbowPower.Split('_')[1], 0);
                                 totalCount++;
-                                levelDataNormal.RainbowPower = UserProfile.instance.GetPowerCount(7).ToString() + "_" + totalCount.ToString();
+                                levelData.RainbowPower = UserProfile.instance.GetPowerCount(7).ToString() + "_" + totalCount.ToString();
                                 UserProfile.instance.UpdatePowerCount(7);
                             }
                             Transform powerAnim = ParticleSpawner.ParticlePool.Spawn("jelly_bean_generate (1)");
@@ -296,9 +296,9 @@ public partial class GamePlay : MonoBehaviour
                             }
                             if (levelData != null)
                             {
-                                int totalCount = ExtentionMenthods.TryParseInt(levelDataNormal.BombPower.Split('_')[1], 0);
+                                int totalCount = ExtentionMenthods.TryParseInt(levelData.BombPower.Split('_')[1], 0);
                                 totalCount++;
-                                levelDataNormal.BombPower = UserProfile.instance.GetPowerCount(9).ToString() + "_" + totalCount.ToString();
+                                levelData.BombPower = UserProfile.instance.GetPowerCount(9).ToString() + "_" + totalCount.ToString();
                                 UserProfile.instance.UpdatePowerCount(9);
                             }
                             Transform powerAnim = ParticleSpawner.ParticlePool.Spawn("jelly_bean_generate (1)");
@@ -423,9 +423,9 @@ public partial class GamePlay : MonoBehaviour
                             }
                             if (levelData != null)
                             {
-                                int add = ExtentionMenthods.TryParseInt(levelDataNormal.OnFirePower.Split('_')[1], 0);
+                                int add = ExtentionMenthods.TryParseInt(levelData.OnFirePower.Split('_')[1], 0);
                                 add++;
-                                levelDataNormal.OnFirePower = UserProfile.instance.GetPowerCount(11).ToString() + "_" + add.ToString();
+                                levelData.OnFirePower = UserProfile.instance.GetPowerCount(11).ToString() + "_" + add.ToString();
                                 UserProfile.instance.UpdatePowerCount(11);
                             }
                             if (bossNo > 0 && bosslevelDelay == 0 && !GamePlayUI.instance.HelpLevelNoList.Contains(UserProfile.CurrentLevel))
@@ -469,9 +469,9 @@ public partial class GamePlay : MonoBehaviour
                             }
                             if (levelData != null)
                             {
-                                int add = ExtentionMenthods.TryParseInt(levelDataNormal.MovesPlusPower.Split('_')[1], 0);
+                                int add = ExtentionMenthods.TryParseInt(levelData.MovesPlusPower.Split('_')[1], 0);
                                 add++;
-                                levelDataNormal.MovesPlusPower = UserProfile.instance.GetPowerCount(12).ToString() + "_" + add.ToString();
+                                levelData.MovesPlusPower = UserProfile.instance.GetPowerCount(12).ToString() + "_" + add.ToString();
                                 UserProfile.instance.UpdatePowerCount(12);
                             }
                             // MoveIncrease with 3 is also awaited, so moves are added before the

@@ -88,16 +88,27 @@ public class BoosterTests : IDisposable
 
     static Removal Watch(BlockManager b) => b._Candy.AddComponent<Removal>();
 
-    [Fact]
-    public void PickedBoosterIsPlacedOnTheBoardAndUsedUp()
+    // In cage mode (set as the daily challenge's start sets it) the use is counted in the day's
+    // cage record, which the level's own record-making creates in that mode, as "stock_used".
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void PickedBoosterIsPlacedOnTheBoardAndUsedUp(bool cage)
     {
         BoostScreen boost = OpenBoostScreen(7, 2);
+        if (cage)
+        {
+            UserProfile.instance.levelmode = UserProfile.LevelMode.Cage;
+            UserProfile.instance.CreatenodeWithDefaultValue(3);
+        }
 
         boost.OnPowerClick(7);
         GamePlay play = Play(boost);
 
         Assert.Single(play.totalUsebleBlockList, b => b._Candy.tag == "4");
         Assert.Equal(1, UserProfile.instance.GetPowerCount(7));
+        if (cage)
+            Assert.Equal("1_1", UserProfile.instance.GetCageModeLeveldata(DateTime.UtcNow.ToString("yyyy-MM-dd")).RainbowPower);
     }
 
     [Fact]
