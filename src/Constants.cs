@@ -65,7 +65,7 @@ public class Constants : MonoBehaviour
     public static bool isFlurryEnable = true;
     public static bool isAdMobAdsEnable = true;
     public static bool isAgeAbove13 = true;
-    public static bool isAgeAbove16 = true;
+    public static bool isAgeAbove16;
     public static bool isFacebookAvaiable = true;
     #endregion
 

@@ -91,6 +91,8 @@ namespace UnityEngine
     {
         Keyframe[] _keys;
 
+        public AnimationCurve() : this(new Keyframe[0]) { }
+
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 
         public Keyframe[] keys

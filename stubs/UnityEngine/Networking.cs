@@ -26,7 +26,7 @@ namespace UnityEngine
 
     public partial class WWW : CustomYieldInstruction
     {
-        static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
+        static readonly HttpClient client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false }) { Timeout = TimeSpan.FromSeconds(5) };
 
         readonly Task task;
         byte[] body = new byte[0];

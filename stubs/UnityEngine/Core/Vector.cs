@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's vector structs (Vector2, Vector3, Vector4): real maths.
+// Stand-in for UnityEngine's vector structs (Vector2, Vector3): real maths.
 using System;
 
 namespace UnityEngine
@@ -59,12 +59,5 @@ namespace UnityEngine
         public override bool Equals(object o) => o is Vector3 v && x == v.x && y == v.y && z == v.z;
         public override int GetHashCode() => HashCode.Combine(x, y, z);
         public override string ToString() => $"({x:F1}, {y:F1}, {z:F1})";
-    }
-
-    public partial struct Vector4
-    {
-        public float x, y, z, w;
-        public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
-        public override string ToString() => $"({x:F1}, {y:F1}, {z:F1}, {w:F1})";
     }
 }
