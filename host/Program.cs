@@ -4,7 +4,7 @@ using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-public static class Scenes
+public static partial class Scenes
 {
     // The roots of each scene: LoadingScene is started by Loading and LoadingScreen; MainScene by the
     // main menu (named "MainMenu", the name the game looks for on the stack), the player's profile,

@@ -152,4 +152,31 @@ public class FrameworkTests : IDisposable
             CultureInfo.CurrentCulture = culture;
         }
     }
+
+    // A gesture handler that throws is logged once, as Unity logs an exception in an event handler,
+    // and the frame and the next frames go on: the release after it is still raised.
+    [Fact]
+    public void ExceptionInAGestureHandlerIsLoggedAndTheLoopGoesOn()
+    {
+        EngineLoop.Reset();
+        bool released = false;
+        IT_Gesture.onMouse1DownE += pos => throw new InvalidOperationException("handler fault");
+        IT_Gesture.onMouse1UpE += pos => released = true;
+        var log = new System.IO.StringWriter();
+        System.IO.TextWriter console = Console.Out;
+        Console.SetOut(log);
+        try
+        {
+            Input.SetMouse(Vector3.zero, true);
+            EngineLoop.Run(0.2f);
+            Input.SetMouse(Vector3.zero, false);
+            EngineLoop.Run(0.2f);
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        Assert.Single(System.Text.RegularExpressions.Regex.Matches(log.ToString(), "handler fault"));
+        Assert.True(released);
+    }
 }

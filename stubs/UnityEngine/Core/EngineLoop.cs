@@ -45,7 +45,13 @@ namespace UnityEngine
             Time.deltaTime = dt;
 
             foreach (var mb in behaviours.ToList()) if (mb.Running && mb.started) mb.Call("Update");
-            FrameUpdate?.Invoke(dt);
+            // Each listener on its own: an exception thrown into it (a gesture, tween or callback of
+            // src/) is logged and the frame goes on, as Unity does for a script callback.
+            foreach (Action<float> listener in FrameUpdate?.GetInvocationList() ?? Array.Empty<Delegate>())
+            {
+                try { listener(dt); }
+                catch (Exception ex) { Debug.LogException(ex); }
+            }
 
             foreach (var inv in invokes.ToList())
             {
