@@ -511,6 +511,9 @@ public partial class UserProfile : MonoBehaviour
         yield return UnlockTemporaryLevels();
         LoadSessionData();
         LoadLevelData();
+        // Between levels the current level is the last unlocked one (the first play sets 1, a
+        // completed level moves it on), so a launch starts there.
+        SetCurrentLevel(LastUnlokedLevel);
         LoadCageModeLevelData();
         LoadPurchaseDetails();
         UpdateLevelIfCompelteAll();
