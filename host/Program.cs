@@ -22,15 +22,16 @@ public static partial class Scenes
             EngineLoop.Placeholder("LevelDifficultiesGetter", typeof(LevelDifficultiesGetter));
             EngineLoop.Placeholder("LevelSymbolGetter", typeof(LevelSymbolGetter));
         }
+        if (scene == "GameEditor") GameEditorScene();
     }
 }
 
 static class Program
 {
-    static int Main()
+    static int Main(string[] args)
     {
         EngineLoop.SceneBuilder = Scenes.Build;
-        SceneManager.LoadScene("LoadingScene");
+        SceneManager.LoadScene(args.Length > 0 ? args[0] : "LoadingScene");
         EngineLoop.RunUntil(() => EngineLoop.QuitRequested, 10f);
         var top = LannoLin.Controllers.StackManager.Instance.PeekScreen();
         Console.WriteLine($"[host] after 10 s: scene {SceneManager.GetActiveScene().name}, top screen {(top != null ? top.name : "none")}");

@@ -1,6 +1,7 @@
 // Stand-in for Unity's immediate-mode GUI (GUI, GUIStyle, GUIStyleState, GUISkin) and Matrix4x4.
-// Nothing is drawn. Each control returns what it was given (a toggle its state, a text field its
-// text, a button false, a scroll view its position) unless the host or a test queued input for it:
+// Nothing is drawn; a window runs its function, which draws its controls. Each control returns what
+// it was given (a toggle its state, a text field its text, a button false, a scroll view its
+// position) unless the host or a test queued input for it:
 // a click for the next Button or Toggle with that label, a text for the next TextField at that Rect
 // (cut to the field's maxLength, as typing would be).
 // Not Unity API: GUI.QueueClick and GUI.QueueText, for the host or a test.
@@ -70,6 +71,14 @@ namespace UnityEngine
             string typed = texts[i].text;
             texts.RemoveAt(i);
             return typed.Length > maxLength ? typed.Substring(0, maxLength) : typed;
+        }
+
+        public delegate void WindowFunction(int id);
+
+        public static Rect Window(int id, Rect clientRect, WindowFunction func, string text)
+        {
+            func(id);
+            return clientRect;
         }
 
         public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect) => scrollPosition;

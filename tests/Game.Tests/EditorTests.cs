@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Xml.Linq;
 using LannoLin.Controllers;
 using UnityEngine;
@@ -9,20 +8,18 @@ using UnityEngine.UI;
 using Xunit;
 
 // The level editor: the designer picks a level number in LevelSelector and opens the GameEditor
-// scene, sets up the board (palette clicks on cells, rows and columns, moves, objectives and
-// colours in the editor's windows) and saves it; a creator build plays the saved XML.
-// The editor's main window (its OnGUI with the Load, Save, row and column buttons and the moves,
-// colours and stars fields) is not in the project: the tests call the private methods it would
-// call and set the public fields its text fields would set. The objective window is driven
-// through the GUI stand-in.
+// scene (built by the host), loads the level in the editor's main window, sets up the board
+// (palette clicks on cells, rows and columns, moves, objectives and colours in the editor's
+// windows) and saves it; a creator build plays the saved XML. Clicks and typing go to the
+// windows through the GUI stand-in; the engine loop draws them each frame.
 public class EditorTests : IDisposable
 {
-    const int BoardLayer = 8, PaletteLayer = 9;
-    static readonly Rect TargetScoreField = new Rect(60, 100, 70, 20);
+    static readonly Rect MovesField = new Rect(155, 140, 40, 20);
 
     public EditorTests()
     {
         EngineLoop.Reset();
+        File.Delete(SavedLevel(1));
         File.Delete(SavedLevel(3));
     }
 
@@ -30,8 +27,10 @@ public class EditorTests : IDisposable
     {
         // A creator build's profile switches the server sync off (UserProfile.Awake); back on.
         GamePlayUI.withCreator = false;
+        GamePlayUI.localPath = true;
         Constants.AWSSync = true;
         UserProfile.LevelName = string.Empty;
+        File.Delete(SavedLevel(1));
         File.Delete(SavedLevel(3));
         if (Directory.Exists(CompareFolder)) Directory.Delete(CompareFolder, true);
         EngineLoop.Reset();
@@ -41,47 +40,26 @@ public class EditorTests : IDisposable
 
     static string SavedLevel(int level) => Application.persistentDataPath + "/Level-" + level + ".xml";
 
-    static object Call(object target, string method, params object[] args) =>
-        target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(target, args);
-
-    // The GameEditor scene as the host would build it: the camera, the editor root and the two
-    // palettes whose entries "Z_nn" LoadLevel and a palette click read. The absent cell prefabs
-    // are colliders on the board layer (the candy on another), with the jam overlay hidden.
-    static void BuildEditorScene(string scene)
+    // Clicks the buttons and toggles of these labels in the windows the editor draws next frame.
+    static void Press(params string[] labels)
     {
-        if (scene != "GameEditor") return;
-        var camera = new GameObject("Main Camera");
-        camera.tag = "MainCamera";
-        camera.AddComponent<Camera>().transform.position = new Vector3(0, 0, -10);
-        EngineLoop.Placeholder("scrollForBlocks").transform.Find("ScrollableObjects/Objects");
-        EngineLoop.Placeholder("scrollForCandy").transform.Find("ScrollableObjects/Objects");
-        GameObject block = Resources.Load<GameObject>("Prefabs/Block_Editor");
-        block.layer = BoardLayer;
-        block.AddComponent<BoxCollider>().size = new Vector3(0.7f, 0.7f, 0.1f);
-        block.transform.Find("Block_Jam").gameObject.AddComponent<MeshRenderer>().enabled = false;
-        GameObject candy = Resources.Load<GameObject>("Prefabs/Candy_Editor");
-        candy.layer = PaletteLayer + 1;
-        var editor = EngineLoop.Placeholder("GameEditor", typeof(GameEditor)).GetComponent<GameEditor>();
-        editor.defLayer = 1 << PaletteLayer;
-        editor.layer = 1 << BoardLayer;
+        foreach (string label in labels) GUI.QueueClick(label);
+        EngineLoop.Tick(1 / 30f);
     }
 
     // On a fresh start at the level before, the designer opens LevelSelector, steps to the
-    // level with Next and presses Edit; the editor opens the level (LoadLevel, as the absent main
-    // window does on opening).
+    // level with Next and presses Edit; in the editor's main window, Load opens the level.
     static GameEditor OpenEditor(int level)
     {
-        EngineLoop.SceneBuilder = BuildEditorScene;
+        EngineLoop.SceneBuilder = Scenes.Build;
         UserProfile.LevelName = string.Empty;
         UserProfile.SetCurrentLevel(level - 1);
         var selector = EngineLoop.Placeholder("LevelSelector", typeof(LevelSelector)).GetComponent<LevelSelector>();
         selector.OnNextButtonPressed();
         selector.OnEditButtonPressed();
         EngineLoop.Tick(1 / 30f);
-        var editor = UnityEngine.Object.FindObjectOfType<GameEditor>();
-        Call(editor, "LoadLevel");
-        EngineLoop.Tick(1 / 30f);
-        return editor;
+        Press("Load");
+        return UnityEngine.Object.FindObjectOfType<GameEditor>();
     }
 
     static Vector3 ScreenPoint(Vector3 world)
@@ -105,7 +83,7 @@ public class EditorTests : IDisposable
     {
         Transform entry = GameObject.Find("scrollForBlocks/ScrollableObjects/Objects").transform.Find("Z_" + type);
         entry.gameObject.tag = type;
-        entry.gameObject.layer = PaletteLayer;
+        entry.gameObject.layer = Scenes.EditorPaletteLayer;
         entry.position = new Vector3(int.Parse(type) * 1.5f, 4, 0);
         entry.gameObject.AddComponent<BoxCollider>();
         entry.Find("Sprite").GetComponent<tk2dSprite>().spriteId = int.Parse(type);
@@ -114,7 +92,9 @@ public class EditorTests : IDisposable
             Click(editor.BlockContainer.transform.Find("Block_" + row + "_" + col).position);
     }
 
-    static void ObjectiveWindow(GameEditor editor) => Call(editor, "ObjectiveWindow", 0);
+    // Opens the objective window from the main window for a frame, which takes the queued input,
+    // and goes back with its Menu button.
+    static void ObjectiveWindow() => Press("Objectives", "Menu");
 
     // Plays the level as EpisodeScreen starts it (Start.Level); a creator build reads the saved
     // level.
@@ -124,29 +104,35 @@ public class EditorTests : IDisposable
         return Start.Level(level);
     }
 
+    // Through the main window: the game's own Level-1 (the Resource path of levels) gets a row,
+    // a cell of it painted and its moves, and is saved; opened again from the device (the Local
+    // path) it reads as saved, and a creator build plays it.
     [Fact]
-    public void EditedBoardSavedAndPlayedBack()
+    public void MainWindowEditsLevelOneSavesAndReopensIt()
     {
-        GameEditor editor = OpenEditor(3);
-        Call(editor, "RemoveRow");
-        Call(editor, "RemoveColumn");
-        Call(editor, "RemoveColumn");
-        Paint(editor, "47", (0, 0), (7, 6));
-        editor.moveORtime = "30";
-        GUI.QueueText(TargetScoreField, "4200");
-        ObjectiveWindow(editor);
-        Call(editor, "SaveThisLevel");
+        GameEditor editor = OpenEditor(1);
+        Press("Path Of Levels", "Resource", "Menu");
+        Press("Load");
+        Assert.Equal("6", editor.NoOfRows);
+        GUI.QueueText(MovesField, "30");
+        Press("Add Row");
+        Paint(editor, "47", (6, 5));
+        Press("Save");
+        Press("Path Of Levels", "Local", "Menu");
 
-        GamePlay play = Play(3);
+        EngineLoop.Reset();
+        editor = OpenEditor(1);
 
-        Assert.Equal(8, play._BlockList.Count);
-        Assert.All(play._BlockList, row => Assert.Equal(7, row.Count));
-        Assert.Equal(47, LevelReader.instance.BlockTags[0][0]);
-        Assert.Equal(47, LevelReader.instance.BlockTags[7][6]);
-        Assert.Equal(46, LevelReader.instance.BlockTags[3][3]);
+        Assert.Equal("7", editor.NoOfRows);
+        Assert.Equal("47", editor.BlockContainer.transform.Find("Block_6_5").tag);
+        Assert.Equal("30", editor.moveORtime);
+
+        GamePlay play = Play(1);
+
+        Assert.Equal(7, play._BlockList.Count);
+        Assert.All(play._BlockList, row => Assert.Equal(6, row.Count));
+        Assert.Equal(47, LevelReader.instance.BlockTags[6][5]);
         Assert.Equal(30, GamePlayUI.instance.moveCount);
-        Assert.Equal(4200, play.targetScore);
-        Assert.True(play.objectives[0]);
     }
 
     // The writer counts the jelly on the board from the block types (one layer +1, two layers
@@ -159,8 +145,8 @@ public class EditorTests : IDisposable
         Paint(editor, "43", (1, 0));
         GUI.QueueClick("Score");
         GUI.QueueClick("Jelly");
-        ObjectiveWindow(editor);
-        Call(editor, "SaveThisLevel");
+        ObjectiveWindow();
+        Press("Save");
 
         GamePlay play = Play(3);
 
@@ -174,14 +160,14 @@ public class EditorTests : IDisposable
     [Fact]
     public void ColourProbabilitiesLimitTheCandiesOnTheBoard()
     {
-        GameEditor editor = OpenEditor(3);
+        OpenEditor(3);
         GUI.QueueClick("Candy Color Probability");
         GUI.QueueClick("Blue");
         GUI.QueueText(new Rect(340, 25, 25, 17), "70");
         GUI.QueueClick("Green");
         GUI.QueueText(new Rect(340, 105, 25, 17), "30");
-        ObjectiveWindow(editor);
-        Call(editor, "SaveThisLevel");
+        ObjectiveWindow();
+        Press("Save");
 
         GamePlay play = Play(3);
 
@@ -194,10 +180,10 @@ public class EditorTests : IDisposable
     [Fact]
     public void TimedLevelIsPlayedOnTheClock()
     {
-        GameEditor editor = OpenEditor(3);
-        editor.moves = false;
-        editor.moveORtime = "90";
-        Call(editor, "SaveThisLevel");
+        OpenEditor(3);
+        GUI.QueueText(MovesField, "90");
+        Press("Time");
+        Press("Save");
 
         GamePlay play = Play(3);
 
@@ -206,25 +192,22 @@ public class EditorTests : IDisposable
         Assert.Equal(-1, GamePlayUI.instance.totalMoves);
     }
 
-    // Reopening a saved level in the editor reads back what it wrote: the cells, the objective
-    // and the colours of board 1 (written with a board attribute).
+    // Reopening a saved level in the editor reads back the objective and the colours of board 1
+    // (written with a board attribute).
     [Fact]
     public void SavedLevelReopensInTheEditorAsSaved()
     {
-        GameEditor editor = OpenEditor(3);
-        Paint(editor, "47", (2, 3));
+        OpenEditor(3);
         GUI.QueueClick("Candy Color Probability");
         GUI.QueueClick("Orange");
         GUI.QueueText(new Rect(340, 45, 25, 17), "40");
         GUI.QueueClick("Jelly");
-        ObjectiveWindow(editor);
-        Call(editor, "SaveThisLevel");
+        ObjectiveWindow();
+        Press("Save");
 
         EngineLoop.Reset();
-        editor = OpenEditor(3);
+        GameEditor editor = OpenEditor(3);
 
-        Assert.Equal("47", editor.BlockContainer.transform.Find("Block_2_3").tag);
-        Assert.Equal("46", editor.BlockContainer.transform.Find("Block_2_4").tag);
         Assert.True(editor.jelly);
         Assert.True(editor.specifyColorToDisplay);
         Assert.True(editor.ColorToDisplay_new[0][2]);

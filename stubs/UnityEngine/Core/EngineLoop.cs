@@ -1,7 +1,8 @@
 // NOT part of Unity's API. The stand-in's engine loop: what the Unity player does each frame, driven by
 // the host or a test. Tick(seconds) advances Time and runs one frame: pending Start, FixedUpdate,
-// Update, FrameUpdate listeners (tween engines, gesture sources), Invoke calls, coroutines, end-of-frame
-// coroutines, due Destroys, then a pending scene load. Reset() clears everything for a new test.
+// Update, FrameUpdate listeners (tween engines, gesture sources), Invoke calls, coroutines, OnGUI,
+// end-of-frame coroutines, due Destroys, then a pending scene load. Reset() clears everything for a
+// new test.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -64,6 +65,7 @@ namespace UnityEngine
             }
 
             RunCoroutines(false);
+            Broadcast("OnGUI");
             RunCoroutines(true);
 
             foreach (var d in pendingDestroy.ToList())

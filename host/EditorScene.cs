@@ -1,0 +1,28 @@
+// The level editor's scene, "GameEditor": the camera, the two palettes whose entries "Z_nn" LoadLevel
+// and a palette click read, and the GameEditor root, whose OnGUI draws the editor's windows. The
+// absent cell prefabs are colliders on the board layer (the candy on another), with the jam overlay
+// hidden; palette entries are picked on the palette layer.
+using UnityEngine;
+
+public static partial class Scenes
+{
+    public const int EditorBoardLayer = 8, EditorPaletteLayer = 9;
+
+    static void GameEditorScene()
+    {
+        var camera = new GameObject("Main Camera");
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>().transform.position = new Vector3(0, 0, -10);
+        EngineLoop.Placeholder("scrollForBlocks").transform.Find("ScrollableObjects/Objects");
+        EngineLoop.Placeholder("scrollForCandy").transform.Find("ScrollableObjects/Objects");
+        GameObject block = Resources.Load<GameObject>("Prefabs/Block_Editor");
+        block.layer = EditorBoardLayer;
+        block.AddComponent<BoxCollider>().size = new Vector3(0.7f, 0.7f, 0.1f);
+        block.transform.Find("Block_Jam").gameObject.AddComponent<MeshRenderer>().enabled = false;
+        GameObject candy = Resources.Load<GameObject>("Prefabs/Candy_Editor");
+        candy.layer = EditorPaletteLayer + 1;
+        var editor = EngineLoop.Placeholder("GameEditor", typeof(GameEditor)).GetComponent<GameEditor>();
+        editor.defLayer = 1 << EditorPaletteLayer;
+        editor.layer = 1 << EditorBoardLayer;
+    }
+}
