@@ -1,8 +1,11 @@
 // Stand-in for UnityEngine.WWW and WWWForm: real requests through HttpClient (a GET, or a form POST),
-// with a five-second timeout; a file:// URL reads the file. A coroutine that yields a WWW waits until
-// it is done. Failures end in the error path as in Unity (error set, text empty). A URL whose host is
+// with a five-second timeout; a file:// URL reads the file. A coroutine that yields a WWW goes on once
+// it is done: the frame that checks it waits for the request, so the simulated clock never runs ahead
+// of it and a request ends within one frame. Failures end in the error path as in Unity (error set, text empty). A URL whose host is
 // a literal IP address (a fixed server address named in the code) goes to this machine instead, the
-// host set in WWW.FixedAddressHost (not Unity's API), where no such server runs.
+// host set in WWW.FixedAddressHost (not Unity's API), where no such server runs. A URL whose host is the
+// address lookup's (WWW.AddressLookupHost, not Unity's API) goes to the lookup stand-in on this machine
+// (stubs/IpLookup), started then.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -41,6 +44,7 @@ namespace UnityEngine
         }
 
         public static string FixedAddressHost = "127.0.0.1";
+        public static string AddressLookupHost = "ipcheck.example";
 
         async Task Fetch(string url, WWWForm form)
         {
@@ -54,6 +58,8 @@ namespace UnityEngine
                 }
                 if (IPAddress.TryParse(uri.Host, out var ip) && !IPAddress.IsLoopback(ip))
                     uri = new UriBuilder(uri) { Host = FixedAddressHost }.Uri;
+                if (uri.Host == AddressLookupHost)
+                    uri = new UriBuilder(uri) { Host = "127.0.0.1", Port = IpLookup.IpLookupServer.Port }.Uri;
                 using var response = form == null ? await client.GetAsync(uri) : await client.PostAsync(uri, form.Content());
                 foreach (var h in response.Headers.Concat(response.Content.Headers))
                     headers[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
@@ -68,7 +74,14 @@ namespace UnityEngine
         }
 
         public bool isDone => task.IsCompleted;
-        public override bool keepWaiting => !isDone;
+        public override bool keepWaiting
+        {
+            get
+            {
+                task.Wait();
+                return false;
+            }
+        }
 
         public string error => isDone ? _error : null;
         public byte[] bytes => isDone ? body : new byte[0];

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.SystemInfo: the machine this runs on (a Linux player).
+// Stand-in for UnityEngine.SystemInfo: the machine this runs on stands for the Android player's device.
 using System.IO;
 using System.Runtime.InteropServices;
 
@@ -8,7 +8,7 @@ namespace UnityEngine
     {
         public static string operatingSystem => RuntimeInformation.OSDescription;
 
-        // The board's product name where the system gives one, as Unity's Linux player reports it.
+        // The board's product name where the system gives one (the device's model).
         public static string deviceModel
         {
             get

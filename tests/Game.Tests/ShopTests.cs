@@ -20,15 +20,15 @@ public class ShopTests : IDisposable
         Start.NewInstall();
         Constants.AWSSync = true;
         UserProfile.allowToUseGoldDirectly = false;
-        Application.internetReachability = NetworkReachability.NotReachable;
         UserProfile.uniqueId = string.Empty;
     }
 
-    // Starts the profile (with or without server sync, as the game is set) and gives the player
-    // `coins`; UserProfile decides on Awake whether gold may be spent without asking the server.
+    // Starts the profile (with or without server sync, as the game is set) offline and gives the
+    // player `coins`; UserProfile decides on Awake whether gold may be spent without asking the server.
     static void StartProfile(bool awsSync, int coins)
     {
         Start.NewInstall();
+        Application.internetReachability = NetworkReachability.NotReachable;
         Constants.AWSSync = awsSync;
         UserProfile.allowToUseGoldDirectly = false;
         EngineLoop.Placeholder("UserProfile", typeof(UserProfile));

@@ -158,7 +158,7 @@ public class TournamentTests
     {
         // The results screen opens over the map (Firebase, the profile... are started by then).
         StartOnTheMap();
-        if (online) Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        Application.internetReachability = online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
         int coins = UserProfile.CurrencyBalance;
         int hammers = UserProfile.instance.GetPowerCount(7);
         TournamentController.Instance.UserRank = 2;

@@ -1,0 +1,127 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Text.RegularExpressions;
+using LannoLin.Controllers;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+// The device as the game's host gives it, an Android player: the Java plug-ins' answers on a first
+// launch, the back key that sends the app to the background, and the machine's network, on which the
+// address lookup classifies the player and the profile is synced with the server stand-in.
+public class DeviceTests
+{
+    // Starts the program as the host does, on what the device holds (what the test has left in the
+    // prefs stands for earlier launches), and waits for the main menu to have loaded its data.
+    static MainScene Launch()
+    {
+        InputController.Instance.EnableInput();
+        EngineLoop.SceneBuilder = Scenes.Build;
+        SceneManager.LoadScene("LoadingScene");
+        Assert.True(EngineLoop.RunUntil(() => Object.FindObjectOfType<MainScene>() != null, 10f));
+        MainScene menu = Object.FindObjectOfType<MainScene>();
+        Assert.True(EngineLoop.RunUntil(() => menu.DataLoadDone, 10f));
+        return menu;
+    }
+
+    // What the program prints to the log while `run` runs.
+    static string Logged(Action run)
+    {
+        var log = new StringWriter();
+        TextWriter console = Console.Out;
+        Console.SetOut(log);
+        try { run(); }
+        finally { Console.SetOut(console); }
+        return log.ToString();
+    }
+
+    // A first launch on a new install, as `dotnet run --project host` does it: ten seconds later the
+    // log holds no exception and the main menu is on top.
+    [Fact]
+    public void FirstLaunchLogsNoExceptionAndEndsOnTheMainMenu()
+    {
+        Start.NewInstall();
+        MainScene menu = null;
+        string log = Logged(() => { menu = Launch(); EngineLoop.Run(10f); });
+
+        Assert.DoesNotContain("Exception", log);
+        Assert.Same(menu.gameObject, StackManager.Instance.PeekScreen());
+    }
+
+    // The first launch on a device whose region is Germany (its language English) asks the Android
+    // plug-in for the country and suggests German.
+    [Fact]
+    public void FirstLaunchInGermanySuggestsGerman()
+    {
+        CultureInfo machine = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("en-DE");
+        try
+        {
+            Start.NewInstall();
+            Launch();
+            EngineLoop.Run(1f);
+        }
+        finally { CultureInfo.CurrentCulture = machine; }
+
+        GameObject popup = StackManager.Instance.PeekScreen();
+        Assert.Equal("DE", popup.GetComponent<languageSelectionForLaunch>().SuggestedLanguageCode);
+        string german = LocaleManager.Instance.locales.Find(l => l.languageLocale == "DE").languageName;
+        Assert.Equal(german, popup.transform.Find("MainContent/Buttons/btn-suggested/Text").GetComponent<Text>().text);
+    }
+
+    // Back on the main menu opens the quit dialog; its quit sends the app to the background, where
+    // the game schedules its reminders with the notification plug-in (lives are full: the five day
+    // reminders, 2 to 30 days away).
+    [Fact]
+    public void BackKeyThenQuitSendsTheAppToTheBackground()
+    {
+        MainScene menu = Start.Game();
+        EngineLoop.Run(10f);
+        Input.SetKey(KeyCode.Escape);
+        EngineLoop.Run(0.1f);
+        Assert.True(menu.quitConfirmDialogue.activeSelf);
+
+        string log = Logged(() =>
+        {
+            menu.quitConfirmDialogue.GetComponent<QuitConfirmPreload>().OnQuitButtonPressed(null);
+            EngineLoop.Run(1.5f);
+        });
+
+        Assert.Equal(5, Regex.Matches(log, @"LocalNotification: .* in \d+ s").Count);
+        Assert.True(PlayerPrefs.HasKey("LastSessionTimeStamp_spotad"));
+    }
+
+    // A plain run on the machine's network: the address lookup classifies the player as live, who
+    // is signed in to the live pool of the server stand-in and whose profile is saved there.
+    [Fact]
+    public void APlainRunSignsThePlayerInAndSavesTheProfileOnTheServer()
+    {
+        Start.Game();
+        EngineLoop.Run(3f);
+
+        Assert.Equal(IpAddressManager.GameUser.Live, IpAddressManager.Instance.gameUserType);
+        Assert.StartsWith("us-west-2:", UserProfile.uniqueId);
+        UsersProfileData saved = null;
+        DataBaseManager.Instance.Context.LoadAsync<UsersProfileData>(UserProfile.uniqueId, r => saved = r.Result);
+        Assert.Equal(UserProfile.LastUnlokedLevel, saved.LastUnlockedLevel);
+    }
+
+    // A later launch, the day after the first: with the server's date from the address lookup and
+    // the machine's network, the daily bonus of day 1 is due, which the episode map then offers.
+    [Fact]
+    public void ALaterLaunchTheNextDayHasTheDailyBonusDue()
+    {
+        Start.NewInstall();
+        string yesterday = DateTime.UtcNow.AddDays(-1).ToString();
+        PlayerPrefs.SetString("InstalledDateString", yesterday);
+        PlayerPrefs.SetString("LastOpenedDate", yesterday);
+        PlayerPrefs.SetString("lastRewardTakenDate", yesterday);
+        Launch();
+
+        Assert.True(DayManager_DailyBonus.Instance.isRewardAvailableForDay());
+        Assert.Equal(1, DayManager_DailyBonus.Instance.GetRewardDay());
+    }
+}
