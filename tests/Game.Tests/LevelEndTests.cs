@@ -9,7 +9,7 @@ using Object = UnityEngine.Object;
 // The end of a level: reaching the target runs the sugar crush and opens the level complete screen,
 // which flies in the stars the score earned, pays coins for new stars, unlocks the next level and
 // gives back the life the start took; running out of moves offers the rescue, and declining it
-// fails the level. The shipped episode table holds levels 1 to 3.
+// fails the level.
 public class LevelEndTests : IDisposable
 {
     // The next test finds a new install and the tutorials on.
@@ -46,7 +46,7 @@ public class LevelEndTests : IDisposable
 
     // Plays one chain to the target (score 1) with the star targets given, and waits until the
     // level complete screen has run its stars, count-up and popups.
-    static LevelComplete Win(GamePlay play, params int[] starTargets)
+    internal static LevelComplete Win(GamePlay play, params int[] starTargets)
     {
         play.targetScore = 1;
         play.starTarget = starTargets;

@@ -6,8 +6,8 @@ using Xunit;
 
 // The map of episodes: play on the main menu (a first launch, so the package name check of later
 // launches is not reached) opens EpisodeScreen on the episode of the player's last unlocked level;
-// a level button opens that level's BoostScreen. The game ships one 3-level episode, so the tests
-// give the profile the map of the game the code is written for: episodes of 40 levels.
+// a level button opens that level's BoostScreen. The map is the shipped one: five episodes of 40
+// levels.
 public class MapTests : System.IDisposable
 {
     // The next test finds a new install (the profile files hold the levels given here).
@@ -23,9 +23,6 @@ public class MapTests : System.IDisposable
         MainScene menu = Start.Game();
 
         UserProfile profile = UserProfile.instance;
-        profile.AllEpisodeLastLevelDetails = new List<EpisodeLevels> { new EpisodeLevels(1, 40, 40), new EpisodeLevels(2, 40, 80) };
-        profile.InGameEpisodes = 2;
-        UserProfile.SetTotalLevel(80);
         for (int i = 2; i <= lastUnlocked; i++) profile.CreatenodeWithDefaultValue(i);
         profile.LoadLevelData();
         UserProfile.SetCurrentLevel(0);
@@ -62,8 +59,7 @@ public class MapTests : System.IDisposable
         return EpisodeScreenManager.instance;
     }
 
-    // The tap is checked as it lands: the boost screen then reads the level's XML, which ships for
-    // levels 1 to 3 only.
+    // The tap is checked as it lands, before the boost screen goes on to read the level's XML.
     static void Tap(EpisodeScreenManager map, string button)
     {
         EpisodeScreen.instance.OnLevelButtonPressed(map._container_episodeLevel.Find(button));
