@@ -29,6 +29,9 @@ namespace UnityEngine
         // enter: a detached object put under one in the scene joins the scene (Awake, OnEnable).
         internal void SetParent(Transform p, bool worldPositionStays, bool enter)
         {
+            // As in Unity, a transform is never put under itself or its own children: logged, not done.
+            for (var a = p; a != null; a = a.parentRaw)
+                if (a == this) { Debug.LogError("Can't set the parent of " + name + " to itself or a child of it."); return; }
             Vector3 pos = position, scale = lossyScale;
             Quaternion rot = rotation;
             DetachFromParent();
