@@ -1,7 +1,7 @@
 // The level editor's scene, "GameEditor": the camera, the two palettes whose entries "Z_nn" LoadLevel
-// and a palette click read, and the GameEditor root, whose OnGUI draws the editor's windows. The
-// absent cell prefabs are colliders on the board layer (the candy on another), with the jam overlay
-// hidden; palette entries are picked on the palette layer.
+// and a palette click read (the block palette's entries made here), and the GameEditor root, whose
+// OnGUI draws the editor's windows. The absent cell prefabs are colliders on the board layer (the
+// candy on another), with the jam overlay hidden; palette entries are picked on the palette layer.
 using UnityEngine;
 
 public static partial class Scenes
@@ -13,7 +13,18 @@ public static partial class Scenes
         var camera = new GameObject("Main Camera");
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>().transform.position = new Vector3(0, 0, -10);
-        EngineLoop.Placeholder("scrollForBlocks").transform.Find("ScrollableObjects/Objects");
+        // The block palette: an entry "Z_nn" for each block type up to the highest the editor names,
+        // tagged with its type, its sprite showing that type, in a row on the palette layer.
+        Transform blocks = EngineLoop.Placeholder("scrollForBlocks").transform.Find("ScrollableObjects/Objects");
+        for (int type = 1; type <= 54; type++)
+        {
+            Transform entry = blocks.Find("Z_" + type.ToString("00"));
+            entry.gameObject.tag = type.ToString();
+            entry.gameObject.layer = EditorPaletteLayer;
+            entry.position = new Vector3(type * 1.5f, 4, 0);
+            entry.gameObject.AddComponent<BoxCollider>();
+            entry.Find("Sprite").GetComponent<tk2dSprite>().spriteId = type;
+        }
         EngineLoop.Placeholder("scrollForCandy").transform.Find("ScrollableObjects/Objects");
         GameObject block = Resources.Load<GameObject>("Prefabs/Block_Editor");
         block.layer = EditorBoardLayer;

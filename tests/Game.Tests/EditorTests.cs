@@ -81,13 +81,7 @@ public class EditorTests : IDisposable
     // Picks the palette entry of block type `type` and clicks each cell with it.
     static void Paint(GameEditor editor, string type, params (int row, int col)[] cells)
     {
-        Transform entry = GameObject.Find("scrollForBlocks/ScrollableObjects/Objects").transform.Find("Z_" + type);
-        entry.gameObject.tag = type;
-        entry.gameObject.layer = Scenes.EditorPaletteLayer;
-        entry.position = new Vector3(int.Parse(type) * 1.5f, 4, 0);
-        entry.gameObject.AddComponent<BoxCollider>();
-        entry.Find("Sprite").GetComponent<tk2dSprite>().spriteId = int.Parse(type);
-        Click(entry.position);
+        Click(GameObject.Find("scrollForBlocks/ScrollableObjects/Objects").transform.Find("Z_" + type).position);
         foreach (var (row, col) in cells)
             Click(editor.BlockContainer.transform.Find("Block_" + row + "_" + col).position);
     }
