@@ -1,20 +1,90 @@
-// Stand-in for Unity's animation types: Animator, Animation (legacy), AnimationClip, AnimationCurve,
-// RuntimeAnimatorController, AnimatorOverrideController, StateMachineBehaviour. The controller assets
-// and clips are absent, so nothing moves: an Animator keeps its parameters and the state last played,
-// an Animation keeps the clip last played, every clip lasts a stand-in second. AnimationCurve
-// evaluates its keys for real.
+// Stand-in for Unity's animation types: Animator, Animation (legacy), AnimationClip, AnimationEvent,
+// AnimationCurve, RuntimeAnimatorController, AnimatorOverrideController, StateMachineBehaviour. The
+// clips' curves are absent, so nothing moves: an Animator keeps its parameters and the state last
+// played, an Animation keeps the clip last played, every clip lasts a stand-in second. A clip's events
+// fire as in Unity: each is sent (SendMessage) to the object that plays the clip when the clip has
+// played for the event's time, unless another clip starts there first or the player is inactive then.
+// An Animator plays its controller's first clip (the default state) when it becomes active, and the
+// clip named like a state played, a trigger set or a bool set true; an Animation plays the clip added
+// under the name played. AnimationCurve evaluates its keys for real.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
     public partial class AnimationClip : Object
     {
+        readonly List<AnimationEvent> eventList = new List<AnimationEvent>();
+
         // The clip data is absent: a stand-in second.
         public float length => 1f;
+
+        public AnimationEvent[] events
+        {
+            get => eventList.ToArray();
+            set { eventList.Clear(); eventList.AddRange(value); }
+        }
+
+        public void AddEvent(AnimationEvent evt) => eventList.Add(evt);
+
+        // Not Unity's API (clips are made in the editor): a blank clip whose one event calls
+        // functionName at the clip's end.
+        public static AnimationClip WithEvent(string name, string functionName)
+        {
+            var clip = new AnimationClip { name = name };
+            clip.AddEvent(new AnimationEvent { functionName = functionName, time = 1f });
+            return clip;
+        }
     }
 
-    public partial class RuntimeAnimatorController : Object { }
+    public sealed partial class AnimationEvent
+    {
+        public string functionName { get; set; }
+        public float time { get; set; }
+        public string stringParameter { get; set; }
+        public Object objectReferenceParameter { get; set; }
+    }
+
+    // animationClips can be set here, which Unity's API does not allow (controllers are made in the
+    // editor); the first clip stands for the default state.
+    public partial class RuntimeAnimatorController : Object
+    {
+        public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
+    }
+
+    // The events of the clips playing, due at their time after their clip started.
+    static class ClipEvents
+    {
+        static readonly List<(Behaviour player, AnimationEvent evt, float at)> due = new List<(Behaviour, AnimationEvent, float)>();
+        internal static readonly List<Animator> animators = new List<Animator>();
+
+        static ClipEvents()
+        {
+            EngineLoop.FrameUpdate += Update;
+            EngineLoop.Resetting += () => { due.Clear(); animators.Clear(); };
+        }
+
+        // The clip starts on the player (null: none), in place of the one that played there.
+        internal static void Play(Behaviour player, AnimationClip clip)
+        {
+            due.RemoveAll(d => d.player == player);
+            if (clip != null)
+                foreach (var e in clip.events) due.Add((player, e, Time.time + e.time));
+        }
+
+        static void Update(float dt)
+        {
+            animators.RemoveAll(a => a == null);
+            foreach (var a in animators.ToList()) a.CheckActive();
+            foreach (var d in due.Where(d => d.at <= Time.time).ToList())
+            {
+                due.Remove(d);
+                if (d.player != null && d.player.isActiveAndEnabled)
+                    d.player.SendMessage(d.evt.functionName, d.evt.objectReferenceParameter ?? (object)d.evt.stringParameter);
+            }
+        }
+    }
 
     public partial class AnimatorOverrideController : RuntimeAnimatorController
     {
@@ -48,32 +118,75 @@ namespace UnityEngine
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         readonly HashSet<string> triggers = new HashSet<string>();
         string state = "";
+        [NonSerialized] bool active;
+
+        public Animator() { ClipEvents.animators.Add(this); }
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public float speed { get; set; } = 1f;
 
-        public void SetBool(string name, bool value) => bools[name] = value;
-        public void SetTrigger(string name) => triggers.Add(name);
-        public void ResetTrigger(string name) => triggers.Remove(name);
-        public void Play(string stateName) => state = stateName;
+        public void SetBool(string name, bool value)
+        {
+            bools[name] = value;
+            if (value) StartState(name);
+        }
 
-        // The state last played, as a clip of the stand-in length.
+        public void SetTrigger(string name)
+        {
+            triggers.Add(name);
+            StartState(name);
+        }
+
+        public void ResetTrigger(string name) => triggers.Remove(name);
+
+        public void Play(string stateName)
+        {
+            state = stateName;
+            active = true;
+            ClipEvents.Play(this, Clip(stateName));
+        }
+
+        // The state last played, as its clip or a blank one of the stand-in length.
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) =>
-            new[] { new AnimatorClipInfo { clip = new AnimationClip { name = state } } };
+            new[] { new AnimatorClipInfo { clip = Clip(state) ?? new AnimationClip { name = state } } };
+
+        AnimationClip Clip(string name) => runtimeAnimatorController?.animationClips.FirstOrDefault(c => c != null && c.name == name);
+
+        // A trigger or bool starts the state of its name where the controller has one.
+        void StartState(string name)
+        {
+            if (Clip(name) != null) Play(name);
+        }
+
+        // Once a frame: an animator that has become active plays its default state.
+        internal void CheckActive()
+        {
+            bool now = isActiveAndEnabled && gameObject.inScene;
+            if (now && !active && runtimeAnimatorController?.animationClips.FirstOrDefault() is AnimationClip first) Play(first.name);
+            active = now;
+        }
     }
 
     // Legacy Animation component: keeps the clip last played until Stop.
     public partial class Animation : Behaviour
     {
+        readonly Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
         string playing;
+
+        public void AddClip(AnimationClip clip, string newName) => clips[newName] = clip;
 
         public bool Play(string animation)
         {
             playing = animation;
+            ClipEvents.Play(this, clips.TryGetValue(animation, out var clip) ? clip : null);
             return true;
         }
 
-        public void Stop() => playing = null;
+        public void Stop()
+        {
+            playing = null;
+            ClipEvents.Play(this, null);
+        }
     }
 
     public partial struct Keyframe
