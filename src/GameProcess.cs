@@ -355,7 +355,8 @@ public class GameProcess : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Uses up one of the booster once it has gone off (a tutorial's booster is free).
+	/// Uses up one of the booster as it goes off; a tutorial's booster is free, and its going off
+	/// ends the tutorial's board step.
 	/// </summary>
 	void UsePower(int powerId)
 	{
@@ -363,6 +364,10 @@ public class GameProcess : MonoBehaviour
 		{
 			UserProfile.instance.SetPowerCount(powerId, UserProfile.instance.GetPowerCount(powerId) - 1, powerId < 3);
 			GamePlayUI.instance.setGamePowerTextCount(powerId);
+		}
+		else
+		{
+			BoosterHelp.finishHelp1();
 		}
 	}
 
@@ -375,11 +380,27 @@ public class GameProcess : MonoBehaviour
 		}
 	}
 
-	public void TriggerSwapPowerForHelp()
+	/// <summary>
+	/// The booster tutorial of levels 7, 17 and 36 (HelpSwapPower, on while helpSwapPowerStage is 1);
+	/// null when none is on. Picking its booster, the swap's first candy and the booster's going
+	/// off (UsePower) each move it on.
+	/// </summary>
+	HelpSwapPower BoosterHelp
+	{
+		get { return GamePlay.instance.helpSwapPowerStage == 1 ? GetComponent<HelpSwapPower>() : null; }
+	}
+
+	void StartPowerForHelp()
 	{
 		StartPower();
-		swapOnce = true;
 		powerForHelp = true;
+		BoosterHelp.finish1Start2();
+	}
+
+	public void TriggerSwapPowerForHelp()
+	{
+		StartPowerForHelp();
+		swapOnce = true;
 	}
 
 	public void TriggerHammerPower()
@@ -393,9 +414,8 @@ public class GameProcess : MonoBehaviour
 
 	public void TriggerHammerPowerHelp()
 	{
-		StartPower();
+		StartPowerForHelp();
 		hammerPower = true;
-		powerForHelp = true;
 	}
 
 	public void TriggerBombPower()
@@ -409,9 +429,8 @@ public class GameProcess : MonoBehaviour
 
 	public void TriggerBombPowerForHelp()
 	{
-		StartPower();
+		StartPowerForHelp();
 		BombPowerOn = true;
-		powerForHelp = true;
 	}
 
 	public void TriggerHorizontalStripe()
@@ -442,6 +461,10 @@ public class GameProcess : MonoBehaviour
 		if (swapFirstBlock == null)
 		{
 			swapFirstBlock = b;
+			if (BoosterHelp != null)
+			{
+				BoosterHelp.secondHandCall();
+			}
 			yield break;
 		}
 		BlockManager first = swapFirstBlock;
@@ -572,7 +595,8 @@ public class GameProcess : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Clears the played board: its objects and GamePlay's lists of it.
+	/// Clears the played board: its objects and GamePlay's lists of it. The level is no longer
+	/// loaded, so the back key no longer pauses it.
 	/// </summary>
 	public void RemoveBoardData()
 	{
@@ -608,5 +632,6 @@ public class GameProcess : MonoBehaviour
 		EndPower();
 		helpBlockMatchList.Clear();
 		introDone = false;
+		GamePlayUI.instance.isGameLoadedSuccessfully = false;
 	}
 }
