@@ -96,15 +96,16 @@ namespace LannoLin.Controllers
             invokeScreenStatusMethod(true, screen.name);
             if (alsoPushInStack && covered != null && covered != screen)
             {
-                StartCoroutine(HideCoveredScreen(covered, time));
+                StartCoroutine(HideCoveredScreen(covered, screen, time));
             }
             return screen;
         }
 
-        IEnumerator HideCoveredScreen(GameObject covered, float time)
+        /// <summary>Hides the covered screen, unless the screen over it was put inside it (a side panel's content).</summary>
+        IEnumerator HideCoveredScreen(GameObject covered, GameObject screen, float time)
         {
             yield return new WaitForSeconds(time);
-            if (covered != null && covered != PeekScreen())
+            if (covered != null && covered != PeekScreen() && Array.IndexOf(covered.GetComponentsInChildren<Transform>(true), screen.transform) < 0)
             {
                 covered.SetActive(false);
             }
@@ -173,7 +174,11 @@ namespace LannoLin.Controllers
         /// <summary>
         /// Closes the top screen and shows the one beneath. insideAnimation: the screen plays its
         /// despawn (WindowTransition) before it goes; otherwise it goes at once. A screen kept as
-        /// prespawned is hidden, any other destroyed.
+        /// prespawned is hidden, any other destroyed. A screen closed over a level that has ended
+        /// (its board is gone: complete, failed or quit) goes back to the map: the level's screen and
+        /// what its start left beneath it (the boost screen) go too, and a start that never showed the
+        /// map (the first level, after the story) opens it. The gem shop, whose own class is absent,
+        /// hands the rescue back as the coin shop does (ShopScreen_Coins.lastScreen).
         /// </summary>
         public void OnBackButtonPressed(bool insideAnimation = false)
         {
@@ -183,6 +188,26 @@ namespace LannoLin.Controllers
                 return;
             }
             PopScreeen();
+            if (LevelEnded(PeekScreen()))
+            {
+                for (GameObject under = PeekScreen(); under != null && under.name != "EpisodeScreen" && under.name != "MainMenu"; under = PeekScreen())
+                {
+                    PopScreeen();
+                    RemoveScreen(under);
+                }
+                if (PeekScreen() == null || PeekScreen().name != "EpisodeScreen")
+                {
+                    SpawnUIScreen("EpisodeScreen", true, 0f, true);
+                }
+            }
+            if (screen == gemShop)
+            {
+                if (ShopScreen_Coins.lastScreen == "Rescue")
+                {
+                    GamePlayUI.instance.OpenRescueScreen();
+                }
+                ShopScreen_Coins.lastScreen = string.Empty;
+            }
             GameObject top = PeekScreen();
             if (top != null && !top.activeSelf)
             {
@@ -198,6 +223,12 @@ namespace LannoLin.Controllers
             {
                 RemoveScreen(screen);
             }
+        }
+
+        /// <summary>True for a level's screen (GamePlay) whose board is gone.</summary>
+        static bool LevelEnded(GameObject screen)
+        {
+            return screen != null && screen.name == "GamePlay" && GamePlay.instance == null;
         }
 
         void RemoveScreen(GameObject screen)
@@ -277,11 +308,14 @@ namespace LannoLin.Controllers
             SpawnUIScreen("ShopScreen_Coin_" + PlayerPrefs.GetInt("ShopScreenType", 0), false, true);
         }
 
+        /// <summary>The gem shop open, whose close OnBackButtonPressed hands back.</summary>
+        GameObject gemShop;
+
         /// <summary>The gem shop; lastScreen as for the coin shop.</summary>
         public void OpenGemsShopScreen(string lastScreen)
         {
             ShopScreen_Coins.lastScreen = lastScreen;
-            SpawnUIScreen("ShopScreen", false, true);
+            gemShop = SpawnUIScreen("ShopScreen", false, true);
         }
 
         /// <summary>After a coin pack is bought with gems, its success screen, half a second later.</summary>
