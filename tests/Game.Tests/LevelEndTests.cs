@@ -28,7 +28,7 @@ public class LevelEndTests : IDisposable
     }
 
     // Paints the board so that only a chain of three in row 5 matches, and drags across it.
-    static void PlayChain(GamePlay play)
+    internal static void PlayChain(GamePlay play)
     {
         foreach (var row in play._BlockList)
             foreach (var b in row)
@@ -46,7 +46,7 @@ public class LevelEndTests : IDisposable
 
     // Plays one chain to the target (score 1) with the star targets given, and waits until the
     // level complete screen has run its stars, count-up and popups.
-    static LevelComplete Win(GamePlay play, params int[] starTargets)
+    internal static LevelComplete Win(GamePlay play, params int[] starTargets)
     {
         play.targetScore = 1;
         play.starTarget = starTargets;
