@@ -28,7 +28,7 @@ public class LevelEndTests : IDisposable
     }
 
     // Paints the board so that only a chain of three in row 5 matches, and drags across it.
-    static void PlayChain(GamePlay play)
+    internal static void PlayChain(GamePlay play)
     {
         foreach (var row in play._BlockList)
             foreach (var b in row)
