@@ -16,11 +16,13 @@ public static partial class Scenes
         if (scene == "LoadingScene") EngineLoop.Placeholder(scene, typeof(Loading), typeof(LoadingScreen));
         if (scene == "MainScene")
         {
+            MakePrefabs();
             EngineLoop.Placeholder("MainMenu", typeof(MainScene));
             EngineLoop.Placeholder("UserProfile", typeof(UserProfile));
             EngineLoop.Placeholder("Cameras", typeof(MainMenuDataLoadAsync));
             EngineLoop.Placeholder("LevelDifficultiesGetter", typeof(LevelDifficultiesGetter));
             EngineLoop.Placeholder("LevelSymbolGetter", typeof(LevelSymbolGetter));
+            MainSceneObjects();
         }
     }
 }

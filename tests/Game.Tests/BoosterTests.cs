@@ -19,13 +19,11 @@ public class BoosterTests : IDisposable
     }
 
     // Opens the BoostScreen of level 3 as the map does, for a player online who has reached level
-    // `lastUnlocked` and holds `owned` of booster `powerId`. The map scene holds LevelSymbolGetter; the
-    // GamePlay screen and the objective popup are absent prefabs (Start.GamePlayPrefabs).
+    // `lastUnlocked` and holds `owned` of booster `powerId`.
     static BoostScreen OpenBoostScreen(int powerId, int owned, int lastUnlocked = 40)
     {
         Start.NewInstall();
         Start.LevelScene();
-        EngineLoop.Placeholder("LevelSymbolGetter", typeof(LevelSymbolGetter));
         EngineLoop.Run(1f);
         InputController.Instance.EnableInput();
         Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
@@ -33,7 +31,6 @@ public class BoosterTests : IDisposable
         UserProfile.SetCurrentLevel(3);
         UserProfile.instance.CreatenodeWithDefaultValue(3);
         UserProfile.instance.SetPowerCount(powerId, owned);
-        Start.GamePlayPrefabs();
         GameObject boost = Singleton<StackManager>.Instance.SpawnUIScreen("BoostScreen", false, true);
         EngineLoop.Run(2f);
         return boost.GetComponent<BoostScreen>();
@@ -194,15 +191,12 @@ public class BoosterTests : IDisposable
     }
 
     // The bomb clears the tapped candy's column, the horizontal stripe its row; each uses one up.
-    // The striped candy they make carries its idle effect, an absent prefab holding its sprite.
     [Theory]
     [InlineData(3, true)]
     [InlineData(4, false)]
     public void LinePowerClearsItsLine(int powerId, bool column)
     {
         GamePlay play = StartLevel(powerId, 1);
-        GameObject idle = Resources.Load<GameObject>("GamePlay/stripe_idle_" + (powerId - 2));
-        new GameObject("stripe").AddComponent<SpriteRenderer>().transform.SetParent(idle.transform);
         BlockManager target = play._BlockList[7][3];
         var line = play.totalUsebleBlockList.Where(b => column ? b._ColumnID == 3 : b._RowID == 7).ToList();
         var inLine = line.Select(Watch).ToList();

@@ -86,7 +86,6 @@ public class LevelEndTests : IDisposable
     public void RunningOutOfMovesAndDecliningTheRescueFailsTheLevel()
     {
         GamePlay play = Start.Level(2, 2);
-        Start.AbsentPrefab((PrefabContainer)Resources.Load("Scriptables/RescuePrefabContainer"), "Rescue-Objective-" + ((int)GamePlayUI.instance.thisLevelObjective).ToString("00"), typeof(RescueScreen));
         play.targetScore = int.MaxValue;
         GamePlayUI.instance.moveCount = 1;
 

@@ -1,13 +1,11 @@
 using System.Collections.Generic;
 using LannoLin.Controllers;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 // The map of episodes: play on the main menu (a first launch, so the package name check of later
 // launches is not reached) opens EpisodeScreen on the episode of the player's last unlocked level;
-// a level button opens that level's BoostScreen. The game ships one 3-level episode, so the tests
-// give the profile the map of the game the code is written for: episodes of 40 levels.
+// a level button opens that level's BoostScreen. The shipped episodes hold 40 levels each.
 public class MapTests : System.IDisposable
 {
     // The next test finds a new install (the profile files hold the levels given here).
@@ -23,36 +21,9 @@ public class MapTests : System.IDisposable
         MainScene menu = Start.Game();
 
         UserProfile profile = UserProfile.instance;
-        profile.AllEpisodeLastLevelDetails = new List<EpisodeLevels> { new EpisodeLevels(1, 40, 40), new EpisodeLevels(2, 40, 80) };
-        profile.InGameEpisodes = 2;
-        UserProfile.SetTotalLevel(80);
         for (int i = 2; i <= lastUnlocked; i++) profile.CreatenodeWithDefaultValue(i);
         profile.LoadLevelData();
         UserProfile.SetCurrentLevel(0);
-
-        // The absent prefabs: the map screen with its sprite lists, and each episode's content
-        // (level buttons labelled with their level, the chest with its three tiers and the
-        // episode rewards).
-        var map = Start.AbsentPrefab(StackManager.Instance.UIScreensContainer, "EpisodeScreen", typeof(EpisodeScreen), typeof(EpisodeScreenManager), typeof(SetHardLevelData), typeof(FacebookEpisodeFriendsData)).GetComponent<EpisodeScreenManager>();
-        map._container_episodeContent = null;
-        foreach (var list in new[] { map.UnlockLevelSprites, map.LastUnlockLevelSprites, map.LockLevelSprites, map.HardLevelSprites, map.LevelButtonSprites })
-            for (int i = 1; i <= 2; i++) list.Add(Resources.Load<Sprite>("Art/Sprite" + i));
-        map.LevelTextColors.AddRange(new[] { Color.white, Color.black });
-        var rewards = ScriptableObject.CreateInstance<EpisodeCompleteReward>();
-        var container = (PrefabContainer)Resources.Load("Scriptables/EpisodePrefabContainer");
-        for (int episode = 1; episode <= 2; episode++)
-        {
-            rewards.RewardData.Add(new EpisodeCompleteRewardData(episode, new List<RewardTimerDetails> {
-                new RewardTimerDetails(72, treasureType.gold, new List<RewardDetails>()),
-                new RewardTimerDetails(120, treasureType.silver, new List<RewardDetails>()),
-                new RewardTimerDetails(0, treasureType.wood, new List<RewardDetails>()) }));
-            Transform levels = Start.AbsentPrefab(container, "EpisodeScreen-Content-" + episode).transform.Find("EpisodeContainer/LevelContainer");
-            for (int i = 1; i <= 40; i++)
-                levels.Find("Level-" + i + "/txt-level-" + i).GetComponent<Text>().text = (40 * (episode - 1) + i).ToString();
-            Transform chest = levels.Find("TreasureBox");
-            foreach (string tier in new[] { "Gold", "Silver", "Wood" }) chest.Find(tier + "/btn-Claim");
-            chest.gameObject.AddComponent<EpisodeTreasureDetails>().AllRewardsForEpisodes = rewards;
-        }
 
         PlayerPrefs.SetInt("FirstLevelOnLaunch", 2);
         menu.btnPlay.onClick.Invoke();
@@ -104,12 +75,10 @@ public class MapTests : System.IDisposable
     }
 
     // Up to level 6 the map skips the boost screen and starts the level itself, spending a life.
-    // The GamePlay screen and the objective popup are absent prefabs (Start.GamePlayPrefabs).
     [Fact]
     public void EarlyLevelsStartWithoutTheBoostScreen()
     {
         EpisodeScreenManager map = OpenMap(4);
-        Start.GamePlayPrefabs();
         int lives = LifeController.Instance.livesCount;
 
         Tap(map, "Level-3");

@@ -31,8 +31,7 @@ public class ShopTests : IDisposable
         Start.NewInstall();
         Constants.AWSSync = awsSync;
         UserProfile.allowToUseGoldDirectly = false;
-        EngineLoop.Placeholder("UserProfile", typeof(UserProfile));
-        EngineLoop.Placeholder("DataBaseManager", typeof(DataBaseManager));
+        Start.LevelScene();
         EngineLoop.Run(0.5f);
         InputController.Instance.EnableInput();
         // The spend is recorded on the level about to be played (the first, always unlocked).
@@ -50,13 +49,6 @@ public class ShopTests : IDisposable
         opened = offer;
         EngineLoop.Run(0.5f);
         return offer;
-    }
-
-    // The coin shop's prefab, listed as the absent asset would hold it: its name (picked by the
-    // profile's "ShopScreenType") differs from the class it carries, ShopScreen_Coins.
-    static void CoinShopPrefab()
-    {
-        Start.AbsentPrefab(StackManager.Instance.UIScreensContainer, "ShopScreen_Coin_" + PlayerPrefs.GetInt("ShopScreenType", 0), typeof(ShopScreen_Coins));
     }
 
     static string MessageOnTop()
@@ -93,7 +85,6 @@ public class ShopTests : IDisposable
     public void TooFewCoinsOpenTheCoinShopAndGrantNothing()
     {
         StartProfile(false, 24);
-        CoinShopPrefab();
         PowerPurchase offer = OpenBoosterOffer(8);
 
         offer.OnBuyButtonClick(BuyButton(offer));
@@ -171,16 +162,12 @@ public class ShopTests : IDisposable
         Assert.Equal(75, serverGold);
     }
 
-    // The life refill screen as the episode map opens it with no lives left: the prefab
-    // "Life-Refill" carries LifeScreen and five hearts.
+    // The life refill screen as the episode map opens it with no lives left.
     LifeScreen OpenLifeRefill(int gems)
     {
         UserProfile.ResetGems(gems);
         LifeController.Instance.Init();
         LifeController.Instance.ReduceLife(LifeController.Instance.maxLivesCount);
-        GameObject prefab = Start.AbsentPrefab(StackManager.Instance.UIScreensContainer, "Life-Refill", typeof(LifeScreen));
-        Transform hearts = prefab.transform.Find("MainContent/Content/Image-Hearts");
-        for (int i = 0; i < 5; i++) new GameObject("heart").transform.SetParent(hearts, false);
         LifeScreen screen = StackManager.Instance.SpawnUIScreen("Life-Refill", false, true).GetComponent<LifeScreen>();
         opened = screen;
         EngineLoop.Run(0.6f);

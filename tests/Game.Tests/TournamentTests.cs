@@ -14,15 +14,6 @@ public class TournamentTests
     {
         Start.Map();
         UserProfile.SetLastUnlokedLevel(25);
-        // The level slots asset (TournamentLevelsManager) as it would be set on TournamentManager:
-        // one slot of each kind for players from level 21.
-        var slots = ScriptableObject.CreateInstance<TournamentLevelsManager>();
-        slots.lstAllSlots.Add(new TournamentLevelSlots(1, "Slot", 21, 1000, new List<LevelSlotsDetails>
-        {
-            new LevelSlotsDetails(1, "Level5", TournamentTypes.Level_5, 5, new List<LevelDifficultiesData>(), new List<LoadingTipDetails>()),
-            new LevelSlotsDetails(1, "Level10", TournamentTypes.Level_10, 10, new List<LevelDifficultiesData>(), new List<LoadingTipDetails>()),
-        }));
-        TournamentManager.Instance.TournamentLevelSlotDetails = slots;
     }
 
     // The event details as the server's tournament table (gp_level_tournament) hands them over.
@@ -39,16 +30,8 @@ public class TournamentTests
         };
     }
 
-    // Spawns a screen whose prefab is absent, as the prefab would be: named as the game spawns it,
-    // carrying the component.
-    static void Prefab<T>(string name) where T : Component
-    {
-        Start.AbsentPrefab(StackManager.Instance.UIScreensContainer, name, typeof(T));
-    }
-
     static T Spawn<T>(string name) where T : Component
     {
-        Prefab<T>(name);
         return StackManager.Instance.SpawnUIScreen(name, true, 0f, false).GetComponent<T>();
     }
 
@@ -75,7 +58,6 @@ public class TournamentTests
         Assert.Equal("EpisodeScreen", StackManager.Instance.PeekScreen().name);
 
         // The time runs out over the map: the closed notice opens, and closing it ends the tournament.
-        Prefab<LevelTournament_closed>("LevelTournament_Closed");
         LevelTournamentTimer.Instance.RemainingTime = 2;
         EngineLoop.Run(3f);
         GameObject closed = StackManager.Instance.PeekScreen();
@@ -163,10 +145,6 @@ public class TournamentTests
         int hammers = UserProfile.instance.GetPowerCount(7);
         TournamentController.Instance.UserRank = 2;
 
-        // The prizes by rank and the win sound, as the screen's prefab holds them.
-        var prizes = Start.AbsentPrefab(StackManager.Instance.UIScreensContainer, "Tournament_Winner", typeof(Tournament_winner), typeof(AudioSource)).GetComponent<Tournament_winner>();
-        Rewards(prizes, 1, (99, 500));
-        Rewards(prizes, 2, (7, 3), (20, 24));
         var screen = StackManager.Instance.SpawnUIScreen("Tournament_Winner", true, 0f, false).GetComponent<Tournament_winner>();
         // The error message shows once the claim has failed.
         Assert.True(WaitForRequest(() => UnityEngine.Object.FindObjectOfType<CommonPopup>() != null));

@@ -1,0 +1,162 @@
+// The engine's part for the absent prefabs and scene objects that the placeholder rule can't give
+// (design.md): screens that the game spawns or loads by a name that is not their class's, carrying the
+// classes that the code which spawns them reads, with the children, blank art lists by count, labels
+// and inactive objects that their code looks up; and MainScene's camera, particle spawner and the main
+// menu's quit dialogue. Made once, when MainScene is built; loaded assets stay until EngineLoop.Reset,
+// as the engine keeps them. The ScriptableObject assets themselves ship in src/Resources.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
+
+public static partial class Scenes
+{
+    static void MakePrefabs()
+    {
+        var screens = Resources.Load<PrefabContainer>("Scriptables/UIScreensContainer");
+
+        // The map: its manager and helpers beside EpisodeScreen, the level button sprites and text
+        // colours (normal, hard); for each episode of the shipped table a content prefab, its level
+        // buttons labelled with their level and its chest holding the episode rewards, and a path
+        // on the map of the player's progress.
+        var map = Prefab(screens, "EpisodeScreen", typeof(EpisodeScreen), typeof(EpisodeScreenManager), typeof(SetHardLevelData), typeof(FacebookEpisodeFriendsData)).GetComponent<EpisodeScreenManager>();
+        map._container_episodeContent = null;
+        foreach (var list in new[] { map.UnlockLevelSprites, map.LastUnlockLevelSprites, map.LockLevelSprites, map.HardLevelSprites, map.LevelButtonSprites })
+            Blanks(list, 2);
+        map.LevelTextColors.AddRange(new[] { Color.white, Color.black });
+        var episodes = Resources.Load<PrefabContainer>("Scriptables/EpisodePrefabContainer");
+        var rewards = Resources.Load<EpisodeCompleteReward>("Scriptables/EpisodeCompleteReward");
+        var progress = new[] { "MapProgress", "Map-screen-content" }.Select(name => Prefab(screens, name, typeof(MapProgress)).GetComponent<MapProgress>()).ToList();
+        foreach (EpisodeLevels episode in Resources.Load<EpisodeLastLevels>("EpisodeLastLevels").EpisodeLevels)
+        {
+            foreach (MapProgress paths in progress)
+                paths.splineList.Add(paths.transform.Find("MapContainer/map-" + episode._episodeNumber + "/spline").gameObject.AddComponent<BezierSpline>());
+            Transform levels = Prefab(episodes, "EpisodeScreen-Content-" + episode._episodeNumber).transform.Find("EpisodeContainer/LevelContainer");
+            for (int i = 1; i <= episode._totalLevelsInEpisode; i++)
+                levels.Find("Level-" + i + "/txt-level-" + i).GetComponent<Text>().text = (episode._lastLevelNumber - episode._totalLevelsInEpisode + i).ToString();
+            Transform chest = levels.Find("TreasureBox");
+            foreach (string tier in new[] { "Gold", "Silver", "Wood" }) chest.Find(tier + "/btn-Claim");
+            chest.gameObject.AddComponent<EpisodeTreasureDetails>().AllRewardsForEpisodes = rewards;
+        }
+
+        // A level: the GamePlay screen carries GamePlayUI with the board's input and sounds, the
+        // candies (plain objects, under a hidden holder), the art lists they read by position (a
+        // chain line per candy colour, the sugar crush stars, the butterflies, a clip per chain
+        // length up to 11), the video tutorial, hidden until a level opens it, with its own chain
+        // lines, and the hand hint's overlay; its canvas renders through the UI camera and holds the
+        // background and the clouds that the level complete slide moves. The characters are spawned
+        // by the level. The striped candies' idle effects hold their sprite; the fairy that ends a
+        // level carries its controller; the level complete screen's stars wait hidden until they fly
+        // in.
+        GameObject play = Prefab(screens, "GamePlay", typeof(GamePlayUI), typeof(GamePlayInput), typeof(GamePlaySounds));
+        GamePlayUI ui = play.GetComponent<GamePlayUI>();
+        var candies = new GameObject("Candies");
+        candies.SetActive(false);
+        for (int i = 1; i <= 7; i++)
+        {
+            var candy = new GameObject("Candy_" + i);
+            candy.transform.SetParent(candies.transform);
+            candy.AddComponent<tk2dSprite>();
+            candy.AddComponent<MeshRenderer>();
+            ui.PrefabCandy.Add(candy);
+        }
+        Blanks(ui.DragSprite, 7);
+        ui.videoHelp.SetActive(false);
+        Blanks(ui.videoHelp.AddComponent<Help>().DragSprite, 7);
+        ui.PrefabBlackBgHelp.AddComponent<BlackBgHelp>();
+        Blanks(ui.sugarCrushStars, 8);
+        Blanks(ui.butterFlySprites, 3);
+        Blanks(play.GetComponent<GamePlaySounds>().CandyCountSounds, 11);
+        ui.FairyCharacter = ui.RabbitCharacter = ui.Rabbit_Cat_Character = ui.CatCharacter = ui.BossCharacter = ui.ParrotCharacter = null;
+        Transform canvas = play.transform.Find("Canvas");
+        canvas.gameObject.AddComponent<PopupCanvasManager>().Rendermode = RenderMode.ScreenSpaceCamera;
+        canvas.Find("Background").GetComponent<Canvas>();
+        canvas.Find("cloudsContainer");
+        foreach (int id in new[] { 1, 2, 37, 38 })
+            Resources.Load<GameObject>("GamePlay/stripe_idle_" + id).transform.Find("stripe").GetComponent<SpriteRenderer>();
+        Resources.Load<GameObject>("Fairy").AddComponent<FairyAnimationController>();
+        LevelComplete complete = Resources.Load<GameObject>("Prefabs/LevelComplete").GetComponent<LevelComplete>();
+        foreach (Transform star in new[] { complete.star1, complete.star2, complete.star3 })
+            star.Find("star-active").gameObject.SetActive(false);
+
+        // The objective popups and rescue screens, one an objective mode.
+        foreach (int mode in Enum.GetValues(typeof(ObjectiveMode)))
+        {
+            Prefab(Resources.Load<PrefabContainer>("Scriptables/LevelObjectivePrefabContainer"), "Level-Objective-" + mode.ToString("00"), typeof(LevelObjective));
+            Prefab(Resources.Load<PrefabContainer>("Scriptables/LevelObjectivePausePrefabContainer"), "Level-Objective-Pause-" + mode.ToString("00"), typeof(LevelObjective));
+            Prefab(Resources.Load<PrefabContainer>("Scriptables/RescuePrefabContainer"), "Rescue-Objective-" + mode.ToString("00"), typeof(RescueScreen));
+        }
+
+        // The screens spawned by a name that is not their class's; the ones whose code looks up
+        // more: the hearts of the lives displays, the booster unlock offer (which sells nothing),
+        // the episode reward popup (saved inactive), the chests of the episode reward screens, and
+        // the story boards' helper whose last clip closes them, two levels below the root.
+        foreach (var (name, screen) in new (string, Type)[]
+        {
+            ("Life-Refill-Full", typeof(FullLifeScreen)), ("Life-Refill-Full-FB", typeof(FullLifeScreen)),
+            ("ShopScreen_Coin_0", typeof(ShopScreen_Coins)), ("ShopScreen_Coin_1", typeof(ShopScreen_Coins)),
+            ("GamePauseScreen", typeof(GamePaused)), ("settings-screen-content", typeof(SettingsScreen)),
+            ("Settings_google", typeof(SettingsScreen)), ("ReviewGame", typeof(ReviewScreen)),
+            ("ReviewFeedback", typeof(ReviewFeedbackScreen)), ("Facebook-Connection", typeof(LoginToFacebook)),
+            ("Facebook-Inbox", typeof(FacebookInbox)), ("Facebook-InviteFriends", typeof(FacebookInviteFriends)),
+            ("Facebook-AheadOfFriends", typeof(FacebookAheadFriend)), ("WatchVideo_Boost", typeof(BoostScreen_WatchVideo)),
+            ("ThemeSale_nonPaying_1", typeof(ThemeSale_Single)), ("EpisodeUnlockPopup", typeof(EpisodeUnlock)),
+            ("CommonPopup_episodeclaim", typeof(CommonPopup_episodeClaim)), ("CommonPopup_rescue", typeof(rescue_connectionError)),
+            ("DailyRewardSuccess", typeof(DailyBonusSuccess)), ("languageSelection", typeof(languageSelectionForLaunch)),
+            ("OnfireHelp", typeof(OnFireHelp)), ("CageModeHelp", typeof(cageModeEpsiodeHelp)),
+            ("LevelTournament_Closed", typeof(LevelTournament_closed)), ("LevelTournament_5_Start", typeof(LevelTournament_Status)),
+            ("LevelTournament_10_Start", typeof(LevelTournament_Status)),
+        })
+            Prefab(screens, name, screen);
+        foreach (string name in new[] { "Life-Refill", "Life-Refill-Zero", "QuitConfirm-Level" })
+        {
+            Transform hearts = Prefab(screens, name, name == "QuitConfirm-Level" ? typeof(QuitConfirmLevel) : typeof(LifeScreen)).transform.Find("MainContent/Content/Image-Hearts");
+            for (int i = 1; i <= 5; i++) hearts.Find("heart-" + i);
+        }
+        Prefab(screens, "PowerUnlock", typeof(PowerPurchase)).GetComponent<PowerPurchase>().isPowerPurchase = false;
+        Prefab(screens, "EpisodeUnlockReward_Final", typeof(EpisodeRewardsCollect)).SetActive(false);
+        foreach (string name in new[] { "EpisodeUnlockRewards", "EpisodeUnlockRewards_text" })
+        {
+            var unlock = Prefab(screens, name, typeof(EpisodeRewardManager)).GetComponent<EpisodeRewardManager>();
+            unlock.RewardsDetails = rewards;
+            foreach (string tier in new[] { "gold", "silver", "wood" }) unlock.TreasureContainer.Find("reward-" + tier + "/chest");
+        }
+        Prefab(screens, "Tournament_Winner", typeof(Tournament_winner), typeof(AudioSource));
+        for (int i = 1; i <= 5; i++)
+            Prefab(screens, "StoryBoard" + i, typeof(StoryBoard)).transform.Find("Content/story").gameObject.AddComponent<Boss1story>();
+    }
+
+    // The objects of MainScene beside its roots: the camera the board is seen through (the main
+    // camera), the particle spawner, and the main menu's quit dialogue, hidden until the back key.
+    static void MainSceneObjects()
+    {
+        new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
+        EngineLoop.Placeholder("ParticleSpawner", typeof(ParticleSpawner));
+        GameObject quit = Object.FindObjectOfType<MainScene>().quitConfirmDialogue;
+        quit.AddComponent<QuitConfirmPreload>();
+        quit.SetActive(false);
+        UserProfile.instance.rewardimageslist = Resources.Load<RewardImagesScriptable>("Scriptables/RewardImagesScriptable");
+    }
+
+    // Lists in the container, under the name the game spawns it by, the prefab the absent asset
+    // would be: the stand-in's blank prefab carrying these classes. Where a class of that name is
+    // not the one it carries (the GamePlay screen), the blank is the one of its first class.
+    static GameObject Prefab(PrefabContainer container, string name, params Type[] classes)
+    {
+        Type own = typeof(GamePlay).Assembly.GetType(name);
+        GameObject prefab = Resources.Load<GameObject>("Prefabs/" + (own != null && own != classes[0] ? classes[0].Name : name));
+        prefab.name = name;
+        foreach (Type c in classes)
+            if (prefab.GetComponents<Component>().All(x => x.GetType() != c)) prefab.AddComponent(c);
+        container.prefabs.Add(prefab);
+        return prefab;
+    }
+
+    // Fills an art list of an absent prefab with `count` blank assets.
+    static void Blanks<T>(List<T> list, int count) where T : Object
+    {
+        for (int i = 1; i <= count; i++) list.Add(Resources.Load<T>("Art/" + typeof(T).Name + i));
+    }
+}
