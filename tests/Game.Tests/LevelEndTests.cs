@@ -142,4 +142,33 @@ public class LevelEndTests : IDisposable
         Assert.Equal(0, UserProfile.CurrencyBalance);
         Assert.Equal(3, UserProfile.LastUnlokedLevel);
     }
+
+    // The back key in a level opens the pause screen, which pauses the board; its exit asks before
+    // the level is left, with a heart for each life left and one more, and keep playing goes back
+    // to the board.
+    [Fact]
+    public void LeavingFromThePauseScreenAsksFirst()
+    {
+        Start.Level(3, 3);
+        LifeController.Instance.ReduceLife(2);
+        EngineLoop.RunUntil(() => GamePlayUI.instance.isGameLoadedSuccessfully, 5f);
+
+        Input.SetKey(KeyCode.Escape);
+        EngineLoop.Run(1.5f);
+        GameObject pause = Singleton<StackManager>.Instance.PeekScreen();
+        Assert.Equal("GamePauseScreen", pause.name);
+        Assert.True(GamePlayUI.instance.isGamePaused);
+        pause.GetComponents<GamePaused>().Single().OnExitButtonPressed(pause.transform.Find("btn-exit").GetComponent<Button>());
+        EngineLoop.Run(1.5f);
+
+        GameObject quit = Singleton<StackManager>.Instance.PeekScreen();
+        Assert.Equal("QuitConfirm-Level", quit.name);
+        Assert.Equal(3, quit.transform.Find("MainContent/Content/Image-Hearts").Cast<Transform>().Count(h => h.gameObject.activeSelf));
+        quit.GetComponents<QuitConfirmLevel>().Single().OnKeepPlayingButtonPressed(quit.transform.Find("btn-keep").GetComponent<Button>());
+        EngineLoop.Run(1f);
+
+        Assert.Equal("GamePlay", Singleton<StackManager>.Instance.PeekScreen().name);
+        Assert.False(GamePlayUI.instance.isGamePaused);
+        Assert.Equal(2, LifeController.Instance.livesCount);
+    }
 }
