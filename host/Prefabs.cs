@@ -45,8 +45,9 @@ public static partial class Scenes
         // candies (plain objects, under a hidden holder), the art lists they read by position (a
         // chain line per candy colour, the sugar crush stars, the butterflies, a clip per chain
         // length up to 11), the video tutorial, hidden until a level opens it, with its own chain
-        // lines, and the hand hint's overlay; its canvas renders through the UI camera and holds the
-        // background and the clouds that the level complete slide moves. The characters are spawned
+        // lines, the hand hint's overlay and hand, and the panel of the four in-level powers; its
+        // canvas renders through the UI camera and holds the background and the clouds that the
+        // level complete slide moves. The characters are spawned
         // by the level. The striped candies' idle effects hold their sprite; the fairy that ends a
         // level carries its controller; the level complete screen's stars wait hidden until they fly
         // in.
@@ -66,6 +67,9 @@ public static partial class Scenes
         ui.videoHelp.SetActive(false);
         Blanks(ui.videoHelp.AddComponent<Help>().DragSprite, 7);
         ui.PrefabBlackBgHelp.AddComponent<BlackBgHelp>();
+        ui.PrefabhandParent.AddComponent<handParentAnim>();
+        ui.PowerPanel.AddComponent<PowerPanel>();
+        for (int id = 1; id <= 4; id++) ui.PowerPanel.transform.Find("Power-" + id + "/icon");
         Blanks(ui.sugarCrushStars, 8);
         Blanks(ui.butterFlySprites, 3);
         Blanks(play.GetComponent<GamePlaySounds>().CandyCountSounds, 11);
