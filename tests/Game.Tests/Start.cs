@@ -80,9 +80,11 @@ static class Start
     }
 
     // The scene a level is played in, MainScene as the host builds it, entered without the loading
-    // scene (the player has started the game before).
+    // scene (the player has started the game before), with input out of loading as that scene
+    // leaves it (a test that ends during a sync leaves the flag raised).
     public static void LevelScene()
     {
+        InputController.isLoading = false;
         PlayerPrefs.SetInt("systemLanguageOnLaunch", 1);
         EngineLoop.SceneBuilder = Scenes.Build;
         SceneManager.LoadScene("MainScene");
