@@ -47,10 +47,9 @@ public static partial class Scenes
         // length up to 11), the video tutorial, hidden until a level opens it, with its own chain
         // lines, the hand hint's overlay and hand, and the panel of the four in-level powers; its
         // canvas renders through the UI camera and holds the background and the clouds that the
-        // level complete slide moves. The characters are spawned
-        // by the level. The striped candies' idle effects hold their sprite; the fairy that ends a
-        // level carries its controller; the level complete screen's stars wait hidden until they fly
-        // in.
+        // level complete slide moves. The characters are spawned by the level. The striped candies'
+        // idle effects hold their sprite; the fairy that ends a level carries its controller; the
+        // level complete screen's stars wait hidden until they fly in.
         GameObject play = Prefab(screens, "GamePlay", typeof(GamePlayUI), typeof(GamePlayInput), typeof(GamePlaySounds));
         GamePlayUI ui = play.GetComponent<GamePlayUI>();
         var candies = new GameObject("Candies");
