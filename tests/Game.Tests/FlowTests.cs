@@ -18,12 +18,10 @@ public class FlowTests : IDisposable
 
     static GameObject Top => StackManager.Instance.PeekScreen();
 
-    // Level 2 played out of moves: the rescue is offered (its absent prefab as LevelEndTests has
-    // it) once input is back.
+    // Level 2 played out of moves: the rescue is offered once input is back.
     static RescueScreen OutOfMoves()
     {
         GamePlay play = Start.Level(2, 2);
-        Start.AbsentPrefab((PrefabContainer)Resources.Load("Scriptables/RescuePrefabContainer"), "Rescue-Objective-" + ((int)GamePlayUI.instance.thisLevelObjective).ToString("00"), typeof(RescueScreen));
         play.targetScore = int.MaxValue;
         GamePlayUI.instance.moveCount = 1;
         LevelEndTests.PlayChain(play);

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using LannoLin.Controllers;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 // The map of episodes: play on the main menu (a first launch, so the package name check of later
@@ -26,30 +25,6 @@ public class MapTests : System.IDisposable
         for (int i = 2; i <= lastUnlocked; i++) profile.CreatenodeWithDefaultValue(i);
         profile.LoadLevelData();
         UserProfile.SetCurrentLevel(0);
-
-        // The absent prefabs: the map screen with its sprite lists, and each episode's content
-        // (level buttons labelled with their level, the chest with its three tiers and the
-        // episode rewards).
-        var map = Start.AbsentPrefab(StackManager.Instance.UIScreensContainer, "EpisodeScreen", typeof(EpisodeScreen), typeof(EpisodeScreenManager), typeof(SetHardLevelData), typeof(FacebookEpisodeFriendsData)).GetComponent<EpisodeScreenManager>();
-        map._container_episodeContent = null;
-        foreach (var list in new[] { map.UnlockLevelSprites, map.LastUnlockLevelSprites, map.LockLevelSprites, map.HardLevelSprites, map.LevelButtonSprites })
-            for (int i = 1; i <= 2; i++) list.Add(Resources.Load<Sprite>("Art/Sprite" + i));
-        map.LevelTextColors.AddRange(new[] { Color.white, Color.black });
-        var rewards = ScriptableObject.CreateInstance<EpisodeCompleteReward>();
-        var container = (PrefabContainer)Resources.Load("Scriptables/EpisodePrefabContainer");
-        for (int episode = 1; episode <= 2; episode++)
-        {
-            rewards.RewardData.Add(new EpisodeCompleteRewardData(episode, new List<RewardTimerDetails> {
-                new RewardTimerDetails(72, treasureType.gold, new List<RewardDetails>()),
-                new RewardTimerDetails(120, treasureType.silver, new List<RewardDetails>()),
-                new RewardTimerDetails(0, treasureType.wood, new List<RewardDetails>()) }));
-            Transform levels = Start.AbsentPrefab(container, "EpisodeScreen-Content-" + episode).transform.Find("EpisodeContainer/LevelContainer");
-            for (int i = 1; i <= 40; i++)
-                levels.Find("Level-" + i + "/txt-level-" + i).GetComponent<Text>().text = (40 * (episode - 1) + i).ToString();
-            Transform chest = levels.Find("TreasureBox");
-            foreach (string tier in new[] { "Gold", "Silver", "Wood" }) chest.Find(tier + "/btn-Claim");
-            chest.gameObject.AddComponent<EpisodeTreasureDetails>().AllRewardsForEpisodes = rewards;
-        }
 
         PlayerPrefs.SetInt("FirstLevelOnLaunch", 2);
         menu.btnPlay.onClick.Invoke();
@@ -100,12 +75,10 @@ public class MapTests : System.IDisposable
     }
 
     // Up to level 6 the map skips the boost screen and starts the level itself, spending a life.
-    // The GamePlay screen and the objective popup are absent prefabs (Start.GamePlayPrefabs).
     [Fact]
     public void EarlyLevelsStartWithoutTheBoostScreen()
     {
         EpisodeScreenManager map = OpenMap(4);
-        Start.GamePlayPrefabs();
         int lives = LifeController.Instance.livesCount;
 
         Tap(map, "Level-3");
