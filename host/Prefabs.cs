@@ -113,6 +113,14 @@ public static partial class Scenes
             ("LevelTournament_10_Start", typeof(LevelTournament_Status)),
         })
             Prefab(screens, name, screen);
+        // The coin shops' packs in their content, one a coin pack of the shipped GoldsData, in its
+        // order, named with its number after a dash.
+        int packs = XMLParser.ParseXML("DataFiles/GoldsData", XMLParser.FileLocation.ApplicationResource).Descendants("skudetail").Count();
+        foreach (string name in new[] { "ShopScreen_Coin_0", "ShopScreen_Coin_1" })
+        {
+            var shop = Resources.Load<GameObject>("Prefabs/" + name).GetComponent<ShopScreen_Coins>();
+            for (int i = 1; i <= packs; i++) shop.lstShopTransforms.Add(shop.ShopContentRoot.Find("Pack-" + i));
+        }
         foreach (string name in new[] { "Life-Refill", "Life-Refill-Zero", "QuitConfirm-Level" })
         {
             Transform hearts = Prefab(screens, name, name == "QuitConfirm-Level" ? typeof(QuitConfirmLevel) : typeof(LifeScreen)).transform.Find("MainContent/Content/Image-Hearts");

@@ -5,8 +5,9 @@ using UnityEngine.UI;
 using Xunit;
 
 // The in-game purchases: a booster bought with coins (PowerPurchase, opened by the boost screen),
-// lives refilled with gems (LifeScreen). The price is taken, the item granted; short of the price
-// the player is sent to the shop and nothing is granted.
+// lives refilled with gems (LifeScreen), a coin pack bought with gems (ShopScreen_Coins). The price
+// is taken, the item granted; short of the price the player is sent to the shop and nothing is
+// granted.
 public class ShopTests : IDisposable
 {
     // The screen a test opened: EngineLoop.Reset runs no OnDisable, so a screen left open would
@@ -34,8 +35,6 @@ public class ShopTests : IDisposable
         Start.LevelScene();
         EngineLoop.Run(0.5f);
         InputController.Instance.EnableInput();
-        // The spend is recorded on the level about to be played (the first, always unlocked).
-        UserProfile.SetCurrentLevel(1);
         UserProfile.ResetCurrency(coins);
     }
 
@@ -195,5 +194,71 @@ public class ShopTests : IDisposable
             Assert.Equal("ShopScreen", StackManager.Instance.PeekScreen().name);
             Assert.Equal("LifeScreen", ShopScreen_Coins.lastScreen);
         }
+    }
+
+    // A player who has played before, with no lives and `gems` gems, saw the map (which then shows
+    // the cage mode's help, once) and closed the game; on a later launch (the third: the map of the
+    // second checks the package name) play opens the map, where nothing has been played yet. The
+    // game is as it ships: synced with the server, online.
+    static EpisodeScreen MapOfALaterLaunch(int gems)
+    {
+        MainScene menu = Start.Game();
+        PlayerPrefs.SetInt("FirstLevelOnLaunch", 2);
+        UserProfile.ResetGems(gems);
+        LifeController.Instance.ReduceLife(LifeController.Instance.maxLivesCount);
+        Assert.Equal("CageModeHelp", Start.Play(menu).name);
+        Start.Relaunch();
+        Assert.Equal("EpisodeScreen", Start.Play(Start.Relaunch()).name);
+        return EpisodeScreen.instance;
+    }
+
+    // The map's lives button opens the refill (no lives left): with 20 gems the refill's 15 are
+    // taken once (past the wait for the server) and all lives given; with 14 nothing is taken
+    // or given and the gem shop opens.
+    [Theory]
+    [InlineData(20, 5, true)]
+    [InlineData(14, 14, false)]
+    public void OnALaterLaunchTheMapsLifeRefillIsBoughtWithGemsElseTheGemShopOpens(int gems, int gemsLeft, bool refilled)
+    {
+        EpisodeScreen map = MapOfALaterLaunch(gems);
+        map.OnLifeButtonPressed(map.transform);
+        EngineLoop.Run(1f);
+        Assert.True(EngineLoop.RunUntil(() => InputController.canInput, 5f));
+        LifeScreen screen = StackManager.Instance.PeekScreen().GetComponent<LifeScreen>();
+        opened = screen;
+
+        screen.OnReloadClick(screen.btnReload.GetComponent<Button>());
+        EngineLoop.Run(UserProfile.DefaultThresoldTime + 1f);
+
+        Assert.Equal(gemsLeft, UserProfile.GemsBalance);
+        Assert.Equal(refilled ? LifeController.Instance.maxLivesCount : 0, LifeController.Instance.livesCount);
+        Assert.True(screen == null);
+        Assert.Equal(refilled ? "EpisodeScreen" : "ShopScreen", StackManager.Instance.PeekScreen().name);
+    }
+
+    // The map's coins button opens the coin shop with the shipped packs: the second, 1,500 coins for
+    // 25 gems, gives its coins for its gems (past the wait for the server); with 24 gems nothing is taken or given and the gem shop
+    // takes the coin shop's place.
+    [Theory]
+    [InlineData(30, 5, 1500)]
+    [InlineData(24, 24, 0)]
+    public void OnALaterLaunchACoinPackIsBoughtWithGemsElseTheGemShopOpens(int gems, int gemsLeft, int coins)
+    {
+        EpisodeScreen map = MapOfALaterLaunch(gems);
+        int balance = UserProfile.CurrencyBalance;
+        map.OnCoinsButtonPressed(map.transform);
+        EngineLoop.Run(1f);
+        ShopScreen_Coins shop = StackManager.Instance.PeekScreen().GetComponent<ShopScreen_Coins>();
+        opened = shop;
+        Transform pack = shop.lstShopTransforms[1];
+        Assert.Equal("1,500", pack.Find("Text").GetComponent<Text>().text);
+        Assert.Equal("25", pack.Find("btn-buy/Text").GetComponent<Text>().text);
+
+        shop.OnPurchaseButtonPressed(pack.Find("btn-buy").GetComponent<Button>());
+        EngineLoop.Run(UserProfile.DefaultThresoldTime + 1f);
+
+        Assert.Equal(gemsLeft, UserProfile.GemsBalance);
+        Assert.Equal(balance + coins, UserProfile.CurrencyBalance);
+        if (coins == 0) Assert.Equal("ShopScreen", StackManager.Instance.PeekScreen().name);
     }
 }

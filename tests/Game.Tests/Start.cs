@@ -27,10 +27,18 @@ static class Start
     public static MainScene Game()
     {
         NewInstall();
-        InputController.Instance.EnableInput();
-        // The language check of a first start asks the Android plugin for the country, which is not
-        // here; the player has started the game before (but has not played yet).
+        // The language check of a first start suggests the language of the machine's region (the
+        // Android plugin answers it); as if the player had started the game before (but has not
+        // played yet), the tests do not depend on the machine's region.
         PlayerPrefs.SetInt("systemLanguageOnLaunch", 1);
+        return Launch();
+    }
+
+    // Starts the program as the host does, on what the device holds (what the test has left in the
+    // prefs stands for earlier launches), and waits for the main menu to have loaded its data.
+    public static MainScene Launch()
+    {
+        InputController.Instance.EnableInput();
         EngineLoop.SceneBuilder = Scenes.Build;
         SceneManager.LoadScene("LoadingScene");
         Assert.True(EngineLoop.RunUntil(() => Object.FindObjectOfType<MainScene>() != null, 10f));
@@ -39,17 +47,38 @@ static class Start
         return menu;
     }
 
+    // The program closes as the host ends it (saving the prefs) and is launched again: the files and
+    // prefs on the device stay (EngineLoop.Reset, which clears the engine, forgets the prefs, so they
+    // are put back), and the game's current level starts over as in a new process.
+    public static MainScene Relaunch()
+    {
+        PlayerPrefs.Save();
+        string file = Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
+        string prefs = File.ReadAllText(file);
+        EngineLoop.Reset();
+        File.WriteAllText(file, prefs);
+        UserProfile.SetCurrentLevel(0);
+        return Launch();
+    }
+
     // The program started, played on to the episode map (a later launch) and left to settle.
     // Returns the map screen.
     public static GameObject Map()
     {
         MainScene menu = Game();
         PlayerPrefs.SetInt("FirstLevelOnLaunch", 2);
-        menu.btnPlay.onClick.Invoke();
-        EngineLoop.Run(11f);
-        GameObject map = StackManager.Instance.PeekScreen();
+        GameObject map = Play(menu);
         Assert.Equal("EpisodeScreen", map.name);
         return map;
+    }
+
+    // Play on the main menu of a launch after the first play: the map opens and is left to settle.
+    // Returns the screen on top.
+    public static GameObject Play(MainScene menu)
+    {
+        menu.btnPlay.onClick.Invoke();
+        EngineLoop.Run(11f);
+        return StackManager.Instance.PeekScreen();
     }
 
     // Starts `level` the way EpisodeScreen does: the GamePlay screen is spawned, the four gameplay

@@ -48,10 +48,10 @@ namespace UnityEngine
 
         public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Store));
 
-        // EngineLoop.Reset: forgets every key, in memory and on disk.
+        // EngineLoop.Reset: forgets every key, in memory and on disk; the next use reads the file again.
         internal static void Clear()
         {
-            store = new Dictionary<string, string[]>();
+            store = null;
             if (File.Exists(FilePath)) File.Delete(FilePath);
         }
     }
