@@ -11,7 +11,8 @@ public class DailyBonusTests
     public void DailyBonusIsClaimedOnceADay()
     {
         EngineLoop.Reset();
-        // Online, and the IP lookup has answered (there is no network here, so the test sets both).
+        // Online, and the IP lookup has answered: the test starts the profile alone, without the
+        // launch that asks the lookup and whatever the machine's network, so it sets both.
         Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         IpAddressManager.Instance.gameUserType = IpAddressManager.GameUser.Live;
         // Day 2 was claimed yesterday.

@@ -4,29 +4,14 @@ using System.IO;
 using System.Text.RegularExpressions;
 using LannoLin.Controllers;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
-using Object = UnityEngine.Object;
 
 // The device as the game's host gives it, an Android player: the Java plug-ins' answers on a first
 // launch, the back key that sends the app to the background, and the machine's network, on which the
 // address lookup classifies the player and the profile is synced with the server stand-in.
 public class DeviceTests
 {
-    // Starts the program as the host does, on what the device holds (what the test has left in the
-    // prefs stands for earlier launches), and waits for the main menu to have loaded its data.
-    static MainScene Launch()
-    {
-        InputController.Instance.EnableInput();
-        EngineLoop.SceneBuilder = Scenes.Build;
-        SceneManager.LoadScene("LoadingScene");
-        Assert.True(EngineLoop.RunUntil(() => Object.FindObjectOfType<MainScene>() != null, 10f));
-        MainScene menu = Object.FindObjectOfType<MainScene>();
-        Assert.True(EngineLoop.RunUntil(() => menu.DataLoadDone, 10f));
-        return menu;
-    }
-
     // What the program prints to the log while `run` runs.
     static string Logged(Action run)
     {
@@ -45,7 +30,7 @@ public class DeviceTests
     {
         Start.NewInstall();
         MainScene menu = null;
-        string log = Logged(() => { menu = Launch(); EngineLoop.Run(10f); });
+        string log = Logged(() => { menu = Start.Launch(); EngineLoop.Run(10f); });
 
         Assert.DoesNotContain("Exception", log);
         Assert.Same(menu.gameObject, StackManager.Instance.PeekScreen());
@@ -61,7 +46,7 @@ public class DeviceTests
         try
         {
             Start.NewInstall();
-            Launch();
+            Start.Launch();
             EngineLoop.Run(1f);
         }
         finally { CultureInfo.CurrentCulture = machine; }
@@ -109,8 +94,9 @@ public class DeviceTests
         Assert.Equal(UserProfile.LastUnlokedLevel, saved.LastUnlockedLevel);
     }
 
-    // A later launch, the day after the first: with the server's date from the address lookup and
-    // the machine's network, the daily bonus of day 1 is due, which the episode map then offers.
+    // A later launch, the day after the first (whose play opened the map): with the server's date
+    // from the address lookup and the machine's network, the daily bonus of day 1 is due, which the
+    // episode map then offers.
     [Fact]
     public void ALaterLaunchTheNextDayHasTheDailyBonusDue()
     {
@@ -119,9 +105,11 @@ public class DeviceTests
         PlayerPrefs.SetString("InstalledDateString", yesterday);
         PlayerPrefs.SetString("LastOpenedDate", yesterday);
         PlayerPrefs.SetString("lastRewardTakenDate", yesterday);
-        Launch();
+        PlayerPrefs.SetInt("FirstLevelOnLaunch", 2);
+        MainScene menu = Start.Launch();
 
         Assert.True(DayManager_DailyBonus.Instance.isRewardAvailableForDay());
         Assert.Equal(1, DayManager_DailyBonus.Instance.GetRewardDay());
+        Assert.Equal("DailyRewards_New", Start.Play(menu).name);
     }
 }

@@ -156,8 +156,8 @@ public class TournamentTests
         Assert.Equal(hammers, UserProfile.instance.GetPowerCount(7));
     }
 
-    // Runs frames until done, for at most ten real seconds: a request (WWW) ends on the clock, not
-    // on the simulated time.
+    // Runs frames until done, for at most ten real seconds: a frame that checks a request (WWW)
+    // waits for it, so the claim's reply comes within a few frames.
     static bool WaitForRequest(Func<bool> done)
     {
         var clock = System.Diagnostics.Stopwatch.StartNew();
