@@ -128,7 +128,11 @@ public static partial class Scenes
         }
         Prefab(screens, "Tournament_Winner", typeof(Tournament_winner), typeof(AudioSource));
         for (int i = 1; i <= 5; i++)
-            Prefab(screens, "StoryBoard" + i, typeof(StoryBoard)).transform.Find("Content/story").gameObject.AddComponent<Boss1story>();
+        {
+            GameObject story = Prefab(screens, "StoryBoard" + i, typeof(StoryBoard)).transform.Find("Content/story").gameObject;
+            story.AddComponent<Boss1story>();
+            story.GetComponent<Animator>().runtimeAnimatorController = Clips(AnimationClip.WithEvent("Story", "CallParentmethod"));
+        }
     }
 
     // The objects of MainScene beside its roots: the camera the board is seen through (the main
@@ -156,6 +160,9 @@ public static partial class Scenes
         container.prefabs.Add(prefab);
         return prefab;
     }
+
+    // The controller of an absent animator, its first clip the default state.
+    static RuntimeAnimatorController Clips(params AnimationClip[] clips) => new RuntimeAnimatorController { animationClips = clips };
 
     // Fills an art list of an absent prefab with `count` blank assets.
     static void Blanks<T>(List<T> list, int count) where T : Object

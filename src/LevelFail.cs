@@ -4,9 +4,11 @@ using UnityEngine;
 /// <summary>
 /// The failed-level screen ("LevelFail"), opened by GamePlayUI.OnLevelFail over the level whose board
 /// it has cleared; LevelTournament_LevelFailed is its tournament form. Retry and close both go back
-/// to the map (the stack closes the level's screen with this one): retry asks the map for the
-/// level's boost screen again, which offers its watch-video boost after a rescued level
-/// (isReplayButtonPress, set by OnLevelFail); close, or the back key, drops that offer.
+/// to the map (the stack closes the level's screen with this one): retry counts the level's retry
+/// (UpdateRetryCount, read back into the profile) and asks the map for the level's boost screen
+/// again (on a first launch, whose map opens now, through CallBoostOnLevelFailed), which offers its
+/// watch-video boost after a rescued level (isReplayButtonPress, set by OnLevelFail); close, or the
+/// back key, drops that offer.
 /// </summary>
 public class LevelFail : MonoBehaviour, INavigationController
 {
@@ -15,6 +17,9 @@ public class LevelFail : MonoBehaviour, INavigationController
         if (InputController.canInput)
         {
             InputController.Instance.DisableInputForDelay(0.5f);
+            UserProfile.instance.UpdateRetryCount(UserProfile.CurrentLevel);
+            UserProfile.instance.LoadLevelData();
+            EpisodeScreenManager.CallBoostOnLevelFailed = true;
             if (EpisodeScreenManager.instance != null)
             {
                 EpisodeScreenManager.instance.EpisodeData._callBoostScreen = true;

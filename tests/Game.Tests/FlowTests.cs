@@ -30,40 +30,85 @@ public class FlowTests : IDisposable
         return Object.FindObjectOfType<RescueScreen>();
     }
 
-    [Fact]
-    public void ClosingTheLevelCompleteScreenGoesBackToTheMap()
+    // Level 1 opens with its video tutorial, whose play button gives the board to the player.
+    static void CloseTheVideoTutorial()
     {
-        LevelComplete screen = LevelEndTests.Win(Start.Level(2, 2), 1, int.MaxValue, int.MaxValue);
-
-        screen.OnCloseButtonPressed(screen.transform);
-        EngineLoop.Run(1f);
-
-        Assert.Equal("EpisodeScreen", Top.name);
-        Assert.True(Top.activeSelf);
-        Assert.Null(GamePlayUI.instance);
-        Assert.Equal(1, UserProfile.instance.GetLevelData(2).LevelStar);
-        Assert.Equal(3, UserProfile.LastUnlokedLevel);
-        Assert.True(EngineLoop.RunUntil(() => InputController.canInput, 5f));
+        Help video = GamePlayUI.instance.videoHelp.GetComponent<Help>();
+        Assert.True(EngineLoop.RunUntil(() => video.gameObject.activeSelf && InputController.canInput, 20f));
+        video.onPlay(null);
+        Assert.True(EngineLoop.RunUntil(() => InputController.canInput && !GamePlayUI.instance.isHelpOnScreen, 20f));
     }
 
-    // Declining the rescue fails the level: its screen comes up over the level, and one press of
-    // the back key leaves both for the map.
-    [Fact]
-    public void TheFailedLevelScreenGoesBackToTheMapWithOnePress()
+    // The level left from the pause screen (back key, exit, quit): it counts as failed.
+    static LevelFail QuitTheLevel()
     {
-        RescueScreen rescue = OutOfMoves();
-        rescue.OnCloseButtonPress(rescue.transform);
-        EngineLoop.Run(3f);
-        Assert.NotNull(Top.GetComponent<LevelFail>());
-        Assert.False(GamePlayUI.instance.isGameLoadedSuccessfully);
-
+        EngineLoop.RunUntil(() => GamePlayUI.instance.isGameLoadedSuccessfully, 5f);
         Input.SetKey(KeyCode.Escape);
-        EngineLoop.Run(1f);
+        EngineLoop.Run(1.5f);
+        Top.GetComponent<GamePaused>().OnExitButtonPressed(null);
+        EngineLoop.Run(1.5f);
+        EngineLoop.RunUntil(() => InputController.canInput, 5f);
+        Top.GetComponent<QuitConfirmLevel>().OnQuitButtonPressed(null);
+        Assert.True(EngineLoop.RunUntil(() => Top.name == "LevelFail" && InputController.canInput, 5f));
+        return Top.GetComponent<LevelFail>();
+    }
+
+    // A new install: play shows the first story, whose last clip starts level 1 (a life spent);
+    // its video tutorial closes with its play button, chains are played until the target, and the
+    // level complete screen's close goes back to the map (under the startup offer that it shows
+    // after a level), where level 2 is open.
+    [Fact]
+    public void ANewInstallPlaysTheStoryThenLevelOneAndGoesBackToTheMap()
+    {
+        Start.Game().btnPlay.onClick.Invoke();
+        Assert.True(EngineLoop.RunUntil(() => Top.name == "StoryBoard1", 5f));
+        Assert.True(EngineLoop.RunUntil(() => Top.name == "GamePlay", 5f));
+        Assert.Equal(4, LifeController.Instance.livesCount);
+        CloseTheVideoTutorial();
+
+        while (Object.FindObjectOfType<LevelComplete>() == null)
+        {
+            LevelEndTests.PlayChain(GamePlay.instance);
+            EngineLoop.RunUntil(() => InputController.canInput || Object.FindObjectOfType<LevelComplete>() != null, 20f);
+        }
+        EngineLoop.Run(5f);
+        LevelComplete screen = Object.FindObjectOfType<LevelComplete>();
+        screen.OnCloseButtonPressed(screen.transform);
+        Assert.True(EngineLoop.RunUntil(() => Top.name == "StartupScreen" && InputController.canInput, 10f));
+        Top.GetComponent<StartupScreen>().OnCloseButtonPressed(Top.transform);
+        Assert.True(EngineLoop.RunUntil(() => InputController.canInput, 5f));
 
         Assert.Equal("EpisodeScreen", Top.name);
         Assert.True(Top.activeSelf);
+        Assert.True(UserProfile.instance.GetLevelData(1).LevelStar > 0);
+        EpisodeScreen.instance.OnLevelButtonPressed(EpisodeScreenManager.instance._container_episodeLevel.Find("Level-2"));
+        EngineLoop.Run(1f);
+        Assert.Equal("GamePlay", Top.name);
+        Assert.Equal(2, UserProfile.CurrentLevel);
+    }
+
+    // A new install leaves level 1 from the pause screen: the failed-level screen's retry opens
+    // level 1 again (its retry counted), and its close goes back to the map.
+    [Fact]
+    public void AFailedLevelIsRetriedOrLeftForTheMap()
+    {
+        Start.Game().btnPlay.onClick.Invoke();
+        Assert.True(EngineLoop.RunUntil(() => Top.name == "GamePlay", 10f));
+        CloseTheVideoTutorial();
+
+        LevelFail fail = QuitTheLevel();
+        fail.OnReplayButtonPressed(fail.transform);
+        Assert.True(EngineLoop.RunUntil(() => Top.name == "GamePlay" && GamePlay.instance != null, 20f));
+        Assert.Equal(1, UserProfile.CurrentLevel);
+        Assert.Equal(1, UserProfile.instance.GetLevelData(1).TotalLevelRetry);
+        CloseTheVideoTutorial();
+
+        fail = QuitTheLevel();
+        fail.OnCloseButtonPressed(fail.transform);
+        EngineLoop.Run(1f);
+        Assert.Equal("EpisodeScreen", Top.name);
+        Assert.True(Top.activeSelf);
         Assert.Null(GamePlayUI.instance);
-        Assert.Equal(4, LifeController.Instance.livesCount);
     }
 
     // Playing on without the gems it costs opens the gem shop; closing the shop offers the rescue
