@@ -19,8 +19,9 @@ public static partial class Scenes
 
         // The map: its manager and helpers beside EpisodeScreen, the level button sprites and text
         // colours (normal, hard); for each episode of the shipped table a content prefab, its level
-        // buttons labelled with their level and its chest holding the episode rewards, and a path
-        // on the map of the player's progress.
+        // buttons labelled with their level and its chest holding the episode rewards, each tier's
+        // box idle until its opening clip, whose event shows the reward, and a path on the map of
+        // the player's progress.
         var map = Prefab(screens, "EpisodeScreen", typeof(EpisodeScreen), typeof(EpisodeScreenManager), typeof(SetHardLevelData), typeof(FacebookEpisodeFriendsData)).GetComponent<EpisodeScreenManager>();
         map._container_episodeContent = null;
         foreach (var list in new[] { map.UnlockLevelSprites, map.LastUnlockLevelSprites, map.LockLevelSprites, map.HardLevelSprites, map.LevelButtonSprites })
@@ -29,6 +30,7 @@ public static partial class Scenes
         var episodes = Resources.Load<PrefabContainer>("Scriptables/EpisodePrefabContainer");
         var rewards = Resources.Load<EpisodeCompleteReward>("Scriptables/EpisodeCompleteReward");
         var progress = new[] { "MapProgress", "Map-screen-content" }.Select(name => Prefab(screens, name, typeof(MapProgress)).GetComponent<MapProgress>()).ToList();
+        RuntimeAnimatorController boxClips = Clips(new AnimationClip { name = "Idle" }, AnimationClip.WithEvent("CallReward", "ShowReward"));
         foreach (EpisodeLevels episode in Resources.Load<EpisodeLastLevels>("EpisodeLastLevels").EpisodeLevels)
         {
             foreach (MapProgress paths in progress)
@@ -37,7 +39,13 @@ public static partial class Scenes
             for (int i = 1; i <= episode._totalLevelsInEpisode; i++)
                 levels.Find("Level-" + i + "/txt-level-" + i).GetComponent<Text>().text = (episode._lastLevelNumber - episode._totalLevelsInEpisode + i).ToString();
             Transform chest = levels.Find("TreasureBox");
-            foreach (string tier in new[] { "Gold", "Silver", "Wood" }) chest.Find(tier + "/btn-Claim");
+            foreach (string tier in new[] { "Gold", "Silver", "Wood" })
+            {
+                chest.Find(tier + "/btn-Claim");
+                GameObject box = chest.Find(tier + "/Treasure_Box").gameObject;
+                box.AddComponent<treasureBoxAnim>();
+                box.GetComponent<Animator>().runtimeAnimatorController = boxClips;
+            }
             chest.gameObject.AddComponent<EpisodeTreasureDetails>().AllRewardsForEpisodes = rewards;
         }
 

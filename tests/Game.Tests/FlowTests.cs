@@ -1,6 +1,7 @@
 using System;
 using LannoLin.Controllers;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -28,6 +29,18 @@ public class FlowTests : IDisposable
         Assert.True(EngineLoop.RunUntil(() => Object.FindObjectOfType<RescueScreen>() != null, 20f));
         EngineLoop.RunUntil(() => InputController.canInput, 5f);
         return Object.FindObjectOfType<RescueScreen>();
+    }
+
+    // Starts the program as the host does on what the device holds (the prefs stand for earlier
+    // launches), and waits for the main menu to have loaded its data.
+    static MainScene Launch()
+    {
+        InputController.Instance.EnableInput();
+        PlayerPrefs.SetInt("systemLanguageOnLaunch", 1);
+        EngineLoop.SceneBuilder = Scenes.Build;
+        SceneManager.LoadScene("LoadingScene");
+        Assert.True(EngineLoop.RunUntil(() => Object.FindObjectOfType<MainScene>() != null && Object.FindObjectOfType<MainScene>().DataLoadDone, 20f));
+        return Object.FindObjectOfType<MainScene>();
     }
 
     // Level 1 opens with its video tutorial, whose play button gives the board to the player.
@@ -130,30 +143,76 @@ public class FlowTests : IDisposable
         Assert.NotNull(Object.FindObjectOfType<RescueScreen>());
     }
 
-    // The player, online and classified, claimed day 2 yesterday: back on the map from the
-    // background, the map offers day 3 (100 coins), whose collect opens the reward popup.
+    // A later launch the day after the first (the player has been on the map before): online and
+    // classified, the map offers day 1 of the daily bonus (50 coins); collect opens the reward
+    // popup, which credits it, and back on the map, even from the background, it is not offered
+    // again that day.
     [Fact]
-    public void TheMapOffersTheDueDailyBonus()
+    public void TheDailyBonusDueOnALaterLaunchIsClaimedOnce()
     {
-        Start.Map();
-        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-        IpAddressManager.Instance.gameUserType = IpAddressManager.GameUser.Live;
-        string yesterday = IpAddressManager.Instance.GetCurrentServerTime().AddDays(-1).ToString();
-        PlayerPrefs.SetString("lastRewardTakenDate", yesterday);
-        PlayerPrefs.SetString("LastOpenedDate", yesterday);
-        PlayerPrefs.SetInt("currentRewardDay", 2);
-        EngineLoop.Run(2f);
-
-        EngineLoop.Broadcast("OnApplicationPause", true);
-        EngineLoop.Broadcast("OnApplicationPause", false);
-        EngineLoop.Run(3f);
+        Start.NewInstall();
+        string yesterday = DateTime.UtcNow.AddDays(-1).ToString();
+        foreach (string key in new[] { "InstalledDateString", "LastOpenedDate", "lastRewardTakenDate" })
+            PlayerPrefs.SetString(key, yesterday);
+        PlayerPrefs.SetInt("FirstLevelOnLaunch", 2);
+        Launch().btnPlay.onClick.Invoke();
+        Assert.True(EngineLoop.RunUntil(() => Top.name == "DailyRewards_New" && InputController.canInput, 20f));
 
         DailyRewards_New offer = Top.GetComponent<DailyRewards_New>();
-        Assert.Equal("3", offer.txtDay.text);
-        Assert.Equal("100", offer.txtReward.text);
+        Assert.Equal("1", offer.txtDay.text);
         offer.OnCollectButtonPressed(offer.transform);
         EngineLoop.Run(1f);
-        Assert.Equal("DailyRewardSuccess", Top.name);
+        DailyBonusSuccess success = Top.GetComponent<DailyBonusSuccess>();
+        Assert.Equal(50, UserProfile.CurrencyBalance);
+        EngineLoop.RunUntil(() => InputController.canInput, 5f);
+        success.OnGreatButtonPressed(success.transform);
+        EngineLoop.Run(1f);
+        EngineLoop.Broadcast("OnApplicationPause", true);
+        EngineLoop.Broadcast("OnApplicationPause", false);
+        EngineLoop.Run(5f);
+
+        Assert.Equal("EpisodeScreen", Top.name);
+        Assert.False(DayManager_DailyBonus.Instance.isRewardAvailableForDay());
+        Assert.Equal(50, UserProfile.CurrencyBalance);
+    }
+
+    // The map, back on episode 1 from the later episode that it shows: its chest.
+    static EpisodeTreasureDetails FirstEpisodesChest()
+    {
+        EpisodeScreen.instance.OnPreviousbuttonPressed(new GameObject("btn-previous").transform);
+        EngineLoop.Run(3f);
+        Assert.True(EngineLoop.RunUntil(() => InputController.canInput, 10f));
+        return EpisodeScreenManager.instance._container_episodeLevel.Find("TreasureBox").GetComponent<EpisodeTreasureDetails>();
+    }
+
+    // A player on level 45 who left episode 1's gold chest unclaimed: on the map, back on episode
+    // 1, the chest's claim opens the box, whose reward (300 coins, 10 gems) is granted; after the
+    // reward screen has closed, the map is back on episode 2, and on episode 1 again the chest is
+    // gone and a tap on it grants nothing.
+    [Fact]
+    public void TheEpisodeChestGrantsItsRewardOnce()
+    {
+        MainScene menu = Start.Game();
+        for (int i = 2; i <= 45; i++) UserProfile.instance.CreatenodeWithDefaultValue(i);
+        UserProfile.instance.LoadLevelData();
+        PlayerPrefs.SetInt("EpisdoeCompleteReward_1_RewardType", (int)treasureType.gold);
+        PlayerPrefs.SetInt("FirstLevelOnLaunch", 2);
+        menu.btnPlay.onClick.Invoke();
+        Assert.True(EngineLoop.RunUntil(() => Top.name == "EpisodeScreen" && InputController.canInput, 20f));
+
+        FirstEpisodesChest().OnTreasureBoxTap();
+        Assert.True(EngineLoop.RunUntil(() => Object.FindObjectOfType<EpisodeRewardsCollect>() != null, 5f));
+        EngineLoop.Run(3f);
+        Assert.Equal((300, 10), (UserProfile.CurrencyBalance, UserProfile.GemsBalance));
+        Object.FindObjectOfType<EpisodeRewardsCollect>().OnCloseButtonClick(null);
+        Assert.True(EngineLoop.RunUntil(() => EpisodeScreenManager.instance.EpisodeData._currentEpisodeNumber == 2 && InputController.canInput, 10f));
+        EpisodeTreasureDetails chest = FirstEpisodesChest();
+        Assert.False(chest.transform.Find("Gold").gameObject.activeSelf);
+        chest.OnTreasureBoxTap();
+        EngineLoop.Run(5f);
+
+        Assert.Null(Object.FindObjectOfType<EpisodeRewardsCollect>());
+        Assert.Equal((300, 10), (UserProfile.CurrencyBalance, UserProfile.GemsBalance));
     }
 
     // The map's side panel opens the settings inside itself: the map stays shown, with the settings
