@@ -53,7 +53,8 @@ public static partial class Scenes
         // candies (plain objects, under a hidden holder), the art lists they read by position (a
         // chain line per candy colour, the sugar crush stars, the butterflies, a clip per chain
         // length up to 11), the video tutorial, hidden until a level opens it, with its own chain
-        // lines, the hand hint's overlay and hand, and the panel of the four in-level powers; its
+        // lines, the tutorials' own prefabs (overlay, help box, OK button on the board's layer 8,
+        // hand hint), and the panel of the four in-level powers; its
         // canvas renders through the UI camera and holds the background and the clouds that the
         // level complete slide moves. The characters are spawned by the level. The striped candies'
         // idle effects hold their sprite; the fairy that ends a level carries its controller; the
@@ -73,7 +74,12 @@ public static partial class Scenes
         Blanks(ui.DragSprite, 7);
         ui.videoHelp.SetActive(false);
         Blanks(ui.videoHelp.AddComponent<Help>().DragSprite, 7);
-        ui.PrefabBlackBgHelp.AddComponent<BlackBgHelp>();
+        ui.PrefabBlackBgHelp = Resources.Load<GameObject>("Prefabs/BlackBgHelp");
+        ui.PrefabHelpBox1 = Resources.Load<GameObject>("Prefabs/HelpBox1");
+        ui.PrefabbtnPurple = Resources.Load<GameObject>("Prefabs/btnPurple");
+        ui.PrefabbtnPurple.layer = 8;
+        ui.PrefabbtnPurple.AddComponent<BoxCollider2D>();
+        ui.PrefabhandParent = Resources.Load<GameObject>("Prefabs/handParent");
         ui.PrefabhandParent.AddComponent<handParentAnim>();
         ui.PowerPanel.AddComponent<PowerPanel>();
         for (int id = 1; id <= 4; id++) ui.PowerPanel.transform.Find("Power-" + id + "/icon");

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using LannoLin.Controllers;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -213,6 +214,60 @@ public class FlowTests : IDisposable
 
         Assert.Null(Object.FindObjectOfType<EpisodeRewardsCollect>());
         Assert.Equal((300, 10), (UserProfile.CurrencyBalance, UserProfile.GemsBalance));
+    }
+
+    // Where a point of the world is on the screen of `cam` (orthographic).
+    static Vector3 ScreenPoint(Camera cam, Vector3 world)
+    {
+        Vector3 p = world - cam.transform.position;
+        float h = cam.orthographicSize, w = h * Screen.width / Screen.height;
+        return new Vector3((p.x / w + 1) / 2 * Screen.width, (p.y / h + 1) / 2 * Screen.height, 0);
+    }
+
+    static void Tap(Camera cam, Vector3 world)
+    {
+        Input.SetMouse(ScreenPoint(cam, world), true);
+        EngineLoop.Tick(1 / 30f);
+        Input.SetMouse(ScreenPoint(cam, world), false);
+        EngineLoop.Run(1f);
+    }
+
+    // A player who has reached level 7 starts it from the map and its boost screen: the swap
+    // booster's tutorial points at the booster, then at two candies, which the booster swaps; its
+    // OK button ends it, and the board plays on (a chain takes a move).
+    [Fact]
+    public void LevelSevensSwapTutorialEndsAndPlayGoesOn()
+    {
+        MainScene menu = Start.Game();
+        for (int i = 2; i <= 7; i++) UserProfile.instance.CreatenodeWithDefaultValue(i);
+        UserProfile.instance.LoadLevelData();
+        UserProfile.SetCurrentLevel(0);
+        PlayerPrefs.SetInt("FirstLevelOnLaunch", 2);
+        menu.btnPlay.onClick.Invoke();
+        Assert.True(EngineLoop.RunUntil(() => Top.name == "EpisodeScreen" && InputController.canInput, 20f));
+        EpisodeScreen.instance.OnLevelButtonPressed(EpisodeScreenManager.instance._container_episodeLevel.Find("Level-7"));
+        EngineLoop.Run(2f);
+        Top.GetComponent<BoostScreen>().OnPlayButtonPressed(new GameObject("btn-play").AddComponent<UnityEngine.UI.Button>());
+        Assert.True(EngineLoop.RunUntil(() => GamePlay.instance != null && GamePlay.instance.helpSwapPowerStage == 1 && GameObject.Find("HelpSwapPower") != null && InputController.canInput, 20f));
+        GamePlay play = GamePlay.instance;
+        Camera board = GameProcess.instance.boardCam;
+
+        GamePlayUI.instance.OnPowerSelected(GamePlayUI.instance.PowerPanel.transform.Find("Power-2"));
+        EngineLoop.Run(1f);
+        Tap(board, play._BlockList[4][2]._Block.position);
+        Tap(board, play._BlockList[4][3]._Block.position);
+        Assert.True(EngineLoop.RunUntil(() => GameObject.Find("btnPurple(Clone)") != null, 5f));
+        EngineLoop.Run(1f);
+        Tap(board, GameObject.Find("btnPurple(Clone)").transform.position);
+        Assert.True(EngineLoop.RunUntil(() => GameObject.Find("HelpSwapPower") == null && InputController.canInput, 5f));
+        Assert.Equal(0, play.helpSwapPowerStage);
+
+        Assert.False(GamePlayUI.instance.isHelpOnScreen);
+        int moves = GamePlayUI.instance.moveCount;
+        LevelEndTests.PlayChain(play);
+        EngineLoop.Run(2f);
+        Assert.Equal(moves - 1, GamePlayUI.instance.moveCount);
+        Assert.True(play.levelScore > 0);
     }
 
     // The map's side panel opens the settings inside itself: the map stays shown, with the settings
