@@ -1,16 +1,14 @@
 using System;
-using System.Linq;
 using LannoLin.Controllers;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// A player's way through a level and back: the level's end goes back to the map (shown, taking
-// input, the result kept), the failed-level screen's back key reaches the map at once, the rescue
-// comes back after the gem shop, the daily bonus offer opens on the map, and a screen opened
-// inside the map leaves the map shown. A level started by Start.Level has no map beneath it, so the map
-// that it goes back to is opened anew, as after the first level of a new install.
+// A player's way from the program's start through a level and back, with taps, keys and the engine
+// loop: the story and level 1 of a new install, a failed level retried or left, the daily bonus of
+// a later launch, the episode chest, level 7's swap tutorial; and the rescue that comes back after
+// the gem shop, and a screen opened inside the map that leaves the map shown.
 public class FlowTests : IDisposable
 {
     public void Dispose()
