@@ -19,8 +19,9 @@ public static partial class Scenes
 
         // The map: its manager and helpers beside EpisodeScreen, the level button sprites and text
         // colours (normal, hard); for each episode of the shipped table a content prefab, its level
-        // buttons labelled with their level and its chest holding the episode rewards, and a path
-        // on the map of the player's progress.
+        // buttons labelled with their level and its chest holding the episode rewards, each tier's
+        // box idle until its opening clip, whose event shows the reward, and a path on the map of
+        // the player's progress.
         var map = Prefab(screens, "EpisodeScreen", typeof(EpisodeScreen), typeof(EpisodeScreenManager), typeof(SetHardLevelData), typeof(FacebookEpisodeFriendsData)).GetComponent<EpisodeScreenManager>();
         map._container_episodeContent = null;
         foreach (var list in new[] { map.UnlockLevelSprites, map.LastUnlockLevelSprites, map.LockLevelSprites, map.HardLevelSprites, map.LevelButtonSprites })
@@ -29,6 +30,7 @@ public static partial class Scenes
         var episodes = Resources.Load<PrefabContainer>("Scriptables/EpisodePrefabContainer");
         var rewards = Resources.Load<EpisodeCompleteReward>("Scriptables/EpisodeCompleteReward");
         var progress = new[] { "MapProgress", "Map-screen-content" }.Select(name => Prefab(screens, name, typeof(MapProgress)).GetComponent<MapProgress>()).ToList();
+        RuntimeAnimatorController boxClips = Clips(new AnimationClip { name = "Idle" }, AnimationClip.WithEvent("CallReward", "ShowReward"));
         foreach (EpisodeLevels episode in Resources.Load<EpisodeLastLevels>("EpisodeLastLevels").EpisodeLevels)
         {
             foreach (MapProgress paths in progress)
@@ -37,7 +39,13 @@ public static partial class Scenes
             for (int i = 1; i <= episode._totalLevelsInEpisode; i++)
                 levels.Find("Level-" + i + "/txt-level-" + i).GetComponent<Text>().text = (episode._lastLevelNumber - episode._totalLevelsInEpisode + i).ToString();
             Transform chest = levels.Find("TreasureBox");
-            foreach (string tier in new[] { "Gold", "Silver", "Wood" }) chest.Find(tier + "/btn-Claim");
+            foreach (string tier in new[] { "Gold", "Silver", "Wood" })
+            {
+                chest.Find(tier + "/btn-Claim");
+                GameObject box = chest.Find(tier + "/Treasure_Box").gameObject;
+                box.AddComponent<treasureBoxAnim>();
+                box.GetComponent<Animator>().runtimeAnimatorController = boxClips;
+            }
             chest.gameObject.AddComponent<EpisodeTreasureDetails>().AllRewardsForEpisodes = rewards;
         }
 
@@ -45,7 +53,8 @@ public static partial class Scenes
         // candies (plain objects, under a hidden holder), the art lists they read by position (a
         // chain line per candy colour, the sugar crush stars, the butterflies, a clip per chain
         // length up to 11), the video tutorial, hidden until a level opens it, with its own chain
-        // lines, the hand hint's overlay and hand, and the panel of the four in-level powers; its
+        // lines, the tutorials' own prefabs (overlay, help box, OK button on the board's layer 8,
+        // hand hint), and the panel of the four in-level powers; its
         // canvas renders through the UI camera and holds the background and the clouds that the
         // level complete slide moves. The characters are spawned by the level. The striped candies'
         // idle effects hold their sprite; the fairy that ends a level carries its controller; the
@@ -65,7 +74,12 @@ public static partial class Scenes
         Blanks(ui.DragSprite, 7);
         ui.videoHelp.SetActive(false);
         Blanks(ui.videoHelp.AddComponent<Help>().DragSprite, 7);
-        ui.PrefabBlackBgHelp.AddComponent<BlackBgHelp>();
+        ui.PrefabBlackBgHelp = Resources.Load<GameObject>("Prefabs/BlackBgHelp");
+        ui.PrefabHelpBox1 = Resources.Load<GameObject>("Prefabs/HelpBox1");
+        ui.PrefabbtnPurple = Resources.Load<GameObject>("Prefabs/btnPurple");
+        ui.PrefabbtnPurple.layer = 8;
+        ui.PrefabbtnPurple.AddComponent<BoxCollider2D>();
+        ui.PrefabhandParent = Resources.Load<GameObject>("Prefabs/handParent");
         ui.PrefabhandParent.AddComponent<handParentAnim>();
         ui.PowerPanel.AddComponent<PowerPanel>();
         for (int id = 1; id <= 4; id++) ui.PowerPanel.transform.Find("Power-" + id + "/icon");
@@ -136,7 +150,11 @@ public static partial class Scenes
         }
         Prefab(screens, "Tournament_Winner", typeof(Tournament_winner), typeof(AudioSource));
         for (int i = 1; i <= 5; i++)
-            Prefab(screens, "StoryBoard" + i, typeof(StoryBoard)).transform.Find("Content/story").gameObject.AddComponent<Boss1story>();
+        {
+            GameObject story = Prefab(screens, "StoryBoard" + i, typeof(StoryBoard)).transform.Find("Content/story").gameObject;
+            story.AddComponent<Boss1story>();
+            story.GetComponent<Animator>().runtimeAnimatorController = Clips(AnimationClip.WithEvent("Story", "CallParentmethod"));
+        }
     }
 
     // The objects of MainScene beside its roots: the camera the board is seen through (the main
@@ -164,6 +182,9 @@ public static partial class Scenes
         container.prefabs.Add(prefab);
         return prefab;
     }
+
+    // The controller of an absent animator, its first clip the default state.
+    static RuntimeAnimatorController Clips(params AnimationClip[] clips) => new RuntimeAnimatorController { animationClips = clips };
 
     // Fills an art list of an absent prefab with `count` blank assets.
     static void Blanks<T>(List<T> list, int count) where T : Object

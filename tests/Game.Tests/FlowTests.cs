@@ -1,14 +1,14 @@
 using System;
 using LannoLin.Controllers;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// A player's way through a level and back: the level's end goes back to the map (shown, taking
-// input, the result kept), the failed-level screen's back key reaches the map at once, the rescue
-// comes back after the gem shop, the daily bonus offer opens on the map, and a screen opened
-// inside the map leaves the map shown. A level started by Start.Level has no map beneath it, so the map
-// that it goes back to is opened anew, as after the first level of a new install.
+// A player's way from the program's start through a level and back, with taps, keys and the engine
+// loop: the story and level 1 of a new install, a failed level retried or left, the daily bonus of
+// a later launch, the episode chest, level 7's swap tutorial; and the rescue that comes back after
+// the gem shop, and a screen opened inside the map that leaves the map shown.
 public class FlowTests : IDisposable
 {
     public void Dispose()
@@ -30,40 +30,97 @@ public class FlowTests : IDisposable
         return Object.FindObjectOfType<RescueScreen>();
     }
 
-    [Fact]
-    public void ClosingTheLevelCompleteScreenGoesBackToTheMap()
+    // Starts the program as the host does on what the device holds (the prefs stand for earlier
+    // launches), and waits for the main menu to have loaded its data.
+    static MainScene Launch()
     {
-        LevelComplete screen = LevelEndTests.Win(Start.Level(2, 2), 1, int.MaxValue, int.MaxValue);
-
-        screen.OnCloseButtonPressed(screen.transform);
-        EngineLoop.Run(1f);
-
-        Assert.Equal("EpisodeScreen", Top.name);
-        Assert.True(Top.activeSelf);
-        Assert.Null(GamePlayUI.instance);
-        Assert.Equal(1, UserProfile.instance.GetLevelData(2).LevelStar);
-        Assert.Equal(3, UserProfile.LastUnlokedLevel);
-        Assert.True(EngineLoop.RunUntil(() => InputController.canInput, 5f));
+        InputController.Instance.EnableInput();
+        PlayerPrefs.SetInt("systemLanguageOnLaunch", 1);
+        EngineLoop.SceneBuilder = Scenes.Build;
+        SceneManager.LoadScene("LoadingScene");
+        Assert.True(EngineLoop.RunUntil(() => Object.FindObjectOfType<MainScene>() != null && Object.FindObjectOfType<MainScene>().DataLoadDone, 20f));
+        return Object.FindObjectOfType<MainScene>();
     }
 
-    // Declining the rescue fails the level: its screen comes up over the level, and one press of
-    // the back key leaves both for the map.
-    [Fact]
-    public void TheFailedLevelScreenGoesBackToTheMapWithOnePress()
+    // Level 1 opens with its video tutorial, whose play button gives the board to the player.
+    static void CloseTheVideoTutorial()
     {
-        RescueScreen rescue = OutOfMoves();
-        rescue.OnCloseButtonPress(rescue.transform);
-        EngineLoop.Run(3f);
-        Assert.NotNull(Top.GetComponent<LevelFail>());
-        Assert.False(GamePlayUI.instance.isGameLoadedSuccessfully);
+        Help video = GamePlayUI.instance.videoHelp.GetComponent<Help>();
+        Assert.True(EngineLoop.RunUntil(() => video.gameObject.activeSelf && InputController.canInput, 20f));
+        video.onPlay(null);
+        Assert.True(EngineLoop.RunUntil(() => InputController.canInput && !GamePlayUI.instance.isHelpOnScreen, 20f));
+    }
 
+    // The level left from the pause screen (back key, exit, quit): it counts as failed.
+    static LevelFail QuitTheLevel()
+    {
+        EngineLoop.RunUntil(() => GamePlayUI.instance.isGameLoadedSuccessfully, 5f);
         Input.SetKey(KeyCode.Escape);
-        EngineLoop.Run(1f);
+        EngineLoop.Run(1.5f);
+        Top.GetComponent<GamePaused>().OnExitButtonPressed(null);
+        EngineLoop.Run(1.5f);
+        EngineLoop.RunUntil(() => InputController.canInput, 5f);
+        Top.GetComponent<QuitConfirmLevel>().OnQuitButtonPressed(null);
+        Assert.True(EngineLoop.RunUntil(() => Top.name == "LevelFail" && InputController.canInput, 5f));
+        return Top.GetComponent<LevelFail>();
+    }
+
+    // A new install: play shows the first story, whose last clip starts level 1 (a life spent);
+    // its video tutorial closes with its play button, chains are played until the target, and the
+    // level complete screen's close goes back to the map (under the startup offer that it shows
+    // after a level), where level 2 is open.
+    [Fact]
+    public void ANewInstallPlaysTheStoryThenLevelOneAndGoesBackToTheMap()
+    {
+        Start.Game().btnPlay.onClick.Invoke();
+        Assert.True(EngineLoop.RunUntil(() => Top.name == "StoryBoard1", 5f));
+        Assert.True(EngineLoop.RunUntil(() => Top.name == "GamePlay", 5f));
+        Assert.Equal(4, LifeController.Instance.livesCount);
+        CloseTheVideoTutorial();
+
+        while (Object.FindObjectOfType<LevelComplete>() == null)
+        {
+            LevelEndTests.PlayChain(GamePlay.instance);
+            EngineLoop.RunUntil(() => InputController.canInput || Object.FindObjectOfType<LevelComplete>() != null, 20f);
+        }
+        EngineLoop.Run(5f);
+        LevelComplete screen = Object.FindObjectOfType<LevelComplete>();
+        screen.OnCloseButtonPressed(screen.transform);
+        Assert.True(EngineLoop.RunUntil(() => Top.name == "StartupScreen" && InputController.canInput, 10f));
+        Top.GetComponent<StartupScreen>().OnCloseButtonPressed(Top.transform);
+        Assert.True(EngineLoop.RunUntil(() => InputController.canInput, 5f));
 
         Assert.Equal("EpisodeScreen", Top.name);
         Assert.True(Top.activeSelf);
+        Assert.True(UserProfile.instance.GetLevelData(1).LevelStar > 0);
+        EpisodeScreen.instance.OnLevelButtonPressed(EpisodeScreenManager.instance._container_episodeLevel.Find("Level-2"));
+        EngineLoop.Run(1f);
+        Assert.Equal("GamePlay", Top.name);
+        Assert.Equal(2, UserProfile.CurrentLevel);
+    }
+
+    // A new install leaves level 1 from the pause screen: the failed-level screen's retry opens
+    // level 1 again (its retry counted), and its close goes back to the map.
+    [Fact]
+    public void AFailedLevelIsRetriedOrLeftForTheMap()
+    {
+        Start.Game().btnPlay.onClick.Invoke();
+        Assert.True(EngineLoop.RunUntil(() => Top.name == "GamePlay", 10f));
+        CloseTheVideoTutorial();
+
+        LevelFail fail = QuitTheLevel();
+        fail.OnReplayButtonPressed(fail.transform);
+        Assert.True(EngineLoop.RunUntil(() => Top.name == "GamePlay" && GamePlay.instance != null, 20f));
+        Assert.Equal(1, UserProfile.CurrentLevel);
+        Assert.Equal(1, UserProfile.instance.GetLevelData(1).TotalLevelRetry);
+        CloseTheVideoTutorial();
+
+        fail = QuitTheLevel();
+        fail.OnCloseButtonPressed(fail.transform);
+        EngineLoop.Run(1f);
+        Assert.Equal("EpisodeScreen", Top.name);
+        Assert.True(Top.activeSelf);
         Assert.Null(GamePlayUI.instance);
-        Assert.Equal(4, LifeController.Instance.livesCount);
     }
 
     // Playing on without the gems it costs opens the gem shop; closing the shop offers the rescue
@@ -85,30 +142,130 @@ public class FlowTests : IDisposable
         Assert.NotNull(Object.FindObjectOfType<RescueScreen>());
     }
 
-    // The player, online and classified, claimed day 2 yesterday: back on the map from the
-    // background, the map offers day 3 (100 coins), whose collect opens the reward popup.
+    // A later launch the day after the first (the player has been on the map before): online and
+    // classified, the map offers day 1 of the daily bonus (50 coins); collect opens the reward
+    // popup, which credits it, and back on the map, even from the background, it is not offered
+    // again that day.
     [Fact]
-    public void TheMapOffersTheDueDailyBonus()
+    public void TheDailyBonusDueOnALaterLaunchIsClaimedOnce()
     {
-        Start.Map();
-        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-        IpAddressManager.Instance.gameUserType = IpAddressManager.GameUser.Live;
-        string yesterday = IpAddressManager.Instance.GetCurrentServerTime().AddDays(-1).ToString();
-        PlayerPrefs.SetString("lastRewardTakenDate", yesterday);
-        PlayerPrefs.SetString("LastOpenedDate", yesterday);
-        PlayerPrefs.SetInt("currentRewardDay", 2);
-        EngineLoop.Run(2f);
-
-        EngineLoop.Broadcast("OnApplicationPause", true);
-        EngineLoop.Broadcast("OnApplicationPause", false);
-        EngineLoop.Run(3f);
+        Start.NewInstall();
+        string yesterday = DateTime.UtcNow.AddDays(-1).ToString();
+        foreach (string key in new[] { "InstalledDateString", "LastOpenedDate", "lastRewardTakenDate" })
+            PlayerPrefs.SetString(key, yesterday);
+        PlayerPrefs.SetInt("FirstLevelOnLaunch", 2);
+        Launch().btnPlay.onClick.Invoke();
+        Assert.True(EngineLoop.RunUntil(() => Top.name == "DailyRewards_New" && InputController.canInput, 20f));
 
         DailyRewards_New offer = Top.GetComponent<DailyRewards_New>();
-        Assert.Equal("3", offer.txtDay.text);
-        Assert.Equal("100", offer.txtReward.text);
+        Assert.Equal("1", offer.txtDay.text);
         offer.OnCollectButtonPressed(offer.transform);
         EngineLoop.Run(1f);
-        Assert.Equal("DailyRewardSuccess", Top.name);
+        DailyBonusSuccess success = Top.GetComponent<DailyBonusSuccess>();
+        Assert.Equal(50, UserProfile.CurrencyBalance);
+        EngineLoop.RunUntil(() => InputController.canInput, 5f);
+        success.OnGreatButtonPressed(success.transform);
+        EngineLoop.Run(1f);
+        EngineLoop.Broadcast("OnApplicationPause", true);
+        EngineLoop.Broadcast("OnApplicationPause", false);
+        EngineLoop.Run(5f);
+
+        Assert.Equal("EpisodeScreen", Top.name);
+        Assert.False(DayManager_DailyBonus.Instance.isRewardAvailableForDay());
+        Assert.Equal(50, UserProfile.CurrencyBalance);
+    }
+
+    // The map, back on episode 1 from the later episode that it shows: its chest.
+    static EpisodeTreasureDetails FirstEpisodesChest()
+    {
+        EpisodeScreen.instance.OnPreviousbuttonPressed(new GameObject("btn-previous").transform);
+        EngineLoop.Run(3f);
+        Assert.True(EngineLoop.RunUntil(() => InputController.canInput, 10f));
+        return EpisodeScreenManager.instance._container_episodeLevel.Find("TreasureBox").GetComponent<EpisodeTreasureDetails>();
+    }
+
+    // A player on level 45 who left episode 1's gold chest unclaimed: on the map, back on episode
+    // 1, the chest's claim opens the box, whose reward (300 coins, 10 gems) is granted; after the
+    // reward screen has closed, the map is back on episode 2, and on episode 1 again the chest is
+    // gone and a tap on it grants nothing.
+    [Fact]
+    public void TheEpisodeChestGrantsItsRewardOnce()
+    {
+        MainScene menu = Start.Game();
+        for (int i = 2; i <= 45; i++) UserProfile.instance.CreatenodeWithDefaultValue(i);
+        UserProfile.instance.LoadLevelData();
+        PlayerPrefs.SetInt("EpisdoeCompleteReward_1_RewardType", (int)treasureType.gold);
+        PlayerPrefs.SetInt("FirstLevelOnLaunch", 2);
+        menu.btnPlay.onClick.Invoke();
+        Assert.True(EngineLoop.RunUntil(() => Top.name == "EpisodeScreen" && InputController.canInput, 20f));
+
+        FirstEpisodesChest().OnTreasureBoxTap();
+        Assert.True(EngineLoop.RunUntil(() => Object.FindObjectOfType<EpisodeRewardsCollect>() != null, 5f));
+        EngineLoop.Run(3f);
+        Assert.Equal((300, 10), (UserProfile.CurrencyBalance, UserProfile.GemsBalance));
+        Object.FindObjectOfType<EpisodeRewardsCollect>().OnCloseButtonClick(null);
+        Assert.True(EngineLoop.RunUntil(() => EpisodeScreenManager.instance.EpisodeData._currentEpisodeNumber == 2 && InputController.canInput, 10f));
+        EpisodeTreasureDetails chest = FirstEpisodesChest();
+        Assert.False(chest.transform.Find("Gold").gameObject.activeSelf);
+        chest.OnTreasureBoxTap();
+        EngineLoop.Run(5f);
+
+        Assert.Null(Object.FindObjectOfType<EpisodeRewardsCollect>());
+        Assert.Equal((300, 10), (UserProfile.CurrencyBalance, UserProfile.GemsBalance));
+    }
+
+    // Where a point of the world is on the screen of `cam` (orthographic).
+    static Vector3 ScreenPoint(Camera cam, Vector3 world)
+    {
+        Vector3 p = world - cam.transform.position;
+        float h = cam.orthographicSize, w = h * Screen.width / Screen.height;
+        return new Vector3((p.x / w + 1) / 2 * Screen.width, (p.y / h + 1) / 2 * Screen.height, 0);
+    }
+
+    static void Tap(Camera cam, Vector3 world)
+    {
+        Input.SetMouse(ScreenPoint(cam, world), true);
+        EngineLoop.Tick(1 / 30f);
+        Input.SetMouse(ScreenPoint(cam, world), false);
+        EngineLoop.Run(1f);
+    }
+
+    // A player who has reached level 7 starts it from the map and its boost screen: the swap
+    // booster's tutorial points at the booster, then at two candies, which the booster swaps; its
+    // OK button ends it, and the board plays on (a chain takes a move).
+    [Fact]
+    public void LevelSevensSwapTutorialEndsAndPlayGoesOn()
+    {
+        MainScene menu = Start.Game();
+        for (int i = 2; i <= 7; i++) UserProfile.instance.CreatenodeWithDefaultValue(i);
+        UserProfile.instance.LoadLevelData();
+        UserProfile.SetCurrentLevel(0);
+        PlayerPrefs.SetInt("FirstLevelOnLaunch", 2);
+        menu.btnPlay.onClick.Invoke();
+        Assert.True(EngineLoop.RunUntil(() => Top.name == "EpisodeScreen" && InputController.canInput, 20f));
+        EpisodeScreen.instance.OnLevelButtonPressed(EpisodeScreenManager.instance._container_episodeLevel.Find("Level-7"));
+        EngineLoop.Run(2f);
+        Top.GetComponent<BoostScreen>().OnPlayButtonPressed(new GameObject("btn-play").AddComponent<UnityEngine.UI.Button>());
+        Assert.True(EngineLoop.RunUntil(() => GamePlay.instance != null && GamePlay.instance.helpSwapPowerStage == 1 && GameObject.Find("HelpSwapPower") != null && InputController.canInput, 20f));
+        GamePlay play = GamePlay.instance;
+        Camera board = GameProcess.instance.boardCam;
+
+        GamePlayUI.instance.OnPowerSelected(GamePlayUI.instance.PowerPanel.transform.Find("Power-2"));
+        EngineLoop.Run(1f);
+        Tap(board, play._BlockList[4][2]._Block.position);
+        Tap(board, play._BlockList[4][3]._Block.position);
+        Assert.True(EngineLoop.RunUntil(() => GameObject.Find("btnPurple(Clone)") != null, 5f));
+        EngineLoop.Run(1f);
+        Tap(board, GameObject.Find("btnPurple(Clone)").transform.position);
+        Assert.True(EngineLoop.RunUntil(() => GameObject.Find("HelpSwapPower") == null && InputController.canInput, 5f));
+        Assert.Equal(0, play.helpSwapPowerStage);
+
+        Assert.False(GamePlayUI.instance.isHelpOnScreen);
+        int moves = GamePlayUI.instance.moveCount;
+        LevelEndTests.PlayChain(play);
+        EngineLoop.Run(2f);
+        Assert.Equal(moves - 1, GamePlayUI.instance.moveCount);
+        Assert.True(play.levelScore > 0);
     }
 
     // The map's side panel opens the settings inside itself: the map stays shown, with the settings
