@@ -137,4 +137,35 @@ public class BoardTests
         Assert.False(play.gameOver);
         Assert.True(GameProcess.instance.TotalLevelScore > 0);
     }
+
+    // A chain of five leaves a special candy (a striped one, which plays its idle effect), and the
+    // next touch, which dims every candy that can't link with it, runs with nothing logged.
+    [Fact]
+    public void ChainOfFiveLeavesASpecialCandyAndTheNextTouchGoesOn()
+    {
+        GamePlay play = Start.Level(3);
+        PaintNoMatches(play);
+        var chain = Enumerable.Range(0, 5).Select(col => play._BlockList[5][col]).ToArray();
+        foreach (var b in chain) Paint(b, 1);
+        Drag(chain);
+        EngineLoop.RunUntil(() => InputController.canInput, 10f);
+        Assert.Contains(play.totalUsebleBlockList, b => b._Candy.tag != "0");
+
+        var log = new System.IO.StringWriter();
+        System.IO.TextWriter console = System.Console.Out;
+        System.Console.SetOut(log);
+        try
+        {
+            Input.SetMouse(ScreenPoint(play._BlockList[0][0]), true);
+            EngineLoop.Run(0.5f);
+            Input.SetMouse(ScreenPoint(play._BlockList[0][0]), false);
+            EngineLoop.Run(0.5f);
+        }
+        finally
+        {
+            System.Console.SetOut(console);
+        }
+        Assert.DoesNotContain("Exception", log.ToString());
+        Assert.Equal(24, GamePlayUI.instance.moveCount);
+    }
 }

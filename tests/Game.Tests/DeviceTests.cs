@@ -93,23 +93,4 @@ public class DeviceTests
         DataBaseManager.Instance.Context.LoadAsync<UsersProfileData>(UserProfile.uniqueId, r => saved = r.Result);
         Assert.Equal(UserProfile.LastUnlokedLevel, saved.LastUnlockedLevel);
     }
-
-    // A later launch, the day after the first (whose play opened the map): with the server's date
-    // from the address lookup and the machine's network, the daily bonus of day 1 is due, which the
-    // episode map then offers.
-    [Fact]
-    public void ALaterLaunchTheNextDayHasTheDailyBonusDue()
-    {
-        Start.NewInstall();
-        string yesterday = DateTime.UtcNow.AddDays(-1).ToString();
-        PlayerPrefs.SetString("InstalledDateString", yesterday);
-        PlayerPrefs.SetString("LastOpenedDate", yesterday);
-        PlayerPrefs.SetString("lastRewardTakenDate", yesterday);
-        PlayerPrefs.SetInt("FirstLevelOnLaunch", 2);
-        MainScene menu = Start.Launch();
-
-        Assert.True(DayManager_DailyBonus.Instance.isRewardAvailableForDay());
-        Assert.Equal(1, DayManager_DailyBonus.Instance.GetRewardDay());
-        Assert.Equal("DailyRewards_New", Start.Play(menu).name);
-    }
 }

@@ -30,18 +30,6 @@ public class FlowTests : IDisposable
         return Object.FindObjectOfType<RescueScreen>();
     }
 
-    // Starts the program as the host does on what the device holds (the prefs stand for earlier
-    // launches), and waits for the main menu to have loaded its data.
-    static MainScene Launch()
-    {
-        InputController.Instance.EnableInput();
-        PlayerPrefs.SetInt("systemLanguageOnLaunch", 1);
-        EngineLoop.SceneBuilder = Scenes.Build;
-        SceneManager.LoadScene("LoadingScene");
-        Assert.True(EngineLoop.RunUntil(() => Object.FindObjectOfType<MainScene>() != null && Object.FindObjectOfType<MainScene>().DataLoadDone, 20f));
-        return Object.FindObjectOfType<MainScene>();
-    }
-
     // Level 1 opens with its video tutorial, whose play button gives the board to the player.
     static void CloseTheVideoTutorial()
     {
@@ -154,7 +142,8 @@ public class FlowTests : IDisposable
         foreach (string key in new[] { "InstalledDateString", "LastOpenedDate", "lastRewardTakenDate" })
             PlayerPrefs.SetString(key, yesterday);
         PlayerPrefs.SetInt("FirstLevelOnLaunch", 2);
-        Launch().btnPlay.onClick.Invoke();
+        PlayerPrefs.SetInt("systemLanguageOnLaunch", 1);
+        Start.Launch().btnPlay.onClick.Invoke();
         Assert.True(EngineLoop.RunUntil(() => Top.name == "DailyRewards_New" && InputController.canInput, 20f));
 
         DailyRewards_New offer = Top.GetComponent<DailyRewards_New>();
