@@ -36,4 +36,14 @@ public static partial class Scenes
         editor.defLayer = 1 << EditorPaletteLayer;
         editor.layer = 1 << EditorBoardLayer;
     }
+
+    // The level comparer's scene, "LevelComparer", an editor tool beside the editor (its OpenEditor
+    // loads "GameEditor"): the log screen, whose row template holds a tag and a message text, and the
+    // comparer.
+    static void LevelComparerScene()
+    {
+        Transform row = EngineLoop.Placeholder("LogReporter", typeof(LogReporter)).GetComponent<LogReporter>().LogTextTemplate;
+        foreach (string text in new[] { "Tag", "Log" }) row.Find(text).GetComponent<UnityEngine.UI.Text>();
+        EngineLoop.Placeholder("LevelComparer", typeof(LevelComparer));
+    }
 }

@@ -25,6 +25,7 @@ public static partial class Scenes
             MainSceneObjects();
         }
         if (scene == "GameEditor") GameEditorScene();
+        if (scene == "LevelComparer") LevelComparerScene();
     }
 }
 

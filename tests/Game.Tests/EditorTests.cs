@@ -228,13 +228,10 @@ public class EditorTests : IDisposable
         Level("20", "hard").Save(dir + "/Level-5_H.xml");
         Level("20", "other").Save(dir + "/Level-6_H.xml");
         Level("40", "other").Save(dir + "/Level-6.xml");
-        // The log screen's row template: a tag and a message text.
-        var log = EngineLoop.Placeholder("LogReporter", typeof(LogReporter)).GetComponent<LogReporter>();
-        log.LogTextTemplate = new GameObject("Row").transform;
-        new GameObject("Tag").AddComponent<Text>().transform.SetParent(log.LogTextTemplate);
-        new GameObject("Log").AddComponent<Text>().transform.SetParent(log.LogTextTemplate);
-        var comparer = EngineLoop.Placeholder("LevelComparer", typeof(LevelComparer)).GetComponent<LevelComparer>();
-        EngineLoop.Tick(1 / 30f);
+        EngineLoop.SceneBuilder = Scenes.Build;
+        UnityEngine.SceneManagement.SceneManager.LoadScene("LevelComparer");
+        EngineLoop.Run(0.2f);
+        var comparer = UnityEngine.Object.FindObjectOfType<LevelComparer>();
         comparer.RootPathContent.text = dir;
         comparer.StartLevelRange.text = "5";
         comparer.EndLevelRange.text = "5";
