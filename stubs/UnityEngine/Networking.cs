@@ -1,11 +1,11 @@
 // Stand-in for UnityEngine.WWW and WWWForm: real requests through HttpClient (a GET, or a form POST),
 // with a five-second timeout; a file:// URL reads the file. A coroutine that yields a WWW goes on once
 // it is done: the frame that checks it waits for the request, so the simulated clock never runs ahead
-// of it and a request ends within one frame. Failures end in the error path as in Unity (error set, text empty). A URL whose host is
-// a literal IP address (a fixed server address named in the code) goes to this machine instead, the
-// host set in WWW.FixedAddressHost (not Unity's API), where no such server runs. A URL whose host is the
-// address lookup's (WWW.AddressLookupHost, not Unity's API) goes to the lookup stand-in on this machine
-// (stubs/IpLookup), started then.
+// of it and a request ends within one frame. Failures end in the error path as in Unity (error set,
+// text empty). A URL whose host is a literal IP address (a fixed server address named in the code)
+// goes to this machine instead, the host set in WWW.FixedAddressHost (not Unity's API), where no such
+// server runs. A URL whose host is the address lookup's (WWW.AddressLookupHost, not Unity's API) goes
+// to the lookup stand-in on this machine (stubs/IpLookup), started then.
 using System;
 using System.Collections.Generic;
 using System.IO;
