@@ -10,9 +10,9 @@ public class DailyBonusTests
     [Fact]
     public void DailyBonusIsClaimedOnceADay()
     {
-        EngineLoop.Reset();
-        // Online, and the IP lookup has answered: the test starts the profile alone, without the
-        // launch that asks the lookup and whatever the machine's network, so it sets both.
+        Start.NewInstall();
+        // Online, and the IP lookup has answered: the test enters MainScene without the loading
+        // scene that asks the lookup, and whatever the machine's network, so it sets both.
         Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         IpAddressManager.Instance.gameUserType = IpAddressManager.GameUser.Live;
         // Day 2 was claimed yesterday.
@@ -20,8 +20,8 @@ public class DailyBonusTests
         PlayerPrefs.SetString("lastRewardTakenDate", yesterday);
         PlayerPrefs.SetString("LastOpenedDate", yesterday);
         PlayerPrefs.SetInt("currentRewardDay", 2);
-        EngineLoop.Placeholder("UserProfile", typeof(UserProfile));
-        EngineLoop.Tick(0.1f);
+        Start.LevelScene();
+        EngineLoop.Run(5f);
         int coins = UserProfile.CurrencyBalance;
 
         DayManager_DailyBonus bonus = DayManager_DailyBonus.Instance;

@@ -55,10 +55,9 @@ public class EventsTests
     [Fact]
     public void UnpaidPurchaseLeavesCoinsUnchanged()
     {
-        EngineLoop.Reset();
-        EngineLoop.Placeholder("UserProfile", typeof(UserProfile));
-        EngineLoop.Placeholder("DataBaseManager", typeof(DataBaseManager));
-        EngineLoop.Run(0.5f);
+        Start.NewInstall();
+        Start.LevelScene();
+        EngineLoop.Run(5f);
         int coins = UserProfile.CurrencyBalance;
         int gems = UserProfile.GemsBalance;
 
@@ -85,10 +84,9 @@ public class EventsTests
     [Fact]
     public void StartupOfferProductFollowsShowCount()
     {
-        EngineLoop.Reset();
-        EngineLoop.Placeholder("GameUIController", typeof(GameUIController));
-        EngineLoop.Placeholder("UserProfile", typeof(UserProfile));
-        EngineLoop.Run(0.5f);
+        Start.NewInstall();
+        Start.LevelScene();
+        EngineLoop.Run(5f);
 
         var skus = new List<string>();
         for (int i = 0; i < 3; i++)

@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
+using Object = UnityEngine.Object;
 
 // The engine stand-in is one static world (EngineLoop), so tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -13,19 +15,20 @@ public class LoadingTests
     [Fact]
     public void LoadingScreenFollowsMainSceneLoad()
     {
-        EngineLoop.Reset();
-        var loaded = new List<string>();
-        EngineLoop.SceneBuilder = loaded.Add;
-        var screen = EngineLoop.Placeholder("LoadingScene", typeof(LoadingScreen)).GetComponent<LoadingScreen>();
+        Start.NewInstall();
+        EngineLoop.SceneBuilder = Scenes.Build;
+        SceneManager.LoadScene("LoadingScene");
+        EngineLoop.Tick(1 / 30f);
+        var screen = Object.FindObjectOfType<LoadingScreen>();
 
         var frames = new List<(float fill, float x)>();
-        for (int i = 0; i < 150 && loaded.Count == 0; i++)
+        for (int i = 0; i < 150 && SceneManager.GetActiveScene().name == "LoadingScene"; i++)
         {
             EngineLoop.Tick(1 / 30f);
             frames.Add((screen.loadingImage.fillAmount, screen.bee_move.anchoredPosition.x));
         }
 
-        Assert.Equal(new[] { "MainScene" }, loaded);
+        Assert.Equal("MainScene", SceneManager.GetActiveScene().name);
         var bar = frames.SkipWhile(f => f.x == 0).ToList();
         Assert.True(bar.Count >= 3);
         Assert.True(bar[0].fill < 0.5f);

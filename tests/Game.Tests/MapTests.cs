@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using LannoLin.Controllers;
 using UnityEngine;
 using Xunit;
@@ -93,15 +92,14 @@ public class MapTests : System.IDisposable
     // episode it is the next one (coming soon); tournament levels count as episode 1.
     [Theory]
     [InlineData(40, false, 1)]
-    [InlineData(81, false, 3)]
+    [InlineData(201, false, 6)]
     [InlineData(45, true, 1)]
     public void LevelsMapToTheirEpisode(int level, bool special, int episode)
     {
-        EngineLoop.Reset();
-        var profile = EngineLoop.Placeholder("UserProfile", typeof(UserProfile)).GetComponent<UserProfile>();
-        profile.AllEpisodeLastLevelDetails = new List<EpisodeLevels> { new EpisodeLevels(2, 40, 80), new EpisodeLevels(1, 40, 40) };
+        Start.NewInstall();
+        Start.LevelScene();
 
-        Assert.Equal(episode, profile.GetEpisodeNumberFromLevelNumber(level, special));
+        Assert.Equal(episode, UserProfile.instance.GetEpisodeNumberFromLevelNumber(level, special));
     }
 
     // Going back to a finished episode: its chest waits with a claim button while the completion

@@ -19,21 +19,20 @@ public class ProfileRulesTests : IDisposable
         Constants.AWSSync = true;
     }
 
-    // Starts the profile as the main scene does and lets its loader run.
+    // The profile as the main scene starts it, its loader and the start's sign-in settled.
     static UserProfile StartProfile()
     {
-        UserProfile profile = new GameObject("UserProfile").AddComponent<UserProfile>();
-        for (int i = 0; i < 10; i++)
-            EngineLoop.Tick(0.1f);
-        return profile;
+        Start.LevelScene();
+        EngineLoop.Run(5f);
+        return UserProfile.instance;
     }
 
     // The game closed and started again: its objects go, PlayerPrefs and the files stay.
-    static UserProfile Restart(UserProfile profile)
+    static UserProfile Restart()
     {
-        UnityEngine.Object.Destroy(profile.gameObject);
-        EngineLoop.Tick(0.1f);
-        return StartProfile();
+        Start.Relaunch();
+        EngineLoop.Run(2f);
+        return UserProfile.instance;
     }
 
     static LifeController StartLives()
@@ -151,7 +150,7 @@ public class ProfileRulesTests : IDisposable
 
         UserProfile.ResetCurrency(0, false);
         UserProfile.ResetGems(0, false);
-        profile = Restart(profile);
+        profile = Restart();
         Assert.Equal(15, UserProfile.CurrencyBalance);
         Assert.Equal(0, UserProfile.GemsBalance);
         Assert.Equal(10, profile.GetLevelData(1).TotalSpentCoin);
@@ -167,7 +166,7 @@ public class ProfileRulesTests : IDisposable
         profile.SetPowerCount(1, 2, true);
         profile.SetPowerCount(5, 4);
 
-        profile = Restart(profile);
+        profile = Restart();
         Assert.Equal(2, profile.GetPowerCount(1));
         Assert.Equal(0, profile.GetPowerCount(2));
         Assert.Equal(0, profile.GetPowerCount(5));
@@ -206,7 +205,7 @@ public class ProfileRulesTests : IDisposable
             SessionManager.OnSessionCountUpdate -= onCount;
         }
 
-        profile = Restart(profile);
+        profile = Restart();
         Assert.Equal(new[] { 1, 2 }, UserProfile.SessionDetails.ConvertAll(s => s.SessionId));
         Assert.Equal("00:01:30", UserProfile.SessionDetails[0].SessionDuration);
         Assert.Equal("01:02:03", UserProfile.SessionDetails[1].InterSessionTime);

@@ -16,13 +16,12 @@ public class ProfileTests : IDisposable
         UserProfile.uniqueId = string.Empty;
     }
 
-    // Starts the profile as the main scene does and lets its loader run (one frame, then 0.5 s).
+    // The profile as the main scene starts it, its loader and the start's sign-in settled.
     static UserProfile StartProfile()
     {
-        UserProfile profile = new GameObject("UserProfile").AddComponent<UserProfile>();
-        for (int i = 0; i < 10; i++)
-            EngineLoop.Tick(0.1f);
-        return profile;
+        Start.LevelScene();
+        EngineLoop.Run(5f);
+        return UserProfile.instance;
     }
 
     // A level won as LevelComplete records it: the profile keeps it and, with sync on, the server
@@ -51,10 +50,9 @@ public class ProfileTests : IDisposable
 
         // The balance is forgotten in memory only, so the restarted profile has to read the file.
         UserProfile.ResetCurrency(0, false);
-        UnityEngine.Object.Destroy(profile.gameObject);
-        UnityEngine.Object.Destroy(LifeController.Instance.gameObject);
-        EngineLoop.Tick(0.1f);
-        profile = StartProfile();
+        Start.Relaunch();
+        EngineLoop.Run(2f);
+        profile = UserProfile.instance;
         LifeController.Instance.Init();
 
         Assert.Equal(3, profile.GetLevelData(1).LevelStar);
@@ -76,9 +74,12 @@ public class ProfileTests : IDisposable
 
         Start.NewInstall(keepServer: true);
         PlayerPrefs.SetString("UserUniqueId", PlayerId);
+        // Offline, the reinstalled game's start does not sync; the fetch below, back online, does.
+        Application.internetReachability = NetworkReachability.NotReachable;
         profile = StartProfile();
         Assert.Equal(0, profile.GetLevelData(1).LevelScore);
 
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         DataBaseManager.Instance.GetUserProfileData(UserProfile.uniqueId);
         EngineLoop.Tick(0.1f);
 
@@ -100,11 +101,14 @@ public class ProfileTests : IDisposable
 
         Start.NewInstall(keepServer: true);
         PlayerPrefs.SetString("UserUniqueId", PlayerId);
+        // Offline, the reinstalled game's start does not sync; the fetch below, back online, does.
+        Application.internetReachability = NetworkReachability.NotReachable;
         profile = StartProfile();
         Constants.AWSSync = false;
         WinLevel(profile, 1, 3, 5000);
         Constants.AWSSync = true;
 
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         DataBaseManager.Instance.GetUserProfileData(UserProfile.uniqueId);
         EngineLoop.Tick(0.1f);
 
