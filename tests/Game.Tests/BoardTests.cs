@@ -48,7 +48,7 @@ public class BoardTests
     [Fact]
     public void LevelFromXmlBuildsItsBoard()
     {
-        GamePlay play = Start.Level(3);
+        GamePlay play = Start.CopiedLevel(3);
 
         Assert.Equal(8, play._BlockList.Count);
         Assert.All(play._BlockList, row => Assert.Equal(8, row.Count));
@@ -70,7 +70,7 @@ public class BoardTests
     [Fact]
     public void ChainOfThreeIsRemovedScoredRefilledAndUsesAMove()
     {
-        GamePlay play = Start.Level(3);
+        GamePlay play = Start.CopiedLevel(3);
         PaintNoMatches(play);
         var chain = new[] { play._BlockList[5][0], play._BlockList[5][1], play._BlockList[5][2] };
         foreach (var b in chain) Paint(b, 1);
@@ -89,7 +89,7 @@ public class BoardTests
     [Fact]
     public void ChainOfTwoMatchesNothingAndGoesBack()
     {
-        GamePlay play = Start.Level(3);
+        GamePlay play = Start.CopiedLevel(3);
         PaintNoMatches(play);
         var pair = new[] { play._BlockList[5][0], play._BlockList[5][1] };
         foreach (var b in pair) Paint(b, 1);
@@ -106,7 +106,7 @@ public class BoardTests
     [Fact]
     public void RunningOutOfMovesFailsTheLevel()
     {
-        GamePlay play = Start.Level(3);
+        GamePlay play = Start.CopiedLevel(3);
         play.targetScore = int.MaxValue;
         GamePlayUI.instance.moveCount = 1;
         PaintNoMatches(play);
@@ -124,7 +124,7 @@ public class BoardTests
     [Fact]
     public void ReachingTheTargetCompletesTheLevel()
     {
-        GamePlay play = Start.Level(3);
+        GamePlay play = Start.CopiedLevel(3);
         play.targetScore = 1;
         PaintNoMatches(play);
         var chain = new[] { play._BlockList[5][0], play._BlockList[5][1], play._BlockList[5][2] };
@@ -143,7 +143,7 @@ public class BoardTests
     [Fact]
     public void ChainOfFiveLeavesASpecialCandyAndTheNextTouchGoesOn()
     {
-        GamePlay play = Start.Level(3);
+        GamePlay play = Start.CopiedLevel(3);
         PaintNoMatches(play);
         var chain = Enumerable.Range(0, 5).Select(col => play._BlockList[5][col]).ToArray();
         foreach (var b in chain) Paint(b, 1);

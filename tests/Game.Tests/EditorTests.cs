@@ -95,7 +95,7 @@ public class EditorTests : IDisposable
     static GamePlay Play(int level)
     {
         GamePlayUI.withCreator = true;
-        return Start.Level(level);
+        return Start.CopiedLevel(level);
     }
 
     // Through the main window: the game's own Level-1 (the Resource path of levels) gets a row,

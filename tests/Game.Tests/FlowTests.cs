@@ -21,7 +21,7 @@ public class FlowTests : IDisposable
     // Level 2 played out of moves: the rescue is offered once input is back.
     static RescueScreen OutOfMoves()
     {
-        GamePlay play = Start.Level(2, 2);
+        GamePlay play = Start.CopiedLevel(2, 2);
         play.targetScore = int.MaxValue;
         GamePlayUI.instance.moveCount = 1;
         LevelEndTests.PlayChain(play);

@@ -17,7 +17,7 @@ public class LevelDataTests : IDisposable
     [Fact]
     public void TheLastShippedLevelEndsTheGame()
     {
-        GamePlay play = Start.Level(200, 200);
+        GamePlay play = Start.CopiedLevel(200, 200);
 
         Assert.Equal(5, UserProfile.instance.InGameEpisodes);
         Assert.Equal(200, UserProfile.TotalLevels);

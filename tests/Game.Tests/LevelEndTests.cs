@@ -63,7 +63,7 @@ public class LevelEndTests : IDisposable
     [Fact]
     public void ReachingTheTargetShowsTheStarsRecordsThemAndUnlocksTheNextLevel()
     {
-        GamePlay play = Start.Level(2, 2);
+        GamePlay play = Start.CopiedLevel(2, 2);
 
         LevelComplete screen = Win(play, 1, 2, int.MaxValue);
 
@@ -85,7 +85,7 @@ public class LevelEndTests : IDisposable
     [Fact]
     public void RunningOutOfMovesAndDecliningTheRescueFailsTheLevel()
     {
-        GamePlay play = Start.Level(2, 2);
+        GamePlay play = Start.CopiedLevel(2, 2);
         play.targetScore = int.MaxValue;
         GamePlayUI.instance.moveCount = 1;
 
@@ -112,7 +112,7 @@ public class LevelEndTests : IDisposable
     [InlineData(1, 1, 3)]
     public void StarsComeFromTheScoreAgainstTheTargets(int second, int third, int stars)
     {
-        GamePlay play = Start.Level(2, 2);
+        GamePlay play = Start.CopiedLevel(2, 2);
 
         LevelComplete screen = Win(play, 1, second, third);
 
@@ -127,7 +127,7 @@ public class LevelEndTests : IDisposable
     public void ReplayingAnEarlierLevelKeepsItsBestAndUnlocksNothing()
     {
         Constants.showHelp = false;
-        GamePlay play = Start.Level(1, 3);
+        GamePlay play = Start.CopiedLevel(1, 3);
         LevelData best = UserProfile.instance.GetLevelData(1);
         best.LevelStar = 3;
         best.LevelScore = 1000000000;
@@ -149,7 +149,7 @@ public class LevelEndTests : IDisposable
     [Fact]
     public void LeavingFromThePauseScreenAsksFirst()
     {
-        Start.Level(3, 3);
+        Start.CopiedLevel(3, 3);
         LifeController.Instance.ReduceLife(2);
         EngineLoop.RunUntil(() => GamePlayUI.instance.isGameLoadedSuccessfully, 5f);
 

@@ -81,12 +81,37 @@ static class Start
         return StackManager.Instance.PeekScreen();
     }
 
+    // Starts `level` as the player does: on a new install whose player has unlocked the levels up
+    // to `reached` (at least `level`, in the same episode), the map opens on that episode and the
+    // level's button there is tapped, then the boost screen's play where the level has one; the
+    // level intro runs until the board takes input.
+    public static GamePlay Level(int level, int reached = 0)
+    {
+        MainScene menu = Game();
+        for (int n = 2; n <= System.Math.Max(level, reached); n++)
+            UserProfile.instance.CreatenodeWithDefaultValue(n);
+        UserProfile.instance.LoadLevelData();
+        UserProfile.SetCurrentLevel(0);
+        PlayerPrefs.SetInt("FirstLevelOnLaunch", 2);
+        menu.btnPlay.onClick.Invoke();
+        Assert.True(EngineLoop.RunUntil(() => StackManager.Instance.PeekScreen().name == "EpisodeScreen" && InputController.canInput, 20f));
+        EpisodeScreen.instance.OnLevelButtonPressed(EpisodeScreenManager.instance._container_episodeLevel.Find("Level-" + ((level - 1) % 40 + 1)));
+        EngineLoop.Run(2f);
+        BoostScreen boost = StackManager.Instance.PeekScreen().GetComponent<BoostScreen>();
+        if (boost != null)
+            boost.OnPlayButtonPressed(boost.transform.Find("MainContent/Bottom-Panel/btn-play").GetComponent<UnityEngine.UI.Button>());
+        Assert.True(EngineLoop.RunUntil(() => GamePlay.instance != null && InputController.canInput && !GamePlayUI.instance.isHelpOnScreen, 20f));
+        Assert.Equal(level, UserProfile.CurrentLevel);
+        return GamePlay.instance;
+    }
+
+    // To go (the tests issue): the copy of EpisodeScreen.StartGame that the old tests start by.
     // Starts `level` the way EpisodeScreen does: the GamePlay screen is spawned, the four gameplay
     // components are added to its root panel and a life is spent; then the level intro runs until
     // the board takes input. With `reached` the start is on a new install whose player has
     // unlocked levels 1 to `reached`; without, the files on the device stay (the editor's saved
     // level).
-    public static GamePlay Level(int level, int reached = 0)
+    public static GamePlay CopiedLevel(int level, int reached = 0)
     {
         if (reached > 0) NewInstall();
         else EngineLoop.Reset();
