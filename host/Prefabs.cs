@@ -1,5 +1,5 @@
 // The engine's part for the absent prefabs and scene objects that the placeholder rule can't give
-// (design.md): screens that the game spawns or loads by a name that is not their class's, carrying the
+// (README.md): screens that the game spawns or loads by a name that is not their class's, carrying the
 // classes that the code which spawns them reads, with the children, blank art lists by count, labels
 // and inactive objects that their code looks up; and MainScene's camera, particle spawner and the main
 // menu's quit dialogue. Made once, when MainScene is built; loaded assets stay until EngineLoop.Reset,

@@ -120,8 +120,9 @@ namespace UnityEngine
                 if (mb.Running) mb.CallMessage(message, value);
         }
 
-        // Makes a scene root standing for absent scene content (design.md): a placeholder carrying the given
-        // components, their null serialized references filled with blank objects; then Awake/OnEnable run.
+        // Makes a scene root standing for absent scene content (the README's placeholder rule): a
+        // placeholder carrying the given components, their null serialized references filled with blank
+        // objects; then Awake/OnEnable run.
         public static GameObject Placeholder(string name, params Type[] components)
         {
             var go = Placeholders.Make(name);
@@ -157,7 +158,7 @@ namespace UnityEngine
         }
     }
 
-    // Blank objects standing for absent prefab and scene content (design.md).
+    // Blank objects standing for absent prefab and scene content (the README's placeholder rule).
     static class Placeholders
     {
         const int MaxDepth = 3;

@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.GameObject: name, tag, layer, activation (OnEnable/OnDisable), components,
-// Find, SendMessage. Also the placeholders of design.md: a GameObject standing for absent prefab or
-// scene content (placeholder == true) makes a missing child on Find and adds a missing component on
-// GetComponent.
+// Find, SendMessage. Also the placeholders of the README's placeholder rule: a GameObject standing for
+// absent prefab or scene content (placeholder == true) makes a missing child on Find and adds a missing
+// component on GetComponent.
 using System;
 using System.Collections.Generic;
 using System.Linq;
