@@ -1,6 +1,7 @@
 // Stand-in for Facebook.MiniJSON, the JSON reader shipped with the Facebook SDK: parses with
 // System.Text.Json into MiniJSON's shapes (Dictionary<string, object>, List<object>, string,
-// long, double, bool, null); text that is not JSON gives null, as MiniJSON does.
+// long, double, bool, null); text that is not JSON gives null, as MiniJSON does. Serialize writes
+// those shapes back as JSON text through System.Text.Json.
 using System.Collections.Generic;
 using System.Text.Json;
 
@@ -21,6 +22,11 @@ namespace Facebook.MiniJSON
             {
                 return null;
             }
+        }
+
+        public static string Serialize(object obj)
+        {
+            return JsonSerializer.Serialize(obj);
         }
 
         static object Convert(JsonElement element)

@@ -1,47 +1,47 @@
-using System.Text.Json;
-using System.Text.Json.Nodes;
+using System.Collections.Generic;
+using Facebook.MiniJSON;
 
 namespace LannoLin.JSON
 {
     /// <summary>
-    /// A JSON array read from text (System.Text.Json does the parsing). Items come back as JSONObject,
-    /// JSONArray, string, double, bool or null; ToString gives the array's JSON text.
+    /// A JSON array read from text (Facebook.MiniJSON does the parsing). Items come back as JSONObject,
+    /// JSONArray, string, long, double, bool or null; ToString gives the array's JSON text.
     /// </summary>
     public class JSONArray
     {
-        readonly JsonArray node;
+        List<object> items;
 
-        internal JSONArray(JsonArray node) { this.node = node; }
+        internal JSONArray(List<object> items)
+        {
+            this.items = items;
+        }
 
         /// <summary>Null when the text is not a JSON array.</summary>
         public static JSONArray Parse(string text)
         {
-            try { return JsonNode.Parse(text) is JsonArray a ? new JSONArray(a) : null; }
-            catch (JsonException) { return null; }
+            List<object> items = Json.Deserialize(text) as List<object>;
+            if (items == null)
+                return null;
+            return new JSONArray(items);
         }
 
-        public object this[int index] => Wrap(node[index]);
-
-        public override string ToString() => node.ToJsonString();
-
-        internal static object Wrap(JsonNode v)
+        public object this[int index]
         {
-            switch (v)
-            {
-                case null: return null;
-                case JsonObject o: return new JSONObject(o);
-                case JsonArray a: return new JSONArray(a);
-                default:
-                    var e = v.GetValue<JsonElement>();
-                    switch (e.ValueKind)
-                    {
-                        case JsonValueKind.String: return e.GetString();
-                        case JsonValueKind.Number: return e.GetDouble();
-                        case JsonValueKind.True: return true;
-                        case JsonValueKind.False: return false;
-                        default: return null;
-                    }
-            }
+            get { return Wrap(items[index]); }
+        }
+
+        public override string ToString()
+        {
+            return Json.Serialize(items);
+        }
+
+        internal static object Wrap(object value)
+        {
+            if (value is Dictionary<string, object>)
+                return new JSONObject((Dictionary<string, object>)value);
+            if (value is List<object>)
+                return new JSONArray((List<object>)value);
+            return value;
         }
     }
 }

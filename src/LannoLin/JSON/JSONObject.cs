@@ -1,27 +1,39 @@
-using System.Text.Json;
-using System.Text.Json.Nodes;
+using System;
+using System.Collections.Generic;
+using Facebook.MiniJSON;
 
 namespace LannoLin.JSON
 {
     /// <summary>
-    /// A JSON object read from text (System.Text.Json does the parsing). Values come back as
-    /// JSONObject, JSONArray, string, double, bool or null; ToString gives the object's JSON text.
+    /// A JSON object read from text (Facebook.MiniJSON does the parsing). Values come back as
+    /// JSONObject, JSONArray, string, long, double, bool or null; ToString gives the object's JSON text.
     /// </summary>
     public class JSONObject
     {
-        readonly JsonObject node;
+        Dictionary<string, object> values;
 
-        internal JSONObject(JsonObject node) { this.node = node; }
+        internal JSONObject(Dictionary<string, object> values)
+        {
+            this.values = values;
+        }
 
         /// <summary>Null when the text is not a JSON object.</summary>
         public static JSONObject Parse(string text)
         {
-            try { return JsonNode.Parse(text) is JsonObject o ? new JSONObject(o) : null; }
-            catch (JsonException) { return null; }
+            Dictionary<string, object> values = Json.Deserialize(text) as Dictionary<string, object>;
+            if (values == null)
+                return null;
+            return new JSONObject(values);
         }
 
         /// <summary>Null when the key is missing or its value is null.</summary>
-        public object GetValue(string key) => node.TryGetPropertyValue(key, out var v) ? JSONArray.Wrap(v) : null;
+        public object GetValue(string key)
+        {
+            object value;
+            if (!values.TryGetValue(key, out value))
+                return null;
+            return JSONArray.Wrap(value);
+        }
 
         /// <summary>
         /// Whether the key flags a result: false when it is missing, null, false, "false" or 0; true
@@ -29,16 +41,21 @@ namespace LannoLin.JSON
         /// </summary>
         public bool GetBoolean_Result(string key)
         {
-            switch (GetValue(key))
-            {
-                case null: return false;
-                case bool b: return b;
-                case string s: return !s.Equals("false", System.StringComparison.OrdinalIgnoreCase);
-                case double d: return d != 0;
-                default: return true;
-            }
+            object value = GetValue(key);
+            if (value == null)
+                return false;
+            if (value is bool)
+                return (bool)value;
+            if (value is string)
+                return !((string)value).Equals("false", StringComparison.OrdinalIgnoreCase);
+            if (value is long || value is double)
+                return Convert.ToDouble(value) != 0;
+            return true;
         }
 
-        public override string ToString() => node.ToJsonString();
+        public override string ToString()
+        {
+            return Json.Serialize(values);
+        }
     }
 }
