@@ -36,25 +36,51 @@ public class DeviceTests
         Assert.Same(menu.gameObject, StackManager.Instance.PeekScreen());
     }
 
-    // The first launch on a device whose region is Germany (its language English) asks the Android
-    // plug-in for the country and suggests German.
-    [Fact]
-    public void FirstLaunchInGermanySuggestsGerman()
+    // A first launch on a new install, on a machine whose locale is `lang` (LANG, and the culture the
+    // program took from it), left to settle for a second.
+    static void FirstLaunchOnLocale(string lang)
     {
+        string machineLang = Environment.GetEnvironmentVariable("LANG");
         CultureInfo machine = CultureInfo.CurrentCulture;
-        CultureInfo.CurrentCulture = new CultureInfo("en-DE");
+        Environment.SetEnvironmentVariable("LANG", lang);
+        CultureInfo.CurrentCulture = new CultureInfo(lang.Split('.')[0].Replace('_', '-'));
         try
         {
             Start.NewInstall();
             Start.Launch();
             EngineLoop.Run(1f);
         }
-        finally { CultureInfo.CurrentCulture = machine; }
+        finally
+        {
+            Environment.SetEnvironmentVariable("LANG", machineLang);
+            CultureInfo.CurrentCulture = machine;
+        }
+    }
+
+    // The first launch on a device whose region is Germany (its language English) asks the Android
+    // plug-in for the country and suggests German.
+    [Fact]
+    public void FirstLaunchInGermanySuggestsGerman()
+    {
+        FirstLaunchOnLocale("en_DE.UTF-8");
 
         GameObject popup = StackManager.Instance.PeekScreen();
         Assert.Equal("DE", popup.GetComponent<languageSelectionForLaunch>().SuggestedLanguageCode);
         string german = LocaleManager.Instance.locales.Find(l => l.languageLocale == "DE").languageName;
         Assert.Equal(german, popup.transform.Find("MainContent/Buttons/btn-suggested/Text").GetComponent<Text>().text);
+    }
+
+    // The first launch on a device whose language is one of the game's switches to it, with no
+    // suggestion: the main menu stays on top.
+    [Theory]
+    [InlineData("de_DE.UTF-8", "DE")]
+    [InlineData("fr_FR.UTF-8", "FR")]
+    public void FirstLaunchInTheDevicesLanguageSwitchesToIt(string lang, string locale)
+    {
+        FirstLaunchOnLocale(lang);
+
+        Assert.Equal(locale, LocaleManager.Instance.currentLocale.languageLocale);
+        Assert.NotNull(StackManager.Instance.PeekScreen().GetComponent<MainScene>());
     }
 
     // Back on the main menu opens the quit dialog; its quit sends the app to the background, where

@@ -27,9 +27,9 @@ static class Start
     public static MainScene Game()
     {
         NewInstall();
-        // The language check of a first start suggests the language of the machine's region (the
-        // Android plugin answers it); as if the player had started the game before (but has not
-        // played yet), the tests do not depend on the machine's region.
+        // The language check of a first start switches to the machine's language or suggests the
+        // language of its region (the Android plugin answers it); as if the player had started the
+        // game before (but has not played yet), the tests do not depend on the machine's locale.
         PlayerPrefs.SetInt("systemLanguageOnLaunch", 1);
         return Launch();
     }
