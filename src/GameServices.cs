@@ -2,9 +2,9 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// The game's Google Play Games wrapper: sign-in, the player's name and achievements. This build
-/// carries no Play Games plug-in, so a sign-in request answers "not signed in"; achievement steps
-/// are counted locally ("Achievement_" + index) until they can be reported.
+/// The game's Google Play Games wrapper: sign-in, the player's name and achievements, through the
+/// engine's social API (Social). Achievement steps are counted locally ("Achievement_" + index) and
+/// the count reported each time, so a report that fails is made good by the next.
 /// GoogleLoginSuccessful is the popup DataBaseManager shows with the first-login reward.
 /// </summary>
 public class GameServices : Singleton<GameServices>
@@ -24,10 +24,13 @@ public class GameServices : Singleton<GameServices>
 
     public void AuthenticateGameServices()
     {
-        isSignedIn = false;
-        GPGSName = string.Empty;
-        if (AuthenticationResult != null)
-            AuthenticationResult(isSignedIn);
+        Social.localUser.Authenticate((bool success) =>
+        {
+            isSignedIn = success;
+            GPGSName = success ? Social.localUser.userName : string.Empty;
+            if (AuthenticationResult != null)
+                AuthenticationResult(isSignedIn);
+        });
     }
 
     public void LogOutFromGameServices()
@@ -43,10 +46,13 @@ public class GameServices : Singleton<GameServices>
     /// </summary>
     public void ShowAchievementsScreen()
     {
+        Social.ShowAchievementsUI();
     }
 
     public void IncreamentAchievements(int achievementIndex, int steps)
     {
-        PlayerPrefs.SetInt("Achievement_" + achievementIndex, PlayerPrefs.GetInt("Achievement_" + achievementIndex, 0) + steps);
+        int count = PlayerPrefs.GetInt("Achievement_" + achievementIndex, 0) + steps;
+        PlayerPrefs.SetInt("Achievement_" + achievementIndex, count);
+        Social.ReportProgress("Achievement_" + achievementIndex, count, (bool reported) => { });
     }
 }

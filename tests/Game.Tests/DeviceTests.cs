@@ -8,8 +8,9 @@ using UnityEngine.UI;
 using Xunit;
 
 // The device as the game's host gives it, an Android player: the Java plug-ins' answers on a first
-// launch, the back key that sends the app to the background, and the machine's network, on which the
-// address lookup classifies the player and the profile is synced with the server stand-in.
+// launch, the back key that sends the app to the background, the sign-in service with no account on
+// this machine, and the machine's network, on which the address lookup classifies the player and the
+// profile is synced with the server stand-in.
 public class DeviceTests
 {
     // What the program prints to the log while `run` runs.
@@ -103,6 +104,30 @@ public class DeviceTests
 
         Assert.Equal(5, Regex.Matches(log, @"LocalNotification: .* in \d+ s").Count);
         Assert.True(PlayerPrefs.HasKey("LastSessionTimeStamp_spotad"));
+    }
+
+    // The Play Games buttons of the map's settings: achievements, for a player not signed in, asks
+    // for a sign-in, as the sign-in button does; there is no account, so both come back not signed in.
+    [Fact]
+    public void PlayGamesButtonsOfTheSettingsComeBackNotSignedIn()
+    {
+        GameObject map = Start.Map();
+        map.transform.Find("right-side-panel-main").GetComponent<RightSide_Panel>().SetPanelActive("settings");
+        EngineLoop.Run(1f);
+        SettingsScreen settings = StackManager.Instance.PeekScreen().GetComponent<SettingsScreen>();
+
+        string log = Logged(() =>
+        {
+            settings.OnAchievementClick(null);
+            EngineLoop.Run(1f);
+            settings.onGoogleLoginClick(settings.BtnGoogleLogin);
+            EngineLoop.Run(1f);
+        });
+
+        Assert.DoesNotContain("Exception", log);
+        Assert.Equal(2, Regex.Matches(log, "Social.localUser.Authenticate: .*not signed in").Count);
+        Assert.False(GameServices.Instance.IsuserSignedIn());
+        Assert.Equal(LocaleManager.Instance.GetTextFromID("txt_login"), settings.txt_GoogleLogin.text);
     }
 
     // A plain run on the machine's network: the address lookup classifies the player as live, who
