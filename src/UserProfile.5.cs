@@ -708,12 +708,13 @@ public partial class UserProfile : MonoBehaviour
     }
 
     /// <summary>
-    /// Whether another game is installed. No store or package list is reachable from here, so
-    /// none is.
+    /// Whether another game is installed: the Android package manager has a launch intent for it.
     /// </summary>
     public bool CheckForAppInstalled(string packageName)
     {
-        return false;
+        AndroidJavaObject activity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
+        AndroidJavaObject packageManager = activity.Call<AndroidJavaObject>("getPackageManager");
+        return packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage", packageName) != null;
     }
 
     #endregion

@@ -2,7 +2,8 @@
 // hosts the game. There is no Java side: the calls that src/ makes are answered here as the phone and
 // the game's plug-in would, from what this machine has. UnityPlayer's currentActivity is an activity
 // whose moveTaskToBack sends the app to the background (OnApplicationFocus(false), then
-// OnApplicationPause(true)). The utility plug-in gives the machine's region as an ISO country code ("0"
+// OnApplicationPause(true)), and whose package manager holds the game alone: it has a launch intent
+// for the game's package (Application.identifier) and none (null) for any other. The utility plug-in gives the machine's region as an ISO country code ("0"
 // when it has none), its machine id as the device id, no advertising id and no install referrer ("0"),
 // audio focus granted, and the screen's orientation with auto-rotation off (no rotation sensor). The
 // notification plug-in logs each notification it schedules, with its delay, and the app was not
@@ -19,6 +20,9 @@ namespace UnityEngine
 
         public T Call<T>(string methodName, params object[] args)
         {
+            if (methodName == "getPackageManager") return (T)(object)new AndroidJavaObject();
+            if (methodName == "getLaunchIntentForPackage")
+                return (string)args[0] == Application.identifier ? (T)(object)new AndroidJavaObject() : default;
             if (methodName != "moveTaskToBack") return default;
             Debug.Log("Activity.moveTaskToBack: the app goes to the background");
             EngineLoop.Broadcast("OnApplicationFocus", false);
