@@ -84,8 +84,9 @@ static class Start
     // Starts `level` as the player does: on a new install whose player has unlocked the levels up
     // to `reached` (at least `level`, in the same episode), the map opens on that episode and the
     // level's button there is tapped, then the boost screen's play where the level has one; the
-    // level intro runs until the board takes input.
-    public static GamePlay Level(int level, int reached = 0)
+    // level intro runs until the board takes input (with `help`, until the level's tutorial does).
+    // The top screen is told by its name: GetComponent on a placeholder screen would add one.
+    public static GamePlay Level(int level, int reached = 0, bool help = false)
     {
         MainScene menu = Game();
         for (int n = 2; n <= System.Math.Max(level, reached); n++)
@@ -97,10 +98,10 @@ static class Start
         Assert.True(EngineLoop.RunUntil(() => StackManager.Instance.PeekScreen().name == "EpisodeScreen" && InputController.canInput, 20f));
         EpisodeScreen.instance.OnLevelButtonPressed(EpisodeScreenManager.instance._container_episodeLevel.Find("Level-" + ((level - 1) % 40 + 1)));
         EngineLoop.Run(2f);
-        BoostScreen boost = StackManager.Instance.PeekScreen().GetComponent<BoostScreen>();
-        if (boost != null)
-            boost.OnPlayButtonPressed(boost.transform.Find("MainContent/Bottom-Panel/btn-play").GetComponent<UnityEngine.UI.Button>());
-        Assert.True(EngineLoop.RunUntil(() => GamePlay.instance != null && InputController.canInput && !GamePlayUI.instance.isHelpOnScreen, 20f));
+        Transform boost = StackManager.Instance.PeekScreen().transform;
+        if (boost.name == "BoostScreen")
+            boost.GetComponent<BoostScreen>().OnPlayButtonPressed(boost.Find("MainContent/Bottom-Panel/btn-play").GetComponent<UnityEngine.UI.Button>());
+        Assert.True(EngineLoop.RunUntil(() => GamePlay.instance != null && InputController.canInput && GamePlayUI.instance.isHelpOnScreen == help, 20f));
         Assert.Equal(level, UserProfile.CurrentLevel);
         return GamePlay.instance;
     }
