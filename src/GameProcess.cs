@@ -500,7 +500,8 @@ public class GameProcess : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Bomb booster on the tapped candy.
+	/// Bomb booster on the tapped candy. GamePlay's blast turns input off; it comes back once the
+	/// board has refilled (so too after the horizontal stripe below).
 	/// </summary>
 	public IEnumerator BombBlastPower()
 	{
@@ -514,6 +515,7 @@ public class GameProcess : MonoBehaviour
 		yield return StartCoroutine(GamePlay.instance.OnBombBlastPower(b));
 		yield return StartCoroutine(GamePlay.instance.UpdateMatchBlocks());
 		yield return StartCoroutine(GamePlay.instance.CheckAllAffectedColumns(false));
+		Singleton<InputController>.Instance.EnableInput();
 	}
 
 	/// <summary>
@@ -531,11 +533,13 @@ public class GameProcess : MonoBehaviour
 		yield return StartCoroutine(GamePlay.instance.OnHorizontalStripePower(b));
 		yield return StartCoroutine(GamePlay.instance.UpdateMatchBlocks());
 		yield return StartCoroutine(GamePlay.instance.CheckAllAffectedColumns(false));
+		Singleton<InputController>.Instance.EnableInput();
 	}
 
 	/// <summary>
 	/// A single tap: a power candy (stripe, bomb, diagonal stripe) on the tapped block goes off on
-	/// its own; any other tap does nothing.
+	/// its own, as a matched one does, and the board refills and takes input again; the tap uses no
+	/// move. Any other tap does nothing.
 	/// </summary>
 	public IEnumerator triggerThis(GameObject touched)
 	{
@@ -549,7 +553,12 @@ public class GameProcess : MonoBehaviour
 		{
 			Singleton<InputController>.Instance.DisableInput();
 			MatchIndicator.instance.StopHint();
-			yield return StartCoroutine(GamePlay.instance.CheckMatchingForSwipedBlocks(new List<BlockManager>() { b }, false));
+			GamePlay play = GamePlay.instance;
+			play.addToMatchedBlock(new List<BlockManager>() { b }, true);
+			yield return StartCoroutine(play.UpdateMatchBlocks());
+			yield return StartCoroutine(play.CheckAllAffectedColumns(false));
+			Singleton<InputController>.Instance.EnableInput();
+			MatchIndicator.instance.StartHint();
 		}
 	}
 

@@ -45,6 +45,19 @@ public class BoardTests
         EngineLoop.Tick(1 / 30f);
     }
 
+    // Paints `path` in colour 1 on a board without matches, drags across it (a tap when it is one
+    // candy) and waits until the board has settled and takes the next touch.
+    internal static void Play(GamePlay play, params BlockManager[] path)
+    {
+        PaintNoMatches(play);
+        foreach (var b in path) Paint(b, 1);
+        Drag(path);
+        EngineLoop.RunUntil(() => InputController.canInput, 10f);
+        EngineLoop.Run(1f);
+    }
+
+    internal static BlockManager[] Row(GamePlay play, int row, int length) => Enumerable.Range(0, length).Select(col => play._BlockList[row][col]).ToArray();
+
     [Fact]
     public void LevelFromXmlBuildsItsBoard()
     {
@@ -167,5 +180,30 @@ public class BoardTests
         }
         Assert.DoesNotContain("Exception", log.ToString());
         Assert.Equal(24, GamePlayUI.instance.moveCount);
+    }
+
+    // A chain of five leaves a special candy (a striped one) at its end. A tap on it, which uses
+    // no move, or a chain through it sets it off: it scores and clears its line, and the board
+    // takes the next chain.
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void ASpecialCandyGoesOffWhenTappedOrChainedAndPlayGoesOn(bool chained)
+    {
+        GamePlay play = Start.Level(3);
+        Play(play, Row(play, 5, 5));
+        BlockManager special = play.totalUsebleBlockList.Single(b => b._Candy.tag != "0");
+        int score = play.levelScore;
+
+        if (chained)
+            Play(play, special, play._BlockList[5][special._ColumnID - 1], play._BlockList[5][special._ColumnID - 2]);
+        else
+            Play(play, special);
+
+        Assert.All(play.totalUsebleBlockList, b => Assert.Equal("0", b._Candy.tag));
+        Assert.True(play.levelScore >= score + 150 + 8 * 25);
+        Assert.Equal(chained ? 23 : 24, GamePlayUI.instance.moveCount);
+        Play(play, Row(play, 2, 3));
+        Assert.Equal(chained ? 22 : 23, GamePlayUI.instance.moveCount);
     }
 }

@@ -210,4 +210,22 @@ public class BoosterTests : IDisposable
         Assert.All(others, c => Assert.False(c.removed));
         Assert.Equal(0, UserProfile.instance.GetPowerCount(powerId));
     }
+
+    // Once the bomb or the horizontal stripe has gone off, the board takes the next chain.
+    [Theory]
+    [InlineData(3)]
+    [InlineData(4)]
+    public void TheBoardTakesTheNextChainAfterALinePower(int powerId)
+    {
+        GamePlay play = Start.Level(3, 40);
+        UserProfile.instance.SetPowerCount(powerId, 1);
+        PlayerPrefs.SetInt("Power_" + powerId + "_Status", 1);
+        PressPower(powerId);
+        Tap(play._BlockList[7][3]);
+
+        LevelEndTests.PlayChain(play);
+        EngineLoop.Run(2f);
+
+        Assert.Equal(24, GamePlayUI.instance.moveCount);
+    }
 }
