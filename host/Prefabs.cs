@@ -51,13 +51,14 @@ public static partial class Scenes
 
         // A level: the GamePlay screen carries GamePlayUI with the board's input and sounds, the
         // candies (plain objects, under a hidden holder), the art lists they read by position (a
-        // chain line per candy colour, the sugar crush stars, the butterflies, a clip per chain
-        // length up to 11), the video tutorial, hidden until a level opens it, with its own chain
-        // lines, the tutorials' own prefabs (overlay, help box, OK button on the board's layer 8,
-        // hand hint), and the panel of the four in-level powers; its
+        // chain line and a bomb preview per candy colour, the sugar crush stars, the butterflies, a
+        // clip per chain length up to 11), the video tutorial, hidden until a level opens it, with
+        // its own chain lines, the tutorials' own prefabs (overlay, help box, OK button on the
+        // board's layer 8, hand hint), and the panel of the four in-level powers; its
         // canvas renders through the UI camera and holds the background and the clouds that the
         // level complete slide moves. The characters are spawned by the level. The striped candies'
-        // idle effects hold their sprite; the fairy that ends a level carries its controller; the
+        // idle effects hold their sprite, the bombs' (one a colour) an animated sprite over a
+        // particle; the fairy that ends a level carries its controller; the
         // level complete screen's stars wait hidden until they fly in.
         GameObject play = Prefab(screens, "GamePlay", typeof(GamePlayUI), typeof(GamePlayInput), typeof(GamePlaySounds));
         GamePlayUI ui = play.GetComponent<GamePlayUI>();
@@ -70,6 +71,11 @@ public static partial class Scenes
             candy.AddComponent<tk2dSprite>();
             candy.AddComponent<MeshRenderer>();
             ui.PrefabCandy.Add(candy);
+            play.GetComponent<GamePlayInput>().PowerIndicate.Add(play.transform.Find("PowerIndicate-" + i));
+            Transform soda = Resources.Load<GameObject>("GamePlay/soda idle_" + i).transform.Find("soda");
+            soda.GetComponent<SpriteRenderer>();
+            soda.GetComponent<Animator>();
+            soda.Find("bubbles");
         }
         Blanks(ui.DragSprite, 7);
         ui.videoHelp.SetActive(false);

@@ -206,4 +206,30 @@ public class BoardTests
         Play(play, Row(play, 2, 3));
         Assert.Equal(chained ? 22 : 23, GamePlayUI.instance.moveCount);
     }
+
+    // A chain of eight shows the bomb preview of its colour while dragged and leaves a bomb at its
+    // end; the next chain, which dims the bomb with the other candies, is taken.
+    [Fact]
+    public void AChainOfEightLeavesABombAndTheNextChainIsTaken()
+    {
+        GamePlay play = Start.Level(3);
+        PaintNoMatches(play);
+        var chain = Row(play, 5, 8);
+        foreach (var b in chain) Paint(b, 1);
+        foreach (var b in chain)
+        {
+            Input.SetMouse(ScreenPoint(b), true);
+            EngineLoop.Tick(1 / 30f);
+        }
+        Assert.True(GamePlayInput.instance.PowerIndicate[0].gameObject.activeSelf);
+        Input.SetMouse(ScreenPoint(chain[7]), false);
+        EngineLoop.Tick(1 / 30f);
+        EngineLoop.RunUntil(() => InputController.canInput, 10f);
+        EngineLoop.Run(1f);
+        Assert.Single(play.totalUsebleBlockList, b => b._Candy.tag == "3");
+
+        Play(play, Row(play, 2, 3));
+
+        Assert.Equal(23, GamePlayUI.instance.moveCount);
+    }
 }
