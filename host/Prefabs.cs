@@ -50,11 +50,12 @@ public static partial class Scenes
         }
 
         // A level: the GamePlay screen carries GamePlayUI with the board's input and sounds, the
-        // candies (plain objects, under a hidden holder), the art lists they read by position (a
-        // chain line and a bomb preview per candy colour, the sugar crush stars, the butterflies, a
-        // clip per chain length up to 11), the video tutorial, hidden until a level opens it, with
-        // its own chain lines, the tutorials' own prefabs (overlay, help box, OK button on the
-        // board's layer 8, hand hint), and the panel of the four in-level powers; its
+        // candies (plain objects with the tutorials' highlight animation, under a hidden holder),
+        // the art lists they read by position (a chain line and a bomb preview per candy colour,
+        // the sugar crush stars, the butterflies, a clip per chain length up to 11), the video
+        // tutorial, hidden until a level opens it, with its own chain lines, the tutorials' own
+        // prefabs (overlay, help box, OK and skip buttons on the board's layer 8, hand hint), and
+        // the panel of the four in-level powers; its
         // canvas renders through the UI camera and holds the background and the clouds that the
         // level complete slide moves. The characters are spawned by the level. The striped candies'
         // idle effects hold their sprite, the bombs' (one a colour) an animated sprite over a
@@ -70,6 +71,7 @@ public static partial class Scenes
             candy.transform.SetParent(candies.transform);
             candy.AddComponent<tk2dSprite>();
             candy.AddComponent<MeshRenderer>();
+            candy.AddComponent<Animation>();
             ui.PrefabCandy.Add(candy);
             play.GetComponent<GamePlayInput>().PowerIndicate.Add(play.transform.Find("PowerIndicate-" + i));
             Transform soda = Resources.Load<GameObject>("GamePlay/soda idle_" + i).transform.Find("soda");
@@ -85,6 +87,9 @@ public static partial class Scenes
         ui.PrefabbtnPurple = Resources.Load<GameObject>("Prefabs/btnPurple");
         ui.PrefabbtnPurple.layer = 8;
         ui.PrefabbtnPurple.AddComponent<BoxCollider2D>();
+        ui.PrefabbtnSkip = Resources.Load<GameObject>("Prefabs/btnSkip");
+        ui.PrefabbtnSkip.layer = 8;
+        ui.PrefabbtnSkip.AddComponent<BoxCollider2D>();
         ui.PrefabhandParent = Resources.Load<GameObject>("Prefabs/handParent");
         ui.PrefabhandParent.AddComponent<handParentAnim>();
         ui.PowerPanel.AddComponent<PowerPanel>();

@@ -7,8 +7,9 @@ using Object = UnityEngine.Object;
 
 // A player's way from the program's start through a level and back, with taps, keys and the engine
 // loop: the story and level 1 of a new install, a failed level retried or left, the daily bonus of
-// a later launch, the episode chest, level 7's swap tutorial; and the rescue that comes back after
-// the gem shop, and a screen opened inside the map that leaves the map shown.
+// a later launch, the episode chest, level 7's swap tutorial, the tutorials of levels 4, 9, 10 and
+// 20; and the rescue that comes back after the gem shop, and a screen opened inside the map that
+// leaves the map shown.
 public class FlowTests : IDisposable
 {
     public void Dispose()
@@ -255,6 +256,58 @@ public class FlowTests : IDisposable
         EngineLoop.Run(2f);
         Assert.Equal(moves - 1, GamePlayUI.instance.moveCount);
         Assert.True(play.levelScore > 0);
+    }
+
+    // Levels 4, 9 and 20 open with a tutorial that has a skip button: level 4's after its video
+    // (closed with its play button), level 9's after the on-fire popup (closed with OK; a player
+    // who has reached level 10, as one who has reached 9 is first shown the episode chest). A tap
+    // on skip ends it, and the board takes the next chain.
+    [Theory]
+    [InlineData(4, 4)]
+    [InlineData(9, 10)]
+    [InlineData(20, 20)]
+    public void ATutorialEndsByItsSkipButtonAndPlayGoesOn(int level, int reached)
+    {
+        GamePlay play = Start.Level(level, reached, true);
+        if (level == 4)
+            GamePlayUI.instance.videoHelp.GetComponent<Help>().onPlay(null);
+        if (level == 9)
+        {
+            Assert.True(EngineLoop.RunUntil(() => Top.name == "OnfireHelp" && InputController.canInput, 10f));
+            Top.GetComponent<OnFireHelp>().OnOkButtonPressed(null);
+        }
+        Assert.True(EngineLoop.RunUntil(() => GameObject.Find("SkipBtn") != null && InputController.canInput, 10f));
+
+        Tap(GameProcess.instance.boardCam, GameObject.Find("SkipBtn").transform.position);
+        Assert.True(EngineLoop.RunUntil(() => !GamePlayUI.instance.isHelpOnScreen && InputController.canInput, 5f));
+
+        TheNextChainTakesAMove(play);
+    }
+
+    // On level 10 two striped candies side by side (left by two chains of four) open the power
+    // combination tutorial, which ends when the player links them; the board takes the next chain.
+    [Fact]
+    public void LevelTensPowerCombinationTutorialEndsWhenThePlayerLinksTheTwoPowers()
+    {
+        GamePlay play = Start.Level(10, 10);
+        BoardTests.Play(play, BoardTests.Row(play, 5, 4));
+        BoardTests.Play(play, BoardTests.Row(play, 6, 4));
+        Assert.True(EngineLoop.RunUntil(() => GameObject.Find("SkipBtn") != null && InputController.canInput, 10f));
+        Assert.NotNull(GameObject.Find("HelpMatchPowerComb"));
+
+        BoardTests.Play(play, play._BlockList[5][3], play._BlockList[6][3]);
+        EngineLoop.Run(2f);
+        Assert.Null(GameObject.Find("HelpMatchPowerComb"));
+        Assert.False(GamePlayUI.instance.isHelpOnScreen);
+        TheNextChainTakesAMove(play);
+    }
+
+    static void TheNextChainTakesAMove(GamePlay play)
+    {
+        int moves = GamePlayUI.instance.moveCount;
+        LevelEndTests.PlayChain(play);
+        EngineLoop.Run(2f);
+        Assert.Equal(moves - 1, GamePlayUI.instance.moveCount);
     }
 
     // The map's side panel opens the settings inside itself: the map stays shown, with the settings
