@@ -50,7 +50,9 @@ public static partial class Scenes
         }
 
         // A level: the GamePlay screen carries GamePlayUI with the board's input and sounds, the
-        // candies (plain objects, under a hidden holder), the art lists they read by position (a
+        // candies (plain objects, under a hidden holder), the board's block (its collider inside
+        // its cell, as cells are 0.7017 apart, so that a drag to a diagonal neighbour passes between
+        // the side ones), the art lists they read by position (a
         // chain line per candy colour, the sugar crush stars, the butterflies, a clip per chain
         // length up to 11), the video tutorial, hidden until a level opens it, with its own chain
         // lines, the tutorials' own prefabs (overlay, help box, OK button on the board's layer 8,
@@ -71,6 +73,8 @@ public static partial class Scenes
             candy.AddComponent<MeshRenderer>();
             ui.PrefabCandy.Add(candy);
         }
+        ui.PrefabBlock = Resources.Load<GameObject>("Prefabs/Block");
+        ui.PrefabBlock.AddComponent<PolygonCollider2D>().points = new[] { new Vector2(-0.3f, -0.3f), new Vector2(-0.3f, 0.3f), new Vector2(0.3f, 0.3f), new Vector2(0.3f, -0.3f) };
         Blanks(ui.DragSprite, 7);
         ui.videoHelp.SetActive(false);
         Blanks(ui.videoHelp.AddComponent<Help>().DragSprite, 7);

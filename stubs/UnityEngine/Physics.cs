@@ -1,8 +1,8 @@
 // Stand-in for Unity's physics queries (Physics, Physics2D, LayerMask) and colliders. There is no
 // simulation: a raycast or linecast hits the nearest enabled collider on an active object in the layer
-// mask whose world box the line crosses. A collider's box is its size (a unit square for a
-// PolygonCollider2D, whose points are absent) scaled by the Transform and centred on its position;
-// rotation is ignored.
+// mask whose world box the line crosses. A collider's box is its size (for a PolygonCollider2D the
+// bounds of its points, a unit square without points) scaled by the Transform and centred on its
+// position; rotation is ignored.
 using System.Linq;
 
 namespace UnityEngine
@@ -43,7 +43,9 @@ namespace UnityEngine
 
     public partial class PolygonCollider2D : Collider2D
     {
-        internal override Vector2 Size => Vector2.one;
+        public Vector2[] points { get; set; }
+        internal override Vector2 Size => points == null ? Vector2.one : new Vector2(points.Max(p => p.x) - points.Min(p => p.x), points.Max(p => p.y) - points.Min(p => p.y));
+        internal override Vector2 Offset => points == null ? Vector2.zero : new Vector2(points.Max(p => p.x) + points.Min(p => p.x), points.Max(p => p.y) + points.Min(p => p.y)) / 2;
     }
 
     public abstract partial class Collider : Component

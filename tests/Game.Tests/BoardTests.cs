@@ -23,6 +23,15 @@ public class BoardTests
                 Paint(b, 2 + (b._RowID + 2 * b._ColumnID) % 3);
     }
 
+    // Paints the board in colours 2 to 5 so that no two neighbours, diagonal ones too, share a
+    // colour: no chain can be made.
+    static void PaintNoChain(GamePlay play)
+    {
+        foreach (var row in play._BlockList)
+            foreach (var b in row)
+                Paint(b, 2 + b._RowID % 2 * 2 + b._ColumnID % 2);
+    }
+
     static Vector3 ScreenPoint(BlockManager b)
     {
         Camera cam = Camera.main;
@@ -65,8 +74,7 @@ public class BoardTests
         Assert.True(play.objectives[0]);
     }
 
-    // A straight chain: the stand-in's colliders are unit squares, wider than a cell, so a
-    // diagonal drag meets a side neighbour's collider before the diagonal one.
+    // A straight chain.
     [Fact]
     public void ChainOfThreeIsRemovedScoredRefilledAndUsesAMove()
     {
@@ -166,6 +174,44 @@ public class BoardTests
             System.Console.SetOut(console);
         }
         Assert.DoesNotContain("Exception", log.ToString());
+        Assert.Equal(24, GamePlayUI.instance.moveCount);
+    }
+
+    // A chain may step to a diagonal neighbour, as the possible-move check counts it: dragged
+    // from cell centre to cell centre, it passes between the side neighbours and is taken.
+    [Fact]
+    public void AChainWithADiagonalStepIsTaken()
+    {
+        GamePlay play = Start.Level(3, 3);
+        PaintNoChain(play);
+        var chain = new[] { play._BlockList[0][0], play._BlockList[1][1], play._BlockList[0][2] };
+        foreach (var b in chain) Paint(b, 1);
+
+        Drag(chain);
+        EngineLoop.RunUntil(() => InputController.canInput, 10f);
+
+        Assert.Equal(145, play.levelScore);
+        Assert.Equal(24, GamePlayUI.instance.moveCount);
+    }
+
+    // A board without a chain is shuffled once the idle hint finds no move (a tap restarts its
+    // wait), and the move it then finds is taken by a drag.
+    [Fact]
+    public void ABoardWithoutAChainIsShuffledToOneThatHasAMove()
+    {
+        GamePlay play = Start.Level(3, 3);
+        PaintNoChain(play);
+        Assert.Empty(MatchIndicator.instance.FindPossibleMove());
+
+        Drag(play._BlockList[3][3]);
+        EngineLoop.Run(8f);
+        EngineLoop.RunUntil(() => InputController.canInput, 10f);
+        var move = MatchIndicator.instance.FindPossibleMove();
+        Assert.Equal(3, move.Count);
+        Drag(move.ToArray());
+        EngineLoop.RunUntil(() => InputController.canInput, 10f);
+
+        Assert.Equal(145, play.levelScore);
         Assert.Equal(24, GamePlayUI.instance.moveCount);
     }
 }
