@@ -7,8 +7,8 @@ using Object = UnityEngine.Object;
 
 // A player's way from the program's start through a level and back, with taps, keys and the engine
 // loop: the story and level 1 of a new install, a failed level retried or left, the daily bonus of
-// a later launch, the episode chest, level 7's swap tutorial; and the rescue that comes back after
-// the gem shop, and a screen opened inside the map that leaves the map shown.
+// a later launch, the episode chest, level 7's swap tutorial; the rescue that comes back after the
+// gem shop; the daily fairy level; and a screen opened inside the map that leaves the map shown.
 public class FlowTests : IDisposable
 {
     public void Dispose()
@@ -128,6 +128,42 @@ public class FlowTests : IDisposable
 
         Assert.Equal("Rescue", Top.name);
         Assert.NotNull(Object.FindObjectOfType<RescueScreen>());
+    }
+
+    // The map's daily reward button offers the day's fairy level (level 3, the day's pick that the
+    // device keeps); its start plays it in cage mode, where a chain takes a move and nothing throws.
+    [Fact]
+    public void TheDailyFairyLevelStartsFromTheMapAndPlays()
+    {
+        MainScene menu = Start.Game();
+        for (int i = 2; i <= 4; i++) UserProfile.instance.CreatenodeWithDefaultValue(i);
+        UserProfile.instance.LoadLevelData();
+        PlayerPrefs.SetString("CageModeSelectedDate", IpAddressManager.Instance.GetCurrentServerTime().ToString("yyyy-MM-dd"));
+        PlayerPrefs.SetInt("CageModeSelectedLevel", 3);
+        PlayerPrefs.SetInt("FirstLevelOnLaunch", 2);
+        menu.btnPlay.onClick.Invoke();
+        Assert.True(EngineLoop.RunUntil(() => Top.name == "EpisodeScreen" && InputController.canInput, 20f));
+        EpisodeScreen.instance.OnDailyRewardButtonTap();
+        Assert.True(EngineLoop.RunUntil(() => Top.name == "DailyRewardIntro" && InputController.canInput, 5f));
+
+        var log = new System.IO.StringWriter();
+        System.IO.TextWriter console = Console.Out;
+        Console.SetOut(log);
+        try
+        {
+            Top.GetComponent<DailyRewardIntro>().StartButtonPressed(Top.transform);
+            Assert.True(EngineLoop.RunUntil(() => GamePlay.instance != null && InputController.canInput && !GamePlayUI.instance.isHelpOnScreen, 20f));
+            EngineLoop.Run(20f);
+            LevelEndTests.PlayChain(GamePlay.instance);
+            EngineLoop.Run(2f);
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        Assert.Equal((3, UserProfile.LevelMode.Cage), (UserProfile.CurrentLevel, UserProfile.instance.levelmode));
+        Assert.Equal(24, GamePlayUI.instance.moveCount);
+        Assert.DoesNotContain("Exception", log.ToString());
     }
 
     // A later launch the day after the first (the player has been on the map before): online and
