@@ -7,8 +7,9 @@ using Object = UnityEngine.Object;
 
 // A player's way from the program's start through a level and back, with taps, keys and the engine
 // loop: the story and level 1 of a new install, a failed level retried or left, the daily bonus of
-// a later launch, the episode chest, level 7's swap tutorial; the rescue that comes back after the
-// gem shop; the daily fairy level; and a screen opened inside the map that leaves the map shown.
+// a later launch, the episode chest, level 7's swap tutorial; the rescue of a level played out of
+// moves, bought with gems or coming back after the gem shop; the daily fairy level; and a screen
+// opened inside the map that leaves the map shown.
 public class FlowTests : IDisposable
 {
     public void Dispose()
@@ -18,14 +19,19 @@ public class FlowTests : IDisposable
 
     static GameObject Top => StackManager.Instance.PeekScreen();
 
-    // Level 2 played out of moves: the rescue is offered once input is back.
-    static RescueScreen OutOfMoves()
+    // Level 40, whose target asks for more than chains of three give in its moves, played out of
+    // moves with chains of three: the rescue is offered once input is back.
+    internal static RescueScreen OutOfMoves()
     {
-        GamePlay play = Start.CopiedLevel(2, 2);
-        play.targetScore = int.MaxValue;
-        GamePlayUI.instance.moveCount = 1;
-        LevelEndTests.PlayChain(play);
-        Assert.True(EngineLoop.RunUntil(() => Object.FindObjectOfType<RescueScreen>() != null, 20f));
+        GamePlay play = Start.Level(40, 40);
+        for (int i = 0; i < 100 && Object.FindObjectOfType<RescueScreen>() == null; i++)
+        {
+            LevelEndTests.PlayChain(play);
+            EngineLoop.Run(1f);
+        }
+        Assert.NotNull(Object.FindObjectOfType<RescueScreen>());
+        Assert.Equal(0, GamePlayUI.instance.moveCount);
+        Assert.True(play.levelScore < play.targetScore);
         EngineLoop.RunUntil(() => InputController.canInput, 5f);
         return Object.FindObjectOfType<RescueScreen>();
     }
@@ -111,23 +117,46 @@ public class FlowTests : IDisposable
         Assert.Null(GamePlayUI.instance);
     }
 
-    // Playing on without the gems it costs opens the gem shop; closing the shop offers the rescue
-    // again (the level still over and paused beneath).
+    // Out of moves (OutOfMoves), online, with the gems given: the rescue's play on is pressed.
+    static void PlayOnWithGems(int gems)
+    {
+        RescueScreen rescue = OutOfMoves();
+        UserProfile.AddGems(gems, false, "Free");
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        rescue.OnPlayOnButtonPress(rescue.transform);
+    }
+
+    // Playing on with fewer gems than it costs (12) opens the gem shop and takes nothing;
+    // closing the shop offers the rescue again (the level still over and paused beneath).
     [Fact]
     public void TheRescueIsOfferedAgainAfterTheGemShop()
     {
-        RescueScreen rescue = OutOfMoves();
-        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-        rescue.OnPlayOnButtonPress(rescue.transform);
+        PlayOnWithGems(11);
         EngineLoop.Run(3f);
         Assert.Equal("ShopScreen", Top.name);
         Assert.Null(Object.FindObjectOfType<RescueScreen>());
+        Assert.Equal((11, 0), (UserProfile.GemsBalance, GamePlayUI.instance.moveCount));
 
         StackManager.Instance.OnBackButtonPressed();
         EngineLoop.Run(1f);
 
         Assert.Equal("Rescue", Top.name);
         Assert.NotNull(Object.FindObjectOfType<RescueScreen>());
+    }
+
+    // Playing on with the gems it costs takes them once and gives five moves, and the board
+    // takes the next chain.
+    [Fact]
+    public void PlayingOnWithEnoughGemsBuysFiveMoves()
+    {
+        PlayOnWithGems(20);
+        Assert.True(EngineLoop.RunUntil(() => Top.name == "GamePlay" && InputController.canInput, 20f));
+        EngineLoop.Run(5f);
+        Assert.Equal((8, 5), (UserProfile.GemsBalance, GamePlayUI.instance.moveCount));
+
+        LevelEndTests.PlayChain(GamePlay.instance);
+        EngineLoop.Run(2f);
+        Assert.Equal(4, GamePlayUI.instance.moveCount);
     }
 
     // The map's daily reward button offers the day's fairy level (level 3, the day's pick that the

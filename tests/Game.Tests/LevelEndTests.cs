@@ -85,23 +85,16 @@ public class LevelEndTests : IDisposable
     [Fact]
     public void RunningOutOfMovesAndDecliningTheRescueFailsTheLevel()
     {
-        GamePlay play = Start.CopiedLevel(2, 2);
-        play.targetScore = int.MaxValue;
-        GamePlayUI.instance.moveCount = 1;
+        RescueScreen rescue = FlowTests.OutOfMoves();
 
-        PlayChain(play);
-        EngineLoop.RunUntil(() => Object.FindObjectOfType<RescueScreen>() != null, 20f);
-        RescueScreen rescue = Object.FindObjectOfType<RescueScreen>();
-        Assert.NotNull(rescue);
-        EngineLoop.RunUntil(() => InputController.canInput, 5f);
         rescue.OnCloseButtonPress(rescue.transform);
         EngineLoop.Run(3f);
 
         Assert.Equal("LevelFail", Singleton<StackManager>.Instance.PeekScreen().name);
         Assert.Null(Object.FindObjectOfType<LevelComplete>());
-        Assert.Equal(0, UserProfile.instance.GetLevelData(2).LevelStar);
-        Assert.Equal(0, UserProfile.instance.GetLevelData(2).LevelScore);
-        Assert.Equal(2, UserProfile.LastUnlokedLevel);
+        Assert.Equal(0, UserProfile.instance.GetLevelData(40).LevelStar);
+        Assert.Equal(0, UserProfile.instance.GetLevelData(40).LevelScore);
+        Assert.Equal(40, UserProfile.LastUnlokedLevel);
         Assert.Equal(4, LifeController.Instance.livesCount);
     }
 
