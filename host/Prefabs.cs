@@ -51,11 +51,13 @@ public static partial class Scenes
 
         // A level: the GamePlay screen carries GamePlayUI with the board's input and sounds, the
         // candies (plain objects with the tutorials' highlight animation, under a hidden holder),
-        // the art lists they read by position (a chain line and a bomb preview per candy colour,
-        // the sugar crush stars, the butterflies, a clip per chain length up to 11), the video
-        // tutorial, hidden until a level opens it, with its own chain lines, the tutorials' own
-        // prefabs (overlay, help box, OK and skip buttons on the board's layer 8, hand hint), and
-        // the panel of the four in-level powers; its
+        // the board's block (its collider inside its cell, as cells are 0.7017 apart, so that a
+        // drag to a diagonal neighbour passes between the side ones), the art lists they read by
+        // position (a chain line and a bomb preview per candy colour, the sugar crush stars, the
+        // butterflies, a clip per chain length up to 11), the video tutorial, hidden until a level
+        // opens it, with its own chain lines, the tutorials' own prefabs (overlay, help box, OK and
+        // skip buttons on the board's layer 8, hand hint), and the panel of the four in-level
+        // powers; its
         // canvas renders through the UI camera and holds the background and the clouds that the
         // level complete slide moves. The characters are spawned by the level. The striped candies'
         // idle effects hold their sprite, the bombs' (one a colour) an animated sprite over a
@@ -79,6 +81,8 @@ public static partial class Scenes
             soda.GetComponent<Animator>();
             soda.Find("bubbles");
         }
+        ui.PrefabBlock = Resources.Load<GameObject>("Prefabs/Block");
+        ui.PrefabBlock.AddComponent<PolygonCollider2D>().points = new[] { new Vector2(-0.3f, -0.3f), new Vector2(-0.3f, 0.3f), new Vector2(0.3f, 0.3f), new Vector2(0.3f, -0.3f) };
         Blanks(ui.DragSprite, 7);
         ui.videoHelp.SetActive(false);
         Blanks(ui.videoHelp.AddComponent<Help>().DragSprite, 7);

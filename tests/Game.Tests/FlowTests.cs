@@ -8,8 +8,8 @@ using Object = UnityEngine.Object;
 // A player's way from the program's start through a level and back, with taps, keys and the engine
 // loop: the story and level 1 of a new install, a failed level retried or left, the daily bonus of
 // a later launch, the episode chest, level 7's swap tutorial, the tutorials of levels 4, 9, 10 and
-// 20; and the rescue that comes back after the gem shop, and a screen opened inside the map that
-// leaves the map shown.
+// 20; the rescue of a level played out of moves, bought with gems or coming back after the gem
+// shop; the daily fairy level; and a screen opened inside the map that leaves the map shown.
 public class FlowTests : IDisposable
 {
     public void Dispose()
@@ -19,14 +19,19 @@ public class FlowTests : IDisposable
 
     static GameObject Top => StackManager.Instance.PeekScreen();
 
-    // Level 2 played out of moves: the rescue is offered once input is back.
-    static RescueScreen OutOfMoves()
+    // Level 40, whose target asks for more than chains of three give in its moves, played out of
+    // moves with chains of three: the rescue is offered once input is back.
+    internal static RescueScreen OutOfMoves()
     {
-        GamePlay play = Start.CopiedLevel(2, 2);
-        play.targetScore = int.MaxValue;
-        GamePlayUI.instance.moveCount = 1;
-        LevelEndTests.PlayChain(play);
-        Assert.True(EngineLoop.RunUntil(() => Object.FindObjectOfType<RescueScreen>() != null, 20f));
+        GamePlay play = Start.Level(40, 40);
+        for (int i = 0; i < 100 && Object.FindObjectOfType<RescueScreen>() == null; i++)
+        {
+            LevelEndTests.PlayChain(play);
+            EngineLoop.Run(1f);
+        }
+        Assert.NotNull(Object.FindObjectOfType<RescueScreen>());
+        Assert.Equal(0, GamePlayUI.instance.moveCount);
+        Assert.True(play.levelScore < play.targetScore);
         EngineLoop.RunUntil(() => InputController.canInput, 5f);
         return Object.FindObjectOfType<RescueScreen>();
     }
@@ -112,23 +117,82 @@ public class FlowTests : IDisposable
         Assert.Null(GamePlayUI.instance);
     }
 
-    // Playing on without the gems it costs opens the gem shop; closing the shop offers the rescue
-    // again (the level still over and paused beneath).
+    // Out of moves (OutOfMoves), online, with the gems given: the rescue's play on is pressed.
+    static void PlayOnWithGems(int gems)
+    {
+        RescueScreen rescue = OutOfMoves();
+        UserProfile.AddGems(gems, false, "Free");
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        rescue.OnPlayOnButtonPress(rescue.transform);
+    }
+
+    // Playing on with fewer gems than it costs (12) opens the gem shop and takes nothing;
+    // closing the shop offers the rescue again (the level still over and paused beneath).
     [Fact]
     public void TheRescueIsOfferedAgainAfterTheGemShop()
     {
-        RescueScreen rescue = OutOfMoves();
-        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-        rescue.OnPlayOnButtonPress(rescue.transform);
+        PlayOnWithGems(11);
         EngineLoop.Run(3f);
         Assert.Equal("ShopScreen", Top.name);
         Assert.Null(Object.FindObjectOfType<RescueScreen>());
+        Assert.Equal((11, 0), (UserProfile.GemsBalance, GamePlayUI.instance.moveCount));
 
         StackManager.Instance.OnBackButtonPressed();
         EngineLoop.Run(1f);
 
         Assert.Equal("Rescue", Top.name);
         Assert.NotNull(Object.FindObjectOfType<RescueScreen>());
+    }
+
+    // Playing on with the gems it costs takes them once and gives five moves, and the board
+    // takes the next chain.
+    [Fact]
+    public void PlayingOnWithEnoughGemsBuysFiveMoves()
+    {
+        PlayOnWithGems(20);
+        Assert.True(EngineLoop.RunUntil(() => Top.name == "GamePlay" && InputController.canInput, 20f));
+        EngineLoop.Run(5f);
+        Assert.Equal((8, 5), (UserProfile.GemsBalance, GamePlayUI.instance.moveCount));
+
+        LevelEndTests.PlayChain(GamePlay.instance);
+        EngineLoop.Run(2f);
+        Assert.Equal(4, GamePlayUI.instance.moveCount);
+    }
+
+    // The map's daily reward button offers the day's fairy level (level 3, the day's pick that the
+    // device keeps); its start plays it in cage mode, where a chain takes a move and nothing throws.
+    [Fact]
+    public void TheDailyFairyLevelStartsFromTheMapAndPlays()
+    {
+        MainScene menu = Start.Game();
+        for (int i = 2; i <= 4; i++) UserProfile.instance.CreatenodeWithDefaultValue(i);
+        UserProfile.instance.LoadLevelData();
+        PlayerPrefs.SetString("CageModeSelectedDate", IpAddressManager.Instance.GetCurrentServerTime().ToString("yyyy-MM-dd"));
+        PlayerPrefs.SetInt("CageModeSelectedLevel", 3);
+        PlayerPrefs.SetInt("FirstLevelOnLaunch", 2);
+        menu.btnPlay.onClick.Invoke();
+        Assert.True(EngineLoop.RunUntil(() => Top.name == "EpisodeScreen" && InputController.canInput, 20f));
+        EpisodeScreen.instance.OnDailyRewardButtonTap();
+        Assert.True(EngineLoop.RunUntil(() => Top.name == "DailyRewardIntro" && InputController.canInput, 5f));
+
+        var log = new System.IO.StringWriter();
+        System.IO.TextWriter console = Console.Out;
+        Console.SetOut(log);
+        try
+        {
+            Top.GetComponent<DailyRewardIntro>().StartButtonPressed(Top.transform);
+            Assert.True(EngineLoop.RunUntil(() => GamePlay.instance != null && InputController.canInput && !GamePlayUI.instance.isHelpOnScreen, 20f));
+            EngineLoop.Run(20f);
+            LevelEndTests.PlayChain(GamePlay.instance);
+            EngineLoop.Run(2f);
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        Assert.Equal((3, UserProfile.LevelMode.Cage), (UserProfile.CurrentLevel, UserProfile.instance.levelmode));
+        Assert.Equal(24, GamePlayUI.instance.moveCount);
+        Assert.DoesNotContain("Exception", log.ToString());
     }
 
     // A later launch the day after the first (the player has been on the map before): online and
