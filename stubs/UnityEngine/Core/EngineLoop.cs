@@ -45,7 +45,8 @@ namespace UnityEngine
             }
             Time.deltaTime = dt;
 
-            foreach (var mb in behaviours.ToList()) if (mb.Running && mb.started) mb.Call("Update");
+            // Those running as Update begins: one enabled by another's Update waits for the next frame.
+            foreach (var mb in behaviours.Where(b => b.Running && b.started).ToList()) if (mb.Running) mb.Call("Update");
             // Each listener on its own: an exception thrown into it (a gesture, tween or callback of
             // src/) is logged and the frame goes on, as Unity does for a script callback.
             foreach (Action<float> listener in FrameUpdate?.GetInvocationList() ?? Array.Empty<Delegate>())
