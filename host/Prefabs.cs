@@ -7,6 +7,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using DG.Tweening;
+using DG.Tweening.Core;
 using UnityEngine;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
@@ -98,11 +100,12 @@ public static partial class Scenes
         foreach (Transform star in new[] { complete.star1, complete.star2, complete.star3 })
             star.Find("star-active").gameObject.SetActive(false);
 
-        // The objective popups and rescue screens, one an objective mode.
+        // The objective popups and rescue screens, one an objective mode; the pause screen's objective
+        // panel is saved inactive, so it wakes only once the pause screen has taken it in.
         foreach (int mode in Enum.GetValues(typeof(ObjectiveMode)))
         {
             Prefab(Resources.Load<PrefabContainer>("Scriptables/LevelObjectivePrefabContainer"), "Level-Objective-" + mode.ToString("00"), typeof(LevelObjective));
-            Prefab(Resources.Load<PrefabContainer>("Scriptables/LevelObjectivePausePrefabContainer"), "Level-Objective-Pause-" + mode.ToString("00"), typeof(LevelObjective));
+            Prefab(Resources.Load<PrefabContainer>("Scriptables/LevelObjectivePausePrefabContainer"), "Level-Objective-Pause-" + mode.ToString("00"), typeof(LevelObjective)).SetActive(false);
             Prefab(Resources.Load<PrefabContainer>("Scriptables/RescuePrefabContainer"), "Rescue-Objective-" + mode.ToString("00"), typeof(RescueScreen));
         }
 
@@ -127,6 +130,15 @@ public static partial class Scenes
             ("LevelTournament_10_Start", typeof(LevelTournament_Status)),
         })
             Prefab(screens, name, screen);
+        // The pause screen's closing tween (id "1", played by its close), which waits for it and
+        // whose end closes the screen as a tap outside it does.
+        GameObject pause = Resources.Load<GameObject>("Prefabs/GamePauseScreen");
+        DOTweenAnimation closing = pause.AddComponent<DOTweenAnimation>();
+        closing.id = "1";
+        closing.animationType = DOTweenAnimationType.Move;
+        closing.duration = 0.5f;
+        closing.autoPlay = false;
+        closing.onComplete.AddListener(pause.GetComponent<GamePaused>().OnOtherPlaceClicked);
         // The coin shops' packs in their content, one a coin pack of the shipped GoldsData, in its
         // order, named with its number after a dash.
         int packs = XMLParser.ParseXML("DataFiles/GoldsData", XMLParser.FileLocation.ApplicationResource).Descendants("skudetail").Count();

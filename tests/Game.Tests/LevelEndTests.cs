@@ -143,6 +143,31 @@ public class LevelEndTests : IDisposable
         Assert.Equal(3, UserProfile.LastUnlokedLevel);
     }
 
+    // The back key in a level opens the pause screen, which holds the game: a chain played under it
+    // scores nothing, and 5 s on the game is still paused. Back again closes it, and the board plays.
+    [Fact]
+    public void ThePauseScreenHoldsTheGameUntilBackClosesIt()
+    {
+        GamePlay play = Start.Level(3, 3);
+        EngineLoop.RunUntil(() => GamePlayUI.instance.isGameLoadedSuccessfully, 5f);
+        Input.SetKey(KeyCode.Escape);
+        EngineLoop.Run(1.5f);
+
+        PlayChain(play);
+        EngineLoop.Run(5f);
+        Assert.Equal("GamePauseScreen", Singleton<StackManager>.Instance.PeekScreen().name);
+        Assert.True(GamePlayUI.instance.isGamePaused);
+        Assert.Equal(0, play.levelScore);
+
+        Input.SetKey(KeyCode.Escape);
+        EngineLoop.Run(2f);
+        Assert.Equal("GamePlay", Singleton<StackManager>.Instance.PeekScreen().name);
+        Assert.False(GamePlayUI.instance.isGamePaused);
+        PlayChain(play);
+        EngineLoop.Run(2f);
+        Assert.True(play.levelScore > 0);
+    }
+
     // The back key in a level opens the pause screen, which pauses the board; its exit asks before
     // the level is left, with a heart for each life left and one more, and keep playing goes back
     // to the board.
@@ -160,6 +185,7 @@ public class LevelEndTests : IDisposable
         Assert.True(GamePlayUI.instance.isGamePaused);
         pause.GetComponents<GamePaused>().Single().OnExitButtonPressed(pause.transform.Find("btn-exit").GetComponent<Button>());
         EngineLoop.Run(1.5f);
+        EngineLoop.RunUntil(() => InputController.canInput, 5f);
 
         GameObject quit = Singleton<StackManager>.Instance.PeekScreen();
         Assert.Equal("QuitConfirm-Level", quit.name);

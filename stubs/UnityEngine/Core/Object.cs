@@ -153,6 +153,9 @@ namespace UnityEngine
 
         static object CopyValue(object v, Dictionary<object, object> map)
         {
+            // A listener on a method of a cloned component calls the clone's, as a persistent call does.
+            if (v is Delegate d && d.Target != null && map.TryGetValue(d.Target, out var own))
+                return Delegate.CreateDelegate(d.GetType(), own, d.Method);
             if (v == null || v is string || v.GetType().IsValueType || v is Delegate || v is Type) return v;
             if (map.TryGetValue(v, out var m)) return m;
             if (v is Object) return v;
