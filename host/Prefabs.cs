@@ -140,12 +140,25 @@ public static partial class Scenes
         closing.autoPlay = false;
         closing.onComplete.AddListener(pause.GetComponent<GamePaused>().OnOtherPlaceClicked);
         // The coin shops' packs in their content, one a coin pack of the shipped GoldsData, in its
-        // order, named with its number after a dash.
+        // order, named with its number after a dash, each with its buy button.
         int packs = XMLParser.ParseXML("DataFiles/GoldsData", XMLParser.FileLocation.ApplicationResource).Descendants("skudetail").Count();
         foreach (string name in new[] { "ShopScreen_Coin_0", "ShopScreen_Coin_1" })
         {
             var shop = Resources.Load<GameObject>("Prefabs/" + name).GetComponent<ShopScreen_Coins>();
-            for (int i = 1; i <= packs; i++) shop.lstShopTransforms.Add(shop.ShopContentRoot.Find("Pack-" + i));
+            for (int i = 1; i <= packs; i++)
+            {
+                shop.lstShopTransforms.Add(shop.ShopContentRoot.Find("Pack-" + i));
+                shop.ShopContentRoot.Find("Pack-" + i + "/btn-buy").gameObject.AddComponent<Button>();
+            }
+        }
+        // The gem shop's buy buttons, one a product of the shipped InAppData, in its order.
+        var gems = Resources.Load<GameObject>("Prefabs/ShopScreen").GetComponent<ShopScreen>();
+        int products = XMLParser.ParseXML("DataFiles/InAppData", XMLParser.FileLocation.ApplicationResource).Descendants("skudetail").Count();
+        for (int i = 1; i <= products; i++)
+        {
+            GameObject buy = gems.transform.Find("Content/btn-buy-" + i).gameObject;
+            buy.AddComponent<Button>();
+            gems.buyButtons.Add(buy.AddComponent<StoreSKU>());
         }
         foreach (string name in new[] { "Life-Refill", "Life-Refill-Zero", "QuitConfirm-Level" })
         {

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using LannoLin.Controllers;
 using UnityEngine;
 using UnityEngine.UI;
@@ -7,7 +8,7 @@ using Xunit;
 // The in-game purchases: a booster bought with coins (PowerPurchase, opened by the boost screen),
 // lives refilled with gems (LifeScreen), a coin pack bought with gems (ShopScreen_Coins). The price
 // is taken, the item granted; short of the price the player is sent to the shop and nothing is
-// granted.
+// granted. The gem shop (ShopScreen) sells the store's products, which the store leaves unpaid.
 public class ShopTests : IDisposable
 {
     // The screen a test opened: EngineLoop.Reset runs no OnDisable, so a screen left open would
@@ -260,5 +261,38 @@ public class ShopTests : IDisposable
         Assert.Equal(gemsLeft, UserProfile.GemsBalance);
         Assert.Equal(balance + coins, UserProfile.CurrencyBalance);
         if (coins == 0) Assert.Equal("ShopScreen", StackManager.Instance.PeekScreen().name);
+    }
+
+    // The map's gems button opens the gem shop, a buy button for each store product; a purchase ends
+    // unpaid with the failure message and the balances as they were. The shop's close and the back
+    // key go back to the map.
+    [Fact]
+    public void TheGemShopSellsTheStoreProductsUnpaidAndGoesBackToTheMap()
+    {
+        GameObject map = Start.Map();
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        UserProfile.ResetGems(7);
+        int coins = UserProfile.CurrencyBalance;
+        EpisodeScreen.instance.OnGemsButtonPressed(map.transform);
+        EngineLoop.Run(1f);
+        ShopScreen shop = StackManager.Instance.PeekScreen().GetComponent<ShopScreen>();
+        Assert.Equal(InAppDataManager.Instance.InAppData.Select(p => p.sku), shop.buyButtons.Select(b => b.sku));
+
+        shop.OnBuyButtonPressed(shop.buyButtons[0].transform);
+        EngineLoop.Run(1f);
+        Assert.Equal("txt_inapp_fail", MessageOnTop());
+        Assert.Equal((7, coins), (UserProfile.GemsBalance, UserProfile.CurrencyBalance));
+        CommonPopup popup = StackManager.Instance.PeekScreen().GetComponent<CommonPopup>();
+        popup.OnClosePressed(popup.btnClose.transform);
+        EngineLoop.Run(1f);
+        shop.OnClosePressed(shop.transform.Find("btn-close"));
+        EngineLoop.Run(1f);
+        Assert.Same(map, StackManager.Instance.PeekScreen());
+
+        EpisodeScreen.instance.OnGemsButtonPressed(map.transform);
+        EngineLoop.Run(1f);
+        Input.SetKey(KeyCode.Escape);
+        EngineLoop.Run(1f);
+        Assert.Same(map, StackManager.Instance.PeekScreen());
     }
 }

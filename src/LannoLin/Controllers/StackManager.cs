@@ -177,8 +177,8 @@ namespace LannoLin.Controllers
         /// prespawned is hidden, any other destroyed. A screen closed over a level that has ended
         /// (its board is gone: complete, failed or quit) goes back to the map: the level's screen and
         /// what its start left beneath it (the boost screen) go too, and a start that never showed the
-        /// map (the first level, after the story) opens it. The gem shop, whose own class is absent,
-        /// hands the rescue back as the coin shop does (ShopScreen_Coins.lastScreen).
+        /// map (the first level, after the story) opens it. The gem shop hands the rescue back as the
+        /// coin shop does (ShopScreen_Coins.lastScreen).
         /// </summary>
         public void OnBackButtonPressed(bool insideAnimation = false)
         {
