@@ -7,6 +7,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using DG.Tweening;
+using DG.Tweening.Core;
 using UnityEngine;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
@@ -113,11 +115,12 @@ public static partial class Scenes
         foreach (Transform star in new[] { complete.star1, complete.star2, complete.star3 })
             star.Find("star-active").gameObject.SetActive(false);
 
-        // The objective popups and rescue screens, one an objective mode.
+        // The objective popups and rescue screens, one an objective mode; the pause screen's objective
+        // panel is saved inactive, so it wakes only once the pause screen has taken it in.
         foreach (int mode in Enum.GetValues(typeof(ObjectiveMode)))
         {
             Prefab(Resources.Load<PrefabContainer>("Scriptables/LevelObjectivePrefabContainer"), "Level-Objective-" + mode.ToString("00"), typeof(LevelObjective));
-            Prefab(Resources.Load<PrefabContainer>("Scriptables/LevelObjectivePausePrefabContainer"), "Level-Objective-Pause-" + mode.ToString("00"), typeof(LevelObjective));
+            Prefab(Resources.Load<PrefabContainer>("Scriptables/LevelObjectivePausePrefabContainer"), "Level-Objective-Pause-" + mode.ToString("00"), typeof(LevelObjective)).SetActive(false);
             Prefab(Resources.Load<PrefabContainer>("Scriptables/RescuePrefabContainer"), "Rescue-Objective-" + mode.ToString("00"), typeof(RescueScreen));
         }
 
@@ -142,13 +145,35 @@ public static partial class Scenes
             ("LevelTournament_10_Start", typeof(LevelTournament_Status)),
         })
             Prefab(screens, name, screen);
+        // The pause screen's closing tween (id "1", played by its close), which waits for it and
+        // whose end closes the screen as a tap outside it does.
+        GameObject pause = Resources.Load<GameObject>("Prefabs/GamePauseScreen");
+        DOTweenAnimation closing = pause.AddComponent<DOTweenAnimation>();
+        closing.id = "1";
+        closing.animationType = DOTweenAnimationType.Move;
+        closing.duration = 0.6f;
+        closing.autoPlay = false;
+        closing.onComplete.AddListener(pause.GetComponent<GamePaused>().OnOtherPlaceClicked);
         // The coin shops' packs in their content, one a coin pack of the shipped GoldsData, in its
-        // order, named with its number after a dash.
+        // order, named with its number after a dash, each with its buy button.
         int packs = XMLParser.ParseXML("DataFiles/GoldsData", XMLParser.FileLocation.ApplicationResource).Descendants("skudetail").Count();
         foreach (string name in new[] { "ShopScreen_Coin_0", "ShopScreen_Coin_1" })
         {
             var shop = Resources.Load<GameObject>("Prefabs/" + name).GetComponent<ShopScreen_Coins>();
-            for (int i = 1; i <= packs; i++) shop.lstShopTransforms.Add(shop.ShopContentRoot.Find("Pack-" + i));
+            for (int i = 1; i <= packs; i++)
+            {
+                shop.lstShopTransforms.Add(shop.ShopContentRoot.Find("Pack-" + i));
+                shop.ShopContentRoot.Find("Pack-" + i + "/btn-buy").gameObject.AddComponent<Button>();
+            }
+        }
+        // The gem shop's buy buttons, one a product of the shipped InAppData, in its order.
+        var gems = Resources.Load<GameObject>("Prefabs/ShopScreen").GetComponent<ShopScreen>();
+        int products = XMLParser.ParseXML("DataFiles/InAppData", XMLParser.FileLocation.ApplicationResource).Descendants("skudetail").Count();
+        for (int i = 1; i <= products; i++)
+        {
+            GameObject buy = gems.transform.Find("Content/btn-buy-" + i).gameObject;
+            buy.AddComponent<Button>();
+            gems.buyButtons.Add(buy.AddComponent<StoreSKU>());
         }
         foreach (string name in new[] { "Life-Refill", "Life-Refill-Zero", "QuitConfirm-Level" })
         {
