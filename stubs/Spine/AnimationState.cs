@@ -2,8 +2,8 @@
 // forms src/ uses: Start (state, track), Event (state, track, event), and Complete either as
 // (state, track, loopCount) or as (TrackEntry). No pose is applied. SetAnimation makes the entry current
 // and fires Start at once; AddAnimation queues one to start when the previous one ends (delay <= 0) or
-// after the delay; Update (run by SkeletonAnimation each frame) advances the times, fires the events
-// whose time has come, and Complete when an entry reaches its end - every loop for a looping one. A
+// after the delay; Update (run by SkeletonAnimation each frame) advances the times and fires Complete
+// when an entry reaches its end - every loop for a looping one (the stand-in animations have no events). A
 // finished one-shot with nothing queued leaves its track on the next update. ToString names the current
 // animations ("<none>" when there are none).
 using System;
@@ -114,13 +114,6 @@ namespace Spine
                 var e = tracks[i];
                 if (e == null) continue;
                 float last = e.LastTime, time = e.Time, end = e.animation.duration;
-                foreach (var (t, eventData) in e.animation.events)
-                    for (int k = e.loop && end > 0 ? (int)Math.Floor(Math.Max(last, 0) / end) : 0; k <= (e.loop && end > 0 ? (int)Math.Floor(time / end) : 0); k++)
-                    {
-                        float at = t + k * end;
-                        if (at > last && at <= time && GetCurrent(i) == e) Event?.Invoke(this, i, new Spine.Event(at, eventData));
-                    }
-                if (GetCurrent(i) != e) continue;
                 bool complete = e.loop ? end > 0 && Math.Floor(time / end) > Math.Floor(Math.Max(last, 0) / end)
                                        : last < end && time >= end;
                 if (complete) Complete.Invoke(this, i, e, end > 0 ? (int)(time / end) : 1);

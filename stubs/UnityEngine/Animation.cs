@@ -1,12 +1,12 @@
 // Stand-in for Unity's animation types: Animator, Animation (legacy), AnimationClip, AnimationEvent,
 // AnimationCurve, RuntimeAnimatorController, AnimatorOverrideController, StateMachineBehaviour. The
 // clips' curves are absent, so nothing moves: an Animator keeps its parameters and the state last
-// played, an Animation keeps the clip last played, every clip lasts a stand-in second. A clip's events
+// played, every clip lasts a stand-in second; an Animation has no clips. A clip's events
 // fire as in Unity: each is sent (SendMessage) to the object that plays the clip when the clip has
 // played for the event's time, unless another clip starts there first or the player is inactive then.
 // An Animator plays its controller's first clip (the default state) when it becomes active, and the
-// clip named like a state played, a trigger set or a bool set true; an Animation plays the clip added
-// under the name played. AnimationCurve evaluates its keys for real.
+// clip named like a state played, a trigger set or a bool set true. AnimationCurve evaluates its keys
+// for real.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -42,8 +42,6 @@ namespace UnityEngine
     {
         public string functionName { get; set; }
         public float time { get; set; }
-        public string stringParameter { get; set; }
-        public Object objectReferenceParameter { get; set; }
     }
 
     // animationClips can be set here, which Unity's API does not allow (controllers are made in the
@@ -66,7 +64,7 @@ namespace UnityEngine
         }
 
         // The clip starts on the player (null: none), in place of the one that played there.
-        internal static void Play(Behaviour player, AnimationClip clip)
+        internal static void Play(Animator player, AnimationClip clip)
         {
             due.RemoveAll(d => d.player == player);
             if (clip != null)
@@ -81,7 +79,7 @@ namespace UnityEngine
             {
                 due.Remove(d);
                 if (d.player != null && d.player.isActiveAndEnabled)
-                    d.player.SendMessage(d.evt.functionName, d.evt.objectReferenceParameter ?? (object)d.evt.stringParameter);
+                    d.player.SendMessage(d.evt.functionName);
             }
         }
     }
@@ -167,25 +165,16 @@ namespace UnityEngine
         }
     }
 
-    // Legacy Animation component: keeps the clip last played until Stop.
+    // Legacy Animation component: its clips are absent, so playing one or stopping does nothing.
     public partial class Animation : Behaviour
     {
-        readonly Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
-        string playing;
-
-        public void AddClip(AnimationClip clip, string newName) => clips[newName] = clip;
-
         public bool Play(string animation)
         {
-            playing = animation;
-            ClipEvents.Play(this, clips.TryGetValue(animation, out var clip) ? clip : null);
             return true;
         }
 
         public void Stop()
         {
-            playing = null;
-            ClipEvents.Play(this, null);
         }
     }
 

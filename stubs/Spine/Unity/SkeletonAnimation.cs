@@ -1,9 +1,9 @@
 // Stand-in for spine-unity (namespace Spine.Unity): SkeletonDataAsset, SkeletonRenderer,
 // SkeletonAnimation, MeshGenerator and Slot.SetColor. A renderer stand-in: nothing is drawn; it keeps
 // the values set on it. SkeletonAnimation's Update advances its AnimationState by Time.deltaTime times
-// timeScale, so its animations run (and fire Start, Event, Complete) while the object is active. A data
-// asset reads its skeleton JSON export when it has one; without one (the files are absent) the skeleton
-// data is unknown and each animation lasts SkeletonData.StandInDuration (1 s).
+// timeScale, so its animations run (and fire Start and Complete) while the object is active. The
+// skeleton files are absent: the skeleton data is unknown and each animation lasts
+// SkeletonData.StandInDuration (1 s).
 using System;
 using UnityEngine;
 
@@ -11,21 +11,14 @@ namespace Spine.Unity
 {
     public class SkeletonDataAsset : ScriptableObject
     {
-        public TextAsset skeletonJSON;
-        [NonSerialized] SkeletonData data;
-
-        public SkeletonData GetSkeletonData(bool quiet) =>
-            data ??= skeletonJSON != null && skeletonJSON.bytes != null && skeletonJSON.bytes.Length > 0
-                ? new SkeletonData(skeletonJSON.text) : new SkeletonData();
     }
 
     public class SkeletonRenderer : MonoBehaviour
     {
-        public SkeletonDataAsset skeletonDataAsset;
         [NonSerialized] Skeleton skeleton;
 
         public Skeleton Skeleton =>
-            skeleton ??= new Skeleton(skeletonDataAsset != null ? skeletonDataAsset.GetSkeletonData(false) : new SkeletonData());
+            skeleton ??= new Skeleton(new SkeletonData());
     }
 
     public class SkeletonAnimation : SkeletonRenderer

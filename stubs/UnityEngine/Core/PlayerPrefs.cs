@@ -44,7 +44,6 @@ namespace UnityEngine
 
         public static bool HasKey(string key) => Store.ContainsKey(key);
         public static void DeleteKey(string key) => Store.Remove(key);
-        public static void DeleteAll() => Store.Clear();
 
         public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Store));
 
