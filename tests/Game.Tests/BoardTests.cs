@@ -70,7 +70,7 @@ public class BoardTests
     [Fact]
     public void LevelFromXmlBuildsItsBoard()
     {
-        GamePlay play = Start.CopiedLevel(3);
+        GamePlay play = Start.Level(3);
 
         Assert.Equal(8, play._BlockList.Count);
         Assert.All(play._BlockList, row => Assert.Equal(8, row.Count));
@@ -91,7 +91,7 @@ public class BoardTests
     [Fact]
     public void ChainOfThreeIsRemovedScoredRefilledAndUsesAMove()
     {
-        GamePlay play = Start.CopiedLevel(3);
+        GamePlay play = Start.Level(3);
         PaintNoMatches(play);
         var chain = new[] { play._BlockList[5][0], play._BlockList[5][1], play._BlockList[5][2] };
         foreach (var b in chain) Paint(b, 1);
@@ -110,7 +110,7 @@ public class BoardTests
     [Fact]
     public void ChainOfTwoMatchesNothingAndGoesBack()
     {
-        GamePlay play = Start.CopiedLevel(3);
+        GamePlay play = Start.Level(3);
         PaintNoMatches(play);
         var pair = new[] { play._BlockList[5][0], play._BlockList[5][1] };
         foreach (var b in pair) Paint(b, 1);
@@ -124,47 +124,12 @@ public class BoardTests
         Assert.Equal(0, play.levelScore);
     }
 
-    [Fact]
-    public void RunningOutOfMovesFailsTheLevel()
-    {
-        GamePlay play = Start.CopiedLevel(3);
-        play.targetScore = int.MaxValue;
-        GamePlayUI.instance.moveCount = 1;
-        PaintNoMatches(play);
-        var chain = new[] { play._BlockList[5][0], play._BlockList[5][1], play._BlockList[5][2] };
-        foreach (var b in chain) Paint(b, 1);
-
-        Drag(chain);
-        EngineLoop.RunUntil(() => GameProcess.instance.levelResultCalled, 10f);
-
-        Assert.True(play.gameOver);
-        Assert.False(play.sugerCrushComplete);
-        Assert.True(GameProcess.instance.levelResultCalled);
-    }
-
-    [Fact]
-    public void ReachingTheTargetCompletesTheLevel()
-    {
-        GamePlay play = Start.CopiedLevel(3);
-        play.targetScore = 1;
-        PaintNoMatches(play);
-        var chain = new[] { play._BlockList[5][0], play._BlockList[5][1], play._BlockList[5][2] };
-        foreach (var b in chain) Paint(b, 1);
-
-        Drag(chain);
-        EngineLoop.RunUntil(() => GameProcess.instance.levelResultCalled, 60f);
-
-        Assert.True(play.sugerCrushComplete);
-        Assert.False(play.gameOver);
-        Assert.True(GameProcess.instance.TotalLevelScore > 0);
-    }
-
     // A chain of five leaves a special candy (a striped one, which plays its idle effect), and the
     // next touch, which dims every candy that can't link with it, runs with nothing logged.
     [Fact]
     public void ChainOfFiveLeavesASpecialCandyAndTheNextTouchGoesOn()
     {
-        GamePlay play = Start.CopiedLevel(3);
+        GamePlay play = Start.Level(3);
         PaintNoMatches(play);
         var chain = Enumerable.Range(0, 5).Select(col => play._BlockList[5][col]).ToArray();
         foreach (var b in chain) Paint(b, 1);

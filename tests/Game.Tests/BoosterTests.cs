@@ -2,14 +2,14 @@ using System;
 using System.Linq;
 using LannoLin.Controllers;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 // Boosters. Before a level the BoostScreen lets the player pick the boosters he holds (ids 7 to 12 in
 // the profile); play starts the level with the picked ones placed on the board and one of each taken.
 // In the level the power panel arms a power (1 hammer, 2 swap, 3 bomb, 4 horizontal stripe) that the
-// next tap on a candy sets off, using one up. The tests play level 3 (plain 8x8 board) as a player who
-// has reached level 40, so boosters 7, 9, 11 and 12 are unlocked.
+// next tap on a candy sets off, using one up. The tests play as a player who has reached level 40, so
+// boosters 7, 9, 11 and 12 are unlocked: the boosters on level 8's boost screen (the map skips the
+// boost screen up to level 6), the powers on level 3 (plain 8x8 board).
 public class BoosterTests : IDisposable
 {
     // The next test finds a new install.
@@ -18,39 +18,24 @@ public class BoosterTests : IDisposable
         Start.NewInstall();
     }
 
-    // Opens the BoostScreen of level 3 as the map does, for a player online who has reached level
-    // `lastUnlocked` and holds `owned` of booster `powerId`.
+    // Opens the BoostScreen of level 8 by its button on the map, for a player online who has
+    // reached level `lastUnlocked` and holds `owned` of booster `powerId`.
     static BoostScreen OpenBoostScreen(int powerId, int owned, int lastUnlocked = 40)
     {
-        Start.NewInstall();
-        Start.LevelScene();
-        // The start's sign-in and sync with the server settle before the test gives its data.
-        EngineLoop.Run(5f);
-        InputController.Instance.EnableInput();
+        Start.MapAt(lastUnlocked);
         Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-        UserProfile.SetLastUnlokedLevel(lastUnlocked);
-        UserProfile.SetCurrentLevel(3);
-        UserProfile.instance.CreatenodeWithDefaultValue(3);
         UserProfile.instance.SetPowerCount(powerId, owned);
-        GameObject boost = Singleton<StackManager>.Instance.SpawnUIScreen("BoostScreen", false, true);
-        EngineLoop.Run(2f);
+        Transform boost = Start.LevelButton(8);
+        Assert.Equal("BoostScreen", boost.name);
         return boost.GetComponent<BoostScreen>();
     }
 
-    // The play button, then the level's intro until the board takes input.
-    static GamePlay Play(BoostScreen boost)
-    {
-        boost.OnPlayButtonPressed(new GameObject("btn-play").AddComponent<Button>());
-        Assert.True(EngineLoop.RunUntil(() => GamePlay.instance != null, 5f));
-        Assert.True(EngineLoop.RunUntil(() => InputController.canInput && !GamePlayUI.instance.isHelpOnScreen, 20f));
-        return GamePlay.instance;
-    }
-
-    // A level started with no booster picked, the player holding `owned` of in-game power `powerId`
+    // Level 3 started from the map, the player holding `owned` of in-game power `powerId`
     // (unlocked); the board painted so that nothing matches.
     static GamePlay StartLevel(int powerId, int owned)
     {
-        GamePlay play = Play(OpenBoostScreen(powerId, owned));
+        GamePlay play = Start.Level(3, 40);
+        UserProfile.instance.SetPowerCount(powerId, owned);
         PlayerPrefs.SetInt("Power_" + powerId + "_Status", 1);
         foreach (var b in play.totalUsebleBlockList)
             b._Candy.name = "Candy_" + (2 + (b._RowID + 2 * b._ColumnID) % 3);
@@ -97,11 +82,11 @@ public class BoosterTests : IDisposable
         if (cage)
         {
             UserProfile.instance.levelmode = UserProfile.LevelMode.Cage;
-            UserProfile.instance.CreatenodeWithDefaultValue(3);
+            UserProfile.instance.CreatenodeWithDefaultValue(8);
         }
 
         boost.OnPowerClick(7);
-        GamePlay play = Play(boost);
+        GamePlay play = Start.PlayButton(boost.transform);
 
         Assert.Single(play.totalUsebleBlockList, b => b._Candy.tag == "4");
         Assert.Equal(1, UserProfile.instance.GetPowerCount(7));
@@ -134,7 +119,7 @@ public class BoosterTests : IDisposable
 
         boost.OnPowerClick(7);
         boost.OnPowerClick(7);
-        GamePlay play = Play(boost);
+        GamePlay play = Start.PlayButton(boost.transform);
 
         Assert.All(play.totalUsebleBlockList, b => Assert.Equal("0", b._Candy.tag));
         Assert.Equal(2, UserProfile.instance.GetPowerCount(7));
@@ -165,7 +150,7 @@ public class BoosterTests : IDisposable
         BoostScreen boost = OpenBoostScreen(12, 1);
 
         boost.OnPowerClick(12);
-        Play(boost);
+        Start.PlayButton(boost.transform);
         EngineLoop.Run(3f);
 
         Assert.Equal(28, GamePlayUI.instance.moveCount);
@@ -217,9 +202,7 @@ public class BoosterTests : IDisposable
     [InlineData(4)]
     public void TheBoardTakesTheNextChainAfterALinePower(int powerId)
     {
-        GamePlay play = Start.Level(3, 40);
-        UserProfile.instance.SetPowerCount(powerId, 1);
-        PlayerPrefs.SetInt("Power_" + powerId + "_Status", 1);
+        GamePlay play = StartLevel(powerId, 1);
         PressPower(powerId);
         Tap(play._BlockList[7][3]);
 

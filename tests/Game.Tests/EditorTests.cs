@@ -90,12 +90,12 @@ public class EditorTests : IDisposable
     // and goes back with its Menu button.
     static void ObjectiveWindow() => Press("Objectives", "Menu");
 
-    // Plays the level as EpisodeScreen starts it (Start.Level); a creator build reads the saved
-    // level.
+    // Plays the level from the map (Start.Level; level 1 opens with its video tutorial), the saved
+    // level kept through the install; a creator build reads it.
     static GamePlay Play(int level)
     {
         GamePlayUI.withCreator = true;
-        return Start.CopiedLevel(level);
+        return Start.Level(level, 0, level == 1, SavedLevel(level));
     }
 
     // Through the main window: the game's own Level-1 (the Resource path of levels) gets a row,

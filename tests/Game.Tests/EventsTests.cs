@@ -29,18 +29,15 @@ public class EventsTests
         Assert.True(daily.isDayChanged());
     }
 
-    // Starting a level spends a life (EpisodeScreen.StartGame), and a failed level does not give
-    // it back; the refill timer returns it when its countdown reaches zero.
+    // Starting a level spends a life, and a level failed as the player fails it (left from the
+    // pause screen) does not give it back; the refill timer returns it when its countdown reaches
+    // zero.
     [Fact]
     public void LifeLostOnFailedLevelIsRefilledByTheTimer()
     {
-        EngineLoop.Reset();
+        Start.Level(3, 3);
+        FlowTests.QuitTheLevel();
         LifeController lives = LifeController.Instance;
-        lives.Init();
-        Assert.Equal(lives.maxLivesCount, lives.livesCount);
-
-        lives.ReduceLife(1);
-        EngineLoop.Run(3f);
         Assert.Equal(lives.maxLivesCount - 1, lives.livesCount);
         Assert.True(lives.refillTimer > DateTime.Now.AddSeconds(lives.lifeRefillTime.TotalSeconds - 10));
 

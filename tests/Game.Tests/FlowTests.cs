@@ -46,7 +46,7 @@ public class FlowTests : IDisposable
     }
 
     // The level left from the pause screen (back key, exit, quit): it counts as failed.
-    static LevelFail QuitTheLevel()
+    internal static LevelFail QuitTheLevel()
     {
         EngineLoop.RunUntil(() => GamePlayUI.instance.isGameLoadedSuccessfully, 5f);
         Input.SetKey(KeyCode.Escape);
@@ -72,13 +72,7 @@ public class FlowTests : IDisposable
         Assert.Equal(4, LifeController.Instance.livesCount);
         CloseTheVideoTutorial();
 
-        while (Object.FindObjectOfType<LevelComplete>() == null)
-        {
-            LevelEndTests.PlayChain(GamePlay.instance);
-            EngineLoop.RunUntil(() => InputController.canInput || Object.FindObjectOfType<LevelComplete>() != null, 20f);
-        }
-        EngineLoop.Run(5f);
-        LevelComplete screen = Object.FindObjectOfType<LevelComplete>();
+        LevelComplete screen = LevelEndTests.Win(GamePlay.instance);
         screen.OnCloseButtonPressed(screen.transform);
         Assert.True(EngineLoop.RunUntil(() => Top.name == "StartupScreen" && InputController.canInput, 10f));
         Top.GetComponent<StartupScreen>().OnCloseButtonPressed(Top.transform);
@@ -164,14 +158,9 @@ public class FlowTests : IDisposable
     [Fact]
     public void TheDailyFairyLevelStartsFromTheMapAndPlays()
     {
-        MainScene menu = Start.Game();
-        for (int i = 2; i <= 4; i++) UserProfile.instance.CreatenodeWithDefaultValue(i);
-        UserProfile.instance.LoadLevelData();
+        Start.MapAt(4);
         PlayerPrefs.SetString("CageModeSelectedDate", IpAddressManager.Instance.GetCurrentServerTime().ToString("yyyy-MM-dd"));
         PlayerPrefs.SetInt("CageModeSelectedLevel", 3);
-        PlayerPrefs.SetInt("FirstLevelOnLaunch", 2);
-        menu.btnPlay.onClick.Invoke();
-        Assert.True(EngineLoop.RunUntil(() => Top.name == "EpisodeScreen" && InputController.canInput, 20f));
         EpisodeScreen.instance.OnDailyRewardButtonTap();
         Assert.True(EngineLoop.RunUntil(() => Top.name == "DailyRewardIntro" && InputController.canInput, 5f));
 
@@ -232,7 +221,7 @@ public class FlowTests : IDisposable
     // The map, back on episode 1 from the later episode that it shows: its chest.
     static EpisodeTreasureDetails FirstEpisodesChest()
     {
-        EpisodeScreen.instance.OnPreviousbuttonPressed(new GameObject("btn-previous").transform);
+        EpisodeScreen.instance.OnPreviousbuttonPressed(EpisodeScreenManager.instance.PreviousButtonPress);
         EngineLoop.Run(3f);
         Assert.True(EngineLoop.RunUntil(() => InputController.canInput, 10f));
         return EpisodeScreenManager.instance._container_episodeLevel.Find("TreasureBox").GetComponent<EpisodeTreasureDetails>();
@@ -245,13 +234,8 @@ public class FlowTests : IDisposable
     [Fact]
     public void TheEpisodeChestGrantsItsRewardOnce()
     {
-        MainScene menu = Start.Game();
-        for (int i = 2; i <= 45; i++) UserProfile.instance.CreatenodeWithDefaultValue(i);
-        UserProfile.instance.LoadLevelData();
+        Start.MapAt(45);
         PlayerPrefs.SetInt("EpisdoeCompleteReward_1_RewardType", (int)treasureType.gold);
-        PlayerPrefs.SetInt("FirstLevelOnLaunch", 2);
-        menu.btnPlay.onClick.Invoke();
-        Assert.True(EngineLoop.RunUntil(() => Top.name == "EpisodeScreen" && InputController.canInput, 20f));
 
         FirstEpisodesChest().OnTreasureBoxTap();
         Assert.True(EngineLoop.RunUntil(() => Object.FindObjectOfType<EpisodeRewardsCollect>() != null, 5f));
@@ -290,17 +274,8 @@ public class FlowTests : IDisposable
     [Fact]
     public void LevelSevensSwapTutorialEndsAndPlayGoesOn()
     {
-        MainScene menu = Start.Game();
-        for (int i = 2; i <= 7; i++) UserProfile.instance.CreatenodeWithDefaultValue(i);
-        UserProfile.instance.LoadLevelData();
-        UserProfile.SetCurrentLevel(0);
-        PlayerPrefs.SetInt("FirstLevelOnLaunch", 2);
-        menu.btnPlay.onClick.Invoke();
-        Assert.True(EngineLoop.RunUntil(() => Top.name == "EpisodeScreen" && InputController.canInput, 20f));
-        EpisodeScreen.instance.OnLevelButtonPressed(EpisodeScreenManager.instance._container_episodeLevel.Find("Level-7"));
-        EngineLoop.Run(2f);
-        Top.GetComponent<BoostScreen>().OnPlayButtonPressed(new GameObject("btn-play").AddComponent<UnityEngine.UI.Button>());
-        Assert.True(EngineLoop.RunUntil(() => GamePlay.instance != null && GamePlay.instance.helpSwapPowerStage == 1 && GameObject.Find("HelpSwapPower") != null && InputController.canInput, 20f));
+        Start.Level(7, 7, true);
+        Assert.True(EngineLoop.RunUntil(() => GamePlay.instance.helpSwapPowerStage == 1 && GameObject.Find("HelpSwapPower") != null && InputController.canInput, 20f));
         GamePlay play = GamePlay.instance;
         Camera board = GameProcess.instance.boardCam;
 

@@ -17,13 +17,13 @@ public class LevelDataTests : IDisposable
     [Fact]
     public void TheLastShippedLevelEndsTheGame()
     {
-        GamePlay play = Start.CopiedLevel(200, 200);
+        GamePlay play = Start.Level(200, 200);
 
         Assert.Equal(5, UserProfile.instance.InGameEpisodes);
         Assert.Equal(200, UserProfile.TotalLevels);
         Assert.All(Enumerable.Range(1, UserProfile.TotalLevels), n => Assert.NotNull(Resources.Load("Xmls/Levels/Level-" + n)));
 
-        LevelComplete screen = LevelEndTests.Win(play, 1, 1, 1);
+        LevelComplete screen = LevelEndTests.Win(play);
 
         Assert.Equal(200, UserProfile.LastUnlokedLevel);
         Assert.Null(UserProfile.instance.GetLevelData(201));

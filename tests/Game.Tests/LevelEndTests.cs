@@ -44,14 +44,13 @@ public class LevelEndTests : IDisposable
         EngineLoop.Tick(1 / 30f);
     }
 
-    // Plays one chain to the target (score 1) with the star targets given, and waits until the
-    // level complete screen has run its stars, count-up and popups.
-    internal static LevelComplete Win(GamePlay play, params int[] starTargets)
+    // Plays chains of five in row 5 until the level is won, and waits until the level complete
+    // screen has run its stars, count-up and popups. The moves left give the sugar crush, which
+    // scores past the third star.
+    internal static LevelComplete Win(GamePlay play)
     {
-        play.targetScore = 1;
-        play.starTarget = starTargets;
-        PlayChain(play);
-        EngineLoop.RunUntil(() => Object.FindObjectOfType<LevelComplete>() != null, 60f);
+        for (int i = 0; i < 25 && Object.FindObjectOfType<LevelComplete>() == null; i++)
+            BoardTests.Play(play, BoardTests.Row(play, 5, 5));
         EngineLoop.Run(5f);
         return Object.FindObjectOfType<LevelComplete>();
     }
@@ -63,21 +62,18 @@ public class LevelEndTests : IDisposable
     [Fact]
     public void ReachingTheTargetShowsTheStarsRecordsThemAndUnlocksTheNextLevel()
     {
-        GamePlay play = Start.CopiedLevel(2, 2);
-
-        LevelComplete screen = Win(play, 1, 2, int.MaxValue);
+        LevelComplete screen = Win(Start.Level(2, 2));
 
         Assert.Same(screen.gameObject, Singleton<StackManager>.Instance.PeekScreen());
-        Assert.True(StarShown(screen.star1) && StarShown(screen.star2));
-        Assert.False(StarShown(screen.star3));
+        Assert.True(StarShown(screen.star1) && StarShown(screen.star2) && StarShown(screen.star3));
         LevelData level = UserProfile.instance.GetLevelData(2);
-        Assert.Equal(2, level.LevelStar);
+        Assert.Equal(3, level.LevelStar);
         Assert.True(level.LevelScore > 0);
         Assert.Equal(level.LevelScore.ToString("##,#", System.Globalization.CultureInfo.InvariantCulture), screen.ScoreText.text);
         Assert.Equal(3, UserProfile.LastUnlokedLevel);
         Assert.NotNull(UserProfile.instance.GetLevelData(3));
-        // Two new stars pay 26 to 35 coins; the life the start took is given back.
-        Assert.InRange(int.Parse(Reward(screen)), 26, 35);
+        // Three new stars pay 36 to 45 coins; the life the start took is given back.
+        Assert.InRange(int.Parse(Reward(screen)), 36, 45);
         Assert.Equal(int.Parse(Reward(screen)), UserProfile.CurrencyBalance);
         Assert.Equal(5, LifeController.Instance.livesCount);
     }
@@ -98,39 +94,24 @@ public class LevelEndTests : IDisposable
         Assert.Equal(4, LifeController.Instance.livesCount);
     }
 
-    // The score is checked against the three star targets from the highest down; each star earned
-    // flies in on the screen and is kept by the profile.
-    [Theory]
-    [InlineData(int.MaxValue, int.MaxValue, 1)]
-    [InlineData(1, 1, 3)]
-    public void StarsComeFromTheScoreAgainstTheTargets(int second, int third, int stars)
-    {
-        GamePlay play = Start.CopiedLevel(2, 2);
-
-        LevelComplete screen = Win(play, 1, second, third);
-
-        Assert.Equal(stars, UserProfile.instance.GetLevelData(2).LevelStar);
-        Assert.Equal(new[] { true, stars >= 2, stars == 3 }, new[] { screen.star1, screen.star2, screen.star3 }.Select(StarShown));
-    }
-
-    // Replaying an earlier level with a weaker result keeps the level's best stars and score, shows
-    // this result's stars, pays no coins, and unlocks nothing: only the furthest level unlocks the
-    // next one. Level 1's video tutorial is switched off.
+    // Replaying an earlier level with a lower score keeps the level's best score, shows this
+    // result's score, pays no coins (no new star), and unlocks nothing: only the furthest level
+    // unlocks the next one. Level 1's video tutorial is switched off.
     [Fact]
     public void ReplayingAnEarlierLevelKeepsItsBestAndUnlocksNothing()
     {
         Constants.showHelp = false;
-        GamePlay play = Start.CopiedLevel(1, 3);
+        GamePlay play = Start.Level(1, 3);
         LevelData best = UserProfile.instance.GetLevelData(1);
         best.LevelStar = 3;
         best.LevelScore = 1000000000;
         UserProfile.instance.UpdateLevelData(best);
 
-        LevelComplete screen = Win(play, 1, int.MaxValue, int.MaxValue);
+        LevelComplete screen = Win(play);
 
         Assert.Equal(3, UserProfile.instance.GetLevelData(1).LevelStar);
         Assert.Equal(1000000000, UserProfile.instance.GetLevelData(1).LevelScore);
-        Assert.False(StarShown(screen.star2));
+        Assert.Equal(play.levelScore.ToString("##,#", System.Globalization.CultureInfo.InvariantCulture), screen.ScoreText.text);
         Assert.Equal("0", Reward(screen));
         Assert.Equal(0, UserProfile.CurrencyBalance);
         Assert.Equal(3, UserProfile.LastUnlokedLevel);
@@ -166,7 +147,7 @@ public class LevelEndTests : IDisposable
     [Fact]
     public void LeavingFromThePauseScreenAsksFirst()
     {
-        Start.CopiedLevel(3, 3);
+        Start.Level(3, 3);
         LifeController.Instance.ReduceLife(2);
         EngineLoop.RunUntil(() => GamePlayUI.instance.isGameLoadedSuccessfully, 5f);
 

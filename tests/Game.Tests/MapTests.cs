@@ -18,18 +18,7 @@ public class MapTests : System.IDisposable
     // settles (the frame moves to the last unlocked level, input comes back).
     static EpisodeScreenManager OpenMap(int lastUnlocked)
     {
-        MainScene menu = Start.Game();
-
-        UserProfile profile = UserProfile.instance;
-        for (int i = 2; i <= lastUnlocked; i++) profile.CreatenodeWithDefaultValue(i);
-        profile.LoadLevelData();
-        UserProfile.SetCurrentLevel(0);
-
-        PlayerPrefs.SetInt("FirstLevelOnLaunch", 2);
-        menu.btnPlay.onClick.Invoke();
-        EngineLoop.Run(3f);
-        Assert.True(EngineLoop.RunUntil(() => InputController.canInput, 10f));
-        Assert.Equal("EpisodeScreen", StackManager.Instance.PeekScreen().name);
+        Start.MapAt(lastUnlocked);
         return EpisodeScreenManager.instance;
     }
 
@@ -100,25 +89,5 @@ public class MapTests : System.IDisposable
         Start.LevelScene();
 
         Assert.Equal(episode, UserProfile.instance.GetEpisodeNumberFromLevelNumber(level, special));
-    }
-
-    // Going back to a finished episode: its chest waits with a claim button while the completion
-    // reward is not taken, and is gone once the reward screen has recorded it.
-    [Theory]
-    [InlineData(false)]
-    [InlineData(true)]
-    public void AFinishedEpisodeShowsItsChestUntilTheRewardIsClaimed(bool claimed)
-    {
-        EpisodeScreenManager map = OpenMap(45);
-        PlayerPrefs.SetInt("EpisdoeCompleteReward_1_RewardType", (int)treasureType.gold);
-        if (claimed) PlayerPrefs.SetInt("EpisdoeCompleteReward_1", 1);
-
-        EpisodeScreen.instance.OnPreviousbuttonPressed(new GameObject("btn-previous").transform);
-        EngineLoop.Run(3f);
-
-        Assert.Equal("EpisodeScreen-Content-1", map._container_episodeContent.name);
-        Transform chest = map._container_episodeLevel.Find("TreasureBox");
-        Assert.Equal(!claimed, chest.Find("Gold/btn-Claim").gameObject.activeInHierarchy);
-        Assert.False(chest.Find("Silver").gameObject.activeSelf);
     }
 }

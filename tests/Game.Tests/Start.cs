@@ -85,52 +85,50 @@ static class Start
     // to `reached` (at least `level`, in the same episode), the map opens on that episode and the
     // level's button there is tapped, then the boost screen's play where the level has one; the
     // level intro runs until the board takes input (with `help`, until the level's tutorial does).
-    // The top screen is told by its name: GetComponent on a placeholder screen would add one.
-    public static GamePlay Level(int level, int reached = 0, bool help = false)
+    // With `keep`, that file of the device (the level editor's saved level) stays through the
+    // install.
+    public static GamePlay Level(int level, int reached = 0, bool help = false, string keep = null)
     {
+        MapAt(System.Math.Max(level, reached), keep);
+        GamePlay play = PlayButton(LevelButton(level), help);
+        Assert.Equal(level, UserProfile.CurrentLevel);
+        return play;
+    }
+
+    // The program started on a new install whose player has unlocked the levels up to `reached`,
+    // played on to the map (a later launch), which opens on that level's episode, until it takes
+    // input. With `keep`, that file of the device is written back after the install.
+    public static void MapAt(int reached, string keep = null)
+    {
+        string saved = keep == null ? null : File.ReadAllText(keep);
         MainScene menu = Game();
-        for (int n = 2; n <= System.Math.Max(level, reached); n++)
+        if (saved != null) File.WriteAllText(keep, saved);
+        for (int n = 2; n <= reached; n++)
             UserProfile.instance.CreatenodeWithDefaultValue(n);
         UserProfile.instance.LoadLevelData();
         UserProfile.SetCurrentLevel(0);
         PlayerPrefs.SetInt("FirstLevelOnLaunch", 2);
         menu.btnPlay.onClick.Invoke();
         Assert.True(EngineLoop.RunUntil(() => StackManager.Instance.PeekScreen().name == "EpisodeScreen" && InputController.canInput, 20f));
-        EpisodeScreen.instance.OnLevelButtonPressed(EpisodeScreenManager.instance._container_episodeLevel.Find("Level-" + ((level - 1) % 40 + 1)));
-        EngineLoop.Run(2f);
-        Transform boost = StackManager.Instance.PeekScreen().transform;
-        if (boost.name == "BoostScreen")
-            boost.GetComponent<BoostScreen>().OnPlayButtonPressed(boost.Find("MainContent/Bottom-Panel/btn-play").GetComponent<UnityEngine.UI.Button>());
-        Assert.True(EngineLoop.RunUntil(() => GamePlay.instance != null && InputController.canInput && GamePlayUI.instance.isHelpOnScreen == help, 20f));
-        Assert.Equal(level, UserProfile.CurrentLevel);
-        return GamePlay.instance;
     }
 
-    // To go (the tests issue): the copy of EpisodeScreen.StartGame that the old tests start by.
-    // Starts `level` the way EpisodeScreen does: the GamePlay screen is spawned, the four gameplay
-    // components are added to its root panel and a life is spent; then the level intro runs until
-    // the board takes input. With `reached` the start is on a new install whose player has
-    // unlocked levels 1 to `reached`; without, the files on the device stay (the editor's saved
-    // level).
-    public static GamePlay CopiedLevel(int level, int reached = 0)
+    // The button of `level` tapped on the open map (levels of its episode): the screen on top
+    // after, the level's boost screen (GamePlay up to level 6).
+    // The top screen is told by its name: GetComponent on a placeholder screen would add one.
+    public static Transform LevelButton(int level)
     {
-        if (reached > 0) NewInstall();
-        else EngineLoop.Reset();
-        LevelScene();
-        EngineLoop.Run(1f);
-        for (int n = 2; n <= reached; n++)
-            UserProfile.instance.CreatenodeWithDefaultValue(n);
-        UserProfile.instance.LoadLevelData();
-        UserProfile.SetCurrentLevel(level);
-        Singleton<StackManager>.Instance.SpawnUIScreen("GamePlay", true, 1.5f, true);
-        GameObject panel = GamePlayUI.instance.GamePlayRootPanel;
-        panel.AddComponent<GameProcess>();
-        panel.AddComponent<GamePlay>();
-        panel.AddComponent<LevelReader>();
-        panel.AddComponent<MatchIndicator>();
-        Singleton<LifeController>.Instance.Init();
-        Singleton<LifeController>.Instance.ReduceLife(1);
-        EngineLoop.RunUntil(() => InputController.canInput && !GamePlayUI.instance.isHelpOnScreen, 20f);
+        EpisodeScreen.instance.OnLevelButtonPressed(EpisodeScreenManager.instance._container_episodeLevel.Find("Level-" + ((level - 1) % 40 + 1)));
+        EngineLoop.Run(2f);
+        return StackManager.Instance.PeekScreen().transform;
+    }
+
+    // The boost screen's own play button, where `top` is one, then the level intro until the board
+    // takes input (with `help`, until the level's tutorial does).
+    public static GamePlay PlayButton(Transform top, bool help = false)
+    {
+        if (top.name == "BoostScreen")
+            top.GetComponent<BoostScreen>().OnPlayButtonPressed(top.Find("MainContent/Bottom-Panel/btn-play").GetComponent<UnityEngine.UI.Button>());
+        Assert.True(EngineLoop.RunUntil(() => GamePlay.instance != null && InputController.canInput && GamePlayUI.instance.isHelpOnScreen == help, 20f));
         return GamePlay.instance;
     }
 
