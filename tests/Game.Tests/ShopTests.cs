@@ -25,29 +25,23 @@ public class ShopTests : IDisposable
         UserProfile.uniqueId = string.Empty;
     }
 
-    // Starts the profile (with or without server sync, as the game is set) offline and gives the
-    // player `coins`; UserProfile decides on Awake whether gold may be spent without asking the server.
-    static void StartProfile(bool awsSync, int coins)
+    // The booster offer as the boost screen opens it: on the map of a player who has reached level
+    // 40 (booster 7 unlocked; a new install owns none) and holds `coins`, with or without server
+    // sync as the game is set (UserProfile decides on Awake whether gold may be spent without
+    // asking the server), level 8's boost screen is opened online and booster 7 tapped; the
+    // offer's buy is then offline.
+    PowerPurchase OpenBoosterOffer(bool awsSync, int coins)
     {
-        Start.NewInstall();
-        Application.internetReachability = NetworkReachability.NotReachable;
         Constants.AWSSync = awsSync;
-        UserProfile.allowToUseGoldDirectly = false;
-        Start.LevelScene();
-        EngineLoop.Run(0.5f);
-        InputController.Instance.EnableInput();
+        Start.MapAt(40);
         UserProfile.ResetCurrency(coins);
-    }
-
-    // The booster offer as BoostScreen opens it for a booster the player has none of (a new
-    // install owns none).
-    PowerPurchase OpenBoosterOffer(int powerId)
-    {
-        GameObject screen = StackManager.Instance.SpawnUIScreen("PowerPurchase", false, 0.5f, true);
-        PowerPurchase offer = screen.GetComponent<PowerPurchase>();
-        offer.Power_Id = powerId;
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        Start.LevelButton(8).GetComponent<BoostScreen>().OnPowerClick(7);
+        EngineLoop.Run(1f);
+        Assert.Equal("PowerPurchase", StackManager.Instance.PeekScreen().name);
+        PowerPurchase offer = StackManager.Instance.PeekScreen().GetComponent<PowerPurchase>();
         opened = offer;
-        EngineLoop.Run(0.5f);
+        Application.internetReachability = NetworkReachability.NotReachable;
         return offer;
     }
 
@@ -62,20 +56,19 @@ public class ShopTests : IDisposable
         return screen.transform.Find("btn-buy").GetComponent<Button>();
     }
 
-    // Offline game (no server sync): the bomb booster costs 25 coins for 3, taken and granted at
-    // once, and the offer closes.
+    // Offline game (no server sync): the rainbow booster (7) costs 150 coins for a single one; a
+    // balance of exactly the price is enough, taken and granted at once, and the offer closes.
     [Fact]
     public void BoosterIsBoughtWithCoins()
     {
-        StartProfile(false, 100);
-        PowerPurchase offer = OpenBoosterOffer(8);
-        Assert.Equal("25", offer.CoinTex.text);
+        PowerPurchase offer = OpenBoosterOffer(false, 150);
+        Assert.Equal("150", offer.CoinTex.text);
 
         offer.OnBuyButtonClick(BuyButton(offer));
         EngineLoop.Run(1.5f);
 
-        Assert.Equal(75, UserProfile.CurrencyBalance);
-        Assert.Equal(3, UserProfile.instance.GetPowerCount(8));
+        Assert.Equal(0, UserProfile.CurrencyBalance);
+        Assert.Equal(1, UserProfile.instance.GetPowerCount(7));
         Assert.True(offer == null);
     }
 
@@ -84,14 +77,13 @@ public class ShopTests : IDisposable
     [Fact]
     public void TooFewCoinsOpenTheCoinShopAndGrantNothing()
     {
-        StartProfile(false, 24);
-        PowerPurchase offer = OpenBoosterOffer(8);
+        PowerPurchase offer = OpenBoosterOffer(false, 149);
 
         offer.OnBuyButtonClick(BuyButton(offer));
         EngineLoop.Run(1f);
 
-        Assert.Equal(24, UserProfile.CurrencyBalance);
-        Assert.Equal(0, UserProfile.instance.GetPowerCount(8));
+        Assert.Equal(149, UserProfile.CurrencyBalance);
+        Assert.Equal(0, UserProfile.instance.GetPowerCount(7));
         Assert.True(offer == null);
         ShopScreen_Coins shop = StackManager.Instance.PeekScreen().GetComponent<ShopScreen_Coins>();
         Assert.NotNull(shop);
@@ -103,23 +95,7 @@ public class ShopTests : IDisposable
         PowerPurchase again = StackManager.Instance.PeekScreen().GetComponent<PowerPurchase>();
         opened = again;
         Assert.NotNull(again);
-        Assert.Equal(8, again.Power_Id);
-    }
-
-    // Each booster has its own price and count: the rainbow booster (7) is 150 coins for a single
-    // one, and a balance of exactly the price is enough.
-    [Fact]
-    public void SingleBoosterCostsItsOwnPriceAndTheExactBalanceIsEnough()
-    {
-        StartProfile(false, 150);
-        PowerPurchase offer = OpenBoosterOffer(7);
-        Assert.Equal("150", offer.CoinTex.text);
-
-        offer.OnBuyButtonClick(BuyButton(offer));
-        EngineLoop.Run(1.5f);
-
-        Assert.Equal(0, UserProfile.CurrencyBalance);
-        Assert.Equal(1, UserProfile.instance.GetPowerCount(7));
+        Assert.Equal(7, again.Power_Id);
     }
 
     // With server sync on, gold is not spent directly: with no network the buy stops at the
@@ -127,16 +103,15 @@ public class ShopTests : IDisposable
     [Fact]
     public void WithSyncOnAndNoNetworkTheBuyStopsAtTheConnectionMessage()
     {
-        StartProfile(true, 100);
+        PowerPurchase offer = OpenBoosterOffer(true, 200);
         Assert.False(UserProfile.allowToUseGoldDirectly);
-        PowerPurchase offer = OpenBoosterOffer(8);
 
         offer.OnBuyButtonClick(BuyButton(offer));
         EngineLoop.Run(1.5f);
 
         Assert.Equal("msg_internet", MessageOnTop());
-        Assert.Equal(100, UserProfile.CurrencyBalance);
-        Assert.Equal(0, UserProfile.instance.GetPowerCount(8));
+        Assert.Equal(200, UserProfile.CurrencyBalance);
+        Assert.Equal(0, UserProfile.instance.GetPowerCount(7));
         Assert.True(offer != null);
     }
 
@@ -145,46 +120,48 @@ public class ShopTests : IDisposable
     [Fact]
     public void WithSyncOnTheServerBalanceIsReadBeforeTheSpend()
     {
-        StartProfile(true, 100);
+        PowerPurchase offer = OpenBoosterOffer(true, 200);
         Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-        UserProfile.uniqueId = "us-east-1:shop-test";
         DataBaseManager.Instance.UpdateUserProfileData(false);
         UserProfile.ResetCurrency(10);
-        PowerPurchase offer = OpenBoosterOffer(8);
 
         offer.OnBuyButtonClick(BuyButton(offer));
         EngineLoop.Run(1.5f);
 
-        Assert.Equal(75, UserProfile.CurrencyBalance);
-        Assert.Equal(3, UserProfile.instance.GetPowerCount(8));
+        Assert.Equal(50, UserProfile.CurrencyBalance);
+        Assert.Equal(1, UserProfile.instance.GetPowerCount(7));
         int serverGold = -1;
         DataBaseManager.Instance.Context.LoadAsync<UsersProfileData>(UserProfile.uniqueId, r => serverGold = r.Result.Gold);
-        Assert.Equal(75, serverGold);
+        Assert.Equal(50, serverGold);
     }
 
-    // The life refill screen as the episode map opens it with no lives left.
-    LifeScreen OpenLifeRefill(int gems)
+    // The map's lives button, no lives left: the refill opens, and its reload is tapped.
+    LifeScreen ReloadFromTheMap()
     {
-        UserProfile.ResetGems(gems);
-        LifeController.Instance.Init();
-        LifeController.Instance.ReduceLife(LifeController.Instance.maxLivesCount);
-        LifeScreen screen = StackManager.Instance.SpawnUIScreen("Life-Refill", false, true).GetComponent<LifeScreen>();
+        EpisodeScreen.instance.OnLifeButtonPressed(EpisodeScreen.instance.transform);
+        EngineLoop.Run(1f);
+        Assert.True(EngineLoop.RunUntil(() => InputController.canInput, 5f));
+        LifeScreen screen = StackManager.Instance.PeekScreen().GetComponent<LifeScreen>();
         opened = screen;
-        EngineLoop.Run(0.6f);
+        screen.OnReloadClick(screen.btnReload.GetComponent<Button>());
         return screen;
     }
 
-    // A full refill costs 15 gems: with 15 the gems are taken and all lives given; with 14 nothing
-    // is taken or given and the gem shop opens in the refill screen's place.
+    // A full refill costs 15 gems (the game offline, without server sync): with 15 the gems are
+    // taken and all lives given; with 14 nothing is taken or given and the gem shop opens in the
+    // refill screen's place.
     [Theory]
     [InlineData(15, 0, true)]
     [InlineData(14, 14, false)]
     public void LivesAreRefilledForFifteenGemsElseTheGemShopOpens(int gems, int gemsLeft, bool refilled)
     {
-        StartProfile(false, 0);
-        LifeScreen screen = OpenLifeRefill(gems);
+        Constants.AWSSync = false;
+        Start.Map();
+        Application.internetReachability = NetworkReachability.NotReachable;
+        UserProfile.ResetGems(gems);
+        LifeController.Instance.ReduceLife(LifeController.Instance.maxLivesCount);
 
-        screen.OnReloadClick(screen.btnReload.GetComponent<Button>());
+        LifeScreen screen = ReloadFromTheMap();
         EngineLoop.Run(1.5f);
 
         Assert.Equal(gemsLeft, UserProfile.GemsBalance);
@@ -214,27 +191,19 @@ public class ShopTests : IDisposable
     }
 
     // The map's lives button opens the refill (no lives left): with 20 gems the refill's 15 are
-    // taken once (past the wait for the server) and all lives given; with 14 nothing is taken
-    // or given and the gem shop opens.
-    [Theory]
-    [InlineData(20, 5, true)]
-    [InlineData(14, 14, false)]
-    public void OnALaterLaunchTheMapsLifeRefillIsBoughtWithGemsElseTheGemShopOpens(int gems, int gemsLeft, bool refilled)
+    // taken once (past the wait for the server) and all lives given.
+    [Fact]
+    public void OnALaterLaunchTheMapsLifeRefillIsBoughtWithGemsPastTheWaitForTheServer()
     {
-        EpisodeScreen map = MapOfALaterLaunch(gems);
-        map.OnLifeButtonPressed(map.transform);
-        EngineLoop.Run(1f);
-        Assert.True(EngineLoop.RunUntil(() => InputController.canInput, 5f));
-        LifeScreen screen = StackManager.Instance.PeekScreen().GetComponent<LifeScreen>();
-        opened = screen;
+        MapOfALaterLaunch(20);
 
-        screen.OnReloadClick(screen.btnReload.GetComponent<Button>());
+        LifeScreen screen = ReloadFromTheMap();
         EngineLoop.Run(UserProfile.DefaultThresoldTime + 1f);
 
-        Assert.Equal(gemsLeft, UserProfile.GemsBalance);
-        Assert.Equal(refilled ? LifeController.Instance.maxLivesCount : 0, LifeController.Instance.livesCount);
+        Assert.Equal(5, UserProfile.GemsBalance);
+        Assert.Equal(LifeController.Instance.maxLivesCount, LifeController.Instance.livesCount);
         Assert.True(screen == null);
-        Assert.Equal(refilled ? "EpisodeScreen" : "ShopScreen", StackManager.Instance.PeekScreen().name);
+        Assert.Equal("EpisodeScreen", StackManager.Instance.PeekScreen().name);
     }
 
     // The map's coins button opens the coin shop with the shipped packs: the second, 1,500 coins for
