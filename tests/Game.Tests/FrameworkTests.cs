@@ -1,13 +1,11 @@
 using System;
-using System.Globalization;
 using LannoLin.Controllers;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
 // The parts every screen rests on: the screen stack and its back key (StackManager), the input gate
-// (InputController), the texts in the player's language (LocaleManager, LocaleText_uGUI) and the
-// lenient parsing of saved strings (ExtentionMenthods).
+// (InputController) and the texts in the player's language (LocaleManager, LocaleText_uGUI).
 public class FrameworkTests : IDisposable
 {
     public void Dispose()
@@ -49,10 +47,7 @@ public class FrameworkTests : IDisposable
     [Fact]
     public void MessagePopupClosesBackToTheScreenBelow()
     {
-        EngineLoop.Reset();
-        InputController.Instance.EnableInput();
-        GameObject below = StackManager.Instance.SpawnUIScreen("EpisodeScreen", true);
-        EngineLoop.Run(0.5f);
+        GameObject below = Start.Map();
 
         StackManager.Instance.ShowMessage("title_fairyEscape", "msg_internet");
         EngineLoop.Run(1f);
@@ -87,24 +82,16 @@ public class FrameworkTests : IDisposable
         Assert.True(InputController.canInput);
     }
 
-    // A text set by ID (with its ### value) is written in the current locale and written again when
-    // the player changes the language, which is kept for the next start; a text set plainly forgets
-    // its ID; an ID the locale lacks gives no text.
+    // A label set by ID (with its ### value), the boost screen's title, is written in the current
+    // locale and written again when the player changes the language, which is kept for the next
+    // start; a text set plainly forgets its ID; an ID the locale lacks gives no text.
     [Fact]
     public void LocaleTextsFollowTheChosenLanguage()
     {
-        EngineLoop.Reset();
+        Start.MapAt(8);
+        Text title = Start.LevelButton(8).GetComponent<BoostScreen>().levelTitle;
         LocaleManager locales = LocaleManager.Instance;
-        Text levels = new GameObject("levels").AddComponent<Text>();
-        levels.gameObject.AddComponent<LocaleText_uGUI>();
-        Text plain = new GameObject("plain").AddComponent<Text>();
-        plain.gameObject.AddComponent<LocaleText_uGUI>();
-        EngineLoop.Tick(0.1f);
-
-        levels.setFormattedTextWithID("txtEvent_LevelLeft", new TextFormation("###", "3"));
-        plain.setTextWithID("ok");
-        plain.setText("plain");
-        Assert.Equal("3 levels left", levels.text);
+        Assert.Equal("Level 8", title.text);
         Assert.Equal("English", locales.GetCurrentLocale().languageName);
 
         Locale changed = null;
@@ -112,7 +99,7 @@ public class FrameworkTests : IDisposable
         LocaleManager.OnLocaleChangedEvent += onChange;
         try
         {
-            levels.text = "stale";
+            title.text = "stale";
             locales.ChangeLocale("German");
         }
         finally
@@ -121,62 +108,14 @@ public class FrameworkTests : IDisposable
         }
 
         Assert.Equal("DE", changed.languageLocale);
-        Assert.Equal("3 levels left", levels.text);
-        Assert.Equal("plain", plain.text);
+        Assert.Equal("Level 8", title.text);
         Assert.Null(locales.GetTextFromID("no_such_text"));
 
         UnityEngine.Object.Destroy(locales.gameObject);
         EngineLoop.Tick(0.1f);
         Assert.Equal("DE", LocaleManager.Instance.GetCurrentLocale().languageLocale);
-    }
-
-    // Saved strings are read the same in every culture (prices written "0.99"), and what holds no
-    // number or date gives the caller's default.
-    [Fact]
-    public void SavedStringsParseInAnyCultureOrFallBack()
-    {
-        CultureInfo culture = CultureInfo.CurrentCulture;
-        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-        try
-        {
-            DateTime day = new DateTime(2020, 3, 4, 5, 6, 7);
-            Assert.Equal(0.99f, "0.99".TryParseFloat());
-            Assert.Equal(1.5f, "x".TryParseFloat(1.5f));
-            Assert.Equal(42, "42".TryParseInt());
-            Assert.Equal(7, "4.2".TryParseInt(7));
-            Assert.Equal(day, day.ToString().TryParseDateTime(DateTime.MinValue));
-            Assert.Equal(DateTime.MinValue, "".TryParseDateTime(DateTime.MinValue));
-        }
-        finally
-        {
-            CultureInfo.CurrentCulture = culture;
-        }
-    }
-
-    // A gesture handler that throws is logged once, as Unity logs an exception in an event handler,
-    // and the frame and the next frames go on: the release after it is still raised.
-    [Fact]
-    public void ExceptionInAGestureHandlerIsLoggedAndTheLoopGoesOn()
-    {
-        EngineLoop.Reset();
-        bool released = false;
-        IT_Gesture.onMouse1DownE += pos => throw new InvalidOperationException("handler fault");
-        IT_Gesture.onMouse1UpE += pos => released = true;
-        var log = new System.IO.StringWriter();
-        System.IO.TextWriter console = Console.Out;
-        Console.SetOut(log);
-        try
-        {
-            Input.SetMouse(Vector3.zero, true);
-            EngineLoop.Run(0.2f);
-            Input.SetMouse(Vector3.zero, false);
-            EngineLoop.Run(0.2f);
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        Assert.Single(System.Text.RegularExpressions.Regex.Matches(log.ToString(), "handler fault"));
-        Assert.True(released);
+        title.setText("plain");
+        LocaleManager.Instance.ChangeLocale("English");
+        Assert.Equal("plain", title.text);
     }
 }

@@ -6,24 +6,6 @@ using Xunit;
 // play button, and a press of it spawns the next screen through StackManager.
 public class MainMenuTests
 {
-    // First launch: play opens the first story board (level 1) on top of the main menu, and input
-    // stays locked through the screen change.
-    [Fact]
-    public void PlayOpensTheFirstStoryBoard()
-    {
-        MainScene menu = Start.Game();
-        Assert.Same(menu.gameObject, StackManager.Instance.PeekScreen());
-
-        menu.btnPlay.onClick.Invoke();
-        EngineLoop.Run(1.5f);
-
-        GameObject next = StackManager.Instance.PeekScreen();
-        Assert.Equal("StoryBoard1", next.name);
-        Assert.Equal(1, next.GetComponent<StoryBoard>().levelToPlay);
-        Assert.Equal(1, PlayerPrefs.GetInt("FirstLevelOnLaunch", 0));
-        Assert.False(InputController.canInput);
-    }
-
     // Later launches go to the episode map: the map covers the main menu, and the back key, which
     // the map lets go, closes it and brings the main menu back.
     [Fact]

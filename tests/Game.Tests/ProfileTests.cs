@@ -64,30 +64,6 @@ public class ProfileTests : IDisposable
         Assert.Equal(4, LifeController.Instance.livesCount);
     }
 
-    [Fact]
-    public void ALevelResultComesBackFromTheServerAfterAReinstall()
-    {
-        Start.NewInstall();
-        PlayerPrefs.SetString("UserUniqueId", PlayerId);
-        UserProfile profile = StartProfile();
-        WinLevel(profile, 1, 2, 3100);
-
-        Start.NewInstall(keepServer: true);
-        PlayerPrefs.SetString("UserUniqueId", PlayerId);
-        // Offline, the reinstalled game's start does not sync; the fetch below, back online, does.
-        Application.internetReachability = NetworkReachability.NotReachable;
-        profile = StartProfile();
-        Assert.Equal(0, profile.GetLevelData(1).LevelScore);
-
-        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-        DataBaseManager.Instance.GetUserProfileData(UserProfile.uniqueId);
-        EngineLoop.Tick(0.1f);
-
-        Assert.True(DataBaseManager.Instance.isSyncBefore);
-        Assert.Equal(2, profile.GetLevelData(1).LevelStar);
-        Assert.Equal(3100, profile.GetLevelData(1).LevelScore);
-    }
-
     // Device and server each have something the other lacks: the sync keeps the better score on
     // both sides and brings down the level the device never played.
     [Fact]

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using LannoLin.Controllers;
 using UnityEngine;
 using Xunit;
@@ -167,10 +166,5 @@ public class TournamentTests
             System.Threading.Thread.Sleep(5);
         }
         return done();
-    }
-
-    static void Rewards(Tournament_winner screen, int rank, params (int power, int count)[] prizes)
-    {
-        screen.Tournament_Reward.Add(new TournamentRewardDetails(rank, prizes.Select(p => new TournamentRewardDetails.Rewards { PowerId = p.power, Count = p.count }).ToList()));
     }
 }
