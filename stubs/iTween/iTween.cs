@@ -6,8 +6,9 @@
 // easeOutBack), looptype (none, loop, pingPong), islocal, position/rotation/scale/amount or x/y/z,
 // path (Vector3[], run from the current position through the nodes), from/to (float, Vector2,
 // Vector3, Color), alpha, audiosource/volume, name, ignoretimescale, and onstart/onupdate/oncomplete
-// (a method name sent with SendMessage to the ...target object, default the tweened one, with the
-// ...params value, or an Action<object>); ValueTo's onupdate gets the current value. A new tween stops
+// (a method name sent with SendMessage, no receiver required, to the ...target object, default the
+// tweened one, with the ...params value, or an Action<object>); ValueTo's onupdate gets the current
+// value. A new tween stops
 // a running one of the same kind on the object. PunchScale and ShakePosition ignore the ease. FadeTo
 // and FadeFrom change the SpriteRenderer's alpha. orienttopath, lookahead and axis are not applied.
 // Only what src/ calls.
@@ -250,7 +251,7 @@ public class iTween : MonoBehaviour
         else if (cb is string method)
         {
             var receiver = args[key + "target"] as GameObject ?? gameObject;
-            if (receiver) receiver.SendMessage(method, value);
+            if (receiver) receiver.SendMessage(method, value, SendMessageOptions.DontRequireReceiver);
         }
     }
 

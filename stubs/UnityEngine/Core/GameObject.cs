@@ -141,12 +141,13 @@ namespace UnityEngine
         }
 
         public void SendMessage(string methodName) => SendMessage(methodName, null);
-        public void SendMessage(string methodName, object value)
+        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             bool received = false;
             foreach (var mb in components.OfType<MonoBehaviour>().ToList())
                 received |= mb.CallMessage(methodName, value);
-            if (!received) Debug.LogError($"SendMessage {methodName} has no receiver!");
+            if (!received && options == SendMessageOptions.RequireReceiver) Debug.LogError($"SendMessage {methodName} has no receiver!");
         }
 
         // Finds an active object by name, or by path "a/b" from a root.
@@ -183,4 +184,6 @@ namespace UnityEngine
             }
         }
     }
+
+    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 }
