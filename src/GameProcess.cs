@@ -493,10 +493,8 @@ public class GameProcess : MonoBehaviour
 		UsePower(1);
 		EndPower();
 		Singleton<InputController>.Instance.DisableInput();
-		GamePlay play = GamePlay.instance;
-		play.addToMatchedBlock(new List<BlockManager>() { b }, true);
-		yield return StartCoroutine(play.UpdateMatchBlocks());
-		yield return StartCoroutine(play.CheckAllAffectedColumns(false));
+		GamePlay.instance.addToMatchedBlock(new List<BlockManager>() { b }, true);
+		yield return StartCoroutine(Refill());
 	}
 
 	/// <summary>
@@ -513,8 +511,7 @@ public class GameProcess : MonoBehaviour
 		UsePower(3);
 		EndPower();
 		yield return StartCoroutine(GamePlay.instance.OnBombBlastPower(b));
-		yield return StartCoroutine(GamePlay.instance.UpdateMatchBlocks());
-		yield return StartCoroutine(GamePlay.instance.CheckAllAffectedColumns(false));
+		yield return StartCoroutine(Refill());
 		Singleton<InputController>.Instance.EnableInput();
 	}
 
@@ -531,8 +528,7 @@ public class GameProcess : MonoBehaviour
 		UsePower(4);
 		EndPower();
 		yield return StartCoroutine(GamePlay.instance.OnHorizontalStripePower(b));
-		yield return StartCoroutine(GamePlay.instance.UpdateMatchBlocks());
-		yield return StartCoroutine(GamePlay.instance.CheckAllAffectedColumns(false));
+		yield return StartCoroutine(Refill());
 		Singleton<InputController>.Instance.EnableInput();
 	}
 
@@ -553,13 +549,20 @@ public class GameProcess : MonoBehaviour
 		{
 			Singleton<InputController>.Instance.DisableInput();
 			MatchIndicator.instance.StopHint();
-			GamePlay play = GamePlay.instance;
-			play.addToMatchedBlock(new List<BlockManager>() { b }, true);
-			yield return StartCoroutine(play.UpdateMatchBlocks());
-			yield return StartCoroutine(play.CheckAllAffectedColumns(false));
+			GamePlay.instance.addToMatchedBlock(new List<BlockManager>() { b }, true);
+			yield return StartCoroutine(Refill());
 			Singleton<InputController>.Instance.EnableInput();
 			MatchIndicator.instance.StartHint();
 		}
+	}
+
+	/// <summary>
+	/// After a booster or a tapped power candy: what it matched goes and the board refills.
+	/// </summary>
+	IEnumerator Refill()
+	{
+		yield return StartCoroutine(GamePlay.instance.UpdateMatchBlocks());
+		yield return StartCoroutine(GamePlay.instance.CheckAllAffectedColumns(false));
 	}
 
 	/// <summary>

@@ -3,11 +3,12 @@
 // the game's plug-in would, from what this machine has. UnityPlayer's currentActivity is an activity
 // whose moveTaskToBack sends the app to the background (OnApplicationFocus(false), then
 // OnApplicationPause(true)), and whose package manager holds the game alone: it has a launch intent
-// for the game's package (Application.identifier) and none (null) for any other. The utility plug-in gives the machine's region as an ISO country code ("0"
-// when it has none), its machine id as the device id, no advertising id and no install referrer ("0"),
-// audio focus granted, and the screen's orientation with auto-rotation off (no rotation sensor). The
-// notification plug-in logs each notification it schedules, with its delay, and the app was not
-// started from one. Other calls return the type's default value.
+// for the game's package (Application.identifier) and none (null) for any other. The utility plug-in
+// gives the machine's region as an ISO country code ("0" when it has none), its machine id as the
+// device id, no advertising id and no install referrer ("0"), audio focus granted, and the screen's
+// orientation with auto-rotation off (no rotation sensor). The notification plug-in logs each
+// notification it schedules, with its delay, and the app was not started from one. Other calls return
+// the type's default value.
 using System;
 using System.Globalization;
 using System.IO;
