@@ -32,13 +32,7 @@ public class BoardTests
                 Paint(b, 2 + b._RowID % 2 * 2 + b._ColumnID % 2);
     }
 
-    static Vector3 ScreenPoint(BlockManager b)
-    {
-        Camera cam = Camera.main;
-        Vector3 p = b._Block.position - cam.transform.position;
-        float h = cam.orthographicSize, w = h * Screen.width / Screen.height;
-        return new Vector3((p.x / w + 1) / 2 * Screen.width, (p.y / h + 1) / 2 * Screen.height, 0);
-    }
+    static Vector3 ScreenPoint(BlockManager b) => Start.ScreenPoint(b._Block.position);
 
     // Presses on the first block, drags over the others and lets go, a frame apart.
     static void Drag(params BlockManager[] path)
@@ -54,13 +48,19 @@ public class BoardTests
         EngineLoop.Tick(1 / 30f);
     }
 
-    // Paints `path` in colour 1 on a board without matches, drags across it (a tap when it is one
-    // candy) and waits until the board has settled and takes the next touch.
-    internal static void Play(GamePlay play, params BlockManager[] path)
+    // Paints `path` in colour 1 on a board without matches and drags across it (a tap when it is
+    // one candy).
+    internal static void Chain(GamePlay play, params BlockManager[] path)
     {
         PaintNoMatches(play);
         foreach (var b in path) Paint(b, 1);
         Drag(path);
+    }
+
+    // The chain played (Chain), then a wait until the board has settled and takes the next touch.
+    internal static void Play(GamePlay play, params BlockManager[] path)
+    {
+        Chain(play, path);
         EngineLoop.RunUntil(() => InputController.canInput, 10f);
         EngineLoop.Run(1f);
     }

@@ -50,10 +50,7 @@ public class BoosterTests : IDisposable
 
     static void Tap(BlockManager b)
     {
-        Camera cam = Camera.main;
-        Vector3 p = b._Block.position - cam.transform.position;
-        float h = cam.orthographicSize, w = h * Screen.width / Screen.height;
-        Vector3 point = new Vector3((p.x / w + 1) / 2 * Screen.width, (p.y / h + 1) / 2 * Screen.height, 0);
+        Vector3 point = Start.ScreenPoint(b._Block.position);
         Input.SetMouse(point, true);
         EngineLoop.Tick(1 / 30f);
         Input.SetMouse(point, false);

@@ -62,19 +62,11 @@ public class EditorTests : IDisposable
         return UnityEngine.Object.FindObjectOfType<GameEditor>();
     }
 
-    static Vector3 ScreenPoint(Vector3 world)
-    {
-        Camera cam = Camera.main;
-        Vector3 p = world - cam.transform.position;
-        float h = cam.orthographicSize, w = h * Screen.width / Screen.height;
-        return new Vector3((p.x / w + 1) / 2 * Screen.width, (p.y / h + 1) / 2 * Screen.height, 0);
-    }
-
     static void Click(Vector3 world)
     {
-        Input.SetMouse(ScreenPoint(world), true);
+        Input.SetMouse(Start.ScreenPoint(world), true);
         EngineLoop.Tick(1 / 30f);
-        Input.SetMouse(ScreenPoint(world), false);
+        Input.SetMouse(Start.ScreenPoint(world), false);
         EngineLoop.Tick(1 / 30f);
     }
 

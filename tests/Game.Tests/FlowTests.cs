@@ -252,19 +252,11 @@ public class FlowTests : IDisposable
         Assert.Equal((300, 10), (UserProfile.CurrencyBalance, UserProfile.GemsBalance));
     }
 
-    // Where a point of the world is on the screen of `cam` (orthographic).
-    static Vector3 ScreenPoint(Camera cam, Vector3 world)
-    {
-        Vector3 p = world - cam.transform.position;
-        float h = cam.orthographicSize, w = h * Screen.width / Screen.height;
-        return new Vector3((p.x / w + 1) / 2 * Screen.width, (p.y / h + 1) / 2 * Screen.height, 0);
-    }
-
     static void Tap(Camera cam, Vector3 world)
     {
-        Input.SetMouse(ScreenPoint(cam, world), true);
+        Input.SetMouse(Start.ScreenPoint(world, cam), true);
         EngineLoop.Tick(1 / 30f);
-        Input.SetMouse(ScreenPoint(cam, world), false);
+        Input.SetMouse(Start.ScreenPoint(world, cam), false);
         EngineLoop.Run(1f);
     }
 

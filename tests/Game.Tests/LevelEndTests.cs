@@ -19,29 +19,10 @@ public class LevelEndTests : IDisposable
         Start.NewInstall();
     }
 
-    static Vector3 ScreenPoint(BlockManager b)
-    {
-        Camera cam = Camera.main;
-        Vector3 p = b._Block.position - cam.transform.position;
-        float h = cam.orthographicSize, w = h * Screen.width / Screen.height;
-        return new Vector3((p.x / w + 1) / 2 * Screen.width, (p.y / h + 1) / 2 * Screen.height, 0);
-    }
-
     // Paints the board so that only a chain of three in row 5 matches, and drags across it.
     internal static void PlayChain(GamePlay play)
     {
-        foreach (var row in play._BlockList)
-            foreach (var b in row)
-                b._Candy.name = "Candy_" + (2 + (b._RowID + 2 * b._ColumnID) % 3);
-        var chain = new[] { play._BlockList[5][0], play._BlockList[5][1], play._BlockList[5][2] };
-        foreach (var b in chain) b._Candy.name = "Candy_1";
-        foreach (var b in chain)
-        {
-            Input.SetMouse(ScreenPoint(b), true);
-            EngineLoop.Tick(1 / 30f);
-        }
-        Input.SetMouse(ScreenPoint(chain[2]), false);
-        EngineLoop.Tick(1 / 30f);
+        BoardTests.Chain(play, BoardTests.Row(play, 5, 3));
     }
 
     // Plays chains of five in row 5 until the level is won, and waits until the level complete

@@ -6,8 +6,8 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 // The ways the tests start the game, shared by the test classes: a new install, the program up to
-// its main menu or the map, a level as the map starts it. The prefabs and scene objects come from the
-// host (Scenes.Build).
+// its main menu or the map, a level as the map starts it, and where a touch lands on the screen. The
+// prefabs and scene objects come from the host (Scenes.Build).
 static class Start
 {
     // Nothing of the player on the device: the saved files and prefs are gone. With keepServer the
@@ -130,6 +130,16 @@ static class Start
             top.GetComponent<BoostScreen>().OnPlayButtonPressed(top.Find("MainContent/Bottom-Panel/btn-play").GetComponent<UnityEngine.UI.Button>());
         Assert.True(EngineLoop.RunUntil(() => GamePlay.instance != null && InputController.canInput && GamePlayUI.instance.isHelpOnScreen == help, 20f));
         return GamePlay.instance;
+    }
+
+    // Where a point of the world is on the screen of `cam` (the main camera unless given;
+    // orthographic), for a touch there.
+    public static Vector3 ScreenPoint(Vector3 world, Camera cam = null)
+    {
+        if (cam == null) cam = Camera.main;
+        Vector3 p = world - cam.transform.position;
+        float h = cam.orthographicSize, w = h * Screen.width / Screen.height;
+        return new Vector3((p.x / w + 1) / 2 * Screen.width, (p.y / h + 1) / 2 * Screen.height, 0);
     }
 
     // The scene a level is played in, MainScene as the host builds it, entered without the loading
