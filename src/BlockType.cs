@@ -1,8 +1,9 @@
 /// <summary>
 /// Block type numbers as BlockManager._BlockType holds them (the level XML's BlockTag values).
-/// Names ending in a number are that type; Normal is the plain block that holds a candy. The other
-/// names come from block kinds this game's levels never use (caramel, honey, jelly colours, mats,
-/// ...), so they get numbers above 1000 that no level block has. GamePlay.BlockType and
+/// Names ending in a number are that type; Normal is the plain block that holds a candy; Jam and
+/// Frozen the cells the cookie jar's jam spreads over. The other names come from block kinds this
+/// game's levels never use (caramel, honey, jelly colours, mats, ...), so they get numbers above 1000
+/// that no level block has. GamePlay.BlockType and
 /// BlockManager.BlockType are the same numbers.
 /// </summary>
 public class BlockType
@@ -25,8 +26,9 @@ public class BlockType
 	public const int candyholder = 1005;
 	public const int VASE = 1006;
 	public const int STAR = 1007;
-	public const int Jam = 1008;
-	public const int Frozen = 1009;
+	// The cookie jar's cells are plain cells whose root holds the jam (GamePlay.17 and .30).
+	public const int Jam = 46;
+	public const int Frozen = 47;
 	public const int CARAMEL = 1010;
 	public const int CARAMEL_1 = 1011;
 	public const int CARAMEL_TO_NORMAL = 1012;

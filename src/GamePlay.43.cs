@@ -13,8 +13,9 @@ public partial class GamePlay : MonoBehaviour
 	public class BlockType : global::BlockType { }
 
 	/// <summary>
-	/// Block kinds of GamePlay.30's jam and layer code. This game's levels have no such blocks, so
-	/// the numbers match no BlockTag.
+	/// Block kinds of GamePlay.30's jam and layer code. The cells jam spreads over are the plain cells
+	/// (46, 47), as the cookie jar's order counts them (GamePlay.11); this game's levels have none of the
+	/// other blocks, so their numbers match no BlockTag.
 	/// </summary>
 	public enum Block_type
 	{
@@ -24,8 +25,8 @@ public partial class GamePlay : MonoBehaviour
 		DeliciousFirstbroken,
 		DeliciouSecondLayer,
 		DeliciouSecondBroken,
-		jellyBox,
-		jellyTriangle,
+		jellyBox = 46,
+		jellyTriangle = 47,
 	}
 
 	/// <summary>

@@ -1669,6 +1669,9 @@ public class GamePlayUI : MonoBehaviour, INavigationController {
 			}
 		}
 		GameProcess.instance.RemoveBoardData ();
+		// The butterflies fly to the board's blocks, which are gone now.
+		StopCoroutine ( "SetButterFly" );
+		DestroyButterflies ( );
 		TopPanel.SetActive ( true );
 		if ( TopPanel.transform.Find ( "bossObj" ) != null ) {
 			Destroy ( TopPanel.transform.Find ( "bossObj" ).gameObject );

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using LannoLin.Controllers;
 using UnityEngine;
 
@@ -139,7 +140,7 @@ public class GameProcess : MonoBehaviour
 				_CandyRoot = BoardPart(boardObject, "_CandyRoot");
 				_GarbaseRoot = BoardPart(boardObject, "_GarbaseRoot");
 				_Temp = BoardPart(boardObject, "_Temp");
-				CalculatedFirstPoint(cols, System.Math.Min(9, rows - (board - 1) * 9), board);
+				CalculatedFirstPoint(cols - play.CurrentAddedSpaceColumn, System.Math.Min(9, rows - (board - 1) * 9) - play.CurrentAddedSpaceRow, board);
 			}
 			List<BlockManager> blockRow = new List<BlockManager>();
 			for (int c = 0; c < cols; c++)
@@ -149,16 +150,22 @@ public class GameProcess : MonoBehaviour
 				GameObject block = MakeBlock(r, c, position);
 				block.tag = blockType.ToString();
 				GameObject candy = null;
+				string[] colours = (r < reader.CandyColors.Count && c < reader.CandyColors[r].Count ? reader.CandyColors[r][c] : "0").Split('/');
 				if (blockType > 1)
 				{
-					string tag = r < reader.CandyTags.Count && c < reader.CandyTags[r].Count ? reader.CandyTags[r][c] : "0";
-					candy = MakeCandy(_CandyRoot, tag);
+					candy = MakeCandy(_CandyRoot, "0", colours[0].TryParseInt(0));
 					candy.transform.localPosition = position;
 				}
 				tk2dSprite outer = block.transform.Find("root/Jelly_Outer").GetComponent<tk2dSprite>();
 				tk2dSprite inner = block.transform.Find("root/Jelly_Inner").GetComponent<tk2dSprite>();
 				BlockManager blockManager = new BlockManager(block.transform, candy, r, c, outer, inner, blockType);
 				blockRow.Add(blockManager);
+				MakeOverlay(blockManager);
+				if (candy != null)
+				{
+					MakeElement(blockManager, r < reader.CandyTags.Count && c < reader.CandyTags[r].Count ? reader.CandyTags[r][c] : "0",
+						colours.Length > 1 ? colours[1].TryParseInt(0) : 0);
+				}
 				if (board == 1)
 				{
 					play.totalBlockList.Add(blockManager);
@@ -176,6 +183,13 @@ public class GameProcess : MonoBehaviour
 		}
 
 		LinkNeighbours(play._BlockList);
+		play.EdgeBlocks = reader.EdgeBlocks.Select(Cell).ToList();
+		// An ingredient leaves by the lowest cell of its exit column that holds candies.
+		play.ingExit = reader.IngredientExitColumns.Select(c => play._BlockList.Select(row => row[c]).Last(b => b._BlockType > 1)).ToList();
+		foreach (string cell in play.JamBlocks)
+		{
+			AddJam(Cell(cell));
+		}
 
 		foreach (LevelReader.StickData data in reader.Sticks)
 		{
@@ -196,11 +210,11 @@ public class GameProcess : MonoBehaviour
 			_CandyRoot = firstBoard.Find("_CandyRoot");
 			_GarbaseRoot = firstBoard.Find("_GarbaseRoot");
 			_Temp = firstBoard.Find("_Temp");
-			CalculatedFirstPoint(cols, play.TotalRowCount, 1);
+			CalculatedFirstPoint(cols - play.CurrentAddedSpaceColumn, play.TotalRowCount - play.CurrentAddedSpaceRow, 1);
 		}
 		for (int i = 0; i < rows * cols + cols; i++)
 		{
-			GameObject spare = MakeCandy(_GarbaseRoot, "0");
+			GameObject spare = MakeCandy(_GarbaseRoot, "0", 0);
 			spare.SetActive(false);
 			play._GarbageList.Add(spare);
 		}
@@ -231,14 +245,18 @@ public class GameProcess : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A candy of a colour drawn from ColorComb, named "Candy_N" (the colour digit at index 6, as
-	/// the rest of the game reads it) and tagged with its kind ("0" a plain candy).
+	/// A candy of the colour given, or of one drawn from ColorComb (colour 0), named "Candy_N" (the
+	/// colour digit at index 6, as the rest of the game reads it) and tagged with its kind ("0" a
+	/// plain candy).
 	/// </summary>
-	GameObject MakeCandy(Transform parent, string tag)
+	GameObject MakeCandy(Transform parent, string tag, int colour)
 	{
 		List<GameObject> prefabs = GamePlayUI.instance.PrefabCandy;
 		GameObject candy = prefabs != null && prefabs.Count > 0 && prefabs[0] != null ? (GameObject)Instantiate(prefabs[0]) : new GameObject();
-		int colour = GamePlay.instance.getCandyAsPerProb();
+		if (colour == 0)
+		{
+			colour = GamePlay.instance.getCandyAsPerProb();
+		}
 		candy.name = "Candy_" + colour;
 		candy.tag = tag;
 		candy.transform.SetParent(parent);
@@ -261,6 +279,105 @@ public class GameProcess : MonoBehaviour
 		}
 		candy.GetComponent<tk2dSprite>().SetSprite(candy.name);
 		return candy;
+	}
+
+	/// <summary>
+	/// Turns the plain candy on b into the element its level tag names, with the game's own makers:
+	/// the tag is the one the element's candy carries in play (GamePlay.41, GamePlay.40), a power
+	/// candy's tag its power. The element keeps the candy's colour; a two-hit rock candy's second colour
+	/// is the level's, or another of ColorComb.
+	/// </summary>
+	void MakeElement(BlockManager b, string tag, int second)
+	{
+		GamePlay play = GamePlay.instance;
+		GameObject candy = b._Candy;
+		int colour = int.Parse(candy.name.Substring(6, 1));
+		switch (tag)
+		{
+			case "1": case "2": case "3": case "4": case "37": case "38":
+				StartCoroutine(play.AddPowerEffectToCandy(b, int.Parse(tag), false, false, false, true, 0, "R", false, false, true));
+				break;
+			case "6": play.GenerateTimeAddCandy(candy); break;
+			case "7": play.GenerateMovesAddCandy(candy); break;
+			case "8": play.GenerateObjectBreak(candy); break;
+			case "10": play.GenerateRock(candy); break;
+			case "12": play.GenerateSurprisePowerCandy(candy, colour); break;
+			case "13": play.GenerateColorBlastCandy(candy, colour); break;
+			case "16": play.GenerateIng(candy, b); break;
+			case "20": play.GenerateCross(candy, colour); break;
+			case "21": play.GenerateObjB(candy, colour); break;
+			case "22": play.GenerateObjA(candy, colour); break;
+			case "23": play.GenerateObjD(candy); break;
+			case "25": play.GeneratePartypackObj(candy); break;
+			case "31": play.GenerateCollectible(candy, colour); break;
+			case "34": play.GenerateCollectible(candy, colour, second > 0 ? second : ColorComb.Find(c => c != colour)); break;
+			case "35": play.GenerateStrawberry(candy); break;
+			case "36": play.GenerateStrawberryCollect(candy); break;
+			case "39": play.GenerateSpreadPlus(candy); break;
+		}
+		if (play.BlockCandyNoDisplay.Contains(b._BlockType))
+		{
+			candy.SetActive(false);
+		}
+	}
+
+	/// <summary>
+	/// What a block type shows over its cell, as the game steps it down in DowngradeBlockEnergy:
+	/// jelly under the candy (the inner sprite), stone over it (the outer sprite, the candy hidden), and
+	/// the six-layer cover, its layers hit so far in the outer sprite's tag (Help.GenerateSixLayerObj).
+	/// </summary>
+	void MakeOverlay(BlockManager b)
+	{
+		int type = b._BlockType;
+		if (type == 42 || type == 44 || type == 3 || type == 6 || type == 9 || type == 12)
+		{
+			b._BlockInnerSprite.SetSprite("DoubleJelly");
+		}
+		else if (type == 43 || type == 45 || type == 4 || type == 7 || type == 10 || type == 13)
+		{
+			b._BlockInnerSprite.SetSprite("Jelly");
+		}
+		string[] stones = { "TrippleStoneBlock", "DoubleStoneBlock", "SingleStoneBlock" };
+		if (type >= 3 && type <= 14)
+		{
+			b._BlockOuterSprite.SetSprite(stones[(type - 3) / 3]);
+		}
+		int[] sixLayer = { 35, 34, 33, 17, 16, 15 };
+		int hits = Array.IndexOf(sixLayer, type);
+		if (hits >= 0)
+		{
+			string[] layers = { "sixLayer", "fiveLayer", "fourLayer", "threeLayer", "twoLayer", "oneLayer" };
+			b._BlockOuterSprite.tag = hits.ToString();
+			b._BlockOuterSprite.GetComponent<Renderer>().enabled = false;
+			GameObject cover = (GameObject)Instantiate(Resources.Load("Prefabs/GamePlay/" + layers[hits]));
+			cover.name = "sixLayerObj";
+			cover.transform.SetParent(b._BlockOuterSprite.transform);
+			cover.transform.localPosition = new Vector3(0f, 0f, -0.95f);
+			cover.transform.localScale = Vector3.one;
+		}
+		b._BlockOuterSprite.gameObject.SetActive(type >= 3 && type <= 17 || hits >= 0);
+		b._BlockInnerSprite.gameObject.SetActive(type >= 3 && type <= 13 && (type - 3) % 3 != 2 || type >= 42 && type <= 45);
+	}
+
+	/// <summary>
+	/// The cookie jar's jam on a cell, as GamePlay.SpreadJam lays it.
+	/// </summary>
+	void AddJam(BlockManager b)
+	{
+		GameObject jam = (GameObject)Instantiate(Resources.Load("Prefabs/GamePlay/jam"));
+		jam.name = "JamObj";
+		jam.transform.SetParent(b._Block.Find("root"));
+		jam.transform.localPosition = new Vector3(0.0f, 0.0f, -0.003f);
+		jam.transform.localScale = Vector3.one;
+	}
+
+	/// <summary>
+	/// The block of a cell "row_column".
+	/// </summary>
+	static BlockManager Cell(string cell)
+	{
+		string[] rc = cell.Split('_');
+		return GamePlay.instance._BlockList[int.Parse(rc[0])][int.Parse(rc[1])];
 	}
 
 	/// <summary>

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -38,10 +39,30 @@ public class LevelReader : MonoBehaviour
 	public List<List<int>> BlockTags = new List<List<int>>();
 
 	/// <summary>
-	/// CandyTag values of every row; "0" is a plain candy of a random colour.
+	/// CandyTag values of every row: the game's candy tag of the element made on the cell ("0" a
+	/// plain candy; see GameProcess.MakeElement).
 	/// </summary>
 	[HideInInspector]
 	public List<List<string>> CandyTags = new List<List<string>>();
+
+	/// <summary>
+	/// CandyColor values of every row, where the level gives them: the candy's colour (1 to 7, "a/b"
+	/// for the two colours of a two-hit rock candy); 0 or no row is a colour drawn from ColorComb.
+	/// </summary>
+	[HideInInspector]
+	public List<List<string>> CandyColors = new List<List<string>>();
+
+	/// <summary>
+	/// Cells "row_column" of the level's edge blocks (the on-fire power's targets).
+	/// </summary>
+	[HideInInspector]
+	public List<string> EdgeBlocks = new List<string>();
+
+	/// <summary>
+	/// Columns whose bottom cell takes the ingredients out.
+	/// </summary>
+	[HideInInspector]
+	public List<int> IngredientExitColumns = new List<int>();
 
 	/// <summary>
 	/// Sticks as read: first block row and column, second block row and column, breakable, count.
@@ -98,6 +119,7 @@ public class LevelReader : MonoBehaviour
 
 		BlockTags.Clear();
 		CandyTags.Clear();
+		CandyColors.Clear();
 		Sticks.Clear();
 		foreach (XElement row in xdoc.Descendants("BlockTag"))
 		{
@@ -106,6 +128,10 @@ public class LevelReader : MonoBehaviour
 		foreach (XElement row in xdoc.Descendants("CandyTag"))
 		{
 			CandyTags.Add(row.Value.Split(',').Select(s => s.Trim()).ToList());
+		}
+		foreach (XElement row in xdoc.Descendants("CandyColor"))
+		{
+			CandyColors.Add(row.Value.Split(',').Select(s => s.Trim()).ToList());
 		}
 		foreach (XElement stick in xdoc.Descendants("Stick"))
 		{
@@ -130,6 +156,14 @@ public class LevelReader : MonoBehaviour
 		for (int r = BlockTags.Count - 1; r >= 0 && BlockTags[r].All(t => t == 0); r--)
 		{
 			CurrentAddedSpaceRowForCage++;
+		}
+		// A one-board level laid out by its occupied area: the empty rows under it and the empty
+		// columns right of it, as GamePlay counts them for the next board of a multi-board level.
+		play.CurrentAddedSpaceRow = ui.TotalBoard == 1 && !CheckQuestMode ? CurrentAddedSpaceRowForCage : 0;
+		play.CurrentAddedSpaceColumn = 0;
+		for (int c = play.TotalColumnCount - 1; ui.TotalBoard == 1 && c > 0 && BlockTags.All(row => row[c] == 0); c--)
+		{
+			play.CurrentAddedSpaceColumn++;
 		}
 		if (CheckQuestMode)
 		{
@@ -175,6 +209,7 @@ public class LevelReader : MonoBehaviour
 			int moves = root.Element("NoOfMoves") != null ? root.Element("NoOfMoves").Value.TryParseInt(25) : 25;
 			ui.totalMoves = moves;
 			ui.moveCount = moves;
+			ui.txtMoves.text = moves.ToString();
 		}
 		if (root.Element("TimeAddValue") != null)
 		{
@@ -220,6 +255,35 @@ public class LevelReader : MonoBehaviour
 			play.TotalOrderCounts.AddRange(play.orderCounts);
 		}
 		process.isPrincessObjective = root.Element("IsPrincessObj") != null && bool.Parse(root.Element("IsPrincessObj").Value);
+		play.JamBlocks = root.Element("JamBlocks") != null ? root.Element("JamBlocks").Value.Split(';').ToList() : new List<string>();
+
+		// Pieces fed in from the top: ids, how many of each, every how many new candies, and the
+		// counters of the ids that carry one (the editor writes a Counter for these ids only).
+		play.topNo = Ints(root.Element("FromTop"), "No");
+		play.topCounts = Ints(root.Element("FromTop"), "Counts");
+		play.topInterval = Strings(root.Element("FromTop"), "Interval");
+		play.topCounter = Strings(root.Element("FromTop"), "Counter");
+		play.topCounterId = play.topNo.Where(i => i >= 12 && i < 26 || i == 52 || i >= 54 && i < 62 || i == 1).ToList();
+
+		// Ingredients: the columns they come in by and go out by.
+		play.ingEntryColumns = Ints(root, "IngredientEntryCol");
+		IngredientExitColumns = Ints(root, "IngredientExitCol");
+		play.MultiIngredientEnable = root.Element("MultiIngredientEnable") != null && bool.Parse(root.Element("MultiIngredientEnable").Value);
+
+		// The powers a gift candy or a power block gives, with their chances; the counters of the
+		// gifts, colour blasts and party packs placed on the board, used in order.
+		play.surprisePowersList = Ints(root, "SurprisePowerList");
+		play.surprisePowersProb = Strings(root, "SurprisePowerProb").Select(p => float.Parse(p, CultureInfo.InvariantCulture)).ToList();
+		play.powerblockPowersList = Ints(root, "PowerblockPowerList");
+		play.powerblockPowersProb = Strings(root, "PowerblockPowerProb").Select(p => float.Parse(p, CultureInfo.InvariantCulture)).ToList();
+		play.surprisePowerCountList = Ints(root, "MultiMatch");
+		play.ColorBlastCountList = Ints(root, "ColorBlast");
+		play.partypackCountList = Ints(root, "Partypack");
+
+		// The on-fire power's edge blocks, and which of them it pairs ('|' between boards).
+		EdgeBlocks = Strings(root, "EdgeBlocks", ';');
+		play.MultiBoardMatchProbForEdgeBlocks = root.Element("MatchProbForEdgeBlocks") != null ? root.Element("MatchProbForEdgeBlocks").Value : string.Empty;
+		play.MatchProbForEdgeBlocksRandom = root.Element("MatchProbForEdgeBlocksRandom") == null || bool.Parse(root.Element("MatchProbForEdgeBlocksRandom").Value);
 
 		// Stars: three score targets.
 		string[] stars = root.Element("Star") != null ? root.Element("Star").Value.Split(',') : new string[0];
@@ -248,19 +312,59 @@ public class LevelReader : MonoBehaviour
 			play.combEnergy = play.combEnergystring.Split('|')[0].TryParseInt(play.combEnergy);
 		}
 
-		ObjectiveMode objective = ObjectiveMode.Regular;
-		if (CheckQuestMode)
+		ui.SetObjectiveMode(CheckQuestMode ? ObjectiveMode.QuestMode : ModeOf(play.objectives, play.orderNo, root));
+	}
+
+	/// <summary>
+	/// The level's mode as the boost screen shows it (BoostScreen.displayObjectives): each objective
+	/// in the boost screen's order sets it, the last one set counts.
+	/// </summary>
+	static ObjectiveMode ModeOf(bool[] objectives, List<int> orderNo, XElement root)
+	{
+		ObjectiveMode mode = ObjectiveMode.Regular;
+		if (objectives[1])
 		{
-			objective = ObjectiveMode.QuestMode;
+			mode = ObjectiveMode.Jelly;
 		}
-		else if (play.objectives[1])
+		if (objectives[3])
 		{
-			objective = ObjectiveMode.Jelly;
+			mode = ObjectiveMode.Stone;
 		}
-		else if (play.objectives[3])
+		if (objectives[2])
 		{
-			objective = ObjectiveMode.Stone;
+			foreach (int order in orderNo)
+			{
+				mode = order == 30 ? ObjectiveMode.WobbleToy : order == 42 || order == 54 ? ObjectiveMode.RokCandy : order == 43 ? ObjectiveMode.Caramel
+					: order == 44 ? ObjectiveMode.Cat : order == 52 ? ObjectiveMode.Gumball : ObjectiveMode.Regular;
+			}
 		}
-		ui.SetObjectiveMode(objective);
+		if (objectives[5])
+		{
+			mode = ObjectiveMode.Rabbit;
+		}
+		if (objectives[8])
+		{
+			mode = root.Element("boss1HealthCount") != null ? ObjectiveMode.Boss1 : root.Element("boss2HealthCount") != null ? ObjectiveMode.Boss2
+				: root.Element("boss3HealthCount") != null ? ObjectiveMode.Boss3 : mode;
+		}
+		if (objectives[4])
+		{
+			mode = ObjectiveMode.Bird;
+		}
+		return mode;
+	}
+
+	/// <summary>
+	/// The comma list of numbers in parent's element name; empty where either is missing.
+	/// </summary>
+	static List<int> Ints(XElement parent, string name)
+	{
+		return Strings(parent, name).Select(int.Parse).ToList();
+	}
+
+	static List<string> Strings(XElement parent, string name, char separator = ',')
+	{
+		XElement element = parent != null ? parent.Element(name) : null;
+		return element != null && element.Value.Trim() != string.Empty ? element.Value.Split(separator).Select(s => s.Trim()).ToList() : new List<string>();
 	}
 }

@@ -9,9 +9,10 @@ using Xunit;
 // pauses the game until the player closes it.
 public class BoardTests
 {
+    // Cells without a candy (the empty rows under levels 1 to 3) keep none.
     static void Paint(BlockManager b, int colour)
     {
-        b._Candy.name = "Candy_" + colour;
+        if (b._Candy != null) b._Candy.name = "Candy_" + colour;
     }
 
     // Paints the board in colours 2 to 4 so no two neighbours in a row or a column share a colour
@@ -72,7 +73,7 @@ public class BoardTests
     {
         GamePlay play = Start.Level(3);
 
-        Assert.Equal(8, play._BlockList.Count);
+        Assert.Equal(9, play._BlockList.Count);
         Assert.All(play._BlockList, row => Assert.Equal(8, row.Count));
         Assert.Equal(64, play.totalUsebleBlockList.Count);
         Assert.All(play.totalUsebleBlockList, b =>
@@ -83,6 +84,7 @@ public class BoardTests
         Assert.Same(play._BlockList[1][0], play._BlockList[0][0]._DownAdjacentBlock);
         Assert.Same(play._BlockList[1][1], play._BlockList[0][0]._RightDownAdjacentBlock);
         Assert.Equal(25, GamePlayUI.instance.moveCount);
+        Assert.Equal("25", GamePlayUI.instance.txtMoves.text);
         Assert.Equal(2500, play.targetScore);
         Assert.True(play.objectives[0]);
     }

@@ -14,7 +14,7 @@ using Xunit;
 public class DeviceTests
 {
     // What the program prints to the log while `run` runs.
-    static string Logged(Action run)
+    internal static string Logged(Action run)
     {
         var log = new StringWriter();
         TextWriter console = Console.Out;

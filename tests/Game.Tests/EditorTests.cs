@@ -90,18 +90,19 @@ public class EditorTests : IDisposable
         return Start.Level(level, 0, level == 1, SavedLevel(level));
     }
 
-    // Through the main window: the game's own Level-1 (the Resource path of levels) gets a row,
-    // a cell of it painted and its moves, and is saved; opened again from the device (the Local
-    // path) it reads as saved, and a creator build plays it.
+    // Through the main window: the game's own Level-1 (the Resource path of levels; six rows of
+    // cells over three empty ones) loses a row, a cell of an empty one is painted and its moves
+    // set, and is saved; opened again from the device (the Local path) it reads as saved, and a
+    // creator build plays it.
     [Fact]
     public void MainWindowEditsLevelOneSavesAndReopensIt()
     {
         GameEditor editor = OpenEditor(1);
         Press("Path Of Levels", "Resource", "Menu");
         Press("Load");
-        Assert.Equal("6", editor.NoOfRows);
+        Assert.Equal("9", editor.NoOfRows);
         GUI.QueueText(MovesField, "30");
-        Press("Add Row");
+        Press("Remove Row");
         Paint(editor, "47", (6, 5));
         Press("Save");
         Press("Path Of Levels", "Local", "Menu");
@@ -109,13 +110,13 @@ public class EditorTests : IDisposable
         EngineLoop.Reset();
         editor = OpenEditor(1);
 
-        Assert.Equal("7", editor.NoOfRows);
+        Assert.Equal("8", editor.NoOfRows);
         Assert.Equal("47", editor.BlockContainer.transform.Find("Block_6_5").tag);
         Assert.Equal("30", editor.moveORtime);
 
         GamePlay play = Play(1);
 
-        Assert.Equal(7, play._BlockList.Count);
+        Assert.Equal(8, play._BlockList.Count);
         Assert.All(play._BlockList, row => Assert.Equal(6, row.Count));
         Assert.Equal(47, LevelReader.instance.BlockTags[6][5]);
         Assert.Equal(30, GamePlayUI.instance.moveCount);

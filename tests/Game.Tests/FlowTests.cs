@@ -111,6 +111,16 @@ public class FlowTests : IDisposable
         Assert.Null(GamePlayUI.instance);
     }
 
+    // Left from the pause screen, level 2's board goes; the butterflies that fly to its blocks
+    // every 15 s stop with it.
+    [Fact]
+    public void ALevelLeftFromThePauseScreenLogsNoException()
+    {
+        Start.Level(2, 2);
+        string log = DeviceTests.Logged(() => { QuitTheLevel(); EngineLoop.Run(20f); });
+        Assert.DoesNotContain("Exception", log);
+    }
+
     // Out of moves (OutOfMoves), online, with the gems given: the rescue's play on is pressed.
     static void PlayOnWithGems(int gems)
     {
