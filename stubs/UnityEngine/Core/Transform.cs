@@ -68,13 +68,14 @@ namespace UnityEngine
             list.Insert(Math.Max(0, Math.Min(index, list.Count)), this);
         }
 
-        // Finds a child by name or path "a/b". On a placeholder a missing child is made (also a placeholder).
+        // Finds a child by name or path "a/b" (a trailing '/' names the same child, as in Unity). On a
+        // placeholder a missing child is made (also a placeholder).
         public Transform Find(string path)
         {
             var found = FindExisting(path);
             if (found != null || !gameObject.placeholder) return found;
             var t = this;
-            foreach (var part in path.Split('/'))
+            foreach (var part in path.TrimEnd('/').Split('/'))
                 t = t.children.FirstOrDefault(c => c.name == part) ?? Placeholders.MakeChild(t, part);
             return t;
         }
@@ -84,7 +85,7 @@ namespace UnityEngine
         internal Transform FindExisting(string path)
         {
             var t = this;
-            foreach (var part in path.Split('/'))
+            foreach (var part in path.TrimEnd('/').Split('/'))
             {
                 t = part == ".." ? t.parentRaw : t.children.FirstOrDefault(c => c.name == part);
                 if (t == null) return null;
