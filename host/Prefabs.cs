@@ -198,6 +198,21 @@ public static partial class Scenes
             story.AddComponent<Boss1story>();
             story.GetComponent<Animator>().runtimeAnimatorController = Clips(AnimationClip.WithEvent("Story", "CallParentmethod"));
         }
+        ElementPrefabs();
+    }
+
+    // The board elements' prefabs whose children their code reaches through objects it made itself
+    // (where a missing child is not made) or by index: the coin with its trail, the coin machine
+    // with its seven balls (the ones an order has not asked for are taken out).
+    static void ElementPrefabs()
+    {
+        Transform coin = Resources.Load<GameObject>("GamePlay/strawberry").transform;
+        coin.Find("coin_trail_sprite");
+        coin.Find("coin_anim_f").GetComponent<Animator>();
+        Transform balls = Resources.Load<GameObject>("GamePlay/gumball_machine").transform.Find("gumball_machine");
+        balls.GetComponent<Animator>();
+        for (int i = 1; i <= 7; i++)
+            balls.Find("ball-" + i).GetComponent<SpriteRenderer>();
     }
 
     // The objects of MainScene beside its roots: the camera the board is seen through (the main
