@@ -161,6 +161,7 @@ public class GameProcess : MonoBehaviour
 				BlockManager blockManager = new BlockManager(block.transform, candy, r, c, outer, inner, blockType);
 				blockRow.Add(blockManager);
 				MakeOverlay(blockManager);
+				MakeCloudLayer(blockManager);
 				if (candy != null)
 				{
 					MakeElement(blockManager, r < reader.CandyTags.Count && c < reader.CandyTags[r].Count ? reader.CandyTags[r][c] : "0",
@@ -357,6 +358,25 @@ public class GameProcess : MonoBehaviour
 		}
 		b._BlockOuterSprite.gameObject.SetActive(type >= 3 && type <= 17 || hits >= 0);
 		b._BlockInnerSprite.gameObject.SetActive(type >= 3 && type <= 13 && (type - 3) % 3 != 2 || type >= 42 && type <= 45);
+	}
+
+	/// <summary>
+	/// The gummy rabbit's wrapper over its cell (block types 54 to 52: three layers to one), the
+	/// outer sprite's "cloudLayer" that DowngradeBlockEnergy steps down ("cloud2", "cloud1") and
+	/// takes off when it collects the rabbit, and the plain cell under it that SetBlockType gives
+	/// back then.
+	/// </summary>
+	void MakeCloudLayer(BlockManager b)
+	{
+		if (b._BlockType < 52 || b._BlockType > 54)
+		{
+			return;
+		}
+		Transform cloud = BoardPart(b._BlockOuterSprite.transform, "cloudLayer");
+		cloud.localPosition = new Vector3(0f, 0f, -0.95f);
+		cloud.gameObject.AddComponent<tk2dSprite>().SetSprite("cloud" + (b._BlockType - 51));
+		b._BlockOuterSprite.gameObject.SetActive(true);
+		BoardPart(b._Block, "FormerBlockType").gameObject.AddComponent<TextMesh>().text = "46";
 	}
 
 	/// <summary>

@@ -288,10 +288,10 @@ public class HelpGummyRabbit : MonoBehaviour {
 	//register pressed
 	void OnTouchUpEvent(Vector2 pos) {
 		
-		// The ray hits only colliders on the "UI" layer within 10 units of the board camera.
-		// Buttons without a collider on that layer are ignored.
+		// The ray hits only colliders on layer 8, the board's, where the help's buttons are, within
+		// 10 units of the board camera.
 		Ray ray = boardCam.ScreenPointToRay (pos);
-		RaycastHit2D hitinfo = Physics2D.Raycast(ray.origin, ray.direction, 10f, (1 << LayerMask.NameToLayer("UI")));
+		RaycastHit2D hitinfo = Physics2D.Raycast(ray.origin, ray.direction, 10f, 1 << 8);
 		
 		
 		
