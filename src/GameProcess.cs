@@ -187,6 +187,7 @@ public class GameProcess : MonoBehaviour
 		play.EdgeBlocks = reader.EdgeBlocks.Select(Cell).ToList();
 		// An ingredient leaves by the lowest cell of its exit column that holds candies.
 		play.ingExit = reader.IngredientExitColumns.Select(c => play._BlockList.Select(row => row[c]).Last(b => b._BlockType > 1)).ToList();
+		play.ingExit.ForEach(AddExitBowl);
 		foreach (string cell in play.JamBlocks)
 		{
 			AddJam(Cell(cell));
@@ -377,6 +378,18 @@ public class GameProcess : MonoBehaviour
 		cloud.gameObject.AddComponent<tk2dSprite>().SetSprite("cloud" + (b._BlockType - 51));
 		b._BlockOuterSprite.gameObject.SetActive(true);
 		BoardPart(b._Block, "FormerBlockType").gameObject.AddComponent<TextMesh>().text = "46";
+	}
+
+	/// <summary>
+	/// The chocolate bowl an ingredient drops into at its exit cell (GamePlay.20 makes it jump when
+	/// an ingredient is collected there).
+	/// </summary>
+	void AddExitBowl(BlockManager b)
+	{
+		GameObject bowl = (GameObject)Instantiate(Resources.Load("Prefabs/GamePlay/chocolate_bowl_anim_f"));
+		bowl.transform.SetParent(b._Block);
+		bowl.transform.localPosition = new Vector3(0f, -0.35f, -0.01f);
+		bowl.transform.localScale = Vector3.one;
 	}
 
 	/// <summary>
