@@ -184,6 +184,7 @@ public class GameProcess : MonoBehaviour
 		}
 
 		LinkNeighbours(play._BlockList);
+		MakeBirds();
 		play.EdgeBlocks = reader.EdgeBlocks.Select(Cell).ToList();
 		// An ingredient leaves by the lowest cell of its exit column that holds candies.
 		play.ingExit = reader.IngredientExitColumns.Select(c => play._BlockList.Select(row => row[c]).Last(b => b._BlockType > 1)).ToList();
@@ -378,6 +379,69 @@ public class GameProcess : MonoBehaviour
 		cloud.gameObject.AddComponent<tk2dSprite>().SetSprite("cloud" + (b._BlockType - 51));
 		b._BlockOuterSprite.gameObject.SetActive(true);
 		BoardPart(b._Block, "FormerBlockType").gameObject.AddComponent<TextMesh>().text = "46";
+	}
+
+	/// <summary>
+	/// The cells of each bird shape (the level editor's princess shapes 1 to 22, as
+	/// GameEditor.CustomPrincess lays them): row and column offsets from the shape's corner, in the
+	/// order of the shape's pieces.
+	/// </summary>
+	static readonly string[] BirdShapes =
+	{
+		"",
+		"00 01 10 11",
+		"01 10 11 12 21",
+		"02 11 12 13 20 21 22 23 24",
+		"00 01 02",
+		"00 10 20",
+		"00 01 02 10 11 12",
+		"00 01 10 11 20 21",
+		"01 10 11 20 21 31",
+		"02 10 11 12 13 14 22 32 42",
+		"00 03 10 11 12 13",
+		"00 10 11",
+		"01 10 11",
+		"01 02 10 11 12 13 21 22 30 31 32 33 41 42",
+		"00 01 02 03 04 10 11 12 13 14 20 21 22 23 24 31 32 33",
+		"01 11 20 21 22 31",
+		"01 11 10",
+		"00 10 11",
+		"00 10 11 20 21 30",
+		"00 10",
+		"00 01 02 10 11 12 20 21 22",
+		"00 01 11",
+		"01 02 10 11 12 13 20 21 22 23 31 32",
+	};
+
+	/// <summary>
+	/// The level's birds (princesses): each bird's cells on the board, within it, hold its pieces
+	/// (the shape's prefab of PrincessPrefabContainer, piece N of the shape on its Nth cell), named
+	/// "princess" and tagged with the shape, which GamePlay reads to place the freed bird; its cells
+	/// are GamePlay.princessBlocks, those still caged princessBlocksList.
+	/// </summary>
+	void MakeBirds()
+	{
+		GamePlay play = GamePlay.instance;
+		PrincessPrefabContainer pieces = (PrincessPrefabContainer)Resources.Load("Scriptables/PrincessPrefabContainer");
+		play.princessBlocks.Clear();
+		play.princessBlocksList.Clear();
+		foreach (LevelReader.BirdData bird in LevelReader.instance.Birds)
+		{
+			List<BlockManager> cells = BirdShapes[bird.Shape].Split(' ').Select(rc => new { r = bird.Row + rc[0] - '0', c = bird.Column + rc[1] - '0' })
+				.Where(rc => rc.r < play._BlockList.Count && rc.c < play.TotalColumnCount).Select(rc => play._BlockList[rc.r][rc.c]).ToList();
+			for (int i = 0; i < cells.Count; i++)
+			{
+				GameObject piece = pieces.SpawnPrefab("princess" + bird.Shape, true);
+				piece.GetComponent<tk2dSprite>().SetSprite((i + 1).ToString());
+				piece.name = "princess";
+				piece.tag = bird.Shape.ToString();
+				piece.transform.SetParent(cells[i]._Block);
+				piece.transform.localPosition = new Vector3(0f, 0f, -0.9f);
+				piece.transform.localScale = Vector3.one;
+			}
+			play.princessBlocks.Add(cells);
+			play.princessBlocksList.Add(new List<BlockManager>(cells));
+		}
 	}
 
 	/// <summary>

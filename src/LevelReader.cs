@@ -76,6 +76,18 @@ public class LevelReader : MonoBehaviour
 	[HideInInspector]
 	public List<StickData> Sticks = new List<StickData>();
 
+	/// <summary>
+	/// A bird (princess) as the level editor writes it: the row and column of its shape's corner,
+	/// and its shape (GameEditor.CustomPrincess's shape ids).
+	/// </summary>
+	public class BirdData
+	{
+		public int Row, Column, Shape;
+	}
+
+	[HideInInspector]
+	public List<BirdData> Birds = new List<BirdData>();
+
 	void Awake()
 	{
 		instance = this;
@@ -255,6 +267,7 @@ public class LevelReader : MonoBehaviour
 			play.TotalOrderCounts.AddRange(play.orderCounts);
 		}
 		process.isPrincessObjective = root.Element("IsPrincessObj") != null && bool.Parse(root.Element("IsPrincessObj").Value);
+		ReadBirds(root);
 		play.JamBlocks = root.Element("JamBlocks") != null ? root.Element("JamBlocks").Value.Split(';').ToList() : new List<string>();
 
 		// Pieces fed in from the top: ids, how many of each, every how many new candies, and the
@@ -352,6 +365,20 @@ public class LevelReader : MonoBehaviour
 			mode = ObjectiveMode.Bird;
 		}
 		return mode;
+	}
+
+	/// <summary>
+	/// The birds, one an entry of the PrincessBlockX/Y and PrincessSizeRow lists (a size of 100 and
+	/// more is the editor's custom design: "10" before the shape id), and whether freed birds' cells
+	/// are filled again.
+	/// </summary>
+	void ReadBirds(XElement root)
+	{
+		List<int> rows = Ints(root, "PrincessBlockX");
+		List<int> columns = Ints(root, "PrincessBlockY");
+		List<string> shapes = Strings(root, "PrincessSizeRow");
+		Birds = rows.Select((row, i) => new BirdData { Row = row, Column = columns[i], Shape = int.Parse(shapes[i].Length > 2 ? shapes[i].Substring(2) : shapes[i]) }).ToList();
+		GamePlay.instance.fillPrincess = root.Element("FillPrincess") != null && bool.Parse(root.Element("FillPrincess").Value);
 	}
 
 	/// <summary>
