@@ -83,11 +83,29 @@ public static partial class Scenes
             soda.GetComponent<Animator>();
             soda.Find("bubbles");
         }
-        ui.PrefabBlock = Resources.Load<GameObject>("Prefabs/Block");
+        ui.PrefabBlock = new GameObject("Block");
+        ui.PrefabBlock.transform.SetParent(candies.transform);
         ui.PrefabBlock.AddComponent<PolygonCollider2D>().points = new[] { new Vector2(-0.3f, -0.3f), new Vector2(-0.3f, 0.3f), new Vector2(0.3f, 0.3f), new Vector2(0.3f, -0.3f) };
+        var root = new GameObject("root");
+        root.transform.SetParent(ui.PrefabBlock.transform);
+        foreach (string sprite in new[] { "Jelly_Outer", "Jelly_Inner" })
+            new GameObject(sprite, typeof(tk2dSprite), typeof(MeshRenderer)).transform.SetParent(root.transform);
+        foreach (string part in new[] { "hand1", "hand2", "onfire_area_effect-1", "onfire_area_effect-2" })
+        {
+            var child = new GameObject(part);
+            child.transform.SetParent(ui.PrefabBlock.transform);
+            child.SetActive(part.StartsWith("hand"));
+        }
         Blanks(ui.DragSprite, 7);
+        // The rock candies' sprites: one a colour, by its number, and one a pair of colours, by name.
+        Blanks(ui.RockImages, 8);
+        for (int a = 1; a <= 7; a++)
+            for (int b = 1; b <= 7; b++)
+                if (a != b) ui.RockImages.Add(Resources.Load<Sprite>("Art/Collectible_" + a + "_" + b));
         ui.videoHelp.SetActive(false);
         Blanks(ui.videoHelp.AddComponent<Help>().DragSprite, 7);
+        ui.PrefabBgBox = Resources.Load<GameObject>("Prefabs/BgBox");
+        ui.PrefabBlackBgBlock = Resources.Load<GameObject>("Prefabs/BlackBgBlock");
         ui.PrefabBlackBgHelp = Resources.Load<GameObject>("Prefabs/BlackBgHelp");
         ui.PrefabHelpBox1 = Resources.Load<GameObject>("Prefabs/HelpBox1");
         ui.PrefabbtnPurple = Resources.Load<GameObject>("Prefabs/btnPurple");

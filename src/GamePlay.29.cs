@@ -607,6 +607,9 @@ public partial class GamePlay : MonoBehaviour {
 						string cont = b._Candy.transform.Find("counter").gameObject.GetComponent<TextMesh>().text;
 						cont = cont.Substring(1);
 						ScoreOld(750, b._Block.position, b._Candy.name.Substring(6, 1));
+						// The candy's "+N" adds N moves, shown as MoveIncrease shows the moves it adds.
+						GamePlayUI.instance.moveCount += int.Parse(cont);
+						GamePlayUI.instance.txtMoves.text = GamePlayUI.instance.moveCount.ToString();
 
 						b._Candy = null;
 						if (b._BlockType == BlockType.CARAMEL) {

@@ -241,6 +241,16 @@ public class GameProcess : MonoBehaviour
 				sprite.gameObject.AddComponent<tk2dSprite>();
 			}
 		}
+		// The cell's background, and the dark cover a tutorial lays over the cells it does not
+		// point at (BlackBgHelp), hidden until then.
+		foreach (GameObject prefab in new GameObject[] { GamePlayUI.instance.PrefabBgBox, GamePlayUI.instance.PrefabBlackBgBlock })
+		{
+			GameObject part = (GameObject)Instantiate(prefab);
+			part.transform.SetParent(block.transform);
+			part.transform.localPosition = Vector3.zero;
+			part.transform.localScale = Vector3.one;
+			part.SetActive(prefab == GamePlayUI.instance.PrefabBgBox);
+		}
 		return block;
 	}
 
@@ -323,7 +333,8 @@ public class GameProcess : MonoBehaviour
 
 	/// <summary>
 	/// What a block type shows over its cell, as the game steps it down in DowngradeBlockEnergy:
-	/// jelly under the candy (the inner sprite), stone over it (the outer sprite, the candy hidden), and
+	/// jelly under the candy (the inner sprite), stone over it (the outer sprite, three layers to one;
+	/// the candy hidden), and
 	/// the six-layer cover, its layers hit so far in the outer sprite's tag (Help.GenerateSixLayerObj).
 	/// </summary>
 	void MakeOverlay(BlockManager b)
@@ -338,9 +349,9 @@ public class GameProcess : MonoBehaviour
 			b._BlockInnerSprite.SetSprite("Jelly");
 		}
 		string[] stones = { "TrippleStoneBlock", "DoubleStoneBlock", "SingleStoneBlock" };
-		if (type >= 3 && type <= 14)
+		if (type >= 6 && type <= 14)
 		{
-			b._BlockOuterSprite.SetSprite(stones[(type - 3) / 3]);
+			b._BlockOuterSprite.SetSprite(stones[(type - 6) / 3]);
 		}
 		int[] sixLayer = { 35, 34, 33, 17, 16, 15 };
 		int hits = Array.IndexOf(sixLayer, type);
