@@ -195,6 +195,8 @@ public static partial class Scenes
             story.AddComponent<Boss1story>();
             story.GetComponent<Animator>().runtimeAnimatorController = Clips(AnimationClip.WithEvent("Story", "CallParentmethod"));
         }
+        // The rainbow candy's idle effect holds its sprite, as the other special candies' do.
+        Resources.Load<GameObject>("GamePlay/rainbow_power").transform.Find("rainbow").GetComponent<SpriteRenderer>();
     }
 
     // The objects of MainScene beside its roots: the camera the board is seen through (the main

@@ -124,18 +124,21 @@ public class BoardTests
         Assert.Equal(0, play.levelScore);
     }
 
-    // A chain of five leaves a special candy (a striped one, which plays its idle effect), and the
-    // next touch, which dims every candy that can't link with it, runs with nothing logged.
-    [Fact]
-    public void ChainOfFiveLeavesASpecialCandyAndTheNextTouchGoesOn()
+    // A chain of five leaves a special candy (a striped one, which plays its idle effect), one of
+    // ten a rainbow candy (row 5, then back along row 6); the next touch, which dims every candy
+    // that can't link with it, runs with nothing logged, and the next chain is taken.
+    [Theory]
+    [InlineData(5)]
+    [InlineData(10)]
+    public void AChainLeavesASpecialCandyAndTheNextTouchGoesOn(int length)
     {
         GamePlay play = Start.Level(3);
         PaintNoMatches(play);
-        var chain = Enumerable.Range(0, 5).Select(col => play._BlockList[5][col]).ToArray();
+        var chain = Enumerable.Range(0, length).Select(i => i < 8 ? play._BlockList[5][i] : play._BlockList[6][15 - i]).ToArray();
         foreach (var b in chain) Paint(b, 1);
         Drag(chain);
         EngineLoop.RunUntil(() => InputController.canInput, 10f);
-        Assert.Contains(play.totalUsebleBlockList, b => b._Candy.tag != "0");
+        Assert.Contains(play.totalUsebleBlockList, b => b._Candy.tag != "0" && (length < 10 || b._Candy.tag == "4"));
 
         var log = new System.IO.StringWriter();
         System.IO.TextWriter console = System.Console.Out;
@@ -153,6 +156,8 @@ public class BoardTests
         }
         Assert.DoesNotContain("Exception", log.ToString());
         Assert.Equal(24, GamePlayUI.instance.moveCount);
+        Play(play, Row(play, 2, 3));
+        Assert.Equal(23, GamePlayUI.instance.moveCount);
     }
 
     // A chain of five leaves a special candy (a striped one) at its end. A tap on it, which uses
