@@ -25,6 +25,9 @@ public static partial class Scenes
         // box idle until its opening clip, whose event shows the reward, and a path on the map of
         // the player's progress.
         var map = Prefab(screens, "EpisodeScreen", typeof(EpisodeScreen), typeof(EpisodeScreenManager), typeof(SetHardLevelData), typeof(FacebookEpisodeFriendsData)).GetComponent<EpisodeScreenManager>();
+        // Its settings drop-down and its side panel (the settings, map and inbox buttons).
+        map.GetComponent<EpisodeScreen>().SettingsPanel.AddComponent<SettingsPanel>();
+        map.transform.Find("right-side-panel-main").gameObject.AddComponent<RightSide_Panel>();
         map._container_episodeContent = null;
         foreach (var list in new[] { map.UnlockLevelSprites, map.LastUnlockLevelSprites, map.LockLevelSprites, map.HardLevelSprites, map.LevelButtonSprites })
             Blanks(list, 2);

@@ -111,10 +111,7 @@ public class DeviceTests
     [Fact]
     public void PlayGamesButtonsOfTheSettingsComeBackNotSignedIn()
     {
-        GameObject map = Start.Map();
-        map.transform.Find("right-side-panel-main").GetComponent<RightSide_Panel>().SetPanelActive("settings");
-        EngineLoop.Run(1f);
-        SettingsScreen settings = StackManager.Instance.PeekScreen().GetComponent<SettingsScreen>();
+        SettingsScreen settings = Start.Settings(Start.Map());
 
         string log = Logged(() =>
         {

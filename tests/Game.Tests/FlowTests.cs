@@ -342,19 +342,26 @@ public class FlowTests : IDisposable
     }
 
     // The map's side panel opens the settings inside itself: the map stays shown, with the settings
-    // on it, until the panel closes them again.
+    // on it, until the panel closes them again. Their notifications button switches the
+    // notifications off and on again, each kept in the prefs, its checkmark following.
     [Fact]
     public void SettingsOpenInsideTheMapWithoutHidingIt()
     {
         GameObject map = Start.Map();
-        RightSide_Panel panel = map.transform.Find("right-side-panel-main").GetComponent<RightSide_Panel>();
-
-        panel.SetPanelActive("settings");
-        EngineLoop.Run(1f);
+        SettingsScreen settings = Start.Settings(map);
+        RightSide_Panel panel = settings.transform.parent.GetComponent<RightSide_Panel>();
 
         Assert.Equal("settings-screen-content", Top.name);
         Assert.True(map.activeSelf);
-        Assert.True(panel.SettingContent.gameObject.activeInHierarchy);
+        Assert.True(settings.gameObject.activeInHierarchy);
+        Transform notifications = settings.notificationContainer.transform;
+        foreach (int on in new[] { 0, 1 })
+        {
+            settings.OnNotificationPressed(notifications);
+            EngineLoop.Run(0.6f);
+            Assert.Equal(on, PlayerPrefs.GetInt("notificationsEnabled"));
+            Assert.Equal(on == 1, notifications.Find("Image-icon-1/img-checkmark").gameObject.activeSelf);
+        }
 
         panel.SetPanelActive("settings");
         EngineLoop.Run(1f);

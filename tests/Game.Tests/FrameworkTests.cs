@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using LannoLin.Controllers;
 using UnityEngine;
 using UnityEngine.UI;
@@ -27,8 +28,8 @@ public class FrameworkTests : IDisposable
     public void BackKeyClosesOnlyWhatTheTopScreenLetsGo()
     {
         GameObject map = Start.Map();
-        SettingsPanel settings = map.GetComponent<EpisodeScreen>().SettingsPanel.GetComponent<SettingsPanel>();
-        settings.OnSettingsMainButtonPressed(true);
+        SettingsPanel settings = map.GetComponent<EpisodeScreen>().SettingsPanel.GetComponents<SettingsPanel>().Single();
+        settings.OnSettingsMainButtonPressed();
         EngineLoop.Run(1f);
         Assert.True(settings.isPanelOpen);
 

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using LannoLin.Controllers;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -110,6 +111,15 @@ static class Start
         PlayerPrefs.SetInt("FirstLevelOnLaunch", 2);
         menu.btnPlay.onClick.Invoke();
         Assert.True(EngineLoop.RunUntil(() => StackManager.Instance.PeekScreen().name == "EpisodeScreen" && InputController.canInput, 20f));
+    }
+
+    // The settings button of the open map's side panel tapped: the settings open inside the panel.
+    // The panel and the screen are the program's own (GetComponent on a placeholder would add one).
+    public static SettingsScreen Settings(GameObject map)
+    {
+        map.transform.Find("right-side-panel-main").GetComponents<RightSide_Panel>().Single().SetPanelActive("settings");
+        EngineLoop.Run(1f);
+        return StackManager.Instance.PeekScreen().GetComponents<SettingsScreen>().Single();
     }
 
     // The button of `level` tapped on the open map (levels of its episode): the screen on top
