@@ -183,6 +183,15 @@ public static partial class Scenes
             Transform hearts = Prefab(screens, name, name == "QuitConfirm-Level" ? typeof(QuitConfirmLevel) : typeof(LifeScreen)).transform.Find("MainContent/Content/Image-Hearts");
             for (int i = 1; i <= 5; i++) hearts.Find("heart-" + i);
         }
+        // The buttons whose handler takes the tapped one: the life refills' reload, the language
+        // list's entry (the template each is cloned from), the in-level power purchase's buy
+        // button of each bundle (its layer, one a bundle of the shipped powers).
+        foreach (string name in new[] { "Life-Refill", "Life-Refill-Zero" })
+            Resources.Load<GameObject>("Prefabs/" + name).GetComponent<LifeScreen>().btnReload.AddComponent<Button>();
+        Resources.Load<GameObject>("Prefabs/SelectLanguage").GetComponent<SelectLanguage>().langaugeButtonTemplate.gameObject.AddComponent<Button>();
+        var powers = Resources.Load<GameObject>("Prefabs/PowerPurchase_Gameplay").GetComponent<PowerPurchase_Gameplay>();
+        foreach (int layer in powers.powerData.SelectMany(p => p.powerDetails).Select(d => d.LevelId).Distinct())
+            powers.PowerContainer.Find("layer-" + layer + "/btn-buy").gameObject.AddComponent<Button>();
         Prefab(screens, "PowerUnlock", typeof(PowerPurchase)).GetComponent<PowerPurchase>().isPowerPurchase = false;
         Prefab(screens, "EpisodeUnlockReward_Final", typeof(EpisodeRewardsCollect)).SetActive(false);
         foreach (string name in new[] { "EpisodeUnlockRewards", "EpisodeUnlockRewards_text" })

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using LannoLin.Controllers;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // Boosters. Before a level the BoostScreen lets the player pick the boosters he holds (ids 7 to 12 in
@@ -155,9 +156,13 @@ public class BoosterTests : IDisposable
     }
 
     // With none of a power, its button opens the power's purchase screen and arms nothing: a tap on
-    // the board then removes nothing.
-    [Fact]
-    public void PowerNoneOwnedOpensItsPurchaseScreen()
+    // the board then removes nothing. Its first bundle's buy button (3 for 10 gems) takes the gems
+    // once, online past the wait for the server, and gives the three; with too few gems the gem
+    // shop opens in its place and nothing is taken or given.
+    [Theory]
+    [InlineData(25, 15, 3)]
+    [InlineData(9, 9, 0)]
+    public void PowerNoneOwnedIsBoughtOnItsPurchaseScreen(int gems, int gemsLeft, int bought)
     {
         GamePlay play = StartLevel(1, 0);
         var candies = play.totalUsebleBlockList.Select(Watch).ToList();
@@ -166,11 +171,20 @@ public class BoosterTests : IDisposable
 
         GameObject top = StackManager.Instance.PeekScreen();
         Assert.Equal("PowerPurchase_Gameplay", top.name);
-        Assert.Equal(1, top.GetComponent<PowerPurchase_Gameplay>().Power_Id);
+        PowerPurchase_Gameplay screen = top.GetComponent<PowerPurchase_Gameplay>();
+        Assert.Equal(1, screen.Power_Id);
         Assert.False(GameProcess.instance.hammerPower);
         Tap(play._BlockList[7][3]);
         Assert.All(candies, c => Assert.False(c.removed));
         Assert.Equal(0, UserProfile.instance.GetPowerCount(1));
+
+        UserProfile.ResetGems(gems);
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        screen.OnBuyButtonClick(screen.PowerContainer.Find("layer-1/btn-buy").GetComponents<Button>().Single());
+        EngineLoop.Run(UserProfile.DefaultThresoldTime + 1f);
+
+        Assert.Equal((gemsLeft, bought), (UserProfile.GemsBalance, UserProfile.instance.GetPowerCount(1)));
+        Assert.Equal(bought > 0 ? "GamePlay" : "ShopScreen", StackManager.Instance.PeekScreen().name);
     }
 
     // The bomb clears the tapped candy's column, the horizontal stripe its row; each uses one up.

@@ -83,6 +83,25 @@ public class FrameworkTests : IDisposable
         Assert.True(InputController.canInput);
     }
 
+    // The map's settings open the language list, an entry a language; a tap on German, then on
+    // French, switches to that language, which is kept for the next start, and ticks its entry.
+    [Fact]
+    public void TheLanguageListSwitchesToTheTappedLanguage()
+    {
+        Start.Settings(Start.Map()).OnSelectLanguageButtonPressed();
+        EngineLoop.Run(1.5f);
+        SelectLanguage list = StackManager.Instance.PeekScreen().GetComponents<SelectLanguage>().Single();
+
+        foreach (var (name, locale) in new[] { ("German", "DE"), ("French", "FR") })
+        {
+            Transform entry = list.languagePanel.Find(name);
+            list.OnLanguageSelected(entry.GetComponents<Button>().Single());
+            Assert.Equal(locale, LocaleManager.Instance.GetCurrentLocale().languageLocale);
+            Assert.Equal(name, PlayerPrefs.GetString("CurrentLanguage"));
+            Assert.True(entry.Find("Toggle").GetComponent<Toggle>().isOn);
+        }
+    }
+
     // A label set by ID (with its ### value), the boost screen's title, is written in the current
     // locale and written again when the player changes the language, which is kept for the next
     // start; a text set plainly forgets its ID; an ID the locale lacks gives no text.

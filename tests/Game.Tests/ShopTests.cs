@@ -143,7 +143,7 @@ public class ShopTests : IDisposable
         Assert.True(EngineLoop.RunUntil(() => InputController.canInput, 5f));
         LifeScreen screen = StackManager.Instance.PeekScreen().GetComponent<LifeScreen>();
         opened = screen;
-        screen.OnReloadClick(screen.btnReload.GetComponent<Button>());
+        screen.OnReloadClick(screen.btnReload.GetComponents<Button>().Single());
         return screen;
     }
 
