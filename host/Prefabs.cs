@@ -207,8 +207,11 @@ public static partial class Scenes
             story.AddComponent<Boss1story>();
             story.GetComponent<Animator>().runtimeAnimatorController = Clips(AnimationClip.WithEvent("Story", "CallParentmethod"));
         }
-        // The rainbow candy's idle effect holds its sprite, as the other special candies' do.
+        // The rainbow candy's idle effect holds its sprite, as the other special candies' do; its
+        // blast shows the rainbow art of a candy colour, whole and broken.
         Resources.Load<GameObject>("GamePlay/rainbow_power").transform.Find("rainbow").GetComponent<SpriteRenderer>();
+        Blanks(ui.RainbowSprites, 7);
+        Blanks(ui.RainbowBreakSprites, 7);
     }
 
     // The objects of MainScene beside its roots: the camera the board is seen through (the main

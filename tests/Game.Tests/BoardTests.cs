@@ -9,9 +9,10 @@ using Xunit;
 // pauses the game until the player closes it.
 public class BoardTests
 {
+    // A candy's colour is the digit of its name; a rainbow keeps the rest (",Chocolate").
     static void Paint(BlockManager b, int colour)
     {
-        b._Candy.name = "Candy_" + colour;
+        b._Candy.name = "Candy_" + colour + b._Candy.name.Substring(7);
     }
 
     // Paints the board in colours 2 to 4 so no two neighbours in a row or a column share a colour
@@ -66,6 +67,9 @@ public class BoardTests
     }
 
     internal static BlockManager[] Row(GamePlay play, int row, int length) => Enumerable.Range(0, length).Select(col => play._BlockList[row][col]).ToArray();
+
+    // A chain along row 5, past its eighth candy back along row 6.
+    static BlockManager[] Snake(GamePlay play, int length) => Enumerable.Range(0, length).Select(i => i < 8 ? play._BlockList[5][i] : play._BlockList[6][15 - i]).ToArray();
 
     [Fact]
     public void LevelFromXmlBuildsItsBoard()
@@ -134,7 +138,7 @@ public class BoardTests
     {
         GamePlay play = Start.Level(3);
         PaintNoMatches(play);
-        var chain = Enumerable.Range(0, length).Select(i => i < 8 ? play._BlockList[5][i] : play._BlockList[6][15 - i]).ToArray();
+        var chain = Snake(play, length);
         foreach (var b in chain) Paint(b, 1);
         Drag(chain);
         EngineLoop.RunUntil(() => InputController.canInput, 10f);
@@ -160,21 +164,23 @@ public class BoardTests
         Assert.Equal(23, GamePlayUI.instance.moveCount);
     }
 
-    // A chain of five leaves a special candy (a striped one) at its end. A tap on it, which uses
-    // no move, or a chain through it sets it off: it scores and clears its line, and the board
-    // takes the next chain.
+    // A chain of five leaves a special candy (a striped one) at its end, one of ten a rainbow. A
+    // tap on the striped one, which uses no move, or a chain through either sets it off: it scores
+    // (the striped one clears its line, the rainbow the candies of a colour), and the board takes
+    // the next chain.
     [Theory]
-    [InlineData(false)]
-    [InlineData(true)]
-    public void ASpecialCandyGoesOffWhenTappedOrChainedAndPlayGoesOn(bool chained)
+    [InlineData(5, false)]
+    [InlineData(5, true)]
+    [InlineData(10, true)]
+    public void ASpecialCandyGoesOffWhenTappedOrChainedAndPlayGoesOn(int length, bool chained)
     {
         GamePlay play = Start.Level(3);
-        Play(play, Row(play, 5, 5));
+        Play(play, Snake(play, length));
         BlockManager special = play.totalUsebleBlockList.Single(b => b._Candy.tag != "0");
         int score = play.levelScore;
 
         if (chained)
-            Play(play, special, play._BlockList[5][special._ColumnID - 1], play._BlockList[5][special._ColumnID - 2]);
+            Play(play, special, play._BlockList[special._RowID][special._ColumnID - 1], play._BlockList[special._RowID][special._ColumnID - 2]);
         else
             Play(play, special);
 
