@@ -25,6 +25,9 @@ public static partial class Scenes
         // box idle until its opening clip, whose event shows the reward, and a path on the map of
         // the player's progress.
         var map = Prefab(screens, "EpisodeScreen", typeof(EpisodeScreen), typeof(EpisodeScreenManager), typeof(SetHardLevelData), typeof(FacebookEpisodeFriendsData)).GetComponent<EpisodeScreenManager>();
+        // Its settings drop-down and its side panel (the settings, map and inbox buttons).
+        map.GetComponent<EpisodeScreen>().SettingsPanel.AddComponent<SettingsPanel>();
+        map.transform.Find("right-side-panel-main").gameObject.AddComponent<RightSide_Panel>();
         map._container_episodeContent = null;
         foreach (var list in new[] { map.UnlockLevelSprites, map.LastUnlockLevelSprites, map.LockLevelSprites, map.HardLevelSprites, map.LevelButtonSprites })
             Blanks(list, 2);
@@ -198,6 +201,15 @@ public static partial class Scenes
             Transform hearts = Prefab(screens, name, name == "QuitConfirm-Level" ? typeof(QuitConfirmLevel) : typeof(LifeScreen)).transform.Find("MainContent/Content/Image-Hearts");
             for (int i = 1; i <= 5; i++) hearts.Find("heart-" + i);
         }
+        // The buttons whose handler takes the tapped one: the life refills' reload, the language
+        // list's entry (the template each is cloned from), the in-level power purchase's buy
+        // button of each bundle (its layer, one a bundle of the shipped powers).
+        foreach (string name in new[] { "Life-Refill", "Life-Refill-Zero" })
+            Resources.Load<GameObject>("Prefabs/" + name).GetComponent<LifeScreen>().btnReload.AddComponent<Button>();
+        Resources.Load<GameObject>("Prefabs/SelectLanguage").GetComponent<SelectLanguage>().langaugeButtonTemplate.gameObject.AddComponent<Button>();
+        var powers = Resources.Load<GameObject>("Prefabs/PowerPurchase_Gameplay").GetComponent<PowerPurchase_Gameplay>();
+        foreach (int layer in powers.powerData.SelectMany(p => p.powerDetails).Select(d => d.LevelId).Distinct())
+            powers.PowerContainer.Find("layer-" + layer + "/btn-buy").gameObject.AddComponent<Button>();
         Prefab(screens, "PowerUnlock", typeof(PowerPurchase)).GetComponent<PowerPurchase>().isPowerPurchase = false;
         Prefab(screens, "EpisodeUnlockReward_Final", typeof(EpisodeRewardsCollect)).SetActive(false);
         foreach (string name in new[] { "EpisodeUnlockRewards", "EpisodeUnlockRewards_text" })
@@ -213,6 +225,11 @@ public static partial class Scenes
             story.AddComponent<Boss1story>();
             story.GetComponent<Animator>().runtimeAnimatorController = Clips(AnimationClip.WithEvent("Story", "CallParentmethod"));
         }
+        // The rainbow candy's idle effect holds its sprite, as the other special candies' do; its
+        // blast shows the rainbow art of a candy colour, whole and broken.
+        Resources.Load<GameObject>("GamePlay/rainbow_power").transform.Find("rainbow").GetComponent<SpriteRenderer>();
+        Blanks(ui.RainbowSprites, 7);
+        Blanks(ui.RainbowBreakSprites, 7);
     }
 
     // The objects of MainScene beside its roots: the camera the board is seen through (the main

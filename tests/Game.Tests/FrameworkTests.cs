@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using LannoLin.Controllers;
 using UnityEngine;
 using UnityEngine.UI;
@@ -27,8 +28,8 @@ public class FrameworkTests : IDisposable
     public void BackKeyClosesOnlyWhatTheTopScreenLetsGo()
     {
         GameObject map = Start.Map();
-        SettingsPanel settings = map.GetComponent<EpisodeScreen>().SettingsPanel.GetComponent<SettingsPanel>();
-        settings.OnSettingsMainButtonPressed(true);
+        SettingsPanel settings = map.GetComponent<EpisodeScreen>().SettingsPanel.GetComponents<SettingsPanel>().Single();
+        settings.OnSettingsMainButtonPressed();
         EngineLoop.Run(1f);
         Assert.True(settings.isPanelOpen);
 
@@ -80,6 +81,25 @@ public class FrameworkTests : IDisposable
         Assert.False(InputController.canInput);
         EngineLoop.Run(0.5f);
         Assert.True(InputController.canInput);
+    }
+
+    // The map's settings open the language list, an entry a language; a tap on German, then on
+    // French, switches to that language, which is kept for the next start, and ticks its entry.
+    [Fact]
+    public void TheLanguageListSwitchesToTheTappedLanguage()
+    {
+        Start.Settings(Start.Map()).OnSelectLanguageButtonPressed();
+        EngineLoop.Run(1.5f);
+        SelectLanguage list = StackManager.Instance.PeekScreen().GetComponents<SelectLanguage>().Single();
+
+        foreach (var (name, locale) in new[] { ("German", "DE"), ("French", "FR") })
+        {
+            Transform entry = list.languagePanel.Find(name);
+            list.OnLanguageSelected(entry.GetComponents<Button>().Single());
+            Assert.Equal(locale, LocaleManager.Instance.GetCurrentLocale().languageLocale);
+            Assert.Equal(name, PlayerPrefs.GetString("CurrentLanguage"));
+            Assert.True(entry.Find("Toggle").GetComponent<Toggle>().isOn);
+        }
     }
 
     // A label set by ID (with its ### value), the boost screen's title, is written in the current
