@@ -25,6 +25,9 @@ public static partial class Scenes
         // box idle until its opening clip, whose event shows the reward, and a path on the map of
         // the player's progress.
         var map = Prefab(screens, "EpisodeScreen", typeof(EpisodeScreen), typeof(EpisodeScreenManager), typeof(SetHardLevelData), typeof(FacebookEpisodeFriendsData)).GetComponent<EpisodeScreenManager>();
+        // Its settings drop-down and its side panel (the settings, map and inbox buttons).
+        map.GetComponent<EpisodeScreen>().SettingsPanel.AddComponent<SettingsPanel>();
+        map.transform.Find("right-side-panel-main").gameObject.AddComponent<RightSide_Panel>();
         map._container_episodeContent = null;
         foreach (var list in new[] { map.UnlockLevelSprites, map.LastUnlockLevelSprites, map.LockLevelSprites, map.HardLevelSprites, map.LevelButtonSprites })
             Blanks(list, 2);
@@ -86,11 +89,29 @@ public static partial class Scenes
             soda.GetComponent<Animator>();
             soda.Find("bubbles");
         }
-        ui.PrefabBlock = Resources.Load<GameObject>("Prefabs/Block");
+        ui.PrefabBlock = new GameObject("Block");
+        ui.PrefabBlock.transform.SetParent(candies.transform);
         ui.PrefabBlock.AddComponent<PolygonCollider2D>().points = new[] { new Vector2(-0.3f, -0.3f), new Vector2(-0.3f, 0.3f), new Vector2(0.3f, 0.3f), new Vector2(0.3f, -0.3f) };
+        var root = new GameObject("root");
+        root.transform.SetParent(ui.PrefabBlock.transform);
+        foreach (string sprite in new[] { "Jelly_Outer", "Jelly_Inner" })
+            new GameObject(sprite, typeof(tk2dSprite), typeof(MeshRenderer)).transform.SetParent(root.transform);
+        foreach (string part in new[] { "hand1", "hand2", "onfire_area_effect-1", "onfire_area_effect-2" })
+        {
+            var child = new GameObject(part);
+            child.transform.SetParent(ui.PrefabBlock.transform);
+            child.SetActive(part.StartsWith("hand"));
+        }
         Blanks(ui.DragSprite, 7);
+        // The rock candies' sprites: one a colour, by its number, and one a pair of colours, by name.
+        Blanks(ui.RockImages, 8);
+        for (int a = 1; a <= 7; a++)
+            for (int b = 1; b <= 7; b++)
+                if (a != b) ui.RockImages.Add(Resources.Load<Sprite>("Art/Collectible_" + a + "_" + b));
         ui.videoHelp.SetActive(false);
         Blanks(ui.videoHelp.AddComponent<Help>().DragSprite, 7);
+        ui.PrefabBgBox = Resources.Load<GameObject>("Prefabs/BgBox");
+        ui.PrefabBlackBgBlock = Resources.Load<GameObject>("Prefabs/BlackBgBlock");
         ui.PrefabBlackBgHelp = Resources.Load<GameObject>("Prefabs/BlackBgHelp");
         ui.PrefabHelpBox1 = Resources.Load<GameObject>("Prefabs/HelpBox1");
         ui.PrefabbtnPurple = Resources.Load<GameObject>("Prefabs/btnPurple");
@@ -183,6 +204,15 @@ public static partial class Scenes
             Transform hearts = Prefab(screens, name, name == "QuitConfirm-Level" ? typeof(QuitConfirmLevel) : typeof(LifeScreen)).transform.Find("MainContent/Content/Image-Hearts");
             for (int i = 1; i <= 5; i++) hearts.Find("heart-" + i);
         }
+        // The buttons whose handler takes the tapped one: the life refills' reload, the language
+        // list's entry (the template each is cloned from), the in-level power purchase's buy
+        // button of each bundle (its layer, one a bundle of the shipped powers).
+        foreach (string name in new[] { "Life-Refill", "Life-Refill-Zero" })
+            Resources.Load<GameObject>("Prefabs/" + name).GetComponent<LifeScreen>().btnReload.AddComponent<Button>();
+        Resources.Load<GameObject>("Prefabs/SelectLanguage").GetComponent<SelectLanguage>().langaugeButtonTemplate.gameObject.AddComponent<Button>();
+        var powers = Resources.Load<GameObject>("Prefabs/PowerPurchase_Gameplay").GetComponent<PowerPurchase_Gameplay>();
+        foreach (int layer in powers.powerData.SelectMany(p => p.powerDetails).Select(d => d.LevelId).Distinct())
+            powers.PowerContainer.Find("layer-" + layer + "/btn-buy").gameObject.AddComponent<Button>();
         Prefab(screens, "PowerUnlock", typeof(PowerPurchase)).GetComponent<PowerPurchase>().isPowerPurchase = false;
         Prefab(screens, "EpisodeUnlockReward_Final", typeof(EpisodeRewardsCollect)).SetActive(false);
         foreach (string name in new[] { "EpisodeUnlockRewards", "EpisodeUnlockRewards_text" })
@@ -198,6 +228,11 @@ public static partial class Scenes
             story.AddComponent<Boss1story>();
             story.GetComponent<Animator>().runtimeAnimatorController = Clips(AnimationClip.WithEvent("Story", "CallParentmethod"));
         }
+        // The rainbow candy's idle effect holds its sprite, as the other special candies' do; its
+        // blast shows the rainbow art of a candy colour, whole and broken.
+        Resources.Load<GameObject>("GamePlay/rainbow_power").transform.Find("rainbow").GetComponent<SpriteRenderer>();
+        Blanks(ui.RainbowSprites, 7);
+        Blanks(ui.RainbowBreakSprites, 7);
         ElementPrefabs();
     }
 
