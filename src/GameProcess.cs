@@ -376,8 +376,7 @@ public class GameProcess : MonoBehaviour
 	/// <summary>
 	/// The gummy rabbit's wrapper over its cell (block types 54 to 52: three layers to one), the
 	/// outer sprite's "cloudLayer" that DowngradeBlockEnergy steps down ("cloud2", "cloud1") and
-	/// takes off when it collects the rabbit, and the plain cell under it that SetBlockType gives
-	/// back then.
+	/// takes off when it collects the rabbit.
 	/// </summary>
 	void MakeCloudLayer(BlockManager b)
 	{
@@ -389,7 +388,6 @@ public class GameProcess : MonoBehaviour
 		cloud.localPosition = new Vector3(0f, 0f, -0.95f);
 		cloud.gameObject.AddComponent<tk2dSprite>().SetSprite("cloud" + (b._BlockType - 51));
 		b._BlockOuterSprite.gameObject.SetActive(true);
-		BoardPart(b._Block, "FormerBlockType").gameObject.AddComponent<TextMesh>().text = "46";
 	}
 
 	/// <summary>
