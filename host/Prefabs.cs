@@ -239,7 +239,8 @@ public static partial class Scenes
     // The board elements' prefabs whose children their code reaches through objects it made itself
     // (where a missing child is not made) or by index: the coin with its trail, the coin machine
     // with its seven balls (the ones an order has not asked for are taken out), the collected
-    // ingredient's sprite.
+    // ingredient's sprite; the cat that walks the level's path and the video tutorial's cat, each
+    // carrying its controller.
     static void ElementPrefabs()
     {
         Transform coin = Resources.Load<GameObject>("GamePlay/strawberry").transform;
@@ -250,6 +251,8 @@ public static partial class Scenes
         for (int i = 1; i <= 7; i++)
             balls.Find("ball-" + i).GetComponent<SpriteRenderer>();
         Resources.Load<GameObject>("Prefabs/GamePlay/FishIngradient").transform.Find("fish").GetComponent<Animator>();
+        Resources.Load<GameObject>("Cat").AddComponent<CatAnimationController>();
+        Resources.Load<GameObject>("CatForHelp").AddComponent<CatForHelpAnimationController>();
     }
 
     // The objects of MainScene beside its roots: the camera the board is seen through (the main

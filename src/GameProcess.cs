@@ -185,6 +185,7 @@ public class GameProcess : MonoBehaviour
 
 		LinkNeighbours(play._BlockList);
 		MakeBirds();
+		MakeGoalPath();
 		play.EdgeBlocks = reader.EdgeBlocks.Select(Cell).ToList();
 		// An ingredient leaves by the lowest cell of its exit column that holds candies.
 		play.ingExit = reader.IngredientExitColumns.Select(c => play._BlockList.Select(row => row[c]).Last(b => b._BlockType > 1)).ToList();
@@ -451,6 +452,60 @@ public class GameProcess : MonoBehaviour
 			play.princessBlocks.Add(cells);
 			play.princessBlocksList.Add(new List<BlockManager>(cells));
 		}
+	}
+
+	/// <summary>
+	/// The cat's path as the tutorials' board lays it (Help.setGoalPath): the path's piece on each of
+	/// its cells; the cat on the first cell's candy, which becomes the cat's (tag 32, walked along the
+	/// path as the cells ahead of it empty); the fish on the last cell's (tag 15), which the cat eats
+	/// there, over the path's plate. GamePlay.NewGoalPathBlockList holds each board's path.
+	/// </summary>
+	void MakeGoalPath()
+	{
+		GamePlay play = GamePlay.instance;
+		GamePlayUI ui = GamePlayUI.instance;
+		play.NewGoalPathBlockList = play.NewGoalPathList.Select(path => path.Select(Cell).ToList()).ToList();
+		if (!play.ReachGoalEnabled)
+		{
+			return;
+		}
+		foreach (BlockManager b in play.NewGoalPathBlockList.SelectMany(path => path))
+		{
+			GameObject piece = (GameObject)Instantiate(ui.PrefabGoalPath);
+			piece.name = "goalpath";
+			piece.transform.SetParent(b._Block);
+			piece.transform.localPosition = new Vector3(0f, 0f, -0.001f);
+			piece.transform.localScale = Vector3.one;
+			piece.SetActive(true);
+		}
+		List<BlockManager> first = play.NewGoalPathBlockList[0];
+		List<BlockManager> last = play.NewGoalPathBlockList[play.NewGoalPathBlockList.Count - 1];
+		BlockManager cat = first[0];
+		BlockManager fish = last[last.Count - 1];
+		foreach (BlockManager b in new BlockManager[] { cat, fish })
+		{
+			b._Candy.name = b._Candy.name.Substring(0, 7) + ",goalpath";
+			b._Candy.tag = b == cat ? "32" : "15";
+			b._Candy.GetComponent<Renderer>().enabled = false;
+		}
+		play.CatPathLeftRight = first.Count < 2 || cat._RightAdjacentBlock != first[1];
+		ui.CatCharacter = (GameObject)Instantiate(Resources.Load("Cat"));
+		ui.CatCharacter.name = "Cat";
+		ui.CatCharacter.transform.SetParent(cat._Candy.transform);
+		ui.CatCharacter.transform.localPosition = new Vector3(0f, -0.35f, -1f);
+		ui.CatCharacter.transform.localScale = new Vector3(play.CatPathLeftRight ? 0.23f : -0.23f, 0.23f, 0.23f);
+		GameObject fishCharacter = (GameObject)Instantiate(Resources.Load("Fish"));
+		fishCharacter.name = "Fish";
+		fishCharacter.transform.SetParent(fish._Candy.transform);
+		fishCharacter.transform.localPosition = new Vector3(0.01f, -0.28f, -0.2f);
+		fishCharacter.transform.localScale = new Vector3(last.Count > 1 && fish._LeftAdjacentBlock == last[last.Count - 2] ? 0.23f : -0.23f, 0.23f, 0.23f);
+		ui.FishCharacter.Clear();
+		ui.FishCharacter.Add(fishCharacter);
+		GameObject plate = (GameObject)Instantiate(Resources.Load("Prefabs/GamePlay/goalpath_plate"));
+		plate.name = "goalpath_plate";
+		plate.transform.SetParent(fish._Block.Find("root"));
+		plate.transform.localPosition = new Vector3(0f, 0f, -0.0011f);
+		plate.transform.localScale = Vector3.one;
 	}
 
 	/// <summary>

@@ -268,6 +268,7 @@ public class LevelReader : MonoBehaviour
 		}
 		process.isPrincessObjective = root.Element("IsPrincessObj") != null && bool.Parse(root.Element("IsPrincessObj").Value);
 		ReadBirds(root);
+		ReadGoalPath(root);
 		play.JamBlocks = root.Element("JamBlocks") != null ? root.Element("JamBlocks").Value.Split(';').ToList() : new List<string>();
 
 		// Pieces fed in from the top: ids, how many of each, every how many new candies, and the
@@ -379,6 +380,18 @@ public class LevelReader : MonoBehaviour
 		List<string> shapes = Strings(root, "PrincessSizeRow");
 		Birds = rows.Select((row, i) => new BirdData { Row = row, Column = columns[i], Shape = int.Parse(shapes[i].Length > 2 ? shapes[i].Substring(2) : shapes[i]) }).ToList();
 		GamePlay.instance.fillPrincess = root.Element("FillPrincess") != null && bool.Parse(root.Element("FillPrincess").Value);
+	}
+
+	/// <summary>
+	/// The cat's path of each board (GoalPath: boards joined by '|', the cells "row_column" by ';' in
+	/// the order the cat walks them), and whether the cat goes on from board to board.
+	/// </summary>
+	void ReadGoalPath(XElement root)
+	{
+		GamePlay play = GamePlay.instance;
+		play.NewGoalPathList = Strings(root, "GoalPath", '|').Select(path => path.Split(';').ToList()).ToList();
+		play.ReachGoalEnabled = play.NewGoalPathList.Count > 0;
+		play.MultiGoalEnable = root.Element("MultiGoalEnable") != null && bool.Parse(root.Element("MultiGoalEnable").Value);
 	}
 
 	/// <summary>
