@@ -240,7 +240,9 @@ public static partial class Scenes
     // (where a missing child is not made) or by index: the coin with its trail, the coin machine
     // with its seven balls (the ones an order has not asked for are taken out), the collected
     // ingredient's sprite; the cat that walks the level's path and the video tutorial's cat, each
-    // carrying its controller.
+    // carrying its controller; cage mode's: the caged rabbit and cat, the boss levels' pair, the
+    // fairy that opens the cage, each with its controller, and the portal, whose fairy rewards popup
+    // waits hidden until the portal opens.
     static void ElementPrefabs()
     {
         Transform coin = Resources.Load<GameObject>("GamePlay/strawberry").transform;
@@ -253,6 +255,12 @@ public static partial class Scenes
         Resources.Load<GameObject>("Prefabs/GamePlay/FishIngradient").transform.Find("fish").GetComponent<Animator>();
         Resources.Load<GameObject>("Cat").AddComponent<CatAnimationController>();
         Resources.Load<GameObject>("CatForHelp").AddComponent<CatForHelpAnimationController>();
+        Resources.Load<GameObject>("Rabbit_cat_cage").AddComponent<RabbitCat_Cage_AnimationController>();
+        Resources.Load<GameObject>("Rabbit_cat_rect").AddComponent<RabbitCatAnimationController>();
+        Resources.Load<GameObject>("Fairy_cage").AddComponent<FairyAnimationController>();
+        GameObject rewards = Resources.Load<GameObject>("GamePlay/PortalObject").transform.Find("CageModeRewardsPopup").gameObject;
+        rewards.AddComponent<EpisodeRewardsCollect>();
+        rewards.SetActive(false);
     }
 
     // The objects of MainScene beside its roots: the camera the board is seen through (the main

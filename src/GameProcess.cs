@@ -222,6 +222,7 @@ public class GameProcess : MonoBehaviour
 			spare.SetActive(false);
 			play._GarbageList.Add(spare);
 		}
+		MakeCage();
 	}
 
 	GameObject MakeBlock(int row, int column, Vector3 position)
@@ -506,6 +507,31 @@ public class GameProcess : MonoBehaviour
 		plate.transform.SetParent(fish._Block.Find("root"));
 		plate.transform.localPosition = new Vector3(0f, 0f, -0.0011f);
 		plate.transform.localScale = Vector3.one;
+	}
+
+	/// <summary>
+	/// A quest (cage mode) level: the fairy's stick (GamePlay's ghost) on the middle cell of the
+	/// board's last row, from where it climbs into the cells emptied above it to the top row (its
+	/// cell takes no candy: type 1, as the rows it leaves behind become), and the cage intro, which
+	/// scrolls the board to it and lets the fairy help start; the day's fairy level gets the day's
+	/// record (UserProfile.CreatenodeWithDefaultValue makes it in cage mode), which its end writes.
+	/// </summary>
+	void MakeCage()
+	{
+		if (!LevelReader.instance.CheckQuestMode)
+		{
+			return;
+		}
+		GamePlay play = GamePlay.instance;
+		BlockManager start = play._BlockList[play.TotalRowCount - LevelReader.instance.CurrentAddedSpaceRowForCage - 1][play.TotalColumnCount / 2];
+		play.GenerateGhostCandy(start);
+		start._Candy = null;
+		start._BlockType = 1;
+		GamePlayUI.instance.CallBoardIntroCage();
+		if (UserProfile.instance.levelmode == UserProfile.LevelMode.Cage)
+		{
+			UserProfile.instance.CreatenodeWithDefaultValue(UserProfile.CurrentLevel);
+		}
 	}
 
 	/// <summary>

@@ -161,7 +161,8 @@ public class LevelReader : MonoBehaviour
 		int boards = root.Element("TotalScreens") != null ? root.Element("TotalScreens").Value.TryParseInt(1) : 1;
 		ui.TotalBoard = boards < 1 ? 1 : boards;
 		ui.CurrentBoard = 1;
-		CheckQuestMode = root.Element("QuestMode") != null;
+		// A quest level, or the day's fairy level, which the daily reward intro starts in cage mode.
+		CheckQuestMode = root.Element("QuestMode") != null || UserProfile.instance.levelmode == UserProfile.LevelMode.Cage;
 		play.TotalRowCount = ui.TotalBoard > 1 || CheckQuestMode ? System.Math.Min(9, BlockTags.Count) : BlockTags.Count;
 		play.TotalColumnCount = BlockTags.Count > 0 ? BlockTags[0].Count : 0;
 		CurrentAddedSpaceRowForCage = 0;
@@ -326,6 +327,8 @@ public class LevelReader : MonoBehaviour
 			play.combEnergy = play.combEnergystring.Split('|')[0].TryParseInt(play.combEnergy);
 		}
 
+		// The quest objective: the fairy's stick brought to the top row.
+		play.objectives[10] = play.objectives[10] || CheckQuestMode;
 		ui.SetObjectiveMode(CheckQuestMode ? ObjectiveMode.QuestMode : ModeOf(play.objectives, play.orderNo, root));
 	}
 

@@ -84,9 +84,18 @@ public class BoosterTests : IDisposable
         }
 
         boost.OnPowerClick(7);
-        GamePlay play = Start.PlayButton(boost.transform);
+        GamePlay play = Start.PlayButton(boost.transform, cage);
+        if (cage)
+        {
+            // A level in cage mode is the fairy's quest: its help comes first, the booster once the
+            // help's OK has closed it.
+            EngineLoop.Run(1f);
+            FlowTests.Tap(GameProcess.instance.boardCam, GameObject.Find("btnPurple(Clone)").transform.position);
+            Assert.True(EngineLoop.RunUntil(() => !GamePlayUI.instance.isHelpOnScreen && InputController.canInput, 10f));
+            EngineLoop.Run(3f);
+        }
 
-        Assert.Single(play.totalUsebleBlockList, b => b._Candy.tag == "4");
+        Assert.Single(play.totalUsebleBlockList, b => b._Candy != null && b._Candy.tag == "4");
         Assert.Equal(1, UserProfile.instance.GetPowerCount(7));
         if (cage)
             Assert.Equal("1_1", UserProfile.instance.GetCageModeLeveldata(DateTime.UtcNow.ToString("yyyy-MM-dd")).RainbowPower);

@@ -9,7 +9,8 @@ using Object = UnityEngine.Object;
 // loop: the story and level 1 of a new install, a failed level retried or left, the daily bonus of
 // a later launch, the episode chest, level 7's swap tutorial, the tutorials of levels 4, 9, 10 and
 // 20; the rescue of a level played out of moves, bought with gems or coming back after the gem
-// shop; the daily fairy level; and a screen opened inside the map that leaves the map shown.
+// shop; the daily fairy level, won in cage mode; and a screen opened inside the map that leaves the
+// map shown.
 public class FlowTests : IDisposable
 {
     public void Dispose()
@@ -164,34 +165,43 @@ public class FlowTests : IDisposable
     }
 
     // The map's daily reward button offers the day's fairy level (level 3, the day's pick that the
-    // device keeps); its start plays it in cage mode, where a chain takes a move and nothing throws.
+    // device keeps); its start plays it in cage mode: the caged rabbit and cat, the fairy's help
+    // (closed with its OK) and the fairy's stick under the board's middle column. Chains that empty
+    // that column let the stick climb to the top row, which opens the cage: the day's fairy rewards
+    // are paid once, and back on the map (the back key closes them) the day is over: the button
+    // offers the fairy level no more.
     [Fact]
-    public void TheDailyFairyLevelStartsFromTheMapAndPlays()
+    public void TheDailyFairyLevelIsWonByTheFairysStickAndPaysOnce()
     {
         Start.MapAt(4);
         PlayerPrefs.SetString("CageModeSelectedDate", IpAddressManager.Instance.GetCurrentServerTime().ToString("yyyy-MM-dd"));
         PlayerPrefs.SetInt("CageModeSelectedLevel", 3);
         EpisodeScreen.instance.OnDailyRewardButtonTap();
         Assert.True(EngineLoop.RunUntil(() => Top.name == "DailyRewardIntro" && InputController.canInput, 5f));
+        Top.GetComponent<DailyRewardIntro>().StartButtonPressed(Top.transform);
+        Assert.True(EngineLoop.RunUntil(() => GameObject.Find("HelpMatchFairyMode") != null && InputController.canInput, 30f));
+        GamePlay play = GamePlay.instance;
+        Assert.Equal((3, ObjectiveMode.QuestMode), (UserProfile.CurrentLevel, GamePlayUI.instance.thisLevelObjective));
+        Assert.Equal("Rabbit_cat_cage", GamePlayUI.instance.Rabbit_Cat_Character.name);
+        Assert.Equal((7, 4), (play.GetGhost.ghost._RowID, play.GetGhost.ghost._ColumnID));
+        EngineLoop.Run(1f);
+        Tap(GameProcess.instance.boardCam, GameObject.Find("btnPurple(Clone)").transform.position);
+        Assert.True(EngineLoop.RunUntil(() => !GamePlayUI.instance.isHelpOnScreen && InputController.canInput, 5f));
 
-        var log = new System.IO.StringWriter();
-        System.IO.TextWriter console = Console.Out;
-        Console.SetOut(log);
-        try
-        {
-            Top.GetComponent<DailyRewardIntro>().StartButtonPressed(Top.transform);
-            Assert.True(EngineLoop.RunUntil(() => GamePlay.instance != null && InputController.canInput && !GamePlayUI.instance.isHelpOnScreen, 20f));
-            EngineLoop.Run(20f);
-            LevelEndTests.PlayChain(GamePlay.instance);
-            EngineLoop.Run(2f);
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        Assert.Equal((3, UserProfile.LevelMode.Cage), (UserProfile.CurrentLevel, UserProfile.instance.levelmode));
-        Assert.Equal(24, GamePlayUI.instance.moveCount);
-        Assert.DoesNotContain("Exception", log.ToString());
+        for (int i = 0; i < 2; i++)
+            BoardTests.Play(play, play._BlockList[4][4], play._BlockList[5][4], play._BlockList[6][4]);
+        BoardTests.Play(play, play._BlockList[6][3], play._BlockList[6][4], play._BlockList[6][5]);
+        Assert.Equal(0, play.GetGhost.ghost._RowID);
+        Assert.True(EngineLoop.RunUntil(() => Top.name == "CageModeRewardsPopup" && InputController.canInput, 30f));
+        int coins = Singleton<DailyRewardManager>.Instance.GetRewardsForCurrentDay(true).Coin;
+        Assert.Equal(coins, UserProfile.CurrencyBalance);
+
+        Input.SetKey(KeyCode.Escape);
+        Assert.True(EngineLoop.RunUntil(() => Top.name == "EpisodeScreen" && InputController.canInput, 10f));
+        EpisodeScreen.instance.OnDailyRewardButtonTap();
+        EngineLoop.Run(2f);
+        Assert.Equal("EpisodeScreen", Top.name);
+        Assert.Equal(coins, UserProfile.CurrencyBalance);
     }
 
     // A later launch the day after the first (the player has been on the map before): online and
@@ -262,7 +272,7 @@ public class FlowTests : IDisposable
         Assert.Equal((300, 10), (UserProfile.CurrencyBalance, UserProfile.GemsBalance));
     }
 
-    static void Tap(Camera cam, Vector3 world)
+    internal static void Tap(Camera cam, Vector3 world)
     {
         Input.SetMouse(Start.ScreenPoint(world, cam), true);
         EngineLoop.Tick(1 / 30f);
