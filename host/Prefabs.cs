@@ -136,6 +136,11 @@ public static partial class Scenes
         foreach (Transform star in new[] { complete.star1, complete.star2, complete.star3 })
             star.Find("star-active").gameObject.SetActive(false);
 
+        // The boost screen's objective slots, empty until it fills them with the level's objectives.
+        Transform slots = Resources.Load<GameObject>("Prefabs/BoostScreen").GetComponent<BoostScreen>().ObjectiveRootContainer;
+        for (int i = 1; i <= 5; i++)
+            slots.Find("objective-" + i).gameObject.SetActive(false);
+
         // The objective popups and rescue screens, one an objective mode; the pause screen's objective
         // panel is saved inactive, so it wakes only once the pause screen has taken it in.
         foreach (int mode in Enum.GetValues(typeof(ObjectiveMode)))

@@ -37,7 +37,7 @@ public class BoardTests
     static Vector3 ScreenPoint(BlockManager b) => Start.ScreenPoint(b._Block.position);
 
     // Presses on the first block, drags over the others and lets go, a frame apart.
-    static void Drag(params BlockManager[] path)
+    internal static void Drag(params BlockManager[] path)
     {
         Input.SetMouse(ScreenPoint(path[0]), true);
         EngineLoop.Tick(1 / 30f);
