@@ -82,9 +82,9 @@ public static partial class Scenes
             ui.PrefabCandy.Add(candy);
             play.GetComponent<GamePlayInput>().PowerIndicate.Add(play.transform.Find("PowerIndicate-" + i));
             Transform soda = Resources.Load<GameObject>("GamePlay/soda idle_" + i).transform.Find("soda");
-            soda.GetComponent<SpriteRenderer>();
-            soda.GetComponent<Animator>();
-            soda.Find("bubbles");
+            soda.gameObject.AddComponent<SpriteRenderer>();
+            soda.gameObject.AddComponent<Animator>();
+            new GameObject("bubbles").transform.SetParent(soda);
         }
         ui.PrefabBlock = new GameObject("Block");
         ui.PrefabBlock.transform.SetParent(candies.transform);
@@ -127,10 +127,10 @@ public static partial class Scenes
         ui.FairyCharacter = ui.RabbitCharacter = ui.Rabbit_Cat_Character = ui.CatCharacter = ui.BossCharacter = ui.ParrotCharacter = null;
         Transform canvas = play.transform.Find("Canvas");
         canvas.gameObject.AddComponent<PopupCanvasManager>().Rendermode = RenderMode.ScreenSpaceCamera;
-        canvas.Find("Background").GetComponent<Canvas>();
+        canvas.Find("Background").gameObject.AddComponent<Canvas>();
         canvas.Find("cloudsContainer");
         foreach (int id in new[] { 1, 2, 37, 38 })
-            Resources.Load<GameObject>("GamePlay/stripe_idle_" + id).transform.Find("stripe").GetComponent<SpriteRenderer>();
+            Resources.Load<GameObject>("GamePlay/stripe_idle_" + id).transform.Find("stripe").gameObject.AddComponent<SpriteRenderer>();
         Resources.Load<GameObject>("Fairy").AddComponent<FairyAnimationController>();
         LevelComplete complete = Resources.Load<GameObject>("Prefabs/LevelComplete").GetComponent<LevelComplete>();
         foreach (Transform star in new[] { complete.star1, complete.star2, complete.star3 })

@@ -101,7 +101,8 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 				ApplyServerProfile(result.Result);
 			}
 			GetUserPurchaseHistory(uniqueId);
-			// The merged profile goes back at once, so the server holds what the device holds.
+			// The merged profile goes back at once, so the server holds what the device holds (and
+			// its own furthest level).
 			UpdateUserProfileData(false, obj => GetUserLevelsDataHelper(new QueryRequest(), null, uniqueId));
 		});
 	}
@@ -115,10 +116,12 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 	/// <summary>
 	/// Balances take the larger of device and server (the device syncs every spend at once, so a
 	/// smaller device value only means coins got elsewhere); episode rewards are merged by
-	/// UserProfile.
+	/// UserProfile. The server's furthest level is kept for the profile sent back, which goes before
+	/// the level rows that bring it to the device are merged.
 	/// </summary>
 	void ApplyServerProfile(UsersProfileData profile)
 	{
+		serverLastUnlockedLevel = profile.LastUnlockedLevel;
 		UserProfile.ResetCurrency(Math.Max(UserProfile.CurrencyBalance, profile.Gold), false);
 		UserProfile.ResetFreeGold(Math.Max(UserProfile.GetFreeGold(), profile.FreeGold), false);
 		UserProfile.ResetPurchasedGold(Math.Max(UserProfile.GetPurchasedGold(), profile.PurchasedGold), false);
@@ -138,6 +141,8 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 		UserOfferId = profile.OfferId;
 	}
 
+	int serverLastUnlockedLevel;
+
 	UsersProfileData BuildUserProfile()
 	{
 		return new UsersProfileData
@@ -145,7 +150,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 			Unique_Id = UserProfile.uniqueId,
 			FB_Id = Singleton<FacebookManager>.Instance.MeId,
 			AdvertisingId = string.IsNullOrEmpty(AdvertIdController.Instance.AdvertisingId) ? "NA" : AdvertIdController.Instance.AdvertisingId,
-			LastUnlockedLevel = UserProfile.LastUnlokedLevel,
+			LastUnlockedLevel = Math.Max(UserProfile.LastUnlokedLevel, serverLastUnlockedLevel),
 			Gold = UserProfile.CurrencyBalance,
 			FreeGold = UserProfile.GetFreeGold(),
 			PurchasedGold = UserProfile.GetPurchasedGold(),

@@ -71,7 +71,7 @@ public class EpisodeScreen : MonoBehaviour, INavigationController
         }
         FacebookManager.OnApprequestListReceived += onApprequestListReceived;
         FacebookManager.OnLogoutCompleted += HandleOnLogoutCompleted;
-        // From the second launch on, the game quits if the running app identifier differs from the
+        // On the second launch, the game quits if the running app identifier differs from the
         // decrypted stored package name.
         if (PlayerPrefs.GetInt("GameLaunchCount") == 2)
         {

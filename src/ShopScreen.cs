@@ -5,7 +5,7 @@ using LannoLin.Controllers;
 
 /// <summary>
 /// Gem shop ("ShopScreen") that StackManager.OpenGemsShopScreen opens when the player is short of
-/// gems: a buy button per gem product of InAppDataManager, in its order, that sells the product
+/// gems: a buy button per store product of InAppDataManager, in its order, that sells the product
 /// (StoreSKU) and shows its price. Its close and the back key hand back to the screen it was opened
 /// for (ShopScreen_Coins.lastScreen) through StackManager.OnBackButtonPressed.
 /// </summary>

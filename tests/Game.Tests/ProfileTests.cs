@@ -97,4 +97,29 @@ public class ProfileTests : IDisposable
         EngineLoop.Tick(0.1f);
         Assert.Equal(5000, serverScore);
     }
+
+    // A known player who reached level 3 reinstalls: the launch's sync sends the profile back
+    // before the server's level rows are merged, and the server keeps the furthest level.
+    [Fact]
+    public void AReinstallsSyncKeepsTheFurthestLevelOnTheServer()
+    {
+        Start.NewInstall();
+        PlayerPrefs.SetString("UserUniqueId", PlayerId);
+        UserProfile profile = StartProfile();
+        WinLevel(profile, 1, 3, 4000);
+        WinLevel(profile, 2, 3, 4000);
+        profile.CreatenodeWithDefaultValue(3);
+        profile.LoadLevelData();
+        DataBaseManager.Instance.UpdateUserProfileData(false);
+        EngineLoop.Tick(0.1f);
+
+        Start.NewInstall(keepServer: true);
+        PlayerPrefs.SetString("UserUniqueId", PlayerId);
+        StartProfile();
+
+        int level = 0;
+        DataBaseManager.Instance.Context.LoadAsync<UsersProfileData>(PlayerId, result => level = result.Result.LastUnlockedLevel);
+        EngineLoop.Tick(0.1f);
+        Assert.Equal(3, level);
+    }
 }
