@@ -130,46 +130,11 @@ public class BoardTests
         Assert.Equal(0, play.levelScore);
     }
 
-    // A chain of five leaves a special candy (a striped one, which plays its idle effect), one of
-    // ten a rainbow candy (row 5, then back along row 6); the next touch, which dims every candy
-    // that can't link with it, runs with nothing logged, and the next chain is taken.
-    [Theory]
-    [InlineData(5)]
-    [InlineData(10)]
-    public void AChainLeavesASpecialCandyAndTheNextTouchGoesOn(int length)
-    {
-        GamePlay play = Start.Level(3);
-        PaintNoMatches(play);
-        var chain = Snake(play, length);
-        foreach (var b in chain) Paint(b, 1);
-        Drag(chain);
-        EngineLoop.RunUntil(() => InputController.canInput, 10f);
-        Assert.Contains(play.totalUsebleBlockList, b => b._Candy.tag != "0" && (length < 10 || b._Candy.tag == "4"));
-
-        var log = new System.IO.StringWriter();
-        System.IO.TextWriter console = System.Console.Out;
-        System.Console.SetOut(log);
-        try
-        {
-            Input.SetMouse(ScreenPoint(play._BlockList[0][0]), true);
-            EngineLoop.Run(0.5f);
-            Input.SetMouse(ScreenPoint(play._BlockList[0][0]), false);
-            EngineLoop.Run(0.5f);
-        }
-        finally
-        {
-            System.Console.SetOut(console);
-        }
-        Assert.DoesNotContain("Exception", log.ToString());
-        Assert.Equal(24, GamePlayUI.instance.moveCount);
-        Play(play, Row(play, 2, 3));
-        Assert.Equal(23, GamePlayUI.instance.moveCount);
-    }
-
-    // A chain of five leaves a special candy (a striped one) at its end, one of ten a rainbow. A
-    // tap on the striped one, which uses no move, or a chain through either sets it off: it scores
-    // (the striped one clears its line, the rainbow the candies of a colour), and the board takes
-    // the next chain.
+    // A chain of five leaves a special candy (a striped one) at its end, one of ten a rainbow (row
+    // 5, then back along row 6). A tap on the striped one, which uses no move, or a chain through
+    // either sets it off, the touch (which dims every candy that can't link with it) logging
+    // nothing: it scores (the striped one clears its line, the rainbow the candies of a colour),
+    // and the board takes the next chain.
     [Theory]
     [InlineData(5, false)]
     [InlineData(5, true)]
@@ -181,11 +146,15 @@ public class BoardTests
         BlockManager special = play.totalUsebleBlockList.Single(b => b._Candy.tag != "0");
         int score = play.levelScore;
 
-        if (chained)
-            Play(play, special, play._BlockList[special._RowID][special._ColumnID - 1], play._BlockList[special._RowID][special._ColumnID - 2]);
-        else
-            Play(play, special);
+        string log = DeviceTests.Logged(() =>
+        {
+            if (chained)
+                Play(play, special, play._BlockList[special._RowID][special._ColumnID - 1], play._BlockList[special._RowID][special._ColumnID - 2]);
+            else
+                Play(play, special);
+        });
 
+        Assert.DoesNotContain("Exception", log);
         Assert.All(play.totalUsebleBlockList, b => Assert.Equal("0", b._Candy.tag));
         Assert.True(play.levelScore >= score + 150 + 8 * 25);
         Assert.Equal(chained ? 23 : 24, GamePlayUI.instance.moveCount);

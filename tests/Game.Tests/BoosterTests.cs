@@ -187,7 +187,8 @@ public class BoosterTests : IDisposable
         Assert.Equal(bought > 0 ? "GamePlay" : "ShopScreen", StackManager.Instance.PeekScreen().name);
     }
 
-    // The bomb clears the tapped candy's column, the horizontal stripe its row; each uses one up.
+    // The bomb clears the tapped candy's column, the horizontal stripe its row; each uses one up,
+    // and once it has gone off the board takes the next chain.
     [Theory]
     [InlineData(3, true)]
     [InlineData(4, false)]
@@ -205,21 +206,9 @@ public class BoosterTests : IDisposable
         Assert.All(inLine, c => Assert.True(c.removed));
         Assert.All(others, c => Assert.False(c.removed));
         Assert.Equal(0, UserProfile.instance.GetPowerCount(powerId));
-    }
-
-    // Once the bomb or the horizontal stripe has gone off, the board takes the next chain.
-    [Theory]
-    [InlineData(3)]
-    [InlineData(4)]
-    public void TheBoardTakesTheNextChainAfterALinePower(int powerId)
-    {
-        GamePlay play = StartLevel(powerId, 1);
-        PressPower(powerId);
-        Tap(play._BlockList[7][3]);
 
         LevelEndTests.PlayChain(play);
         EngineLoop.Run(2f);
-
         Assert.Equal(24, GamePlayUI.instance.moveCount);
     }
 }

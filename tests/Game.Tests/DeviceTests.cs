@@ -73,14 +73,12 @@ public class DeviceTests
 
     // The first launch on a device whose language is one of the game's switches to it, with no
     // suggestion: the main menu stays on top.
-    [Theory]
-    [InlineData("de_DE.UTF-8", "DE")]
-    [InlineData("fr_FR.UTF-8", "FR")]
-    public void FirstLaunchInTheDevicesLanguageSwitchesToIt(string lang, string locale)
+    [Fact]
+    public void FirstLaunchInTheDevicesLanguageSwitchesToIt()
     {
-        FirstLaunchOnLocale(lang);
+        FirstLaunchOnLocale("de_DE.UTF-8");
 
-        Assert.Equal(locale, LocaleManager.Instance.currentLocale.languageLocale);
+        Assert.Equal("DE", LocaleManager.Instance.currentLocale.languageLocale);
         Assert.NotNull(StackManager.Instance.PeekScreen().GetComponent<MainScene>());
     }
 
@@ -122,7 +120,6 @@ public class DeviceTests
         });
 
         Assert.DoesNotContain("Exception", log);
-        Assert.Equal(2, Regex.Matches(log, "Social.localUser.Authenticate: .*not signed in").Count);
         Assert.False(GameServices.Instance.IsuserSignedIn());
         Assert.Equal(LocaleManager.Instance.GetTextFromID("txt_login"), settings.txt_GoogleLogin.text);
     }

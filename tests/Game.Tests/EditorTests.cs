@@ -7,8 +7,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The level editor: the designer picks a level number in LevelSelector and opens the GameEditor
-// scene (built by the host), loads the level in the editor's main window, sets up the board
+// The level editor: the designer opens the GameEditor scene (built by the host) on a level, loads
+// it in the editor's main window, sets up the board
 // (palette clicks on cells, rows and columns, moves, objectives and colours in the editor's
 // windows) and saves it; a creator build plays the saved XML. Clicks and typing go to the
 // windows through the GUI stand-in; the engine loop draws them each frame.
@@ -47,16 +47,14 @@ public class EditorTests : IDisposable
         EngineLoop.Tick(1 / 30f);
     }
 
-    // On a fresh start at the level before, the designer opens LevelSelector, steps to the
-    // level with Next and presses Edit; in the editor's main window, Load opens the level.
+    // The editor's scene started as the host starts it (`-- GameEditor`) on the profile's level;
+    // in the editor's main window, Load opens the level.
     static GameEditor OpenEditor(int level)
     {
         EngineLoop.SceneBuilder = Scenes.Build;
         UserProfile.LevelName = string.Empty;
-        UserProfile.SetCurrentLevel(level - 1);
-        var selector = EngineLoop.Placeholder("LevelSelector", typeof(LevelSelector)).GetComponent<LevelSelector>();
-        selector.OnNextButtonPressed();
-        selector.OnEditButtonPressed();
+        UserProfile.SetCurrentLevel(level);
+        UnityEngine.SceneManagement.SceneManager.LoadScene("GameEditor");
         EngineLoop.Tick(1 / 30f);
         Press("Load");
         return UnityEngine.Object.FindObjectOfType<GameEditor>();

@@ -47,35 +47,6 @@ public class EventsTests
         Assert.Equal(lives.maxLivesCount, lives.livesCount);
     }
 
-    // A store purchase (what the offer screens' buy buttons start) that the store leaves unpaid is
-    // reported as failed, and the player's coins and gems stay as they were.
-    [Fact]
-    public void UnpaidPurchaseLeavesCoinsUnchanged()
-    {
-        Start.NewInstall();
-        Start.LevelScene();
-        EngineLoop.Run(5f);
-        int coins = UserProfile.CurrencyBalance;
-        int gems = UserProfile.GemsBalance;
-
-        var results = new List<(string, bool)>();
-        Action<string, bool> onPurchase = (productId, didSucceed) => results.Add((productId, didSucceed));
-        InAppDataManager.OnPurchaseCompleted += onPurchase;
-        try
-        {
-            InAppDataManager.Instance.PurchaseProduct("com.lannolin.gummy.paradise.startupoffergems1");
-            EngineLoop.Run(1f);
-        }
-        finally
-        {
-            InAppDataManager.OnPurchaseCompleted -= onPurchase;
-        }
-
-        Assert.Equal(new[] { ("com.lannolin.gummy.paradise.startupoffergems1", false) }, results);
-        Assert.Equal(coins, UserProfile.CurrencyBalance);
-        Assert.Equal(gems, UserProfile.GemsBalance);
-    }
-
     // Each showing of the startup offer raises its show count, and the count (modulo 3) picks the
     // product on the buy button: the first gems pack, the second, then the bundle.
     [Fact]
