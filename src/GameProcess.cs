@@ -674,12 +674,15 @@ public class GameProcess : MonoBehaviour
 	}
 
 	/// <summary>
-	/// After a booster or a tapped power candy: what it matched goes and the board refills.
+	/// After a booster or a tapped power candy: what it matched goes, the board refills, and the
+	/// turn ends as the game's own swap booster ends it (afterMove, no move counted: the on-fire
+	/// bar, the boss, the level's end).
 	/// </summary>
 	IEnumerator Refill()
 	{
 		yield return StartCoroutine(GamePlay.instance.UpdateMatchBlocks());
 		yield return StartCoroutine(GamePlay.instance.CheckAllAffectedColumns(false));
+		yield return StartCoroutine(GamePlay.instance.afterMove(false, true));
 	}
 
 	/// <summary>
