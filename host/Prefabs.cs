@@ -51,7 +51,8 @@ public static partial class Scenes
             chest.gameObject.AddComponent<EpisodeTreasureDetails>().AllRewardsForEpisodes = rewards;
         }
 
-        // A level: the GamePlay screen carries GamePlayUI with the board's input and sounds, the
+        // A level: the GamePlay screen carries GamePlayUI with the board's sounds, and its root panel
+        // (where the level adds GamePlay and its tutorials) the board's input; the
         // candies (plain objects with the tutorials' highlight animation, under a hidden holder),
         // the board's block (its collider inside its cell, as cells are 0.7017 apart, so that a
         // drag to a diagonal neighbour passes between the side ones), the art lists they read by
@@ -65,8 +66,9 @@ public static partial class Scenes
         // idle effects hold their sprite, the bombs' (one a colour) an animated sprite over a
         // particle; the fairy that ends a level carries its controller; the
         // level complete screen's stars wait hidden until they fly in.
-        GameObject play = Prefab(screens, "GamePlay", typeof(GamePlayUI), typeof(GamePlayInput), typeof(GamePlaySounds));
+        GameObject play = Prefab(screens, "GamePlay", typeof(GamePlayUI), typeof(GamePlaySounds));
         GamePlayUI ui = play.GetComponent<GamePlayUI>();
+        GamePlayInput input = ui.GamePlayRootPanel.AddComponent<GamePlayInput>();
         var candies = new GameObject("Candies");
         candies.SetActive(false);
         for (int i = 1; i <= 7; i++)
@@ -77,7 +79,7 @@ public static partial class Scenes
             candy.AddComponent<MeshRenderer>();
             candy.AddComponent<Animation>();
             ui.PrefabCandy.Add(candy);
-            play.GetComponent<GamePlayInput>().PowerIndicate.Add(play.transform.Find("PowerIndicate-" + i));
+            input.PowerIndicate.Add(play.transform.Find("PowerIndicate-" + i));
             Transform soda = Resources.Load<GameObject>("GamePlay/soda idle_" + i).transform.Find("soda");
             soda.GetComponent<SpriteRenderer>();
             soda.GetComponent<Animator>();
