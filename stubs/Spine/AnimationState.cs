@@ -2,8 +2,8 @@
 // forms src/ uses: Start (state, track), Event (state, track, event), and Complete either as
 // (state, track, loopCount) or as (TrackEntry). No pose is applied. SetAnimation makes the entry current
 // and fires Start at once; AddAnimation queues one to start when the previous one ends (delay <= 0) or
-// after the delay; Update (run by SkeletonAnimation each frame) advances the times and fires Complete
-// when an entry reaches its end - every loop for a looping one (the stand-in animations have no events). A
+// after the delay; Update (run by SkeletonAnimation each frame) advances the times and, when an entry
+// reaches its end - every loop for a looping one -, fires its animation's events, then Complete. A
 // finished one-shot with nothing queued leaves its track on the next update. ToString names the current
 // animations ("<none>" when there are none).
 using System;
@@ -116,7 +116,11 @@ namespace Spine
                 float last = e.LastTime, time = e.Time, end = e.animation.duration;
                 bool complete = e.loop ? end > 0 && Math.Floor(time / end) > Math.Floor(Math.Max(last, 0) / end)
                                        : last < end && time >= end;
-                if (complete) Complete.Invoke(this, i, e, end > 0 ? (int)(time / end) : 1);
+                if (complete)
+                {
+                    foreach (var data in e.animation.events) Event?.Invoke(this, i, new Spine.Event(end, data));
+                    Complete.Invoke(this, i, e, end > 0 ? (int)(time / end) : 1);
+                }
                 e.LastTime = time;
             }
         }

@@ -1,7 +1,8 @@
 // Stand-in for the Spine runtime's skeleton data (namespace Spine): SkeletonData, Animation, Skeleton,
 // Slot, SlotData, Event, EventData, IUpdatable. Nothing is drawn. The skeleton files are absent, so the
 // data is unknown: every animation or slot asked for by name exists, an animation lasting
-// StandInDuration (1 s) with no events.
+// StandInDuration (1 s). Not Spine's API: the host may give a prefab's data its slots (a skeleton made
+// from it holds them) and events, each raised when its animation's stand-in duration has passed.
 // Member names as src/ uses them (lower-case name fields).
 using System;
 using System.Collections.Generic;
@@ -17,6 +18,15 @@ namespace Spine
     {
         public const float StandInDuration = 1f;
         readonly List<Animation> animations = new List<Animation>();
+        internal readonly List<string> slotNames = new List<string>();
+
+        public SkeletonData() { }
+
+        public SkeletonData(IEnumerable<string> slots, params (string animation, string eventName)[] events)
+        {
+            slotNames.AddRange(slots);
+            foreach (var (animation, eventName) in events) FindAnimation(animation).events.Add(new EventData(eventName));
+        }
 
         public Animation FindAnimation(string animationName)
         {
@@ -30,6 +40,7 @@ namespace Spine
     {
         public string name;
         internal readonly float duration;
+        internal readonly List<EventData> events = new List<EventData>();
 
         public Animation(string name, float duration)
         {
@@ -77,6 +88,7 @@ namespace Spine
         public Skeleton(SkeletonData data)
         {
             Data = data;
+            foreach (var n in data.slotNames) Slots.Add(new Slot(new SlotData(n)));
         }
 
         public Slot FindSlot(string slotName)

@@ -132,6 +132,11 @@ namespace UnityEngine
             return go;
         }
 
+        // An object of an absent prefab whose content the host has made (the children its code looks
+        // up, made before this): Find and GetComponent answer on it as on an object the code made,
+        // null for what it lacks; its children stay placeholders.
+        public static void Made(GameObject go) => go.placeholder = false;
+
         public static void Reset()
         {
             // Live objects go as when their scene is unloaded (OnDisable, OnDestroy), so none of them
