@@ -9,6 +9,7 @@ using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
 using DG.Tweening.Core;
+using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
@@ -106,6 +107,34 @@ public static partial class Scenes
         Blanks(ui.butterFlySprites, 3);
         Blanks(play.GetComponent<GamePlaySounds>().CandyCountSounds, 11);
         ui.FairyCharacter = ui.RabbitCharacter = ui.Rabbit_Cat_Character = ui.CatCharacter = ui.BossCharacter = ui.ParrotCharacter = null;
+        // A boss level's: the bosses, spawned by the names boss1 to boss3, carrying their
+        // controllers on their skeletons, which hold the crystal ball's slots and the events that
+        // show the dark background behind the boss (BlackBgOnOff's, hidden until then) once it has
+        // wound up an attack and hide it once the attack is thrown; the boss's health bar, full
+        // (142 wide, 100 %); the boss objective panel's three goals, each with its icon.
+        foreach (var (name, boss, windUp, thrown) in new[]
+        {
+            ("boss1", typeof(Boss1AnimationController), "Boss_Blue_Take_Power_From_Back_Side", "Boss_Blue_Power_Throw_Up_Side"),
+            ("boss2", typeof(Boss2AnimationController), "Boss_Orange_Take_Power_From_Back_Side", "Boss_Orange_Power_Throw_Up_Side"),
+            ("boss3", typeof(Boss3AnimationController), "Boss_Pink_Throw_Parrot_Up_Side", "Boss_Pink_Parrot_Order_Down_Side"),
+        })
+        {
+            GameObject prefab = Resources.Load<GameObject>(name);
+            var skeleton = prefab.AddComponent<SkeletonAnimation>();
+            skeleton.skeletonDataAsset = ScriptableObject.CreateInstance<SkeletonDataAsset>();
+            skeleton.skeletonDataAsset.skeletonData = new Spine.SkeletonData(new[] { "Ball_Front", "Ball_Center", "Ball_Back" }, (windUp, "Boss_On"), (thrown, "Boss_Off"));
+            boss.GetField("skeletonAnimation").SetValue(prefab.AddComponent(boss), skeleton);
+            prefab.AddComponent<BlackBgOnOff>().BlackBg.SetActive(false);
+        }
+        // The top panel holds the characters' places, its clouds, the level number and the rescue's
+        // marker; the level adds its boss's health bar, the fairy and the cage to it, which its code
+        // looks up only once added.
+        foreach (string child in new[] { "BossContainer/BossShip", "RabbitContainer", "cloudBack", "cloudFront", "fairy_clouds", "txt-LevelNo", "RescuePositionObj" })
+            ui.TopPanel.transform.Find(child);
+        EngineLoop.Made(ui.TopPanel);
+        ui.PrefabBossObj.transform.Find("HealthBar").GetComponent<RectTransform>().sizeDelta = new Vector2(142, 17);
+        ui.PrefabBossObj.transform.Find("HealthBarText").GetComponent<Text>().text = "100 %";
+        for (int i = 1; i <= 3; i++) ui.BossObjectiveContainer.Find("objective-" + i + "/img-objective");
         Transform canvas = play.transform.Find("Canvas");
         canvas.gameObject.AddComponent<PopupCanvasManager>().Rendermode = RenderMode.ScreenSpaceCamera;
         canvas.Find("Background").GetComponent<Canvas>();

@@ -2,17 +2,21 @@ using System.Linq;
 using LannoLin.Controllers;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 // The board game: a level read from its XML builds the board; the player links candies of one
 // colour by dragging across them (GamePlayInput), and GamePlay removes, scores and refills them.
 // The tests play level 3: level 1 opens with its looping video tutorial (VideoMatch4), which
-// pauses the game until the player closes it.
+// pauses the game until the player closes it. The boss levels (11, 81, 161) are played last.
 public class BoardTests
 {
-    // Cells without a candy (the empty rows under levels 1 to 3) keep none.
+    // A candy's colour is its name and its sprite. Cells without a candy (the empty rows under
+    // levels 1 to 3) keep none.
     static void Paint(BlockManager b, int colour)
     {
-        if (b._Candy != null) b._Candy.name = "Candy_" + colour;
+        if (b._Candy == null) return;
+        b._Candy.name = "Candy_" + colour;
+        b._Candy.GetComponent<tk2dSprite>().SetSprite(b._Candy.name);
     }
 
     // Paints the board in colours 2 to 4 so no two neighbours in a row or a column share a colour
@@ -49,12 +53,14 @@ public class BoardTests
         EngineLoop.Tick(1 / 30f);
     }
 
-    // Paints `path` in colour 1 on a board without matches and drags across it (a tap when it is
-    // one candy).
-    internal static void Chain(GamePlay play, params BlockManager[] path)
+    // Paints `path` in colour 1 (or `colour`) on a board without matches and drags across it (a
+    // tap when it is one candy).
+    internal static void Chain(GamePlay play, params BlockManager[] path) => Chain(play, 1, path);
+
+    internal static void Chain(GamePlay play, int colour, params BlockManager[] path)
     {
         PaintNoMatches(play);
-        foreach (var b in path) Paint(b, 1);
+        foreach (var b in path) Paint(b, colour);
         Drag(path);
     }
 
@@ -244,5 +250,114 @@ public class BoardTests
 
         Assert.Equal(145, play.levelScore);
         Assert.Equal(24, GamePlayUI.instance.moveCount);
+    }
+
+    // The boss levels: level 11 (boss 1), 81 (boss 2) and 161 (boss 3), each up to its boss's help
+    // (level 11's after its video tutorial, closed with its play button), once the boss has landed.
+    static GamePlay BossLevel(int level)
+    {
+        GamePlay play = Start.Level(level, level, true);
+        if (level == 11)
+            GamePlayUI.instance.videoHelp.GetComponent<Help>().onPlay(null);
+        Transform top = GamePlayUI.instance.TopPanel.transform;
+        Assert.True(EngineLoop.RunUntil(() => GameObject.Find("SkipBtn") != null && InputController.canInput && !GamePlayUI.instance.isGamePaused
+            && top.Find("bossObj") != null && top.Find("bossObj").gameObject.activeSelf, 20f));
+        return play;
+    }
+
+    // The boss's help played as it asks, step by step (the chain or candy it points at, its OK
+    // button), or ended by its skip button; then the board takes input.
+    static void EndTheHelp(bool skip)
+    {
+        for (int i = 0; i < 5 && GamePlayUI.instance.isHelpOnScreen; i++)
+        {
+            EngineLoop.RunUntil(() => InputController.canInput && (GameObject.Find("SkipBtn") ?? GameObject.Find("btnPurple(Clone)")) != null, 10f);
+            GameObject ok = GameObject.Find("btnPurple(Clone)"), skipButton = GameObject.Find("SkipBtn");
+            BlockManager[] asked = GamePlayUI.instance.HelpMatchCandyCount.ToArray();
+            if (skip && skipButton != null)
+                FlowTests.Tap(GameProcess.instance.boardCam, skipButton.transform.position);
+            else if (asked.Length > 0)
+                Drag(asked);
+            else if (ok != null)
+                FlowTests.Tap(GameProcess.instance.boardCam, ok.transform.position);
+            EngineLoop.Run(4f);
+        }
+        Assert.False(GamePlayUI.instance.isHelpOnScreen);
+        Assert.True(EngineLoop.RunUntil(() => InputController.canInput, 5f));
+    }
+
+    // A chain of `colour` (Chain) on the lowest three side by side cells that hold plain candies
+    // (the boss's attacks take some), and a wait until the board has settled.
+    static void Move(GamePlay play, int colour)
+    {
+        Chain(play, colour, play._BlockList.AsEnumerable().Reverse().SelectMany(row => row.Take(7).Select(b => row.Skip(b._ColumnID).Take(3).ToArray()))
+            .First(cells => cells.All(b => b._BlockType == 46 && b._Candy != null && b._Candy.tag == "0")));
+        EngineLoop.RunUntil(() => InputController.canInput, 10f);
+        EngineLoop.Run(3f);
+    }
+
+    static float Health(GamePlay play) => play.healthBar.GetComponent<RectTransform>().sizeDelta.x;
+
+    // A boss level shows its boss, its health bar full and the boss objective panel; the help asks
+    // for a chain of one of the boss's colours, which the shipped board holds: dragged, it hits the
+    // boss (its health bar falls). Played on as it asks (level 11's, a striped candy tapped, which
+    // fills the on-fire bar, whose shock on the boss brings its last step), the help ends, and the
+    // board takes the next chain.
+    [Theory]
+    [InlineData(11, 1)]
+    [InlineData(81, 2)]
+    [InlineData(161, 3)]
+    public void ABossLevelShowsItsBossAndItsHelpsChainHitsIt(int level, int boss)
+    {
+        GamePlay play = BossLevel(level);
+        GamePlayUI ui = GamePlayUI.instance;
+        Assert.Equal((ObjectiveMode.Boss1 + boss - 1, boss), (ui.thisLevelObjective, play.bossNo));
+        Assert.Equal("boss" + boss, ui.BossCharacter.name);
+        Assert.Equal(142f, Health(play));
+        Assert.Equal(3, ui.BossObjectiveContainer.childCount);
+
+        BlockManager[] asked = ui.HelpMatchCandyCount.ToArray();
+        Assert.Single(asked.Select(b => b._Candy.name).Distinct());
+        Assert.Contains(int.Parse(asked[0]._Candy.name.Substring(6)), play.ColorToDisplayForBoss);
+        Drag(asked);
+        Assert.True(EngineLoop.RunUntil(() => Health(play) < 142f, 10f));
+
+        EndTheHelp(false);
+        int moves = ui.moveCount;
+        Move(play, 1);
+        Assert.Equal(moves - 1, ui.moveCount);
+    }
+
+    // Level 11's boss attacks every fourth move, boxing cells in (chains of a colour that does not
+    // hit it leave it undazed); chains of its colours beat it, and the level is won.
+    [Fact]
+    public void ABossAttacksAtItsIntervalAndBeatingItWinsTheLevel()
+    {
+        GamePlay play = BossLevel(11);
+        EndTheHelp(true);
+        for (int move = 1; move <= 3; move++)
+            Move(play, 5);
+        Assert.All(play.totalBlockList, b => Assert.Equal(46, b._BlockType));
+        Move(play, 5);
+        Assert.Contains(play.totalBlockList, b => b._BlockType == 55);
+
+        for (int i = 0; i < 20 && Object.FindObjectOfType<LevelComplete>() == null; i++)
+            Move(play, 1);
+        EngineLoop.Run(10f);
+        Assert.Equal("LevelComplete", StackManager.Instance.PeekScreen().name);
+    }
+
+    // Chains of a colour that does not hit level 81's boss leave it whole: played out of moves,
+    // the level offers the rescue.
+    [Fact]
+    public void ABossLevelPlayedOutOfMovesIsLost()
+    {
+        GamePlay play = BossLevel(81);
+        EndTheHelp(true);
+        for (int i = 0; i < 30 && Object.FindObjectOfType<RescueScreen>() == null; i++)
+            Move(play, 5);
+        Assert.NotNull(Object.FindObjectOfType<RescueScreen>());
+        Assert.Equal(0, GamePlayUI.instance.moveCount);
+        Assert.Equal(142f, Health(play));
     }
 }

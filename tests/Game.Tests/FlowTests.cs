@@ -262,7 +262,7 @@ public class FlowTests : IDisposable
         Assert.Equal((300, 10), (UserProfile.CurrencyBalance, UserProfile.GemsBalance));
     }
 
-    static void Tap(Camera cam, Vector3 world)
+    internal static void Tap(Camera cam, Vector3 world)
     {
         Input.SetMouse(Start.ScreenPoint(world, cam), true);
         EngineLoop.Tick(1 / 30f);
