@@ -1,8 +1,8 @@
 // Stand-in for Input.Touch's IT_Gesture and DragInfo (global namespace): the static gesture events
 // src/ subscribes to, raised once a frame (EngineLoop.FrameUpdate) from UnityEngine.Input. The left
 // mouse button pressed or released raises onMouse1DownE or onMouse1UpE at the pointer; moving the
-// pointer while it is held raises onDraggingE. The stand-in Input has no touch screen (touchCount is 0),
-// so onTouchDownE and onTouchUpE are never raised. EngineLoop.Reset drops every subscriber.
+// pointer while it is held raises onDraggingE. The stand-in Input has no touch screen, so onTouchDownE
+// and onTouchUpE are never raised. EngineLoop.Reset drops every subscriber.
 using UnityEngine;
 
 public struct DragInfo

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Input and KeyCode: the pointer is a mouse whose position and left button,
 // and keys, are set by the host or a test. A press or release reads as Down/Up until the end of the
-// next frame (EngineLoop.Tick); there is no touch screen, so touchCount is 0.
+// next frame (EngineLoop.Tick); there is no touch screen.
 // Not Unity API: Input.SetMouse and Input.SetKey, for the host or a test.
 using System.Collections.Generic;
 
@@ -28,7 +28,6 @@ namespace UnityEngine
         static bool Recent(int frame) => Time.frameCount <= frame + 1;
 
         public static Vector3 mousePosition { get; private set; }
-        public static int touchCount => 0;
 
         public static bool GetMouseButton(int button) => button == 0 && mouseDown;
         public static bool GetMouseButtonDown(int button) => button == 0 && Recent(mouseDownFrame);

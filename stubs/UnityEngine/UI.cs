@@ -132,8 +132,6 @@ namespace UnityEngine.UI
         public partial class OptionData
         {
             public string text { get; set; }
-            public OptionData() { }
-            public OptionData(string text) { this.text = text; }
         }
 
         public List<OptionData> options { get; set; } = new List<OptionData>();
