@@ -165,8 +165,9 @@ public class FlowTests : IDisposable
     }
 
     // The map's daily reward button offers the day's fairy level (level 3, the day's pick that the
-    // device keeps); its start plays it in cage mode: the caged rabbit and cat, the fairy's help
-    // (closed with its OK) and the fairy's stick under the board's middle column. Chains that empty
+    // device keeps); its start plays it in cage mode: the caged rabbit and cat (the cage the quest's
+    // boss drops), the fairy's help (closed with its OK) and the fairy's stick under the board's
+    // middle column. Chains that empty
     // that column let the stick climb to the top row, which opens the cage: the day's fairy rewards
     // are paid once, and back on the map (the back key closes them) the day is over: the button
     // offers the fairy level no more.
@@ -183,6 +184,7 @@ public class FlowTests : IDisposable
         GamePlay play = GamePlay.instance;
         Assert.Equal((3, ObjectiveMode.QuestMode), (UserProfile.CurrentLevel, GamePlayUI.instance.thisLevelObjective));
         Assert.Equal("Rabbit_cat_cage", GamePlayUI.instance.Rabbit_Cat_Character.name);
+        Assert.NotNull(GamePlayUI.instance.TopPanel.transform.Find("cage"));
         Assert.Equal((7, 4), (play.GetGhost.ghost._RowID, play.GetGhost.ghost._ColumnID));
         EngineLoop.Run(1f);
         Tap(GameProcess.instance.boardCam, GameObject.Find("btnPurple(Clone)").transform.position);

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using LannoLin.Controllers;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -28,6 +29,17 @@ public class LevelElementTests : IDisposable
     static int Count(GamePlay play, string tag) => play.totalUsebleBlockList.Count(b => b._Candy != null && b._Candy.tag == tag);
 
     static bool Won() => EngineLoop.RunUntil(() => Object.FindObjectOfType<LevelComplete>() != null, 60f);
+
+    static string OrderLeft(int order) => GamePlayUI.instance.ObjectiveRoot.Find("img-gameobjective-" + order + "/txt-Count").GetComponent<Text>().text;
+
+    // A help's button (its skip, its OK) tapped once it is up.
+    static void TapHelpButton(string name)
+    {
+        Assert.True(EngineLoop.RunUntil(() => GameObject.Find(name) != null && InputController.canInput, 10f));
+        EngineLoop.Run(1f);
+        FlowTests.Tap(GameProcess.instance.boardCam, GameObject.Find(name).transform.position);
+        Assert.True(EngineLoop.RunUntil(() => !GamePlayUI.instance.isHelpOnScreen && InputController.canInput, 5f));
+    }
 
     // Level 28: the tutorial's chain ends beside the gift box, whose one hit opens it into the power
     // its level gives, a striped candy; the tutorial then points at that candy, whose tap ends it.
@@ -156,5 +168,125 @@ public class LevelElementTests : IDisposable
         int left = GamePlayUI.instance.moveCount;
         BoardTests.Play(play, moves, moves._AdjacentBlocks.First(b => b._Candy.tag == "0"), moves._AdjacentBlocks.Last(b => b._Candy.tag == "0"));
         Assert.Equal(left - 1 + 5, GamePlayUI.instance.moveCount);
+    }
+
+    // Level 23: the tutorial's first chain runs beside the gummy rabbits (wrappers of two layers,
+    // block type 53; of one, 52), wears them down and collects the one at its end; its skip button
+    // (on the board's layer 8, where the help buttons are) ends the second step, and the chain that
+    // step asked for collects the other six, the order of seven, which wins the level.
+    [Fact]
+    public void GummyRabbitsAreCollectedByTheChainsBesideThem()
+    {
+        GamePlay play = Start.Level(23, 23, true);
+        var L = play._BlockList;
+        Func<int[]> wrappers = () => L.SelectMany(r => r).Select(b => b._BlockType).Where(t => t >= 52 && t <= 54).ToArray();
+        Assert.Equal(new[] { 53, 53, 53, 53, 52, 53, 52 }, wrappers());
+        Assert.Equal(new[] { L[3][2], L[3][3], L[4][3], L[5][3], L[6][3], L[7][3] }, GamePlayUI.instance.HelpMatchCandyCount);
+
+        Step(L[3][2], L[3][3], L[4][3], L[5][3], L[6][3], L[7][3]);
+        Assert.Equal(new[] { 52, 52, 52, 52, 52, 52 }, wrappers());
+        TapHelpButton("SkipBtn");
+        Step(L[4][3], L[5][3], L[6][3], L[6][2], L[6][1]);
+        Assert.Empty(wrappers());
+        Assert.True(Won());
+    }
+
+    // Level 41: after its video (closed with its play button) the tutorial points at three chains,
+    // each from a coin through candies of one colour into the coin machine; each coin drops into
+    // the machine, the order of three counts down, and the third wins the level.
+    [Fact]
+    public void CoinsDropIntoTheCoinMachine()
+    {
+        GamePlay play = Start.Level(41, 41, true);
+        GamePlayUI.instance.videoHelp.GetComponent<Help>().onPlay(null);
+        Assert.True(EngineLoop.RunUntil(() => GameObject.Find("HelpMatchBoxCoin") != null && InputController.canInput, 20f));
+        var L = play._BlockList;
+        Assert.Equal(ObjectiveMode.Gumball, GamePlayUI.instance.thisLevelObjective);
+        Assert.Equal(new[] { L[1][3], L[2][3], L[3][4], L[4][4] }, GamePlayUI.instance.HelpMatchCandyCount);
+        Assert.Equal(("35", "36"), (L[1][3]._Candy.tag, L[4][4]._Candy.tag));
+
+        Step(L[1][3], L[2][3], L[3][4], L[4][4]);
+        Assert.Equal("2", OrderLeft(52));
+        Step(L[7][2], L[7][3], L[6][4], L[5][4], L[4][4]);
+        Assert.Equal("1", OrderLeft(52));
+        Step(L[0][0], L[1][0], L[2][0], L[3][0], L[3][1], L[4][1], L[5][2], L[5][3], L[5][4], L[4][4]);
+        Assert.Equal(0, Count(play, "35"));
+        Assert.True(Won());
+    }
+
+    // Level 56, the rabbit's: its ingredient objective is the rabbit mode, whose rabbit takes each
+    // ingredient that drops out at an exit. The tutorial's chain of four runs under the first one,
+    // the stripe it leaves, tapped, takes the column out and the ingredient drops out at the
+    // bottom; after the tutorial's OK, chains under the other two bring them down, the third
+    // winning the level.
+    [Fact]
+    public void IngredientsBroughtDownToTheirExitsGoToTheRabbit()
+    {
+        GamePlay play = Start.Level(56, 57, true);
+        var L = play._BlockList;
+        Assert.Equal(ObjectiveMode.Rabbit, GamePlayUI.instance.thisLevelObjective);
+        Assert.Equal(new[] { "16", "16", "16" }, new[] { L[2][1], L[0][3], L[2][5] }.Select(b => b._Candy.tag));
+        Assert.Equal(new[] { L[3][1], L[4][1], L[5][1], L[6][1] }, GamePlayUI.instance.HelpMatchCandyCount);
+
+        Step(L[3][1], L[4][1], L[5][1], L[6][1]);
+        Step(L[6][1]);
+        Assert.True(EngineLoop.RunUntil(() => play.ingCounter == 2, 10f));
+        TapHelpButton("btnPurple(Clone)");
+        for (int i = 0; i < 2; i++)
+            Step(L[6][5], L[7][5], L[8][5]);
+        Assert.True(EngineLoop.RunUntil(() => play.ingCounter == 1, 10f));
+        for (int i = 0; i < 2; i++)
+            Step(L[6][3], L[7][3], L[8][3]);
+        Step(L[8][4], L[8][3], L[7][3]);
+        Assert.True(EngineLoop.RunUntil(() => play.ingCounter == 0, 10f));
+        Assert.True(Won());
+    }
+
+    // Level 65: the bird's cells (rows 2-3, columns 3-5) sit beside the tutorial's two chains,
+    // which free three of them; the stripe the second leaves and two more chains free the rest,
+    // and the bird flies off, which wins the level.
+    [Fact]
+    public void ABirdIsFreedByTheChainsAroundIt()
+    {
+        GamePlay play = Start.Level(65, 65, true);
+        var L = play._BlockList;
+        Assert.Equal(ObjectiveMode.Bird, GamePlayUI.instance.thisLevelObjective);
+        Func<string> caged = () => string.Join(" ", play.princessBlocksList.SelectMany(l => l).Select(b => b._RowID + "_" + b._ColumnID));
+        Assert.Equal("2_3 2_4 2_5 3_3 3_4 3_5", caged());
+
+        Step(L[1][4], L[1][5], L[1][6]);
+        Step(L[4][0], L[3][0], L[3][1], L[3][2]);
+        Assert.Equal("2_3 3_4 3_5", caged());
+        Assert.True(EngineLoop.RunUntil(() => !GamePlayUI.instance.isHelpOnScreen && InputController.canInput, 5f));
+        Step(L[3][2]);
+        Step(L[3][6], L[4][5], L[5][5]);
+        Step(L[1][2], L[1][3], L[1][4]);
+        Assert.Equal(0, play.princessCounter);
+        Assert.True(Won());
+    }
+
+    // Level 5: after its video of the cat's path (closed with its play button) the tutorial points
+    // at a chain beside the stones on the path ahead of the cat, then at one through the candies
+    // they covered, and the cat walks on into the emptied cells; two more chains on the path bring
+    // it to the fish, whose order wins the level.
+    [Fact]
+    public void TheCatWalksItsPathToTheFish()
+    {
+        GamePlay play = Start.Level(5, 6, true);
+        GamePlayUI.instance.videoHelp.GetComponent<Help>().onPlay(null);
+        Assert.True(EngineLoop.RunUntil(() => GameObject.Find("HelpMatchCatPath") != null && InputController.canInput, 20f));
+        EngineLoop.Run(1f);
+        var L = play._BlockList;
+        Assert.Equal(ObjectiveMode.Cat, GamePlayUI.instance.thisLevelObjective);
+        Func<string> path = () => string.Join(" ", play.NewGoalPathBlockList[0].Select(b => b._RowID + "_" + b._ColumnID));
+        Assert.Equal("1_2 2_2 3_2 3_3 3_4 3_5 4_5 5_5", path());
+        Assert.Same(L[1][2]._Candy, GamePlayUI.instance.CatCharacter.transform.parent.gameObject);
+
+        Step(L[1][1], L[2][1], L[3][1]);
+        Step(L[2][2], L[3][2], L[4][3], L[4][4], L[5][4]);
+        Assert.Equal("3_2 3_3 3_4 3_5 4_5 5_5", path());
+        Step(L[2][3], L[3][3], L[3][4]);
+        Step(L[3][5], L[4][5], L[4][6]);
+        Assert.True(Won());
     }
 }
