@@ -398,12 +398,13 @@ public class LevelReader : MonoBehaviour
 
 	/// <summary>
 	/// The cat's path of each board (GoalPath: boards joined by '|', the cells "row_column" by ';' in
-	/// the order the cat walks them), and whether the cat goes on from board to board.
+	/// the order the cat walks them; a board without a path is empty), and whether the cat goes on
+	/// from board to board.
 	/// </summary>
 	void ReadGoalPath(XElement root)
 	{
 		GamePlay play = GamePlay.instance;
-		play.NewGoalPathList = Strings(root, "GoalPath", '|').Select(path => path.Split(';').ToList()).ToList();
+		play.NewGoalPathList = Strings(root, "GoalPath", '|').Select(path => path.Split(';').Where(cell => cell != string.Empty).ToList()).ToList();
 		play.ReachGoalEnabled = play.NewGoalPathList.Count > 0;
 		play.MultiGoalEnable = root.Element("MultiGoalEnable") != null && bool.Parse(root.Element("MultiGoalEnable").Value);
 	}
