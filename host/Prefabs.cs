@@ -263,7 +263,7 @@ public static partial class Scenes
         }
         // The rainbow candy's idle effect holds its sprite, as the other special candies' do; its
         // blast shows the rainbow art of a candy colour, whole and broken.
-        Resources.Load<GameObject>("GamePlay/rainbow_power").transform.Find("rainbow").GetComponent<SpriteRenderer>();
+        Resources.Load<GameObject>("GamePlay/rainbow_power").transform.Find("rainbow").gameObject.AddComponent<SpriteRenderer>();
         Blanks(ui.RainbowSprites, 7);
         Blanks(ui.RainbowBreakSprites, 7);
         ElementPrefabs();
@@ -273,23 +273,25 @@ public static partial class Scenes
     // (where a missing child is not made) or by index: the coin with its trail, the coin machine
     // with its seven balls (the ones an order has not asked for are taken out), the collected
     // ingredient's sprite; the cat that walks the level's path and the video tutorial's cat, each
-    // carrying its controller; cage mode's: the caged rabbit and cat, the boss levels' pair, the
-    // fairy that opens the cage, each with its controller, and the portal, whose fairy rewards popup
-    // waits hidden until the portal opens.
+    // carrying its controller; cage mode's: the caged rabbit and cat, the boss levels' pair (its
+    // cat the first child), the fairy that opens the cage, each with its controller, and the
+    // portal, whose fairy rewards popup waits hidden until the portal opens.
     static void ElementPrefabs()
     {
         Transform coin = Resources.Load<GameObject>("GamePlay/strawberry").transform;
         coin.Find("coin_trail_sprite");
-        coin.Find("coin_anim_f").GetComponent<Animator>();
+        coin.Find("coin_anim_f").gameObject.AddComponent<Animator>();
         Transform balls = Resources.Load<GameObject>("GamePlay/gumball_machine").transform.Find("gumball_machine");
-        balls.GetComponent<Animator>();
+        balls.gameObject.AddComponent<Animator>();
         for (int i = 1; i <= 7; i++)
-            balls.Find("ball-" + i).GetComponent<SpriteRenderer>();
-        Resources.Load<GameObject>("Prefabs/GamePlay/FishIngradient").transform.Find("fish").GetComponent<Animator>();
+            balls.Find("ball-" + i).gameObject.AddComponent<SpriteRenderer>();
+        Resources.Load<GameObject>("Prefabs/GamePlay/FishIngradient").transform.Find("fish").gameObject.AddComponent<Animator>();
         Resources.Load<GameObject>("Cat").AddComponent<CatAnimationController>();
         Resources.Load<GameObject>("CatForHelp").AddComponent<CatForHelpAnimationController>();
         Resources.Load<GameObject>("Rabbit_cat_cage").AddComponent<RabbitCat_Cage_AnimationController>();
-        Resources.Load<GameObject>("Rabbit_cat_rect").AddComponent<RabbitCatAnimationController>();
+        GameObject pair = Resources.Load<GameObject>("Rabbit_cat_rect");
+        pair.AddComponent<RabbitCatAnimationController>();
+        pair.transform.Find("Cat_Rect").gameObject.AddComponent<SkeletonAnimation>();
         Resources.Load<GameObject>("Fairy_cage").AddComponent<FairyAnimationController>();
         GameObject rewards = Resources.Load<GameObject>("GamePlay/PortalObject").transform.Find("CageModeRewardsPopup").gameObject;
         rewards.AddComponent<EpisodeRewardsCollect>();
