@@ -274,8 +274,9 @@ public static partial class Scenes
     // with its seven balls (the ones an order has not asked for are taken out), the collected
     // ingredient's sprite; the cat that walks the level's path and the video tutorial's cat, each
     // carrying its controller; cage mode's: the caged rabbit and cat, the boss levels' pair (its
-    // cat the first child), the fairy that opens the cage, each with its controller, and the
-    // portal, whose fairy rewards popup waits hidden until the portal opens.
+    // cat the first child), the fairy that opens the cage and the rescue's fairy (of the boss
+    // levels too), each with its controller, and the portal, whose fairy rewards popup waits
+    // hidden until the portal opens.
     static void ElementPrefabs()
     {
         Transform coin = Resources.Load<GameObject>("GamePlay/strawberry").transform;
@@ -293,6 +294,9 @@ public static partial class Scenes
         pair.AddComponent<RabbitCatAnimationController>();
         pair.transform.Find("Cat_Rect").gameObject.AddComponent<SkeletonAnimation>();
         Resources.Load<GameObject>("Fairy_cage").AddComponent<FairyAnimationController>();
+        GameObject rescue = Resources.Load<GameObject>("Fairy_rescue");
+        rescue.AddComponent<SkeletonAnimation>();
+        rescue.AddComponent<Rescue_character>();
         GameObject rewards = Resources.Load<GameObject>("GamePlay/PortalObject").transform.Find("CageModeRewardsPopup").gameObject;
         rewards.AddComponent<EpisodeRewardsCollect>();
         rewards.SetActive(false);
