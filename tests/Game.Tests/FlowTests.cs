@@ -9,8 +9,8 @@ using Object = UnityEngine.Object;
 // loop: the story and level 1 of a new install, a failed level retried or left, the daily bonus of
 // a later launch, the episode chest, level 7's swap tutorial, the tutorials of levels 4, 9, 10 and
 // 20; the rescue of a level played out of moves, bought with gems or coming back after the gem
-// shop; the daily fairy level, won in cage mode; and a screen opened inside the map that leaves the
-// map shown.
+// shop; the daily fairy level, won or lost in cage mode; and a screen opened inside the map that
+// leaves the map shown.
 public class FlowTests : IDisposable
 {
     public void Dispose()
@@ -174,21 +174,11 @@ public class FlowTests : IDisposable
     [Fact]
     public void TheDailyFairyLevelIsWonByTheFairysStickAndPaysOnce()
     {
-        Start.MapAt(4);
-        PlayerPrefs.SetString("CageModeSelectedDate", IpAddressManager.Instance.GetCurrentServerTime().ToString("yyyy-MM-dd"));
-        PlayerPrefs.SetInt("CageModeSelectedLevel", 3);
-        EpisodeScreen.instance.OnDailyRewardButtonTap();
-        Assert.True(EngineLoop.RunUntil(() => Top.name == "DailyRewardIntro" && InputController.canInput, 5f));
-        Top.GetComponent<DailyRewardIntro>().StartButtonPressed(Top.transform);
-        Assert.True(EngineLoop.RunUntil(() => GameObject.Find("HelpMatchFairyMode") != null && InputController.canInput, 30f));
-        GamePlay play = GamePlay.instance;
+        GamePlay play = Start.FairyLevel(3, 4);
         Assert.Equal((3, ObjectiveMode.QuestMode), (UserProfile.CurrentLevel, GamePlayUI.instance.thisLevelObjective));
         Assert.Equal("Rabbit_cat_cage", GamePlayUI.instance.Rabbit_Cat_Character.name);
         Assert.NotNull(GamePlayUI.instance.TopPanel.transform.Find("cage"));
         Assert.Equal((7, 4), (play.GetGhost.ghost._RowID, play.GetGhost.ghost._ColumnID));
-        EngineLoop.Run(1f);
-        Tap(GameProcess.instance.boardCam, GameObject.Find("btnPurple(Clone)").transform.position);
-        Assert.True(EngineLoop.RunUntil(() => !GamePlayUI.instance.isHelpOnScreen && InputController.canInput, 5f));
 
         for (int i = 0; i < 2; i++)
             BoardTests.Play(play, play._BlockList[4][4], play._BlockList[5][4], play._BlockList[6][4]);
@@ -204,6 +194,35 @@ public class FlowTests : IDisposable
         EngineLoop.Run(2f);
         Assert.Equal("EpisodeScreen", Top.name);
         Assert.Equal(coins, UserProfile.CurrencyBalance);
+    }
+
+    // The day's fairy level lost: level 6, nine columns of nine, played out of moves by chains
+    // that keep candies above the stick and beside it (the board takes no new candies in cage
+    // mode), so it never climbs; the rescue's close ends the day's level with the failed popup over
+    // the board, whose back key takes the board away and goes back to the map, throwing nothing.
+    [Fact]
+    public void TheDailyFairyLevelLostGoesBackToTheMap()
+    {
+        GamePlay play = Start.FairyLevel(6, 7);
+        var L = play._BlockList;
+        for (int i = 0; i < 9; i++)
+        {
+            BoardTests.Play(play, L[8][0], L[8][1], L[8][2]);
+            BoardTests.Play(play, L[8][6], L[8][7], L[8][8]);
+        }
+        for (int i = 0; i < 7; i++)
+            BoardTests.Play(play, L[6][3], L[6][4], L[6][5]);
+        Assert.True(EngineLoop.RunUntil(() => Top.name == "Rescue" && InputController.canInput, 10f));
+
+        string log = DeviceTests.Logged(() =>
+        {
+            Top.GetComponent<RescueScreen>().OnCloseButtonPress(Top.transform);
+            Assert.True(EngineLoop.RunUntil(() => Top.name == "DailyRewardFailed" && InputController.canInput, 20f));
+            Input.SetKey(KeyCode.Escape);
+            Assert.True(EngineLoop.RunUntil(() => Top.name == "EpisodeScreen" && InputController.canInput, 10f));
+        });
+        Assert.DoesNotContain("Exception", log);
+        Assert.Null(GamePlayUI.instance);
     }
 
     // A later launch the day after the first (the player has been on the map before): online and

@@ -113,6 +113,25 @@ static class Start
         Assert.True(EngineLoop.RunUntil(() => StackManager.Instance.PeekScreen().name == "EpisodeScreen" && InputController.canInput, 20f));
     }
 
+    // The day's fairy level, `level` (the day's pick that the device keeps), offered by the daily
+    // reward button of the map of a player who has reached `reached`; its start plays it in cage
+    // mode, whose fairy help is closed with its OK once the board takes input.
+    public static GamePlay FairyLevel(int level, int reached)
+    {
+        MapAt(reached);
+        PlayerPrefs.SetString("CageModeSelectedDate", IpAddressManager.Instance.GetCurrentServerTime().ToString("yyyy-MM-dd"));
+        PlayerPrefs.SetInt("CageModeSelectedLevel", level);
+        EpisodeScreen.instance.OnDailyRewardButtonTap();
+        Assert.True(EngineLoop.RunUntil(() => StackManager.Instance.PeekScreen().name == "DailyRewardIntro" && InputController.canInput, 5f));
+        Transform intro = StackManager.Instance.PeekScreen().transform;
+        intro.GetComponent<DailyRewardIntro>().StartButtonPressed(intro);
+        Assert.True(EngineLoop.RunUntil(() => GameObject.Find("HelpMatchFairyMode") != null && InputController.canInput, 30f));
+        EngineLoop.Run(1f);
+        FlowTests.Tap(GameProcess.instance.boardCam, GameObject.Find("btnPurple(Clone)").transform.position);
+        Assert.True(EngineLoop.RunUntil(() => !GamePlayUI.instance.isHelpOnScreen && InputController.canInput, 5f));
+        return GamePlay.instance;
+    }
+
     // The settings button of the open map's side panel tapped: the settings open inside the panel.
     // The panel and the screen are the program's own (GetComponent on a placeholder would add one).
     public static SettingsScreen Settings(GameObject map)

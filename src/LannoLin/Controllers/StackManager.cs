@@ -176,9 +176,9 @@ namespace LannoLin.Controllers
         /// despawn (WindowTransition) before it goes; otherwise it goes at once. A screen kept as
         /// prespawned is hidden, any other destroyed. A screen closed over a level that has ended
         /// (its board is gone: complete, failed or quit) goes back to the map: the level's screen and
-        /// what its start left beneath it (the boost screen) go too, and a start that never showed the
-        /// map (the first level, after the story) opens it. The gem shop hands the rescue back as the
-        /// coin shop does (ShopScreen_Coins.lastScreen).
+        /// what its start left beneath it (the boost screen) go too, after it, and a start that never
+        /// showed the map (the first level, after the story) opens it. The gem shop hands the rescue
+        /// back as the coin shop does (ShopScreen_Coins.lastScreen).
         /// </summary>
         public void OnBackButtonPressed(bool insideAnimation = false)
         {
@@ -188,6 +188,16 @@ namespace LannoLin.Controllers
                 return;
             }
             PopScreeen();
+            despawningScreen = screen;
+            WindowTransition transition = screen.GetComponent<WindowTransition>();
+            if (insideAnimation && transition != null)
+            {
+                transition.Despawn(() => RemoveScreen(screen));
+            }
+            else
+            {
+                RemoveScreen(screen);
+            }
             if (LevelEnded(PeekScreen()))
             {
                 for (GameObject under = PeekScreen(); under != null && under.name != "EpisodeScreen" && under.name != "MainMenu"; under = PeekScreen())
@@ -212,16 +222,6 @@ namespace LannoLin.Controllers
             if (top != null && !top.activeSelf)
             {
                 top.SetActive(true);
-            }
-            despawningScreen = screen;
-            WindowTransition transition = screen.GetComponent<WindowTransition>();
-            if (insideAnimation && transition != null)
-            {
-                transition.Despawn(() => RemoveScreen(screen));
-            }
-            else
-            {
-                RemoveScreen(screen);
             }
         }
 
