@@ -22,9 +22,9 @@ public static partial class Scenes
 
         // The map: its manager and helpers beside EpisodeScreen, the level button sprites and text
         // colours (normal, hard); for each episode of the shipped table a content prefab, its level
-        // buttons labelled with their level and its chest holding the episode rewards, each tier's
-        // box idle until its opening clip, whose event shows the reward, and a path on the map of
-        // the player's progress.
+        // buttons labelled with their level, its chest holding the episode rewards, each tier's box
+        // idle until its opening clip, whose event shows the reward, and its start gate; and a path
+        // on the map of the player's progress.
         var map = Prefab(screens, "EpisodeScreen", typeof(EpisodeScreen), typeof(EpisodeScreenManager), typeof(SetHardLevelData), typeof(FacebookEpisodeFriendsData)).GetComponent<EpisodeScreenManager>();
         // Its settings drop-down and its side panel (the settings, map and inbox buttons).
         map.GetComponent<EpisodeScreen>().SettingsPanel.AddComponent<SettingsPanel>();
@@ -53,6 +53,14 @@ public static partial class Scenes
                 box.GetComponent<Animator>().runtimeAnimatorController = boxClips;
             }
             chest.gameObject.AddComponent<EpisodeTreasureDetails>().AllRewardsForEpisodes = rewards;
+            // Its start gate, where the ship lands on the episode's first level: the gate's lock
+            // under its gate_lock, and the ship in its own container, hidden until it lands,
+            // holding each boss it can carry, hidden too.
+            var gate = levels.Find("StartGate").gameObject.AddComponent<gate_Animations>();
+            gate.Gate_Lock.transform.SetParent(gate.transform.Find("gate_lock"), false);
+            gate.ship.SetParent(gate.transform.Find("Ship"), false);
+            gate.ship.parent.gameObject.SetActive(false);
+            for (int boss = 1; boss <= 3; boss++) gate.ship.Find("boss" + boss + "/boss").gameObject.SetActive(false);
         }
 
         // A level: the GamePlay screen carries GamePlayUI with the board's sounds, and its root panel

@@ -9,8 +9,8 @@ using Object = UnityEngine.Object;
 // loop: the story and level 1 of a new install, a failed level retried or left, the daily bonus of
 // a later launch, the episode chest, level 7's swap tutorial, the tutorials of levels 4, 9, 10 and
 // 20; the rescue of a level played out of moves, bought with gems or coming back after the gem
-// shop; the daily fairy level, won or lost in cage mode; and a screen opened inside the map that
-// leaves the map shown.
+// shop; the daily fairy level, won or lost in cage mode; the next episode opened by the first's
+// last level; and a screen opened inside the map that leaves the map shown.
 public class FlowTests : IDisposable
 {
     public void Dispose()
@@ -291,6 +291,33 @@ public class FlowTests : IDisposable
 
         Assert.Null(Object.FindObjectOfType<EpisodeRewardsCollect>());
         Assert.Equal((300, 10), (UserProfile.CurrencyBalance, UserProfile.GemsBalance));
+    }
+
+    // Level 40, the first episode's last, won: back on the map the episode's end (its reward, the
+    // next episode's unlock and chest, each closed) takes the map to episode 2, where the ship
+    // lands at the start gate and the first button reads 41 with its open face; nothing is thrown.
+    [Fact]
+    public void AWonEpisodesLastLevelOpensTheNextEpisodesFirstButton()
+    {
+        LevelComplete complete = LevelEndTests.Win(Start.Level(40, 40));
+        string log = DeviceTests.Logged(() =>
+        {
+            complete.OnCloseButtonPressed(complete.transform);
+            Assert.True(EngineLoop.RunUntil(() => Top.name == "EpisodeUnlockReward_Final" && InputController.canInput, 20f));
+            Top.GetComponent<EpisodeRewardsCollect>().OnCloseButtonClick(null);
+            Assert.True(EngineLoop.RunUntil(() => Top.name == "EpisodeUnlockPopup" && InputController.canInput, 20f));
+            Top.GetComponent<EpisodeUnlock>().OnCloseButtonPressed(Top.transform);
+            Assert.True(EngineLoop.RunUntil(() => Top.name == "EpisodeUnlockRewards_text" && InputController.canInput, 20f));
+            Top.GetComponent<EpisodeRewardManager>().OnCloseButtonPressed(null);
+            Assert.True(EngineLoop.RunUntil(() => Top.name == "StartupScreen" && InputController.canInput, 20f));
+            Top.GetComponent<StartupScreen>().OnCloseButtonPressed(Top.transform);
+            EngineLoop.Run(10f);
+        });
+        Assert.DoesNotContain("Exception", log);
+        Transform first = EpisodeScreenManager.instance._container_episodeLevel.Find("Level-1");
+        Assert.Equal((2, "41"), (EpisodeScreenManager.instance.EpisodeData._currentEpisodeNumber, first.Find("txt-level-1").GetComponent<UnityEngine.UI.Text>().text));
+        Assert.True(first.Find("enable").gameObject.activeSelf);
+        Assert.False(first.Find("disable").gameObject.activeSelf);
     }
 
     internal static void Tap(Camera cam, Vector3 world)
