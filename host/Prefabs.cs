@@ -140,7 +140,8 @@ public static partial class Scenes
         // controllers on their skeletons, which hold the crystal ball's slots and the events that
         // show the dark background behind the boss (BlackBgOnOff's, hidden until then) once it has
         // wound up an attack and hide it once the attack is thrown; the boss's health bar, full
-        // (142 wide, 100 %); the boss objective panel's three goals, each with its icon.
+        // (142 wide, 100 %); the boss objective panel's three goals, each with its icon, which the
+        // boss's help highlights.
         foreach (var (name, boss, windUp, thrown) in new[]
         {
             ("boss1", typeof(Boss1AnimationController), "Boss_Blue_Take_Power_From_Back_Side", "Boss_Blue_Power_Throw_Up_Side"),
@@ -155,15 +156,24 @@ public static partial class Scenes
             boss.GetField("skeletonAnimation").SetValue(prefab.AddComponent(boss), skeleton);
             prefab.AddComponent<BlackBgOnOff>().BlackBg.SetActive(false);
         }
-        // The top panel holds the characters' places, its clouds, the level number and the rescue's
-        // marker; the level adds its boss's health bar, the fairy and the cage to it, which its code
-        // looks up only once added.
-        foreach (string child in new[] { "BossContainer/BossShip", "RabbitContainer", "cloudBack", "cloudFront", "fairy_clouds", "txt-LevelNo", "RescuePositionObj" })
-            ui.TopPanel.transform.Find(child);
+        // The top panel holds the characters' places (the boss's ship on its own canvas), its clouds
+        // (the front one on its own canvas), the level number and the rescue's marker; the level
+        // adds its boss's health bar, the fairy and the cage to it, which its code looks up only
+        // once added.
+        Transform top = ui.TopPanel.transform;
+        foreach (string child in new[] { "BossContainer", "RabbitContainer", "cloudBack", "cloudFront", "fairy_clouds", "txt-LevelNo", "RescuePositionObj" })
+            new GameObject(child, typeof(RectTransform)).transform.SetParent(top, false);
+        new GameObject("BossShip", typeof(RectTransform), typeof(Canvas)).transform.SetParent(top.Find("BossContainer"), false);
+        top.Find("cloudFront").gameObject.AddComponent<Canvas>();
         EngineLoop.Made(ui.TopPanel);
         ui.PrefabBossObj.transform.Find("HealthBar").GetComponent<RectTransform>().sizeDelta = new Vector2(142, 17);
         ui.PrefabBossObj.transform.Find("HealthBarText").GetComponent<Text>().text = "100 %";
-        for (int i = 1; i <= 3; i++) ui.BossObjectiveContainer.Find("objective-" + i + "/img-objective");
+        for (int i = 1; i <= 3; i++)
+        {
+            var goal = new GameObject("objective-" + i, typeof(RectTransform));
+            goal.transform.SetParent(ui.BossObjectiveContainer, false);
+            new GameObject("img-objective", typeof(RectTransform), typeof(Image), typeof(Animation)).transform.SetParent(goal.transform, false);
+        }
         Transform canvas = play.transform.Find("Canvas");
         canvas.gameObject.AddComponent<PopupCanvasManager>().Rendermode = RenderMode.ScreenSpaceCamera;
         canvas.Find("Background").gameObject.AddComponent<Canvas>();
@@ -288,7 +298,7 @@ public static partial class Scenes
     static void ElementPrefabs()
     {
         Transform coin = Resources.Load<GameObject>("GamePlay/strawberry").transform;
-        coin.Find("coin_trail_sprite");
+        new GameObject("coin_trail_sprite").transform.SetParent(coin);
         coin.Find("coin_anim_f").gameObject.AddComponent<Animator>();
         Transform balls = Resources.Load<GameObject>("GamePlay/gumball_machine").transform.Find("gumball_machine");
         balls.gameObject.AddComponent<Animator>();
