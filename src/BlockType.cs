@@ -1,7 +1,8 @@
 /// <summary>
 /// Block type numbers as BlockManager._BlockType holds them (the level XML's BlockTag values).
-/// Names ending in a number are that type; Normal is the plain block that holds a candy; Jam and
-/// Frozen the cells the cookie jar's jam spreads over. The other names come from block kinds this
+/// Names ending in a number are that type; Normal is the plain block that holds a candy (46, as
+/// the levels write it); Jam (the same plain cell) and Frozen the cells the cookie jar's jam spreads
+/// over. The other names come from block kinds this
 /// game's levels never use (caramel, honey, jelly colours, mats, ...), so they get numbers above 1000
 /// that no level block has. GamePlay.BlockType and
 /// BlockManager.BlockType are the same numbers.
@@ -13,7 +14,7 @@ public class BlockType
 	public const int WhippedCream_39 = 39;
 	public const int JellyFish_40 = 40;
 	public const int BlastSugar_41 = 41;
-	public const int Normal = 42;
+	public const int Normal = 46;
 	public const int CandyStack_51 = 51;
 	public const int Rocket_90 = 90;
 	public const int CoverNew_91 = 91;
