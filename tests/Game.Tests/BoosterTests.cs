@@ -10,7 +10,7 @@ using Xunit;
 // In the level the power panel arms a power (1 hammer, 2 swap, 3 bomb, 4 horizontal stripe) that the
 // next tap on a candy sets off, using one up. The tests play as a player who has reached level 40, so
 // boosters 7, 9, 11 and 12 are unlocked: the boosters on level 8's boost screen (the map skips the
-// boost screen up to level 6), the powers on level 3 (plain 8x8 board).
+// boost screen up to level 6), the powers on level 3 (plain 8x8 board), also as the day's fairy level.
 public class BoosterTests : IDisposable
 {
     // The next test finds a new install.
@@ -69,36 +69,16 @@ public class BoosterTests : IDisposable
 
     static Removal Watch(BlockManager b) => b._Candy.AddComponent<Removal>();
 
-    // In cage mode (set as the daily challenge's start sets it) the use is counted in the day's
-    // cage record, which the level's own record-making creates in that mode, as "stock_used".
-    [Theory]
-    [InlineData(false)]
-    [InlineData(true)]
-    public void PickedBoosterIsPlacedOnTheBoardAndUsedUp(bool cage)
+    [Fact]
+    public void PickedBoosterIsPlacedOnTheBoardAndUsedUp()
     {
         BoostScreen boost = OpenBoostScreen(7, 2);
-        if (cage)
-        {
-            UserProfile.instance.levelmode = UserProfile.LevelMode.Cage;
-            UserProfile.instance.CreatenodeWithDefaultValue(8);
-        }
 
         boost.OnPowerClick(7);
-        GamePlay play = Start.PlayButton(boost.transform, cage);
-        if (cage)
-        {
-            // A level in cage mode is the fairy's quest: its help comes first, the booster once the
-            // help's OK has closed it.
-            EngineLoop.Run(1f);
-            FlowTests.Tap(GameProcess.instance.boardCam, GameObject.Find("btnPurple(Clone)").transform.position);
-            Assert.True(EngineLoop.RunUntil(() => !GamePlayUI.instance.isHelpOnScreen && InputController.canInput, 10f));
-            EngineLoop.Run(3f);
-        }
+        GamePlay play = Start.PlayButton(boost.transform);
 
         Assert.Single(play.totalUsebleBlockList, b => b._Candy != null && b._Candy.tag == "4");
         Assert.Equal(1, UserProfile.instance.GetPowerCount(7));
-        if (cage)
-            Assert.Equal("1_1", UserProfile.instance.GetCageModeLeveldata(DateTime.UtcNow.ToString("yyyy-MM-dd")).RainbowPower);
     }
 
     [Fact]
@@ -219,5 +199,21 @@ public class BoosterTests : IDisposable
         LevelEndTests.PlayChain(play);
         EngineLoop.Run(2f);
         Assert.Equal(24, GamePlayUI.instance.moveCount);
+    }
+
+    // In the day's fairy level (cage mode, started from the map's daily reward button) the bomb's
+    // use is counted in the day's cage record, as "stock_used".
+    [Fact]
+    public void APowerUsedInTheDailyFairyLevelIsCountedInTheDaysCageRecord()
+    {
+        GamePlay play = Start.FairyLevel(3, 4);
+        UserProfile.instance.SetPowerCount(3, 1);
+        PlayerPrefs.SetInt("Power_3_Status", 1);
+
+        PressPower(3);
+        Tap(play._BlockList[5][1]);
+
+        CageModeLevelData day = UserProfile.instance.GetCageModeLeveldata(DateTime.UtcNow.ToString("yyyy-MM-dd"));
+        Assert.Equal(("0_1", 1), (day.VerticleStripe, day.InGamePowerUsed));
     }
 }

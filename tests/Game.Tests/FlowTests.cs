@@ -88,38 +88,27 @@ public class FlowTests : IDisposable
         Assert.Equal(2, UserProfile.CurrentLevel);
     }
 
-    // A new install leaves level 1 from the pause screen: the failed-level screen's retry opens
-    // level 1 again (its retry counted), and its close goes back to the map.
+    // Level 2 left from the pause screen: the failed-level screen's retry opens level 2 again (its
+    // retry counted). Left again, its board goes, and the butterflies that fly to its blocks every
+    // 15 s stop with it (nothing is thrown while the failed-level screen waits); its close goes
+    // back to the map.
     [Fact]
     public void AFailedLevelIsRetriedOrLeftForTheMap()
     {
-        Start.Game().btnPlay.onClick.Invoke();
-        Assert.True(EngineLoop.RunUntil(() => Top.name == "GamePlay", 10f));
-        CloseTheVideoTutorial();
-
+        Start.Level(2, 2);
         LevelFail fail = QuitTheLevel();
         fail.OnReplayButtonPressed(fail.transform);
-        Assert.True(EngineLoop.RunUntil(() => Top.name == "GamePlay" && GamePlay.instance != null, 20f));
-        Assert.Equal(1, UserProfile.CurrentLevel);
-        Assert.Equal(1, UserProfile.instance.GetLevelData(1).TotalLevelRetry);
-        CloseTheVideoTutorial();
+        Assert.True(EngineLoop.RunUntil(() => Top.name == "GamePlay" && GamePlay.instance != null && InputController.canInput, 20f));
+        Assert.Equal(2, UserProfile.CurrentLevel);
+        Assert.Equal(1, UserProfile.instance.GetLevelData(2).TotalLevelRetry);
 
-        fail = QuitTheLevel();
+        string log = DeviceTests.Logged(() => { fail = QuitTheLevel(); EngineLoop.Run(20f); });
+        Assert.DoesNotContain("Exception", log);
         fail.OnCloseButtonPressed(fail.transform);
         EngineLoop.Run(1f);
         Assert.Equal("EpisodeScreen", Top.name);
         Assert.True(Top.activeSelf);
         Assert.Null(GamePlayUI.instance);
-    }
-
-    // Left from the pause screen, level 2's board goes; the butterflies that fly to its blocks
-    // every 15 s stop with it.
-    [Fact]
-    public void ALevelLeftFromThePauseScreenLogsNoException()
-    {
-        Start.Level(2, 2);
-        string log = DeviceTests.Logged(() => { QuitTheLevel(); EngineLoop.Run(20f); });
-        Assert.DoesNotContain("Exception", log);
     }
 
     // Out of moves (OutOfMoves), online, with the gems given: the rescue's play on is pressed.
