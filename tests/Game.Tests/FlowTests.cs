@@ -338,7 +338,8 @@ public class FlowTests : IDisposable
     }
 
     // On level 10 two striped candies side by side (left by two chains of four) open the power
-    // combination tutorial, which ends when the player links them; the board takes the next chain.
+    // combination tutorial, which ends when the player links them, logging nothing; the board takes
+    // the next chain.
     [Fact]
     public void LevelTensPowerCombinationTutorialEndsWhenThePlayerLinksTheTwoPowers()
     {
@@ -348,8 +349,8 @@ public class FlowTests : IDisposable
         Assert.True(EngineLoop.RunUntil(() => GameObject.Find("SkipBtn") != null && InputController.canInput, 10f));
         Assert.NotNull(GameObject.Find("HelpMatchPowerComb"));
 
-        BoardTests.Play(play, play._BlockList[5][3], play._BlockList[6][3]);
-        EngineLoop.Run(2f);
+        string log = DeviceTests.Logged(() => { BoardTests.Play(play, play._BlockList[5][3], play._BlockList[6][3]); EngineLoop.Run(2f); });
+        Assert.DoesNotContain("Exception", log);
         Assert.Null(GameObject.Find("HelpMatchPowerComb"));
         Assert.False(GamePlayUI.instance.isHelpOnScreen);
         TheNextChainTakesAMove(play);

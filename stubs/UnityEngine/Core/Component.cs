@@ -149,7 +149,8 @@ namespace UnityEngine
                 return null;
             }
             var args = m.GetParameters().Length == 1 ? new[] { value } : null;
-            return StartCoroutine((IEnumerator)m.Invoke(this, args), methodName);
+            // A method that returns no enumerator has run, as in Unity, and starts no coroutine.
+            return m.Invoke(this, args) is IEnumerator e ? StartCoroutine(e, methodName) : null;
         }
 
         Coroutine StartCoroutine(IEnumerator routine, string methodName)
