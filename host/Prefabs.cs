@@ -62,7 +62,8 @@ public static partial class Scenes
         // drag to a diagonal neighbour passes between the side ones), the art lists they read by
         // position (a chain line and a bomb preview per candy colour, the sugar crush stars, the
         // butterflies, a clip per chain length up to 11), the video tutorial, hidden until a level
-        // opens it, with its own chain lines, the tutorials' own prefabs (overlay, help box, OK and
+        // opens it, with its own chain lines, the tutorials' own prefabs (overlay, its dark sprite
+        // and image its first children, as its last steps read them by index, help box, OK and
         // skip buttons on the board's layer 8, hand hint), and the panel of the four in-level
         // powers; its
         // canvas renders through the UI camera and holds the background and the clouds that the
@@ -113,6 +114,8 @@ public static partial class Scenes
         ui.PrefabBgBox = Resources.Load<GameObject>("Prefabs/BgBox");
         ui.PrefabBlackBgBlock = Resources.Load<GameObject>("Prefabs/BlackBgBlock");
         ui.PrefabBlackBgHelp = Resources.Load<GameObject>("Prefabs/BlackBgHelp");
+        ui.PrefabBlackBgHelp.transform.Find("BlackBgImage").SetAsFirstSibling();
+        ui.PrefabBlackBgHelp.transform.Find("BlackBg").SetAsFirstSibling();
         ui.PrefabHelpBox1 = Resources.Load<GameObject>("Prefabs/HelpBox1");
         ui.PrefabbtnPurple = Resources.Load<GameObject>("Prefabs/btnPurple");
         ui.PrefabbtnPurple.layer = 8;
