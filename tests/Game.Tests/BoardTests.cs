@@ -244,9 +244,9 @@ public class BoardTests
         return play;
     }
 
-    // The boss's help played as it asks, step by step (the chain or candy it points at, its OK
+    // A level's help played as it asks, step by step (the chain or candy it points at, its OK
     // button), or ended by its skip button; then the board takes input.
-    static void EndTheHelp(bool skip)
+    internal static void EndTheHelp(bool skip)
     {
         for (int i = 0; i < 5 && GamePlayUI.instance.isHelpOnScreen; i++)
         {

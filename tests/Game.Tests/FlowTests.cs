@@ -311,15 +311,10 @@ public class FlowTests : IDisposable
         Assert.True(play.levelScore > 0);
     }
 
-    // Levels 4, 9 and 20 open with a tutorial that has a skip button: level 4's after its video
-    // (closed with its play button), level 9's after the on-fire popup (closed with OK; a player
-    // who has reached level 10, as one who has reached 9 is first shown the episode chest). A tap
-    // on skip ends it, and the board takes the next chain.
-    [Theory]
-    [InlineData(4, 4)]
-    [InlineData(9, 10)]
-    [InlineData(20, 20)]
-    public void ATutorialEndsByItsSkipButtonAndPlayGoesOn(int level, int reached)
+    // Levels 4, 9 and 20 open with a tutorial: level 4's after its video (closed with its play
+    // button), level 9's after the on-fire popup (closed with OK; a player who has reached level
+    // 10, as one who has reached 9 is first shown the episode chest).
+    static GamePlay Tutorial(int level, int reached)
     {
         GamePlay play = Start.Level(level, reached, true);
         if (level == 4)
@@ -329,11 +324,39 @@ public class FlowTests : IDisposable
             Assert.True(EngineLoop.RunUntil(() => Top.name == "OnfireHelp" && InputController.canInput, 10f));
             Top.GetComponent<OnFireHelp>().OnOkButtonPressed(null);
         }
+        return play;
+    }
+
+    // A tap on the tutorial's skip button ends it, and the board takes the next chain.
+    [Theory]
+    [InlineData(4, 4)]
+    [InlineData(9, 10)]
+    [InlineData(20, 20)]
+    public void ATutorialEndsByItsSkipButtonAndPlayGoesOn(int level, int reached)
+    {
+        GamePlay play = Tutorial(level, reached);
         Assert.True(EngineLoop.RunUntil(() => GameObject.Find("SkipBtn") != null && InputController.canInput, 10f));
 
         Tap(GameProcess.instance.boardCam, GameObject.Find("SkipBtn").transform.position);
         Assert.True(EngineLoop.RunUntil(() => !GamePlayUI.instance.isHelpOnScreen && InputController.canInput, 5f));
 
+        TheNextChainTakesAMove(play);
+    }
+
+    // Followed as its hand shows (the chains and candies it points at, then its OK), the tutorial
+    // ends as the level's data lets it: level 4's chain of ten leaves the rainbow that its next
+    // steps tap and link, level 9's two striped candies fill the on-fire bar, whose blast between
+    // the edge cells brings its last step, level 20's chain of four leaves the striped candy that
+    // its next chain sets off. The level asks more than the help scores: the board takes the next
+    // chain.
+    [Theory]
+    [InlineData(4, 4)]
+    [InlineData(9, 10)]
+    [InlineData(20, 20)]
+    public void ATutorialFollowedAsItsHandShowsEndsAndPlayGoesOn(int level, int reached)
+    {
+        GamePlay play = Tutorial(level, reached);
+        BoardTests.EndTheHelp(false);
         TheNextChainTakesAMove(play);
     }
 
