@@ -122,8 +122,11 @@ public static partial class Scenes
         ui.PrefabBgBox = Resources.Load<GameObject>("Prefabs/BgBox");
         ui.PrefabBlackBgBlock = Resources.Load<GameObject>("Prefabs/BlackBgBlock");
         ui.PrefabBlackBgHelp = Resources.Load<GameObject>("Prefabs/BlackBgHelp");
-        new GameObject("BlackBg", typeof(SpriteRenderer)).transform.SetParent(ui.PrefabBlackBgHelp.transform);
-        new GameObject("BlackBgImage", typeof(Image)).transform.SetParent(ui.PrefabBlackBgHelp.transform);
+        foreach (var part in new[] { new GameObject("BlackBgImage", typeof(Image)), new GameObject("BlackBg", typeof(SpriteRenderer)) })
+        {
+            part.transform.SetParent(ui.PrefabBlackBgHelp.transform);
+            part.transform.SetAsFirstSibling();
+        }
         ui.PrefabHelpBox1 = Resources.Load<GameObject>("Prefabs/HelpBox1");
         ui.PrefabbtnPurple = Resources.Load<GameObject>("Prefabs/btnPurple");
         ui.PrefabbtnPurple.layer = 8;
