@@ -53,7 +53,9 @@ namespace UnityEngine
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         object waitFor;            // what the top enumerator last yielded
         int yieldedFrame;
-        float resumeAt;
+        internal float resumeAt;   // when the wait falls due: the time of the yield, later by a WaitForSeconds
+        internal long yieldOrder;  // among waits due at once, the first yielded resumes first
+        static long yields;
         internal bool done;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
@@ -89,7 +91,8 @@ namespace UnityEngine
                 if (y is IEnumerator nested) { stack.Push(nested); continue; }
                 waitFor = y;
                 yieldedFrame = Time.frameCount;
-                if (y is WaitForSeconds w) resumeAt = Time.time + w.seconds;
+                resumeAt = Time.time + (y is WaitForSeconds w ? w.seconds : 0);
+                yieldOrder = yields++;
                 return;
             }
             done = true;

@@ -86,9 +86,11 @@ namespace UnityEngine
             }
         }
 
+        // As Unity's queue of delayed calls, the coroutines resume in the order their waits fall due,
+        // not the order they were started.
         static void RunCoroutines(bool endOfFrame)
         {
-            foreach (var c in coroutines.ToList())
+            foreach (var c in coroutines.OrderBy(c => c.resumeAt).ThenBy(c => c.yieldOrder).ToList())
             {
                 if (c.done) continue;
                 if (c.owner.destroyed || !c.owner.gameObject.activeInHierarchy) { c.Stop(); continue; }
