@@ -70,7 +70,8 @@ public static partial class Scenes
         // drag to a diagonal neighbour passes between the side ones), the art lists they read by
         // position (a chain line and a bomb preview per candy colour, the sugar crush stars, the
         // butterflies, a clip per chain length up to 11), the video tutorial, hidden until a level
-        // opens it, with its own chain lines, the tutorials' own prefabs (overlay, its dark sprite
+        // opens it, with its own chain lines and the coin machine video's rabbit, which carries its
+        // controller on its skeleton, the tutorials' own prefabs (overlay, its dark sprite
         // and image its first children, as its last steps read them by index, help box, OK and
         // skip buttons on the board's layer 8, hand hint), and the panel of the four in-level
         // powers; its
@@ -118,7 +119,11 @@ public static partial class Scenes
             for (int b = 1; b <= 7; b++)
                 if (a != b) ui.RockImages.Add(Resources.Load<Sprite>("Art/Collectible_" + a + "_" + b));
         ui.videoHelp.SetActive(false);
-        Blanks(ui.videoHelp.AddComponent<Help>().DragSprite, 7);
+        Help video = ui.videoHelp.AddComponent<Help>();
+        Blanks(video.DragSprite, 7);
+        GameObject rabbit = video.RabbitContainer.Find("RabbitForHelp").gameObject;
+        rabbit.AddComponent<SkeletonAnimation>();
+        rabbit.AddComponent<RabbitHelpAnimationController>();
         ui.PrefabBgBox = Resources.Load<GameObject>("Prefabs/BgBox");
         ui.PrefabBlackBgBlock = Resources.Load<GameObject>("Prefabs/BlackBgBlock");
         ui.PrefabBlackBgHelp = Resources.Load<GameObject>("Prefabs/BlackBgHelp");

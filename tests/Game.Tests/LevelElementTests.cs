@@ -191,15 +191,21 @@ public class LevelElementTests : IDisposable
         Assert.True(Won());
     }
 
-    // Level 41: after its video (closed with its play button) the tutorial points at three chains,
-    // each from a coin through candies of one colour into the coin machine; each coin drops into
-    // the machine, the order of three counts down, and the third wins the level.
+    // Level 41: after its video (watched until its candy has reached the rabbit, then
+    // closed with its play button) the tutorial points at three chains, each from a coin through
+    // candies of one colour into the coin machine; each coin drops into the machine, the order of
+    // three counts down, and the third wins the level.
     [Fact]
     public void CoinsDropIntoTheCoinMachine()
     {
         GamePlay play = Start.Level(41, 41, true);
-        GamePlayUI.instance.videoHelp.GetComponent<Help>().onPlay(null);
-        Assert.True(EngineLoop.RunUntil(() => GameObject.Find("HelpMatchBoxCoin") != null && InputController.canInput, 20f));
+        string log = DeviceTests.Logged(() =>
+        {
+            EngineLoop.Run(7f);
+            GamePlayUI.instance.videoHelp.GetComponent<Help>().onPlay(null);
+            Assert.True(EngineLoop.RunUntil(() => GameObject.Find("HelpMatchBoxCoin") != null && InputController.canInput, 20f));
+        });
+        Assert.DoesNotContain("Exception", log);
         var L = play._BlockList;
         Assert.Equal(ObjectiveMode.Gumball, GamePlayUI.instance.thisLevelObjective);
         Assert.Equal(new[] { L[1][3], L[2][3], L[3][4], L[4][4] }, GamePlayUI.instance.HelpMatchCandyCount);
