@@ -327,14 +327,15 @@ public class LevelReader : MonoBehaviour
 			play.combEnergy = play.combEnergystring.Split('|')[0].TryParseInt(play.combEnergy);
 		}
 
-		// The boss: the one whose health the level gives (1 to 3; none is 0), its health and the
-		// moves between its attacks, the candy colours that hit it, and its attacks with their
-		// chances (for bosses 2 and 3 the first is how many cells an attack hits).
-		play.bossNo = new[] { 1, 2, 3 }.FirstOrDefault(n => root.Element("boss" + n + "HealthCount") != null);
+		// The boss: the one whose health the level gives (1 to 3; none is 0, and none in cage mode,
+		// which spawns no boss), its health and the moves between its attacks, the candy colours
+		// that hit it, and its attacks with their chances (for bosses 2 and 3 the first is how many
+		// cells an attack hits).
+		play.bossNo = CheckQuestMode ? 0 : new[] { 1, 2, 3 }.FirstOrDefault(n => root.Element("boss" + n + "HealthCount") != null);
 		play.totalBoss = play.bossNo > 0 ? 1 : 0;
 		play.bossHealthCount = play.bossNo > 0 ? root.Element("boss" + play.bossNo + "HealthCount").Value.TryParseInt(0) : 0;
-		play.bossAttackInterval = root.Element("BossAttackInterval") != null ? root.Element("BossAttackInterval").Value.TryParseInt(0) : 0;
-		play.ColorToDisplayForBoss = Ints(root.Element("ColorToDisplayForBoss"), "ColorNoForBoss");
+		play.bossAttackInterval = play.bossNo > 0 && root.Element("BossAttackInterval") != null ? root.Element("BossAttackInterval").Value.TryParseInt(0) : 0;
+		play.ColorToDisplayForBoss = Ints(play.bossNo > 0 ? root.Element("ColorToDisplayForBoss") : null, "ColorNoForBoss");
 		play.bossAttacksList = Ints(root, "bossAttacksList");
 		play.bossAttacksListProb = Strings(root, "bossAttacksListProb").Select(p => float.Parse(p, CultureInfo.InvariantCulture)).ToList();
 

@@ -153,27 +153,32 @@ public class FlowTests : IDisposable
         Assert.Equal(4, GamePlayUI.instance.moveCount);
     }
 
-    // The map's daily reward button offers the day's fairy level (level 3, the day's pick that the
-    // device keeps); its start plays it in cage mode: the caged rabbit and cat (the cage the quest's
-    // boss drops), the fairy's help (closed with its OK) and the fairy's stick under the board's
-    // middle column. Chains that empty
-    // that column let the stick climb to the top row, which opens the cage: the day's fairy rewards
-    // are paid once, and back on the map (the back key closes them) the day is over: the button
-    // offers the fairy level no more.
+    // The map's daily reward button offers the day's fairy level (level 11, a boss level, the
+    // day's pick that the device keeps); its start plays it in cage mode, no boss fight: the caged
+    // rabbit and cat (the cage the quest's boss drops), the fairy's help (closed with its OK) and
+    // the fairy's stick under the board's middle column. Chains of a boss colour that empty that
+    // column let the stick climb to the top row, throwing nothing, which opens the cage: the day's
+    // fairy rewards are paid once, and back on the map (the back key closes them) the day is over:
+    // the button offers the fairy level no more.
     [Fact]
     public void TheDailyFairyLevelIsWonByTheFairysStickAndPaysOnce()
     {
-        GamePlay play = Start.FairyLevel(3, 4);
-        Assert.Equal((3, ObjectiveMode.QuestMode), (UserProfile.CurrentLevel, GamePlayUI.instance.thisLevelObjective));
+        GamePlay play = Start.FairyLevel(11, 12);
+        Assert.Equal((11, ObjectiveMode.QuestMode), (UserProfile.CurrentLevel, GamePlayUI.instance.thisLevelObjective));
         Assert.Equal("Rabbit_cat_cage", GamePlayUI.instance.Rabbit_Cat_Character.name);
         Assert.NotNull(GamePlayUI.instance.TopPanel.transform.Find("cage"));
-        Assert.Equal((7, 4), (play.GetGhost.ghost._RowID, play.GetGhost.ghost._ColumnID));
+        Assert.Equal((8, 4), (play.GetGhost.ghost._RowID, play.GetGhost.ghost._ColumnID));
 
-        for (int i = 0; i < 2; i++)
-            BoardTests.Play(play, play._BlockList[4][4], play._BlockList[5][4], play._BlockList[6][4]);
-        BoardTests.Play(play, play._BlockList[6][3], play._BlockList[6][4], play._BlockList[6][5]);
-        Assert.Equal(0, play.GetGhost.ghost._RowID);
-        Assert.True(EngineLoop.RunUntil(() => Top.name == "CageModeRewardsPopup" && InputController.canInput, 30f));
+        string log = DeviceTests.Logged(() =>
+        {
+            for (int i = 0; i < 2; i++)
+                BoardTests.Play(play, play._BlockList[5][4], play._BlockList[6][4], play._BlockList[7][4]);
+            for (int i = 0; i < 2; i++)
+                BoardTests.Play(play, play._BlockList[7][3], play._BlockList[7][4], play._BlockList[7][5]);
+            Assert.Equal(0, play.GetGhost.ghost._RowID);
+            Assert.True(EngineLoop.RunUntil(() => Top.name == "CageModeRewardsPopup" && InputController.canInput, 30f));
+        });
+        Assert.DoesNotContain("Exception", log);
         int coins = Singleton<DailyRewardManager>.Instance.GetRewardsForCurrentDay(true).Coin;
         Assert.Equal(coins, UserProfile.CurrencyBalance);
 
