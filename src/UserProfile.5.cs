@@ -624,7 +624,7 @@ public partial class UserProfile : MonoBehaviour
 
     public void OpenApplicationReviewPage()
     {
-        PlayerPrefs.SetInt("ReviewPageOpened", 1);
+        PlayerPrefs.SetInt("RateUsDone", 1);
         Application.OpenURL(RateUsURL);
     }
 

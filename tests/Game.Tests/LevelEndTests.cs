@@ -59,6 +59,51 @@ public class LevelEndTests : IDisposable
         Assert.Equal(5, LifeController.Instance.livesCount);
     }
 
+    static GameObject Top => Singleton<StackManager>.Instance.PeekScreen();
+
+    // The back key on the level complete screen: the map comes back with the startup offer on top,
+    // whose close works, and the map then takes input.
+    static void BackToTheMap()
+    {
+        Input.SetKey(KeyCode.Escape);
+        Assert.True(EngineLoop.RunUntil(() => Top.name == "StartupScreen" && InputController.canInput, 10f));
+        Top.GetComponent<StartupScreen>().OnCloseButtonPressed(Top.transform);
+        Assert.True(EngineLoop.RunUntil(() => Top.name == "EpisodeScreen" && InputController.canInput, 10f));
+    }
+
+    // Levels 2 and 3 won one after the other from the map, each level complete screen closed by
+    // the back key, back to the map, where the next level's button starts it (level 4 with its
+    // tutorial).
+    [Fact]
+    public void TheBackKeyOnTheLevelCompleteScreenGoesBackToTheMapWithInput()
+    {
+        GamePlay play = Start.Level(2, 2);
+        for (int level = 3; level <= 4; level++)
+        {
+            Win(play);
+            BackToTheMap();
+            play = Start.PlayButton(Start.LevelButton(level), level == 4);
+            Assert.Equal(level, UserProfile.CurrentLevel);
+        }
+    }
+
+    // Level 10 won asks for a review (online); its yes rates the game (the store page opens), and
+    // level 10 won again asks no more. Its tutorial is switched off.
+    [Fact]
+    public void ARatedGameIsNotAskedForAReviewAgain()
+    {
+        Constants.showHelp = false;
+        Win(Start.Level(10, 10));
+        Assert.True(EngineLoop.RunUntil(() => Top.name == "ReviewGame" && InputController.canInput, 10f));
+        Top.GetComponent<ReviewScreen>().OnYesClick(null);
+        Assert.True(EngineLoop.RunUntil(() => Top.name == "LevelComplete" && InputController.canInput, 10f));
+        BackToTheMap();
+
+        Win(Start.PlayButton(Start.LevelButton(10)));
+        EngineLoop.Run(10f);
+        Assert.Equal("LevelComplete", Top.name);
+    }
+
     [Fact]
     public void RunningOutOfMovesAndDecliningTheRescueFailsTheLevel()
     {

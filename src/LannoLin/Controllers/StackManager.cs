@@ -259,7 +259,8 @@ namespace LannoLin.Controllers
 
         /// <summary>
         /// Runs at the end of the frame, so every Update of this frame (the main menu reads isStackReady
-        /// for its quit dialog) has seen the stack as it was when the key went down.
+        /// for its quit dialog) has seen the stack as it was when the key went down. The screen closes
+        /// as by its own close button: input is off for half a second, then back on.
         /// </summary>
         IEnumerator OnBackKey()
         {
@@ -268,6 +269,7 @@ namespace LannoLin.Controllers
             INavigationController navigation = screen != null ? screen.GetComponent<INavigationController>() : null;
             if (navigation != null && navigation.OnBackButton())
             {
+                InputController.Instance.DisableInputForDelay(0.5f);
                 OnBackButtonPressed(true);
             }
         }
