@@ -18,7 +18,7 @@ public class FlowTests : IDisposable
         Start.NewInstall();
     }
 
-    static GameObject Top => StackManager.Instance.PeekScreen();
+    internal static GameObject Top => StackManager.Instance.PeekScreen();
 
     // Level 40, whose target asks for more than chains of three give in its moves, played out of
     // moves with chains of three: the rescue is offered once input is back.

@@ -59,16 +59,14 @@ public class LevelEndTests : IDisposable
         Assert.Equal(5, LifeController.Instance.livesCount);
     }
 
-    static GameObject Top => Singleton<StackManager>.Instance.PeekScreen();
-
     // The back key on the level complete screen: the map comes back with the startup offer on top,
     // whose close works, and the map then takes input.
     static void BackToTheMap()
     {
         Input.SetKey(KeyCode.Escape);
-        Assert.True(EngineLoop.RunUntil(() => Top.name == "StartupScreen" && InputController.canInput, 10f));
-        Top.GetComponent<StartupScreen>().OnCloseButtonPressed(Top.transform);
-        Assert.True(EngineLoop.RunUntil(() => Top.name == "EpisodeScreen" && InputController.canInput, 10f));
+        Assert.True(EngineLoop.RunUntil(() => FlowTests.Top.name == "StartupScreen" && InputController.canInput, 10f));
+        FlowTests.Top.GetComponent<StartupScreen>().OnCloseButtonPressed(FlowTests.Top.transform);
+        Assert.True(EngineLoop.RunUntil(() => FlowTests.Top.name == "EpisodeScreen" && InputController.canInput, 10f));
     }
 
     // Levels 2 and 3 won one after the other from the map, each level complete screen closed by
@@ -94,14 +92,14 @@ public class LevelEndTests : IDisposable
     {
         Constants.showHelp = false;
         Win(Start.Level(10, 10));
-        Assert.True(EngineLoop.RunUntil(() => Top.name == "ReviewGame" && InputController.canInput, 10f));
-        Top.GetComponent<ReviewScreen>().OnYesClick(null);
-        Assert.True(EngineLoop.RunUntil(() => Top.name == "LevelComplete" && InputController.canInput, 10f));
+        Assert.True(EngineLoop.RunUntil(() => FlowTests.Top.name == "ReviewGame" && InputController.canInput, 10f));
+        FlowTests.Top.GetComponent<ReviewScreen>().OnYesClick(null);
+        Assert.True(EngineLoop.RunUntil(() => FlowTests.Top.name == "LevelComplete" && InputController.canInput, 10f));
         BackToTheMap();
 
         Win(Start.PlayButton(Start.LevelButton(10)));
         EngineLoop.Run(10f);
-        Assert.Equal("LevelComplete", Top.name);
+        Assert.Equal("LevelComplete", FlowTests.Top.name);
     }
 
     [Fact]
