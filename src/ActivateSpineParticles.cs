@@ -75,9 +75,9 @@ public class ActivateSpineParticles : MonoBehaviour
 
 	void DeActivateParticle (int particleIndex)
 	{
-		// Uses ParticleObj, so the index from AnimationStateNameToDeactive must also fit
-		// ParticleObj.
-		ParticleObj [particleIndex].SetActive (false);
+		// Uses ParticleObjToDeactivate, so the index from AnimationStateNameToDeactive must fit
+		// ParticleObjToDeactivate.
+		ParticleObjToDeactivate [particleIndex].SetActive (false);
 	}
 
 	void ActivateParticle (int particleIndex)
