@@ -19,6 +19,7 @@ public class AdMobController : Singleton<AdMobController> {
 	}
 
 	RewardBasedVideoAd rewardBasedVideo;
+	bool showWhenLoaded = true;
 	
 	public static event Action OnAdVideoCompleted;
 	public static event Action OnAdVideoFailed;
@@ -96,6 +97,8 @@ public class AdMobController : Singleton<AdMobController> {
 	private void ShowRewardBasedVideo()
     {
 		Debug.Log(" AdMob ::ShowRewardBasedVideo");
+		if (!showWhenLoaded)
+			return;
 		if (rewardBasedVideo != null)
         {
 			Debug.Log(" AdMob :: rewardBasedVideo : "+rewardBasedVideo.IsLoaded());
@@ -120,6 +123,7 @@ public class AdMobController : Singleton<AdMobController> {
 	public void HandleRewardBasedVideoClosed(object sender, EventArgs args)
     {
         Debug.Log(" AdMob :: BasedVideoClosed event received");
+        showWhenLoaded = false;
         // Starts reloading 2 s after a video closes, so each close leads to another load.
         Invoke("RequestVideo", 2f);
     }
