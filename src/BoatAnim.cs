@@ -22,6 +22,7 @@ public class BoatAnim : MonoBehaviour
     {
         // Restore the start so the next enable measures from it.
         transform.localPosition = StartPosition;
+        XValue -= (int)StartPosition.x;
         iTween.Stop(this.gameObject);
     }
 }
