@@ -631,7 +631,8 @@ public class Boss3AnimationController : MonoBehaviour
 				state.ToString ().Equals ("Idle_Eye_Movement") ||
 				state.ToString ().Equals ("Idle_Mouth_Animation") ||
 				state.ToString ().Equals ("Hit_Animation_Reverse") ||
-				state.ToString ().Equals ("Fly_Down_&_Sit")) {
+				state.ToString ().Equals ("Fly_Down_&_Sit") ||
+				state.ToString ().Equals ("Fly_Down_And_Sit")) {
 				setParrotPos ();
 				ParrotUpSideMoveByFlag = false;
 				if (state.ToString ().Equals ("Fly_Down_And_Sit_Sample2") || state.ToString ().Equals ("Fly_Down_And_Sit_Sample"))
