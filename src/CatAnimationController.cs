@@ -101,9 +101,9 @@ public class CatAnimationController : MonoBehaviour
     {
         IsPowerClicked = false;        
         skeletonAnimation.state.ClearTracks();
-        // This idle is set without looping, so its next completion re-enters the callback chain
+        // This idle loops, and each completion re-enters the callback chain
         // and restarts the idle rotation.
-        skeletonAnimation.state.SetAnimation(0, "Cat_Idle_Breathing_Eye_Blink", false);
+        skeletonAnimation.state.SetAnimation(0, "Cat_Idle_Breathing_Eye_Blink", true);
     }
 
     void Start()
@@ -849,7 +849,7 @@ public class CatAnimationController : MonoBehaviour
         if (!IsPowerClicked)
         {
             skeletonAnimation.state.ClearTracks();
-            skeletonAnimation.state.SetAnimation(0, "Cat_Idle_Breathing_Eye_Blink", false);
+            skeletonAnimation.state.SetAnimation(0, "Cat_Idle_Breathing_Eye_Blink", true);
         }
     }
 
