@@ -22,6 +22,7 @@ public class CatPathSizeSetter : MonoBehaviour
 
     public BlockManager BlockRight, BlockLeft;
     private float basicTileValue = 0.72f;
+    private readonly float unscaledTileValue = 0.72f;
 
     public void StartAnimation()
     {
@@ -48,9 +49,9 @@ public class CatPathSizeSetter : MonoBehaviour
 	public void SetPathValues()
 	{
         float ScaleFactor = GamePlayUI.instance.transform.Find("GamePlay").transform.localScale.x;
-        // basicTileValue is multiplied in place, so each further call scales it again by the
-        // current scale factor; the path grows or shrinks differently on repeat calls.
-        basicTileValue = basicTileValue * ScaleFactor;
+        // basicTileValue is recomputed from the unscaled tile value on each call, so repeat calls
+        // use only the current scale factor.
+        basicTileValue = unscaledTileValue * ScaleFactor;
         // Only the distance matters here; the sign of difference is dropped.
         difference = Mathf.Abs(difference);
         // Path length in sprite units: with difference 1.44 and basicTileValue 0.72 this gives
