@@ -9,6 +9,7 @@ using UnityEngine;
 public class DailyRewardFailed : MonoBehaviour, INavigationController
 {
   private bool AnimationDone;
+  private bool cleanupStarted;
   public void OnCloseButtonPressed(Transform clickedbutton)
   {
     if (InputController.canInput)
@@ -47,6 +48,7 @@ public class DailyRewardFailed : MonoBehaviour, INavigationController
   /// </summary>
   void OnDisable()
   {
+    cleanupStarted = false;
     OrientationDetector.Instance.UnlockOrientation();
     GamePlayUI.instance.IsCageMode = false;
     GamePlayUI.instance.isGamePaused = false;
@@ -107,7 +109,11 @@ public class DailyRewardFailed : MonoBehaviour, INavigationController
   {
     if (!AnimationDone)
     {
-      StartCoroutine("RemoveGamedata");
+      if (!cleanupStarted)
+      {
+        cleanupStarted = true;
+        StartCoroutine("RemoveGamedata");
+      }
       return false;
     }
     else
