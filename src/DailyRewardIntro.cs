@@ -17,13 +17,20 @@ public class DailyRewardIntro : MonoBehaviour
     GameObject Panel1;
     GameObject Panel2;
     /// <summary>
-    /// Running total of rewards placed; it decides the column and the object name, and it is never
-    /// reset, so it keeps growing across re-enables.
+    /// Rewards placed in this showing; it decides the column and the object name.
     /// </summary>
     int count;
+    List<GameObject> SpawnedRewards = new List<GameObject>();
 
     public void OnEnable()
     {
+        foreach (GameObject spawned in SpawnedRewards)
+        {
+            if (spawned != null)
+                Destroy(spawned);
+        }
+        SpawnedRewards.Clear();
+        count = 0;
         FairyModeRewardsData CurrentDayData = Singleton<DailyRewardManager>.Instance.GetRewardsForCurrentDay(true);
         if (CurrentDayData != null)
         {
@@ -75,6 +82,7 @@ public class DailyRewardIntro : MonoBehaviour
                 RewardObject.transform.Find("img-reward").GetComponent<Image>().sprite = result.rewardImage;
             }
             RewardObject.SetActive(true);
+            SpawnedRewards.Add(RewardObject);
         }
     }
 
