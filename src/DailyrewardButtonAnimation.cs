@@ -73,7 +73,7 @@ public class DailyrewardButtonAnimation : MonoBehaviour
             disabled.gameObject.SetActive(true);
             // Seconds left until the server's midnight; for example, at 18:00 this is 86400 -
             // 64800 = 21600.
-            StartCoroutine("StartTimer", 86400d - Singleton<IpAddressManager>.Instance.GetCurrentServerTime().TimeOfDay.TotalSeconds);
+            StartCoroutine("StartTimer", (float)(86400d - Singleton<IpAddressManager>.Instance.GetCurrentServerTime().TimeOfDay.TotalSeconds));
         }
         else
         {
@@ -113,7 +113,7 @@ public class DailyrewardButtonAnimation : MonoBehaviour
         StopCoroutine("StartTimer");
         if (!Singleton<DailyRewardManager>.Instance.isDayChanged() && gameObject.activeSelf)
         {
-            StartCoroutine("StartTimer", 86400d - Singleton<IpAddressManager>.Instance.GetCurrentServerTime().TimeOfDay.TotalSeconds);
+            StartCoroutine("StartTimer", (float)(86400d - Singleton<IpAddressManager>.Instance.GetCurrentServerTime().TimeOfDay.TotalSeconds));
         }
         else
         {
