@@ -134,6 +134,8 @@ public partial class DataBaseManager : Singleton<DataBaseManager> {
                             profileData.LastUnlockedLevel = keyValuePair.Value.N.TryParseInt(0);
                         } else if(keyValuePair.Key == "Gold") {
                             profileData.Gold = keyValuePair.Value.N.TryParseInt(0);
+                        } else if(keyValuePair.Key == "FB_Id") {
+                            profileData.FB_Id = keyValuePair.Value.S;
                         }
                     }
 
