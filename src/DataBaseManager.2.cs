@@ -88,7 +88,9 @@ public partial class DataBaseManager : Singleton<DataBaseManager> {
                 }
             } else {
                 PlayingFriendsData data = Singleton<FacebookManager>.Instance.lstPlayingFriendsData.Find(f => f.uniqueId == friendData.Unique_Id);
-                Singleton<FacebookManager>.Instance.lstFriendsLevelData.Add(new FriendsLevelData(data.id, friendData.LevelNo, friendData.LevelScore, friendData.Unique_Id));
+                if(data != null) {
+                    Singleton<FacebookManager>.Instance.lstFriendsLevelData.Add(new FriendsLevelData(data.id, friendData.LevelNo, friendData.LevelScore, friendData.Unique_Id));
+                }
             }
 
         }

@@ -447,7 +447,10 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
                         else
                         {
                             var friendPlaying = FacebookManager.Instance.lstPlayingFriendsData.Find(f => f.uniqueId == friendData.Unique_Id);
-                            FacebookManager.Instance.lstFriendsLevelData.Add(new FriendsLevelData(friendPlaying.id, friendData.LevelNo, friendData.LevelScore, friendData.Unique_Id));
+                            if (friendPlaying != null)
+                            {
+                                FacebookManager.Instance.lstFriendsLevelData.Add(new FriendsLevelData(friendPlaying.id, friendData.LevelNo, friendData.LevelScore, friendData.Unique_Id));
+                            }
                         }
                     }
                 }
