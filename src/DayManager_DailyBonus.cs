@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 using UnityEngine;
 using System.Linq;
 using DG.Tweening;
@@ -140,7 +141,7 @@ public class DayManager_DailyBonus : Singleton<DayManager_DailyBonus>
 
         string LastRewardTakenDate = PlayerPrefs.GetString("lastRewardTakenDate", CurrentDate.ToString());
 
-        DateTime LastActiveDate = Convert.ToDateTime(LastRewardTakenDate);
+        DateTime LastActiveDate = ParseStoredDate(LastRewardTakenDate, CurrentDate);
 
         // The reward day is only advanced when online and once the IP lookup has set the user type.
         if (UserProfile.instance.isInternetAvailable() && Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUser.NotDefined)
@@ -149,8 +150,8 @@ public class DayManager_DailyBonus : Singleton<DayManager_DailyBonus>
             {
                 string InstalledDate = PlayerPrefs.GetString("InstalledDateString", CurrentDate.ToString());
                 string LastOpenedDate = PlayerPrefs.GetString("LastOpenedDate", CurrentDate.ToString());
-                DateTime LastOpenedDateTime = Convert.ToDateTime(LastOpenedDate);
-                DateTime InstalledDateTime = Convert.ToDateTime(InstalledDate);
+                DateTime LastOpenedDateTime = ParseStoredDate(LastOpenedDate, CurrentDate);
+                DateTime InstalledDateTime = ParseStoredDate(InstalledDate, CurrentDate);
 
                 if (!PlayerPrefs.HasKey("LastOpenedDate"))
                 {
@@ -244,6 +245,20 @@ public class DayManager_DailyBonus : Singleton<DayManager_DailyBonus>
             return DateTime.Now;
         
         return Singleton<IpAddressManager>.Instance.GetCurrentServerTime();
+    }
+
+    /// <summary>
+    /// Reads a stored date written with ToString, under this culture or the invariant one; the
+    /// fallback when neither reads it.
+    /// </summary>
+    DateTime ParseStoredDate(string value, DateTime fallback)
+    {
+        DateTime parsed;
+        if (DateTime.TryParse(value, CultureInfo.CurrentCulture, DateTimeStyles.None, out parsed))
+            return parsed;
+        if (DateTime.TryParse(value, CultureInfo.InvariantCulture, DateTimeStyles.None, out parsed))
+            return parsed;
+        return fallback;
     }
 
     public bool isRewardAvailableForDay()
