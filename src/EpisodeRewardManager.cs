@@ -93,6 +93,11 @@ public class EpisodeRewardManager : MonoBehaviour
 
     void OnEnable()
     {
+        if (instance == null)
+        {
+            instance = this;
+        }
+
         int CurrentEpisodeNumber = EpisodeScreenManager.instance.EpisodeData._currentEpisodeNumber;
 
         // Hours are only rewritten for the episode that holds the last unlocked level, and never
