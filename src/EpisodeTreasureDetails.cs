@@ -187,6 +187,7 @@ public class EpisodeTreasureDetails : MonoBehaviour
 			// A start time of "0" means no timer was ever started for this episode.
 			if (timestamp != "0" && Rewards.Count > 0) {
 				double RemainingTime = 0.0f;
+				rewardToShow = null;
 				if (Rewards != null && Rewards.Count > 0) {
 
 

@@ -287,6 +287,24 @@ public class FlowTests : IDisposable
         Assert.Equal((300, 10), (UserProfile.CurrencyBalance, UserProfile.GemsBalance));
     }
 
+    // A player on level 12 back after five days, three seconds before episode 1's silver chest runs
+    // out: its countdown ends on the map, which then shows the wood chest.
+    [Fact]
+    public void TheChestsLastCountdownEndsOnTheWoodChest()
+    {
+        Start.MapAt(12);
+        PlayerPrefs.SetString("Episode_1_StartTime", UnbiasedTime.Instance.Now().AddHours(-120).AddSeconds(3).ToBinary().ToString());
+        EngineLoop.Broadcast("OnApplicationPause", true);
+        EngineLoop.Broadcast("OnApplicationPause", false);
+        EngineLoop.Run(5f);
+        Transform chest = EpisodeScreenManager.instance._container_episodeLevel.Find("TreasureBox");
+        Assert.True(chest.Find("Silver").gameObject.activeSelf);
+
+        System.Threading.Thread.Sleep(3000);
+        EngineLoop.Run(5f);
+        Assert.True(chest.Find("Wood").gameObject.activeSelf);
+    }
+
     // Level 40, the first episode's last, won: back on the map the episode's end (its reward, the
     // next episode's unlock and chest, each closed) takes the map to episode 2, where the ship
     // lands at the start gate and the first button reads 41 with its open face; nothing is thrown.
