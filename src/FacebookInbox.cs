@@ -222,7 +222,7 @@ public class FacebookInbox : MonoBehaviour
     }
 
     /// <summary>
-    /// Flips the selection of every message.
+    /// Sets the selection of every message to the select-all state.
     /// </summary>
     /// <param name="state"></param>
     public void OnSelectAllButtonPressed(bool state)
@@ -232,9 +232,8 @@ public class FacebookInbox : MonoBehaviour
             Singleton<InputController>.Instance.DisableInputForDelay(0.5f);
             foreach (Toggle toggle in MessagesPanel.GetComponentsInChildren<Toggle>())
             {
-                // Each toggle is inverted rather than set to state, so a mixed selection stays
-                // mixed in reverse.
-                toggle.isOn = !toggle.isOn;
+                // Each toggle is set to state, so a mixed selection becomes uniform.
+                toggle.isOn = state;
             }
         }
     }
