@@ -165,10 +165,11 @@ public class FacebookInviteFriends : MonoBehaviour
             if (FriendDataPanelTemplate != null)
             {
                 // Playing friends get slots without the "_" suffix or a lstAllFriendsData entry,
-                // so toggling one of them fails the parse in OnFriendSelectStateChanged.
+                // so their toggle is removed to keep them out of the selection handlers.
                 Transform friendSlot = Instantiate(FriendDataPanelTemplate);
                 friendSlot.SetParent(FriendsDataPanel, false);
                 friendSlot.localScale = Vector3.one;
+                Destroy(friendSlot.GetComponent<Toggle>());
                 friendSlot.Find("Text-name").GetComponent<Text>().text = CreateUser.name;
                 friendSlot.gameObject.SetActive(true);
             }
