@@ -313,6 +313,7 @@ public class FacebookManager : Singleton<FacebookManager>
 			// The flags are cleared so they reflect only the permissions read after this login.
 			isUserFriendsPermission = false;
 			isEmailPermission = false;
+			permissionList.Clear();
 
 			// check the user is already login or not.
 			if (FB.IsLoggedIn)
@@ -517,7 +518,7 @@ public class FacebookManager : Singleton<FacebookManager>
 					if (fbResult.RawResult != null)
 					{
 						Dictionary<string, object> orignalDictionary = (Dictionary<string, object>) Json.Deserialize(fbResult.RawResult);
-						List<object> result = (List<object>) orignalDictionary["data"];
+						List<object> result = orignalDictionary.ContainsKey("data") ? (List<object>) orignalDictionary["data"] : new List<object>();
 						foreach(Dictionary<string, object> userObj in result)
 						{
 							Dictionary<string, object> details = (Dictionary<string, object>)((Dictionary<string, object>)userObj["picture"])["data"];
@@ -575,6 +576,12 @@ public class FacebookManager : Singleton<FacebookManager>
 					var temp = Singleton<FacebookManager>.Instance.MeId;
 
 					Dictionary<string, object> dict = (Dictionary<string, object>)Json.Deserialize(fbResult.RawResult);
+					if (!dict.ContainsKey("name") || !dict.ContainsKey("id"))
+					{
+						if (OnLoginCompleted != null)
+							OnLoginCompleted(false);
+						return;
+					}
 					MeName = dict["name"].ToString();
 					MeId = dict["id"].ToString();
 
@@ -625,7 +632,8 @@ public class FacebookManager : Singleton<FacebookManager>
 				if (fbResult.RawResult != null) {
 
 					Dictionary<string, object> dict = (Dictionary<string, object>)Json.Deserialize (fbResult.RawResult);
-					FBEmailId = dict ["email"].ToString ();
+					if (dict.ContainsKey ("email"))
+						FBEmailId = dict ["email"].ToString ();
 				}
 			});
 		}
@@ -655,7 +663,7 @@ public class FacebookManager : Singleton<FacebookManager>
 
 						Dictionary<string, object> orignalDictonary = (Dictionary<string,object>)Json.Deserialize(fbResult.RawResult);
 						// store all data as list
-						List<object> result = (List<object>)orignalDictonary["data"];
+						List<object> result = orignalDictonary.ContainsKey("data") ? (List<object>)orignalDictonary["data"] : new List<object>();
 
 						foreach(Dictionary<string, object> userObj in result)
 						{
