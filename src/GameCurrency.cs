@@ -67,12 +67,14 @@ public class GameCurrency : MonoBehaviour
         if (doUpdatePosition)
         {
             OrientationDetector.OnOrientationChanged -= OnOrientationChanged;
+            GetComponent<RectTransform>().anchoredPosition = localposition;
         }
     }
     void OnCurrencyUpdatedEvent(int currentBalance, float delay)
     {
         if (txtCurrency != null)
         {
+            StopAllCoroutines();
             // Zero is set directly because the "##,#" format prints an empty string for 0.
             if (currentBalance == 0)
             {

@@ -80,6 +80,7 @@ public class GameGems : MonoBehaviour
 
         if (txtGems != null)
         {
+            StopAllCoroutines();
             // Zero is set directly because the "##,#" format prints an empty string for 0.
             if (currentBalance == 0)
             {

@@ -170,6 +170,7 @@ namespace UnityEngine
             EngineLoop.coroutines.RemoveAll(c => c.owner == this && c.methodName == methodName && c.Stop());
         public void StopCoroutine(IEnumerator routine) =>
             EngineLoop.coroutines.RemoveAll(c => c.owner == this && c.root == routine && c.Stop());
+        public void StopAllCoroutines() => EngineLoop.coroutines.RemoveAll(c => c.owner == this && c.Stop());
 
         // ---- Invoke ----
         public void Invoke(string methodName, float time) =>
