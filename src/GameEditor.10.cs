@@ -486,12 +486,14 @@ public partial class GameEditor : MonoBehaviour
 						// as the BlockContainer one.
 						if (gridGenerated) {
 							GameObject y = InnerGridContainer.transform.Find ("Block_" + princessBlockRowList [i] [j].ToString () + "_" + princessBlockColList [i] [j].ToString ()).gameObject;
+							y.transform.GetComponent<tk2dSprite> ().FlipX = false;
 							y.transform.GetComponent<tk2dSprite>().color = new Color32 (255, 255, 255, 255);
 							y.transform.GetComponent<tk2dSprite> ().Collection = baseCollection;
 							y.transform.GetComponent<tk2dSprite> ().SetSprite ("window");
 						}
 
 						GameObject x = BlockContainer.transform.Find ("Block_" + princessBlockRowList [i] [j].ToString () + "_" + princessBlockColList [i] [j].ToString ()).gameObject;
+						x.transform.GetComponent<tk2dSprite> ().FlipX = false;
 						x.transform.GetComponent<tk2dSprite>().color = new Color32 (255, 255, 255, 255);
 						x.transform.GetComponent<tk2dSprite> ().Collection = baseCollection;
 						x.transform.GetComponent<tk2dSprite> ().SetSprite ("window");
@@ -551,27 +553,25 @@ public partial class GameEditor : MonoBehaviour
 		for (int i = 0; i < flipShapeBears.Count; i++) {
 			List<int> mapping = new List<int> ();
 
-			// Only bear shapes 1 and 2 have flip tables. Other flipped shapes keep an empty
-			// mapping.
+			// Only bear shapes 1 and 2 have flip tables. Other flipped shapes have their flip
+			// flag cleared.
 			if (flipShapeBears [i]) {
 				if (int.Parse (bearsRow [i]) == 1) {
 					mapping = new List<int> () {
 						0,
-						2,
 						1,
-						4,
+						2,
 						3,
 					};
 				} else if (int.Parse (bearsRow [i]) == 2) {					
 					mapping = new List<int> () {
 						0,
 						1,
-						4,
-						3,
 						2,
-						5,
 					};
-				} 
+				} else {
+					flipShapeBears [i] = false;
+				}
 			}
 			
 			for (int j = 0; j < bearsBlockRowList [i].Count; j++) {
@@ -610,6 +610,7 @@ public partial class GameEditor : MonoBehaviour
 				for (int j = 0; j < bearsBlockRowList [i].Count; j++) {
 
 					GameObject x = BlockContainer.transform.Find ("Block_" + bearsBlockRowList [i] [j].ToString () + "_" + bearsBlockColList [i] [j].ToString ()).gameObject;
+					x.transform.GetComponent<tk2dSprite> ().FlipX = false;
 					
 					x.transform.GetComponent<tk2dSprite>().color = new Color32 (255, 255, 255, 255);
 					x.transform.GetComponent<tk2dSprite> ().Collection = baseCollection;
