@@ -31,6 +31,17 @@ public partial class GameEditor : MonoBehaviour {
 
 
 	
+	// Keeps a count field only when it holds plain digits, otherwise leaves it empty.
+	private static string digitCountOnly(string value)
+	{
+		foreach (char c in value) {
+			if (c < '0' || c > '9') {
+				return string.Empty;
+			}
+		}
+		return value;
+	}
+
 	void diamondWindow(int windowID)
 	{
 		// The viewport is 480 wide and the content 800 wide, so the wider rows of per-item fields
@@ -166,7 +177,7 @@ public partial class GameEditor : MonoBehaviour {
 			
 			// The count field takes one character, so each colour allows 0 to 9 fields. These are
 			// laid out at x = 50 + 80·i, which is why the view scrolls.
-			topCount [54] = GUI.TextField (new Rect (20, 25, 25, 20), topCount [54], 1);
+			topCount [54] = digitCountOnly (GUI.TextField (new Rect (20, 25, 25, 20), topCount [54], 1));
 			if (topCount [54] != string.Empty) {
 				
 				for (int i = 0; i < int.Parse (topCount [54]); i++) {
@@ -179,7 +190,7 @@ public partial class GameEditor : MonoBehaviour {
 				}
 				
 			}
-			topCount [55] = GUI.TextField (new Rect (20, 50, 25, 20), topCount [55], 1);
+			topCount [55] = digitCountOnly (GUI.TextField (new Rect (20, 50, 25, 20), topCount [55], 1));
 			if (topCount [55] != string.Empty) {
 				
 				for (int i = 0; i < int.Parse (topCount [55]); i++) {
@@ -190,7 +201,7 @@ public partial class GameEditor : MonoBehaviour {
 				}
 				
 			}
-			topCount [56] = GUI.TextField (new Rect (20, 75, 25, 20), topCount [56], 1);
+			topCount [56] = digitCountOnly (GUI.TextField (new Rect (20, 75, 25, 20), topCount [56], 1));
 			if (topCount [56] != string.Empty) {
 				
 				for (int i = 0; i < int.Parse (topCount [56]); i++) {
@@ -202,7 +213,7 @@ public partial class GameEditor : MonoBehaviour {
 				
 			}
 			
-			topCount [57] = GUI.TextField (new Rect (20, 100, 25, 20), topCount [57], 1);
+			topCount [57] = digitCountOnly (GUI.TextField (new Rect (20, 100, 25, 20), topCount [57], 1));
 			if (topCount [57] != string.Empty) {
 				
 				for (int i = 0; i < int.Parse (topCount [57]); i++) {
@@ -213,7 +224,7 @@ public partial class GameEditor : MonoBehaviour {
 				}
 				
 			}
-			topCount [58] = GUI.TextField (new Rect (20, 125, 25, 20), topCount [58], 1);
+			topCount [58] = digitCountOnly (GUI.TextField (new Rect (20, 125, 25, 20), topCount [58], 1));
 			if (topCount [58] != string.Empty) {
 				
 				for (int i = 0; i < int.Parse (topCount [58]); i++) {
@@ -224,7 +235,7 @@ public partial class GameEditor : MonoBehaviour {
 				}
 				
 			}
-			topCount [59] = GUI.TextField (new Rect (20, 150, 25, 20), topCount [59], 1);
+			topCount [59] = digitCountOnly (GUI.TextField (new Rect (20, 150, 25, 20), topCount [59], 1));
 			if (topCount [59] != string.Empty) {
 				
 				for (int i = 0; i < int.Parse (topCount [59]); i++) {
@@ -235,7 +246,7 @@ public partial class GameEditor : MonoBehaviour {
 				}
 				
 			}
-			topCount [60] = GUI.TextField (new Rect (20, 175, 25, 20), topCount [60], 1);
+			topCount [60] = digitCountOnly (GUI.TextField (new Rect (20, 175, 25, 20), topCount [60], 1));
 			if (topCount [60] != string.Empty) {
 				
 				for (int i = 0; i < int.Parse (topCount [60]); i++) {
@@ -278,7 +289,7 @@ public partial class GameEditor : MonoBehaviour {
 		if (topToggle = GUI.Toggle (new Rect (0, 250, 170, 20), topToggle, "OnBoardIcebag (ie. 2,5,7)")) {
 			// The on-board count also allows one digit and follows the same clearing rule as the
 			// falling counts.
-			OnBoardDiamond_count = GUI.TextField (new Rect (10, 270, 25, 20), OnBoardDiamond_count, 1);
+			OnBoardDiamond_count = digitCountOnly (GUI.TextField (new Rect (10, 270, 25, 20), OnBoardDiamond_count, 1));
 			if (OnBoardDiamond_count != string.Empty) {
 				for (int i = 0; i < int.Parse (OnBoardDiamond_count); i++) {
 					
