@@ -683,9 +683,9 @@ public partial class GameEditor : MonoBehaviour {
                         // This check runs before the empty-count default below, so that default
                         // never applies to order 43 when jam tiles are present.
                         if (i == 43 && jamBlock != string.Empty) {
-                            // int.Parse throws on an empty count, so order 43 needs a numeric
-                            // count whenever jam tiles exist.
-                            if (int.Parse(OrdersCount[i]) <= 0) {
+                            // An empty or non-numeric count is read as 0 and so takes the number
+                            // of jam tiles.
+                            if (OrdersCount[i].TryParseInt(0) <= 0) {
                                 OrdersCount[i] = totalJamCount.ToString();
                             } else {
                                 totalJamCount = int.Parse(OrdersCount[i]);
