@@ -71,6 +71,7 @@ public class GameGems : MonoBehaviour
         if (doUpdatePosition)
         {
             OrientationDetector.OnOrientationChanged -= OnOrientationChanged;
+            GetComponent<RectTransform>().anchoredPosition = localposition;
         }
     }
 
