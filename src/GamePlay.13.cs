@@ -40,11 +40,11 @@ public partial class GamePlay : MonoBehaviour
 	private IEnumerator finalAnim(Transform objCounter, List<BlockManager> totalBlocks, int i)
 	{
 		remMovesCnt++;
-		int candyNo = 0;
+		int candyNo = 1;
 		if (totalBlocks[i]._Candy != null)
 		{
 			// The seventh character of the candy name holds its colour digit, 1 to 7. If the slot
-			// has no candy, candyNo stays 0 and sugarCrushStars[candyNo - 1] is read at index -1.
+			// has no candy, candyNo stays 1 and the first star sprite is used.
 			candyNo = int.Parse(totalBlocks[i]._Candy.name.Substring(6, 1));
 		}
 		GameObject linePart = ParticleSpawner.ParticlePool.Spawn("sugar_line_G").gameObject;
@@ -524,7 +524,7 @@ public partial class GamePlay : MonoBehaviour
 		}
 		// Clamps the counter to the bar size. Reaching the cap also counts as full, so the boss
 		// button is activated.
-		if (onFireCounter > (int)barFillValue)
+		if (onFireCounter >= (int)barFillValue)
 		{
 			onFireCounter = (int)barFillValue;
 			flag = true;
