@@ -34,7 +34,7 @@ public partial class GamePlay : MonoBehaviour
         {
             if (InLine.Count > 1)
             {
-                if (this.candyStripesBlocks.FindIndex(o => o.name == InLine[InLine.Count - 1]._Block.name + "|" + InLine[InLine.Count - 2].ToString()) == -1)
+                if (this.candyStripesBlocks.FindIndex(o => o.name == InLine[InLine.Count - 1]._Block.name + "|" + InLine[InLine.Count - 2]._Block.name) == -1)
                 {
                     GameObject STripeGO = Instantiate(GamePlayUI.instance.PrefabCandyStripe_joint) as GameObject;
                     STripeGO.transform.Find("link_rainbow").gameObject.SetActive(false);

@@ -1610,9 +1610,7 @@ public class GamePlayInput : MonoBehaviour {
 		if(InLine != null)
 		{
 			if (InLine.Count > 1) {
-				// This name check compares against the previous BlockManager's string form, not
-				// its _Block name as at 1368.
-				if (candyStripesBlocks.FindIndex (o => o.name == InLine [InLine.Count - 1]._Block.name + "|" + InLine [InLine.Count - 2]) == -1) {
+				if (candyStripesBlocks.FindIndex (o => o.name == InLine [InLine.Count - 1]._Block.name + "|" + InLine [InLine.Count - 2]._Block.name) == -1) {
 					GameObject candyStripeBlockObj = Instantiate (GamePlayUI.instance.PrefabCandyStripe_joint);
 
 					if ((InLine.Count > Constants.NoOfMatchRainbow && InLine [0]._Candy.tag != "35") || (InLine.Count == 2 && InLine [0]._Candy.tag == "4" && InLine [1]._Candy.tag == "4")) {
