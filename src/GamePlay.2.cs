@@ -523,6 +523,10 @@ public partial class GamePlay : MonoBehaviour
                 if (!preferenceBlock.Contains(b2))
                 {
                     b1 = checkEmtyBlock(b2, ref preferenceBlock);
+                    if (b1 != null)
+                    {
+                        break;
+                    }
                 }
             }
             if (!preferenceBlock.Contains(b))
