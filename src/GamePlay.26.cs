@@ -49,9 +49,10 @@ public partial class GamePlay : MonoBehaviour
 					}
 				}
 
-					// Tags 5, 6 and 7 carry a counter as child 0; it is destroyed before the new
-					// power idle is attached so it is not left under the converted candy. Only tag
-					// 5's counter is also tracked in allBombCounter.
+					// Tags 5 and 6 carry a counter as child 0, and tag 7 carries a background as
+					// child 0 plus a child named "counter"; these are destroyed before the new
+					// power idle is attached so they are not left under the converted candy. Only
+					// tag 5's counter is also tracked in allBombCounter.
 					if (Candy.tag == "5") {
 						GameObject counter5 = Candy.transform.GetChild(0).transform.gameObject;
 						allBombCounter.Remove(counter5);
@@ -62,6 +63,9 @@ public partial class GamePlay : MonoBehaviour
 					} else if (Candy.tag == "7") {
 						GameObject counter5 = Candy.transform.GetChild(0).transform.gameObject;
 						Destroy (counter5);
+						if (Candy.transform.Find ("counter") != null) {
+							Destroy (Candy.transform.Find ("counter").gameObject);
+						}
 					}
 
 
