@@ -557,20 +557,30 @@ public partial class GamePlay : MonoBehaviour {
 			updateTxt(candy1Txt, candy1Counter);
 			updateTxt (boss1Txt, boss1Counter);
 		}
-		else if(candyName.Contains("Candy_2"))
+		else if(candyName.Contains("Candy_2")) {
 			updateTxt(candy2Txt, candy2Counter);
-        else if(candyName.Contains("Candy_3"))
+			updateTxt (boss2Txt, boss2Counter);
+		}
+        else if(candyName.Contains("Candy_3")) {
             updateTxt(candy3Txt, candy3Counter);
+            updateTxt (boss3Txt, boss3Counter);
+        }
         else if(candyName.Contains("Candy_4")) {
 			updateTxt(candy4Txt, candy4Counter);
 			updateTxt (boss4Txt, boss4Counter);
 		}
-		else if(candyName.Contains("Candy_5"))
+		else if(candyName.Contains("Candy_5")) {
 			updateTxt(candy5Txt, candy5Counter);
-		else if(candyName.Contains("Candy_6"))
+			updateTxt (boss5Txt, boss5Counter);
+		}
+		else if(candyName.Contains("Candy_6")) {
 			updateTxt(candy6Txt, candy6Counter);
-		else if(candyName.Contains("Candy_7"))
+			updateTxt (boss6Txt, boss6Counter);
+		}
+		else if(candyName.Contains("Candy_7")) {
 			updateTxt(candy7Txt, candy7Counter);
+			updateTxt (boss7Txt, boss7Counter);
+		}
 		else if(candyName.Contains("colorBlast"))
 			updateTxt(colBlastTxt, colorBlastCounter);
 		else if(candyName.Contains("colorDiamond"))
