@@ -132,7 +132,7 @@ public partial class GamePlay : MonoBehaviour
 			if (i != Departure)
 			{
 				// check for possibilities for up slot -- reverse side
-				down = b._ColumnID + (i - ((GamePlayUI.instance.CurrentBoard - 1) * 9));
+				down = b._ColumnID + (i - Departure);
 				if (b._RowID != Boarding - 1 && b._RowID + No < Boarding && down <= TotalColumnCount - 1)
 				{
 					block = _BlockList[b._RowID + No][down];
