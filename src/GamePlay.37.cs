@@ -149,7 +149,7 @@ public partial class GamePlay : MonoBehaviour
             }
             // Columns that were not affected are refilled after the affected ones.
             List<int> remaining = new List<int>();
-            for (int i = 0; i < (TotalColumnCount - 1); i++)
+            for (int i = 0; i < TotalColumnCount; i++)
             {
                 if (!affectedColumns.Contains(i))
                 {
