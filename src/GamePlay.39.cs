@@ -788,6 +788,9 @@ public partial class GamePlay : MonoBehaviour {
                         string[] curCand = t._Candy.name.Split(';');
                         if (curCand.ToArray().Length >= 2)
                         {
+                            newCandyMatchObjects.Clear();
+                            newCandyMatchObjects2.Clear();
+                            newCandyMatchblocks.Clear();
 
                             foreach (GameObject obj in CandiesInSuffle)
                             {
@@ -869,7 +872,7 @@ public partial class GamePlay : MonoBehaviour {
                     if (newCandyMatchblocks[index]._BlockType == 91 || newCandyMatchblocks[index]._BlockType == 92 || newCandyMatchblocks[index]._BlockType == 93 || int.Parse(newCandyMatchblocks[index]._Candy.tag) == 31)
                     {
                         countflag++;
-                        flag2 = index;
+                        flag2++;
                         newCandyMatchObjects.Add(newCandyMatchblocks[index]._Candy);
                     }
                     else
