@@ -316,10 +316,9 @@ public partial class GamePlay : MonoBehaviour
                 {
                     completedPrincess.Add(plno);
                     List<BlockManager> blocklist = new List<BlockManager>();
-                    // This takes a reference, not a copy, so clearing princessBlocks[plno] later
-                    // also empties blocklist; because of that, every use of blocklist comes before
-                    // the Clear calls.
-                    blocklist = princessBlocks[plno];
+                    // This takes a copy, so clearing princessBlocks[plno] later leaves blocklist
+                    // intact for the score and the matched-block calls that follow the Clear calls.
+                    blocklist = new List<BlockManager>(princessBlocks[plno]);
                     if (!GameProcess.instance.isPrincessObjective)
                     {
                         foreach (BlockManager bm in blocklist)
