@@ -25,11 +25,12 @@ public partial class GamePlay : MonoBehaviour
 		List<BlockManager> blockCountdecreased = new List<BlockManager>();
 		foreach (List<BlockManager> blockList in princessBlocksList)
 		{
-			if (blockList.Contains(b) || chkforbirdBlock.Contains(b))
+			if (blockList.Contains(b) && !chkforbirdBlock.Contains(b))
 			{
 				BirdHit(b, false);
 				chkforbirdBlock.Add(b);
 				result = true;
+				break;
 			}
 		}
 
