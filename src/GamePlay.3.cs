@@ -126,9 +126,8 @@ public partial class GamePlay : MonoBehaviour
                     }
                 }
 
-                // Counts trailing empty columns the same way; the loop bound is TotalRowCount
-                // although it indexes columns, so this relies on the grid being square.
-                for (int Column = TotalRowCount - 1; Column > 0; Column--)
+                // Counts trailing empty columns the same way.
+                for (int Column = TotalColumnCount - 1; Column > 0; Column--)
                 {
                     bool isColumnEmpty = true;
                     for (int Row = RowEnd - 1; Row >= RowStart; Row--)

@@ -669,9 +669,9 @@ public class GamePlayUI : MonoBehaviour, INavigationController {
 				break;
 			}
 		}
-		// Counts empty columns from the right, starting at index TotalRowCount - 1, and stops at
+		// Counts empty columns from the right, starting at index TotalColumnCount - 1, and stops at
 		// the first column that has a block in this slice.
-		for ( int j = GamePlay.instance.TotalRowCount - 1; j > 0; j-- ) {
+		for ( int j = GamePlay.instance.TotalColumnCount - 1; j > 0; j-- ) {
 			bool _result = true;
 			for ( int i = limit - 1; i >= start; i-- ) {
 				if ( GamePlay.instance._BlockList[i][j]._BlockType != 0 ) {
@@ -783,7 +783,7 @@ public class GamePlayUI : MonoBehaviour, INavigationController {
 						break;
 					}
 				}
-				for ( int j = GamePlay.instance.TotalRowCount - 1; j > 0; j-- ) {
+				for ( int j = GamePlay.instance.TotalColumnCount - 1; j > 0; j-- ) {
 					bool _result = true;
 					for ( int i = limit - 1; i >= start; i-- ) {
 						if ( GamePlay.instance._BlockList [ i ] [ j ]._BlockType != 0 ) {
