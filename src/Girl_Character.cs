@@ -84,19 +84,40 @@ public class Girl_Character : MonoBehaviour
             {
                 // Strips the "_L" suffix, e.g. "Idle_L" becomes "Idle".
                 preState=preState.Remove(preState.Length-2,2);
-                CharacterAnim.state.ClearTracks();
-                CharacterAnim.state.SetAnimation(0, getAnimationName(preState), IsAnimationLoop);
+                RestartOrientedTrack(preState);
 
             }
             else if(!preState.EndsWith("_L")&&OrientationDetector.Instance.currentOrientation==ScreenOrientation.LandscapeLeft)
             {
-                                CharacterAnim.state.ClearTracks();
-
                 // The suffix is already "_L" here, so getAnimationName looks up the landscape
                 // variant of the same name.
-                CharacterAnim.state.SetAnimation(0, getAnimationName(preState), IsAnimationLoop);
+                RestartOrientedTrack(preState);
             }
 
+        }
+    }
+
+    private void RestartOrientedTrack(string preState)
+    {
+        TrackEntry current=CharacterAnim.state.GetCurrent(0);
+        bool currentLoop=current!=null?current.loop:IsAnimationLoop;
+        List<string> queuedNames=new List<string>();
+        List<bool> queuedLoops=new List<bool>();
+        for(TrackEntry entry=current!=null?current.Next:null;entry!=null;entry=entry.Next)
+        {
+            string queuedName=entry.animation.name;
+            if(queuedName.EndsWith("_L"))
+            {
+                queuedName=queuedName.Remove(queuedName.Length-2,2);
+            }
+            queuedNames.Add(queuedName);
+            queuedLoops.Add(entry.loop);
+        }
+        CharacterAnim.state.ClearTracks();
+        CharacterAnim.state.SetAnimation(0, getAnimationName(preState), currentLoop);
+        for(int i=0;i<queuedNames.Count;i++)
+        {
+            CharacterAnim.state.AddAnimation(0, getAnimationName(queuedNames[i]), queuedLoops[i], 0f);
         }
     }
 

@@ -140,6 +140,7 @@ namespace Spine
         public float Time, LastTime = -1;
         internal float delay;
         internal TrackEntry next;
+        public TrackEntry Next => next;
 
         public override string ToString() => animation == null ? "<none>" : animation.name;
     }
