@@ -34,7 +34,7 @@ public class HandAnim: MonoBehaviour {
         {
             // Ignores time scale so the hint keeps moving while the game is paused; its completion
             // restarts the drag.
-            iTween.MoveTo(hand, iTween.Hash("x", hand.transform.localPosition.x + releaseX, "y", hand.transform.localPosition.y + releaseY, "time", 0.5f, "easeType", iTween.EaseType.linear,"oncompletetarget", gameObject, "oncomplete", "handDragAnim","ignoretimescale", true));
+            iTween.MoveTo(hand, iTween.Hash("x", hand.transform.localPosition.x + releaseX, "y", hand.transform.localPosition.y + releaseY, "islocal", true, "time", 0.5f, "easeType", iTween.EaseType.linear,"oncompletetarget", gameObject, "oncomplete", "handDragAnim","ignoretimescale", true));
         }
     }
     IEnumerator handDragAnim()
@@ -48,7 +48,7 @@ public class HandAnim: MonoBehaviour {
             
             // Both ends use the same offset so the hand keeps its pose over each block.
             hand.transform.localPosition = new Vector3(block1.transform.localPosition.x + xValue, block1.transform.localPosition.y + yValue, -8f);
-            iTween.MoveTo(hand, iTween.Hash("x", block2.transform.localPosition.x + xValue, "y", block2.transform.localPosition.y + yValue, "time", 1f, "easeType", iTween.EaseType.linear, "oncompletetarget", gameObject, "oncomplete", "handReleaseAnim","ignoretimescale", true));
+            iTween.MoveTo(hand, iTween.Hash("x", block2.transform.localPosition.x + xValue, "y", block2.transform.localPosition.y + yValue, "islocal", true, "time", 1f, "easeType", iTween.EaseType.linear, "oncompletetarget", gameObject, "oncomplete", "handReleaseAnim","ignoretimescale", true));
         }
     }
 }
