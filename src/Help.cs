@@ -181,7 +181,7 @@ public class Help : MonoBehaviour
 	/// </summary>
 	void OnDisable()
 	{
-		if (GamePlayUI.instance.Rabbit_Cat_Character != null && GamePlayUI.instance.Rabbit_Cat_Character.activeInHierarchy) {
+		if (GamePlayUI.instance != null && GamePlayUI.instance.Rabbit_Cat_Character != null && GamePlayUI.instance.Rabbit_Cat_Character.activeInHierarchy) {
 			GamePlayUI.instance.Rabbit_Cat_Character.transform.Find ("Cat_Rect").localPosition = new Vector3(GamePlayUI.instance.Rabbit_Cat_Character.transform.Find ("Cat_Rect").localPosition.x,GamePlayUI.instance.Rabbit_Cat_Character.transform.Find ("Cat_Rect").localPosition.y,-1);
 		}
 		if (board.Find ("Cat") != null) {
@@ -193,7 +193,7 @@ public class Help : MonoBehaviour
 		onfireContainer.gameObject.SetActive(false);
 		BottomPanel.gameObject.SetActive (false);
 
-		if (GamePlayUI.instance.HelpLevelNoList.Contains(UserProfile.CurrentLevel) && GamePlayUI.instance.BossCharacter != null) {
+		if (GamePlayUI.instance != null && GamePlayUI.instance.HelpLevelNoList.Contains(UserProfile.CurrentLevel) && GamePlayUI.instance.BossCharacter != null) {
 			GamePlayUI.instance.BossCharacter.transform.GetComponent<MeshRenderer> ().sortingOrder = 0;
 		}
 		if(gameObject.GetComponent<VideoMatch4>() != null)
