@@ -129,6 +129,11 @@ public class HelpGummyRabbit : MonoBehaviour {
 
 	//when touch (yes)
 	public void finish1Start2(){
+		StopCoroutine ("showMatch");
+		StopCoroutine ("showMatchStop");
+		foreach (GameObject candyInList in candyList) {
+			if(candyInList != null && candyInList.GetComponent<Animator>()!=null) candyInList.GetComponent<Animator>().SetBool("HelpHint", false);
+		}
 		//finish blackbg
 		GamePlayUI.instance.HelpMatchCandyCount.Clear();
 		BlackBgHelp.instance.BlackBgBlockDisable();

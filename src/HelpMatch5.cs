@@ -190,6 +190,8 @@ public class HelpMatch5 : MonoBehaviour
         candyList.Add(GamePlay.instance._BlockList[1][6]._Candy);
         candyList.Add(GamePlay.instance._BlockList[2][6]._Candy);
         candyList.Add(GamePlay.instance._BlockList[3][5]._Candy);
+        StopCoroutine("showMatch");
+        StopCoroutine("showMatchStop");
         StartCoroutine("showMatch");
         blockViewlist.Add(GamePlay.instance._BlockList[0][6]);
         blockViewlist.Add(GamePlay.instance._BlockList[1][6]);
@@ -261,6 +263,8 @@ public class HelpMatch5 : MonoBehaviour
         // Step three narrows the focus to the single cell [4][6], which was also part of step
         // one's set.
         candyList.Add(GamePlay.instance._BlockList[4][6]._Candy);
+        StopCoroutine("showMatch");
+        StopCoroutine("showMatchStop");
         StartCoroutine("showMatch");
         blockViewlist.Add(GamePlay.instance._BlockList[4][6]);
         BlackBgHelp.instance.BlackBgBlock(blockViewlist);
@@ -327,6 +331,8 @@ public class HelpMatch5 : MonoBehaviour
         candyList.Clear();
         candyList.Add(GamePlay.instance._BlockList[4][6]._Candy);
         candyList.Add(GamePlay.instance._BlockList[3][5]._Candy);
+        StopCoroutine("showMatch");
+        StopCoroutine("showMatchStop");
         StartCoroutine("showMatch");
         blockViewlist.Add(GamePlay.instance._BlockList[4][6]);
         blockViewlist.Add(GamePlay.instance._BlockList[3][5]);

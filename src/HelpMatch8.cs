@@ -183,8 +183,8 @@ public class HelpMatch8 : MonoBehaviour
 
 		candyList.Add (GamePlay.instance._BlockList[5][3]._Candy);
 
-		// A new showMatch is started while the one from Start may still be running, so two cycles
-		// can overlap after this point.
+		StopCoroutine ("showMatch");
+		StopCoroutine ("showMatchStop");
 		StartCoroutine ("showMatch");
 
 		List<BlockManager> blockViewlist = new List<BlockManager>();

@@ -188,6 +188,8 @@ public class HelpMatchBird : MonoBehaviour {
 		candyList.Add (GamePlay.instance._BlockList [3] [0]._Candy);
 		candyList.Add (GamePlay.instance._BlockList [3] [1]._Candy);
 		candyList.Add (GamePlay.instance._BlockList [3] [2]._Candy);
+		StopCoroutine ("showMatch");
+		StopCoroutine ("showMatchStop");
 		StartCoroutine ("showMatch");
 		
 		
@@ -309,6 +311,8 @@ public class HelpMatchBird : MonoBehaviour {
 		candyList.Clear ();
 		candyList.Add (GamePlay.instance._BlockList [3] [2]._Candy);
 
+		StopCoroutine ("showMatch");
+		StopCoroutine ("showMatchStop");
 		StartCoroutine ("showMatch");
 		
 
@@ -413,6 +417,8 @@ public class HelpMatchBird : MonoBehaviour {
 		candyList.Add (GamePlay.instance._BlockList [3] [6]._Candy);
 		candyList.Add (GamePlay.instance._BlockList [4] [5]._Candy);
 		candyList.Add (GamePlay.instance._BlockList [5] [5]._Candy);
+		StopCoroutine ("showMatch");
+		StopCoroutine ("showMatchStop");
 		StartCoroutine ("showMatch");
 		
 		

@@ -164,6 +164,8 @@ public class HelpMatchBoss : MonoBehaviour {
 		candyList.Add(GamePlay.instance._BlockList[1][1]._Candy);
 		
 		
+		StopCoroutine("showMatch");
+		StopCoroutine("showMatchStop");
 		StartCoroutine("showMatch");
 		
 		

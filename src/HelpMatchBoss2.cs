@@ -137,6 +137,8 @@ public class HelpMatchBoss2 : MonoBehaviour
 		List<BlockManager> blockViewlist = new List<BlockManager>();
 		candyList.Clear();
 		candyList.Add(GamePlay.instance._BlockList[6][6]._Candy);
+		StopCoroutine("showMatch");
+		StopCoroutine("showMatchStop");
 		StartCoroutine("showMatch");
 		blockViewlist.Add(GamePlay.instance._BlockList[6][6]);
 		BlackBgHelp.instance.BlackBgBlock(blockViewlist);

@@ -186,6 +186,8 @@ public class HelpMatchCatPath : MonoBehaviour
         candyList.Add(GamePlay.instance._BlockList[2][3]._Candy);
         candyList.Add(GamePlay.instance._BlockList[2][4]._Candy);
         candyList.Add(GamePlay.instance._BlockList[2][5]._Candy);
+        StopCoroutine("showMatch");
+        StopCoroutine("showMatchStop");
         StartCoroutine("showMatch");
         blockViewlist.Add(GamePlay.instance._BlockList[2][3]);
         blockViewlist.Add(GamePlay.instance._BlockList[2][4]);
@@ -275,6 +277,8 @@ public class HelpMatchCatPath : MonoBehaviour
         candyList.Add(GamePlay.instance._BlockList[4][3]._Candy);
         candyList.Add(GamePlay.instance._BlockList[4][4]._Candy);
         candyList.Add(GamePlay.instance._BlockList[5][4]._Candy);
+        StopCoroutine("showMatch");
+        StopCoroutine("showMatchStop");
         StartCoroutine("showMatch");
         blockViewlist.Add(GamePlay.instance._BlockList[2][2]);
         blockViewlist.Add(GamePlay.instance._BlockList[3][2]);

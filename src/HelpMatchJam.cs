@@ -155,6 +155,8 @@ public class HelpMatchJam : MonoBehaviour {
 		candyList.Clear ();
 		// Step 2 points at only the cell [2][2] candy.
 		candyList.Add (GamePlay.instance._BlockList [2] [2]._Candy);
+		StopCoroutine ("showMatch");
+		StopCoroutine ("showMatchStop");
 		StartCoroutine ("showMatch");
 
 		List<BlockManager> blockViewlist = new List<BlockManager> ();

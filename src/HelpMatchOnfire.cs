@@ -171,6 +171,8 @@ public class HelpMatchOnfire : MonoBehaviour
 		List<BlockManager> blockViewlist = new List<BlockManager>();
 		candyList.Clear();
 		candyList.Add(GamePlay.instance._BlockList[6][2]._Candy);
+		StopCoroutine("showMatch");
+		StopCoroutine("showMatchStop");
 		StartCoroutine("showMatch");
 		blockViewlist.Add(GamePlay.instance._BlockList[6][2]);
 		GamePlayUI.instance.HelpMatchCandyCount.Clear();

@@ -137,6 +137,8 @@ public class HelpMatchRabbit : MonoBehaviour {
 		BlackBgHelp.instance.introLandScapePosition = new Vector3 (-110f, -378f, -1200f);
 		candyList.Clear ();
 		candyList.Add (GamePlay.instance._BlockList [6] [1]._Candy);
+		StopCoroutine ("showMatch");
+		StopCoroutine ("showMatchStop");
 		StartCoroutine ("showMatch");
 		List<BlockManager> blockViewlist = new List<BlockManager>();
 		blockViewlist.Add(GamePlay.instance._BlockList[6][1]);

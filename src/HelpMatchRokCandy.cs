@@ -153,6 +153,8 @@ public class HelpMatchRokCandy : MonoBehaviour
 		candyList.Add(GamePlay.instance._BlockList[3][4]._Candy);
 		candyList.Add(GamePlay.instance._BlockList[3][5]._Candy);
 		
+		StopCoroutine("showMatch");
+		StopCoroutine("showMatchStop");
 		StartCoroutine("showMatch");
 		
 		blockViewlist.Add(GamePlay.instance._BlockList[1][1]);

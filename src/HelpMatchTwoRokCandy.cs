@@ -149,6 +149,8 @@ public class HelpMatchTwoRokCandy : MonoBehaviour
 		candyList.Add (GamePlay.instance._BlockList [5] [8]._Candy);
 		candyList.Add (GamePlay.instance._BlockList [6] [7]._Candy);
 		candyList.Add (GamePlay.instance._BlockList [5] [6]._Candy);
+		StopCoroutine ("showMatch");
+		StopCoroutine ("showMatchStop");
 		StartCoroutine ("showMatch");
 		blockViewlist.Add (GamePlay.instance._BlockList [0] [8]);
 		blockViewlist.Add (GamePlay.instance._BlockList [1] [8]);

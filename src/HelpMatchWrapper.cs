@@ -135,6 +135,8 @@ public class HelpMatchWrapper : MonoBehaviour
 		// Step two targets one cell. The six neighbouring cells in the same row are shown through
 		// the dim without being added to HelpMatchCandyCount.
 		candyList.Add((GamePlay.instance._BlockList[4][4]._Candy));
+		StopCoroutine ("showMatch");
+		StopCoroutine ("showMatchStop");
 		StartCoroutine ("showMatch");
 
 		List<BlockManager> blockViewlist = new List<BlockManager>();

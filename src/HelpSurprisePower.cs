@@ -146,6 +146,8 @@ public class HelpSurprisePower : MonoBehaviour
         candyList.Add(GamePlay.instance._BlockList[3][5]._Candy);
         candyList.Add(GamePlay.instance._BlockList[4][6]._Candy);
 
+        StopCoroutine("showMatch");
+        StopCoroutine("showMatchStop");
         StartCoroutine("showMatch");
 
         blockViewlist.Add(GamePlay.instance._BlockList[2][5]);
