@@ -58,7 +58,7 @@ public class HelpMatchBoxCoin : MonoBehaviour {
 
         List<BlockManager> blockViewlist = new List<BlockManager>();
         // candyList is shared with showMatch and showMatchStop. Those loops read it on every pass,
-        // so they switch to the new cells without being restarted.
+        // so they always use the current step's cells.
         candyList.Clear();
         candyList.Add(GamePlay.instance._BlockList[1][3]._Candy);
         candyList.Add(GamePlay.instance._BlockList[2][3]._Candy);
@@ -168,6 +168,8 @@ public class HelpMatchBoxCoin : MonoBehaviour {
         candyList.Add(GamePlay.instance._BlockList[5][4]._Candy);
         candyList.Add(GamePlay.instance._BlockList[4][4]._Candy);
 
+        StopCoroutine("showMatch");
+        StopCoroutine("showMatchStop");
         StartCoroutine("showMatch");
 
         blockViewlist.Add(GamePlay.instance._BlockList[7][2]);
@@ -262,6 +264,8 @@ public class HelpMatchBoxCoin : MonoBehaviour {
         candyList.Add(GamePlay.instance._BlockList[5][4]._Candy);
         candyList.Add(GamePlay.instance._BlockList[4][4]._Candy);
 
+        StopCoroutine("showMatch");
+        StopCoroutine("showMatchStop");
         StartCoroutine("showMatch");
 
         blockViewlist.Add(GamePlay.instance._BlockList[0][0]);
