@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using LannoLin.Controllers;
 using UnityEngine;
@@ -88,20 +89,42 @@ public class DeviceTests
     [Fact]
     public void BackKeyThenQuitSendsTheAppToTheBackground()
     {
-        MainScene menu = Start.Game();
+        string log = QuitFromTheMainMenu(Start.Game());
+
+        Assert.Equal(5, Regex.Matches(log, @"LocalNotification: .* in \d+ s").Count);
+        Assert.True(PlayerPrefs.HasKey("LastSessionTimeStamp_spotad"));
+    }
+
+    // With two lives missing, the first refill 100 s under way, the quit also schedules the lives
+    // reminder for when they are full: the rest of that refill and one more interval (moved on to
+    // 07:00 when it would come at night).
+    [Fact]
+    public void QuitWithLivesMissingRemindsWhenTheyAreFull()
+    {
+        Start.Game();
+        PlayerPrefs.SetInt("StoredLivesCount", 3);
+        PlayerPrefs.SetString("LastLifeRefillTime", DateTime.Now.AddSeconds(-100).ToBinary().ToString());
+        string log = QuitFromTheMainMenu(Start.Relaunch());
+
+        var delays = Regex.Matches(log, @"LocalNotification: .* in (\d+) s").Select(m => int.Parse(m.Groups[1].Value)).ToList();
+        double full = 2 * LifeController.Instance.lifeRefillTime.TotalSeconds - 100;
+        Assert.Equal(6, delays.Count);
+        Assert.InRange(delays.Min(), full - 20, full + 9 * 3600);
+    }
+
+    // Ten seconds on the main menu, then back, which opens the quit dialog, and its quit: what the
+    // program logs.
+    static string QuitFromTheMainMenu(MainScene menu)
+    {
         EngineLoop.Run(10f);
         Input.SetKey(KeyCode.Escape);
         EngineLoop.Run(0.1f);
         Assert.True(menu.quitConfirmDialogue.activeSelf);
-
-        string log = Logged(() =>
+        return Logged(() =>
         {
             menu.quitConfirmDialogue.GetComponent<QuitConfirmPreload>().OnQuitButtonPressed(null);
             EngineLoop.Run(1.5f);
         });
-
-        Assert.Equal(5, Regex.Matches(log, @"LocalNotification: .* in \d+ s").Count);
-        Assert.True(PlayerPrefs.HasKey("LastSessionTimeStamp_spotad"));
     }
 
     // The Play Games buttons of the map's settings: achievements, for a player not signed in, asks

@@ -335,11 +335,11 @@ namespace LannoLin.Controllers
                 float time = 0;             
                 if (Singleton<LifeController>.Instance.livesCount < Singleton<LifeController>.Instance.maxLivesCount)
                 {
-                    // Remaining wait until lives are full. It is the current timer's Second field
+                    // Remaining wait until lives are full: the time left on the current refill
                     // plus one lifeRefillTime for each missing life beyond the one already
-                    // refilling. Second and TimeSpan.Seconds are the 0–59 components, not totals.
-                    // Example: 3 of 5 lives, Second 40, Seconds 20 gives 40 + 1 × 20 = 60 seconds.
-                    time = Singleton<LifeController>.Instance.refillTimer.Second + (Singleton<LifeController>.Instance.maxLivesCount - Singleton<LifeController>.Instance.livesCount - 1) * Singleton<LifeController>.Instance.lifeRefillTime.Seconds;
+                    // refilling.
+                    // Example: 3 of 5 lives, 1:40 left, refill time 30:00 gives 100 + 1 × 1800 = 1900 seconds.
+                    time = (float)((Singleton<LifeController>.Instance.refillTimer - UnbiasedTime.Instance.Now()).TotalSeconds + (Singleton<LifeController>.Instance.maxLivesCount - Singleton<LifeController>.Instance.livesCount - 1) * Singleton<LifeController>.Instance.lifeRefillTime.TotalSeconds);
                     // Refills due within 10 seconds get no notification.
                     if (time > 10)
                         Singleton<NotificationController>.Instance.setNotification(time, "Gummy Paradise", Singleton<LocaleManager>.Instance.GetTextFromID("txt_localnotification"), "ENERGY", "1", "ENERGY", false);
