@@ -19,6 +19,7 @@ public class LevelDetail
     public XDocument fileContent;
     public int levelNo;
     public bool isCompared;
+    public string filePath;
     public LevelDetail(string _fileName, int _levelNo, XDocument _fileContent, bool _isCompared)
     {
         this.fileName = _fileName; this.fileContent = _fileContent; this.levelNo = _levelNo; this.isCompared = _isCompared;
@@ -88,6 +89,7 @@ public class LevelComparer : MonoBehaviour
                     if (TryParseXml(File.ReadAllText(levelFile), out xDoc) && levelNo > 0)
                     {
                         LevelDetail levelDetail = new LevelDetail(fileName, levelNo, xDoc, false);
+                        levelDetail.filePath = levelFile;
                         // Contains uses reference equality, so this check never finds a freshly
                         // created entry.
                         if (!AllLevelsDetail.Contains(levelDetail))
@@ -201,9 +203,8 @@ public class LevelComparer : MonoBehaviour
 
                     LogReporter.instance.LogReport(levelDetail.fileName, element.Name + " => Not found and added ", LogLevel.SUCCESS);
                 }
-                // Saves after every element and writes to the root folder, even for files found in
-                // subfolders.
-                levelDetail.fileContent.Save(RootPath + "/" + levelDetail.fileName + ".xml".ToString());
+                // Saves after every element, back to the file it was read from.
+                levelDetail.fileContent.Save(levelDetail.filePath);
             }
         }
         LogReporter.instance.LogReport("Level-" + LevelNo, " Updated successfully..", LogLevel.COMMOM);

@@ -201,8 +201,8 @@ public class EditorTests : IDisposable
     }
 
     // LevelComparer copies the main file's board, moves and settings into the other files of the
-    // same level number in the folder, keeping their own other elements; levels outside the
-    // range typed in are left alone.
+    // same level number in the folder and its subfolders, each where it lies, keeping their own
+    // other elements; levels outside the range typed in are left alone.
     [Fact]
     public void ComparerCopiesTheMainLevelIntoItsVariants()
     {
@@ -219,6 +219,8 @@ public class EditorTests : IDisposable
         Level("20", "hard").Save(dir + "/Level-5_H.xml");
         Level("20", "other").Save(dir + "/Level-6_H.xml");
         Level("40", "other").Save(dir + "/Level-6.xml");
+        Directory.CreateDirectory(dir + "/easy");
+        Level("20", "easy").Save(dir + "/easy/Level-5_E.xml");
         EngineLoop.SceneBuilder = Scenes.Build;
         UnityEngine.SceneManagement.SceneManager.LoadScene("LevelComparer");
         EngineLoop.Run(0.2f);
@@ -235,5 +237,7 @@ public class EditorTests : IDisposable
         Assert.Equal("hard", hard.Element("Author").Value);
         Assert.Equal("20", XDocument.Load(dir + "/Level-6_H.xml").Root.Element("NoOfMoves").Value);
         Assert.Equal("30", XDocument.Load(dir + "/Level-5.xml").Root.Element("NoOfMoves").Value);
+        Assert.Equal("30", XDocument.Load(dir + "/easy/Level-5_E.xml").Root.Element("NoOfMoves").Value);
+        Assert.False(File.Exists(dir + "/Level-5_E.xml"));
     }
 }
