@@ -20,6 +20,7 @@ public class LevelGiftEventWinner : MonoBehaviour,INavigationController {
 	private GameObject FB_Share;
 	private bool isLoginClick;
 	private bool isOtherShare;
+	private bool isOrientationLocked;
 
 	[SerializeField] GameObject PowerParentObject;
 	[SerializeField] AudioClip BoxVibrateSound;
@@ -130,6 +131,7 @@ public class LevelGiftEventWinner : MonoBehaviour,INavigationController {
 			// Orientation stays locked during the animation, the 0.5 s and 1.35 s waits match the
 			// box shaking, and it is unlocked after the last copy starts.
 			OrientationDetector.Instance.LockOrientation (false);
+			isOrientationLocked = true;
 			yield return new WaitForSeconds (0.5f);
 			if (AudioManager.isSoundEnabled) {
 				GetComponent<AudioSource> ().PlayOneShot (BoxVibrateSound);
@@ -171,6 +173,7 @@ public class LevelGiftEventWinner : MonoBehaviour,INavigationController {
 				yield return new WaitForSeconds (0.1f);
 			}
 			OrientationDetector.Instance.UnlockOrientation (false);
+			isOrientationLocked = false;
 		}
 
 	}
@@ -235,6 +238,11 @@ public class LevelGiftEventWinner : MonoBehaviour,INavigationController {
 	void OnDisable()
 	{
 		FacebookManager.OnLoginCompleted -= OnLoginCompleted;
+		if (isOrientationLocked)
+		{
+			OrientationDetector.Instance.UnlockOrientation (false);
+			isOrientationLocked = false;
+		}
 	}
 
 	void OnLoginCompleted(bool isSuccess)
