@@ -157,7 +157,7 @@ public class LevelObjective : MonoBehaviour {
     public void OnCloseButtonPress() {
         if (!isClosed)
         {
-            if (transform.name.Contains("Level-Objective-")) {
+            if (!isGamePauseCalled && transform.name.Contains("Level-Objective-")) {
                 InitExitAnimation();
             }
         }
