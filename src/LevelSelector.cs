@@ -137,10 +137,10 @@ public class LevelSelector : MonoBehaviour
     public void OnInputValueChanged(string text)
     {
         int.TryParse(this.inputLevelNo.text, out this.currentlevel);
-        this.currentlevel = Mathf.Clamp(this.currentlevel, 1, 3000);
         // The stored level is the number before the first '_'. Text that doesn't start with a
         // number makes int.Parse throw.
         this.currentlevel = int.Parse(inputLevelNo.text.Trim().Split('_')[0]);
+        this.currentlevel = Mathf.Clamp(this.currentlevel, 1, 3000);
         UserProfile.SetCurrentLevel(this.currentlevel);
         UserProfile.LevelName = inputLevelNo.text;
     }
