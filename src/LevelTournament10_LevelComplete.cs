@@ -153,20 +153,20 @@ public class LevelTournament10_LevelComplete : MonoBehaviour
 		float Z = starparticle1.position.z;
 		// Only stars that were earned get moved back to the start of their curve. Z is kept so the
 		// draw depth doesn't change.
-		if (levData.LevelStar >= 1)
+		if (levData == null || levData.LevelStar >= 1)
 		{
 			starparticle1.transform.position = new Vector3(curve1.GetPoint(0f).x, curve1.GetPoint(0f).y, Z);
 			starparticle1.transform.localScale = Vector3.one;
 			starparticle1.transform.eulerAngles = Vector3.zero;
 		}
-		if (levData.LevelStar >= 2)
+		if (levData != null && levData.LevelStar >= 2)
 		{
 			Z = starparticle2.position.z;
 			starparticle2.transform.position = new Vector3(curve2.GetPoint(0f).x, curve2.GetPoint(0f).y, Z);
 			starparticle2.transform.localScale = Vector3.one;
 			starparticle2.transform.eulerAngles = Vector3.zero;
 		}
-		if (levData.LevelStar >= 3)
+		if (levData != null && levData.LevelStar >= 3)
 		{
 			Z = starparticle3.position.z;
 			starparticle3.transform.position = new Vector3(curve3.GetPoint(0f).x, curve3.GetPoint(0f).y, Z);
