@@ -163,6 +163,7 @@ public class LifeController : Singleton<LifeController>
 		else if(livesToRestore > 0)
 		{
 			AddLife(livesToRestore);
+			WriteTimestamp("LastLifeRefillTime", UnbiasedTime.Instance.Now().AddSeconds(-timeFromLastLifeRefill));
 		}
 		
 		if(_livesCount < _maxLivesCount)

@@ -48,7 +48,8 @@ public class ProfileRulesTests : IDisposable
     }
 
     // Lives come back for the time the game was closed, one per refill interval: the part of an
-    // interval already waited counts towards the next life, and no more than the maximum is given.
+    // interval already waited counts towards the next life, also after the next return from the
+    // background, and no more than the maximum is given.
     [Theory]
     [InlineData(4000, 4)]
     [InlineData(20000, 5)]
@@ -63,6 +64,12 @@ public class ProfileRulesTests : IDisposable
         if (livesAfter < lives.maxLivesCount)
         {
             double interval = lives.lifeRefillTime.TotalSeconds;
+            AssertAbout(DateTime.Now.AddSeconds(interval - secondsAway % interval), lives.refillTimer);
+            // Back from the background, the next life is due when it was.
+            EngineLoop.Run(3f);
+            EngineLoop.Broadcast("OnApplicationPause", true);
+            EngineLoop.Broadcast("OnApplicationPause", false);
+            EngineLoop.Run(1f);
             AssertAbout(DateTime.Now.AddSeconds(interval - secondsAway % interval), lives.refillTimer);
         }
         else
