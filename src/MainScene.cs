@@ -71,6 +71,12 @@ public class MainScene : MonoBehaviour, INavigationController
                 btnPlay.gameObject.SetActive(true);
                 btnFBConnect.gameObject.SetActive(doEnableFacebookButton ? true : false);
             }
+
+            if (mainMenuAnimationDone && dataLoadDone && !mainSceneOperationInitialized)
+            {
+                mainSceneOperationInitialized = true;
+                StartupMainScreen();
+            }
         }
     }
 
@@ -279,6 +285,7 @@ public class MainScene : MonoBehaviour, INavigationController
                 }
             }
         }
+        HandleFBConnectButton();
         isGameLoaded = true;
         UserProfile.instance.GameLoadingTime = Time.realtimeSinceStartup;
     }
