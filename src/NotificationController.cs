@@ -47,7 +47,8 @@ public class NotificationController : Singleton<NotificationController>
 		{
 			// The plugin call recomputes the same shifted delay.
 			float time = setTime((int)timeInSeconds);
-			pluginNotification.CallStatic("SetLocalNotification", setTime((int)timeInSeconds), title,message,tag,reward,rewardType);
+			if (pluginNotification != null)
+				pluginNotification.CallStatic("SetLocalNotification", setTime((int)timeInSeconds), title,message,tag,reward,rewardType);
 		}
 	}
 	
