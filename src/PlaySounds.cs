@@ -17,7 +17,7 @@ public class PlaySounds : MonoBehaviour
                 // Only background sounds start here, and only while music is enabled. A paused
                 // source resumes instead of restarting.
                 transform.audioSource().loop = true;
-                if (transform.audioSource().isPlaying)
+                if (transform.audioSource().isPlaying || (transform.audioSource().clip == SoundClip && transform.audioSource().time > 0f))
                 {
                     transform.audioSource().UnPause();
                 }

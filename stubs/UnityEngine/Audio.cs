@@ -15,6 +15,10 @@ namespace UnityEngine
         public bool isPlaying => pausedLeft == null &&
             (Time.time >= startAt && (Time.time < endAt || loop && endAt > startAt) || Time.time < oneShotEndAt);
 
+        // The position in the clip: held while paused, 0 when stopped.
+        public float time => pausedLeft != null ? System.Math.Max((clip != null ? clip.length : 0f) - pausedLeft.Value, 0f)
+            : isPlaying && clip != null && clip.length > 0 ? (Time.time - startAt) % clip.length : 0f;
+
         public void Play() => PlayDelayed(0);
 
         public void PlayDelayed(float delay)
