@@ -221,8 +221,8 @@ public class LifeScreen : MonoBehaviour {
 			} else {
 				Singleton<DataBaseManager>.Instance.GetUserGold ();	
 			}
-		} else if (UserProfile.allowToUseGoldDirectly) {
-			OnUserGoldReceived (true);
+		} else if (!Constants.AWSSync) {
+			OnReload ();
 		}
 	}
 

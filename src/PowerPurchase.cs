@@ -236,21 +236,24 @@ public class PowerPurchase : MonoBehaviour {
             else
                 Singleton<DataBaseManager>.Instance.GetUserGold();
         }
-        else if (UserProfile.allowToUseGoldDirectly)
+        else
             OnUserGoldReceived(true);
     }
     /// <summary>
-    /// The isReceived value is ignored, and the purchase runs whenever the event fires.
+    /// The isReceived value is ignored; the purchase runs only for the request this screen sent.
     /// </summary>
     void OnUserGoldReceived(bool isReceived)
     {
         Singleton<DataBaseManager>.Instance.DisableCommonSync(false);
         CancelInvoke("StartThresholdTimer");
-        OnBuy();
+        if (lastRequestStage == DataBaseManager.RequestStages.Sending)
+            OnBuy();
     }
     void StartThresholdTimer()
     {
+        if (lastRequestStage == DataBaseManager.RequestStages.Sending)
         {
+            lastRequestStage = DataBaseManager.RequestStages.Cancelled;
             Singleton<DataBaseManager>.Instance.DisableCommonSync(false);
             Singleton<StackManager>.Instance.ShowMessage("txt_error", "msg_internet");
         }

@@ -155,7 +155,7 @@ public class PowerPurchase_Gameplay : MonoBehaviour {
             else
                 Singleton<DataBaseManager>.Instance.GetUserGems();
         }
-        else if (UserProfile.allowToUseGoldDirectly)
+        else
             OnUserGoldReceived(true);
     }
 
@@ -163,11 +163,14 @@ public class PowerPurchase_Gameplay : MonoBehaviour {
     {
         Singleton<DataBaseManager>.Instance.DisableCommonSync(false);
         CancelInvoke("StartThresholdTimer");
-        OnBuy();
+        if (lastRequestStage == DataBaseManager.RequestStages.Sending)
+            OnBuy();
     }
     void StartThresholdTimer()
     {
+        if (lastRequestStage == DataBaseManager.RequestStages.Sending)
         {
+            lastRequestStage = DataBaseManager.RequestStages.Cancelled;
             Singleton<DataBaseManager>.Instance.DisableCommonSync(false);
             Singleton<StackManager>.Instance.ShowMessage("txt_error", "msg_internet");
         }

@@ -359,11 +359,13 @@ public class ShopScreen_Coins : MonoBehaviour
     {
         FinishLoading();
         CancelInvoke("StartThresholdTimer");
-        OnPurchase();
+        if (lastRequestStage == DataBaseManager.RequestStages.Sending)
+            OnPurchase();
     }
 
     void StartThresholdTimer()
     {
+        lastRequestStage = DataBaseManager.RequestStages.Cancelled;
         FinishLoading();
         StackManager.Instance.ShowMessage("txt_error", "msg_internet");
     }
