@@ -58,7 +58,7 @@ public class RemoteConfig : MonoBehaviour
 
     private void InitializeFirebaseRemoteConfig()
     {
-        FetchDataAsync();
+        FetchDataAsync().ContinueWith(t => Debug.LogException(t.Exception), TaskContinuationOptions.OnlyOnFaulted);
     }
 
     public Task FetchDataAsync()
