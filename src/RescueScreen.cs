@@ -230,15 +230,18 @@ public class RescueScreen : MonoBehaviour {
 
 	void OnUserGoldReceived(bool isReceived)
 	{
-
+			if (lastRequestStage != DataBaseManager.RequestStages.Sending)
+				return;
 			DataBaseManager.Instance.DisableCommonSync (false);
 			CancelInvoke ("StartThresholdTimer");
+			lastRequestStage = DataBaseManager.RequestStages.NotDefined;
 			CheckForGoldValue ();
 
 	}
 
 	void StartThresholdTimer()
 	{
+		lastRequestStage = DataBaseManager.RequestStages.Cancelled;
 		DataBaseManager.Instance.DisableCommonSync (false);
 		StackManager.Instance.ShowMessage ("txt_error", "msg_internet", false);
 	}
