@@ -144,7 +144,7 @@ public class Rescue_character : MonoBehaviour {
             state.ClearTracks();
             state.SetAnimation(0, "Fairy_Out_Of_Moves_Loop", true);
         }
-        if (isCatMode)
+        if (isCatMode && (state.ToString().Equals("Cat_Idle_Pointing_Mouth_For_Feeding") || state.ToString().Equals("Cat_Idle_Breathing_Eye_Blink")))
         {
             // Each non-looping cat idle completes once, so every third completion plays the
             // pointing pose; e.g. counts 3, 6, 9 point and the others breathe.
