@@ -80,7 +80,11 @@ public class TimerController : MonoBehaviour {
 			// Pause time is measured with realtimeSinceStartup and only whole seconds are taken
 			// off; a 7.8 s pause removes 7. The value may go negative here until the next tick
 			// clamps it to zero.
-			OfferRemainingTime = OfferRemainingTime - (Mathf.Floor (resumeTime - pauseTime));
+			if (pauseTime > 0)
+			{
+				OfferRemainingTime = OfferRemainingTime - (Mathf.Floor (resumeTime - pauseTime));
+				pauseTime = 0;
+			}
 		}
 	}
 
