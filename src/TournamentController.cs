@@ -421,7 +421,7 @@ public class TournamentController : Singleton<TournamentController>
                     }
                 }
 
-                if (playerRank > 0 && playerRank < 10)
+                if (playerRank > 0 && playerRank <= 10)
                 {
                     UserRank = playerRank;
                     OnTournamentRankUpdate();
