@@ -261,7 +261,7 @@ public class TournamentScreen : MonoBehaviour
                 height = mainContainer.parent.GetComponent<RectTransform>().sizeDelta.y / 2;
                 spacing = mainContainer.GetComponent<VerticalLayoutGroup>().spacing;
                 numberOfChild = mainContainer.childCount;
-                selectedChildNumber = oldRank - 1;
+                selectedChildNumber = Mathf.Clamp(oldRank, 1, numberOfChild) - 1;
                 finalChildNumber = ownRank - 1;
 
                 // totalHeight is the greatest scroll offset: rows plus gaps minus the viewport.
@@ -427,17 +427,17 @@ public class TournamentScreen : MonoBehaviour
                 mainContainer.GetComponent<VerticalLayoutGroup>().enabled = false;
                 PlaySound(a_stepup);
 
+                int swapIndex = i;
                 trans_1.GetComponent<RectTransform>().DOAnchorPos(pos_2, effectTime).SetEase(Ease.Linear).OnComplete(() =>
                 {
-                    // This captures the loop variable i. A C# for-loop variable is shared across
-                    // iterations, and the tween completes after the loop has moved on, so i may
-                    // already have changed when this runs.
-                    trans_1.SetSiblingIndex(i - 1);
+                    // This uses a per-step copy of the loop variable i, so the tween completing
+                    // after the loop has moved on still sees this step's index.
+                    trans_1.SetSiblingIndex(swapIndex - 1);
                 });
 
                 trans_2.GetComponent<RectTransform>().DOAnchorPos(pos_1, effectTime).SetEase(Ease.Linear).OnComplete(() =>
                 {
-                    trans_2.SetSiblingIndex(i);
+                    trans_2.SetSiblingIndex(swapIndex);
                 });
 
                 mainContainer.GetComponent<VerticalLayoutGroup>().enabled = true;
@@ -500,14 +500,15 @@ public class TournamentScreen : MonoBehaviour
                 mainContainer.GetComponent<VerticalLayoutGroup>().enabled = false;
                 PlaySound(a_stepup);
 
+                int swapIndex = i;
                 trans_1.GetComponent<RectTransform>().DOAnchorPos(pos_2, effectTime).SetEase(Ease.Linear).OnComplete(() =>
                 {
-                    trans_1.SetSiblingIndex(i + 1);
+                    trans_1.SetSiblingIndex(swapIndex + 1);
                 });
 
                 trans_2.GetComponent<RectTransform>().DOAnchorPos(pos_1, effectTime).SetEase(Ease.Linear).OnComplete(() =>
                 {
-                    trans_2.SetSiblingIndex(i);
+                    trans_2.SetSiblingIndex(swapIndex);
                 });
 
                 mainContainer.GetComponent<VerticalLayoutGroup>().enabled = true;
@@ -641,7 +642,10 @@ public class TournamentScreen : MonoBehaviour
         TournamentController.OnTournamentDataFetched -= TournamentController_OnTournamentDataFetched;
         // Saves the rank even when the animation was cut short, so the same move is not replayed
         // next time.
-        PlayerPrefs.SetInt("TournamentUserRank", ownRank);
+        if (ownRank > 0)
+        {
+            PlayerPrefs.SetInt("TournamentUserRank", ownRank);
+        }
         if (Singleton<TournamentController>.Instance.doShowRewardScreen == true)
         {
             Singleton<StackManager>.Instance.SpawnUIScreen("Tournament_Winner", false, true);
