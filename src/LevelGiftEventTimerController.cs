@@ -46,14 +46,16 @@ public class LevelGiftEventTimerController : Singleton<LevelGiftEventTimerContro
     {
         if (!isFocus)
         {
-            isPaused = true;
+            isPaused = IsInvoking("CalculateTimer");
             pauseTime = Mathf.Floor(Time.realtimeSinceStartup);
+            CancelInvoke("CalculateTimer");
         }
         else if (isPaused)
         {
             isPaused = false;
             if (RemainingTime > 0)
                 RemainingTime -= Mathf.Floor(Time.realtimeSinceStartup) - pauseTime;
+            InvokeRepeating("CalculateTimer", 1f, 1f);
         }
     }
 }

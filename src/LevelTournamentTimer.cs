@@ -15,6 +15,8 @@ public class LevelTournamentTimer : Singleton<LevelTournamentTimer>
 
 	private bool isPauseCalled;
 
+	private bool wasTimerRunning;
+
 	public static event Action<string> OnLevelTournamentTimerUpdateEvent;
 
 	public void StartTimer()
@@ -140,10 +142,17 @@ public class LevelTournamentTimer : Singleton<LevelTournamentTimer>
 		{
 			resumeTime = Mathf.Floor(Time.realtimeSinceStartup);
 			RemainingTime -= (double)(resumeTime - pauseTime);
+			if (wasTimerRunning)
+			{
+				wasTimerRunning = false;
+				InvokeRepeating("CalculateTimer", 1f, 1f);
+			}
 		}
 		else
 		{
 			pauseTime = Mathf.Floor(Time.realtimeSinceStartup);
+			wasTimerRunning = IsInvoking("CalculateTimer");
+			CancelInvoke("CalculateTimer");
 		}
 	}
 }

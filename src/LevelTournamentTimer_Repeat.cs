@@ -16,6 +16,8 @@ public class LevelTournamentTimer_Repeat : Singleton<LevelTournamentTimer_Repeat
 
 	private bool isPauseCalled;
 
+	private bool wasTimerRunning;
+
 	public static event Action<string> OnLevelTournamentRepeatModeTimerUpdateEvent;
 
 	public void StartTimer_Repeat()
@@ -127,10 +129,17 @@ public class LevelTournamentTimer_Repeat : Singleton<LevelTournamentTimer_Repeat
 		{
 			resumeTime = Mathf.Floor(Time.realtimeSinceStartup);
 			RemainingTime_Repeat -= (double)(resumeTime - pauseTime);
+			if (wasTimerRunning)
+			{
+				wasTimerRunning = false;
+				InvokeRepeating("CalculateTimer", 1f, 1f);
+			}
 		}
 		else
 		{
 			pauseTime = Mathf.Floor(Time.realtimeSinceStartup);
+			wasTimerRunning = IsInvoking("CalculateTimer");
+			CancelInvoke("CalculateTimer");
 		}
 	}
 }

@@ -9,6 +9,7 @@ public class TournamentTimerController : Singleton<TournamentTimerController>
     public double TournamentRemainingTime = 0f;
     private float pauseTime;
     private float resumeTime;
+    private bool wasTimerRunning;
     public Text txtTimer;
     public static event Action<string> OnTournamentTimerUpdateEvent = delegate { };
 
@@ -58,11 +59,15 @@ public class TournamentTimerController : Singleton<TournamentTimerController>
         if (!isFocus)
         {
             pauseTime = Mathf.Floor(Time.realtimeSinceStartup);
+            wasTimerRunning = IsInvoking("CalculateTimer");
+            CancelInvoke("CalculateTimer");
         }
-        else
+        else if (wasTimerRunning)
         {
+            wasTimerRunning = false;
             resumeTime = Mathf.Floor(Time.realtimeSinceStartup);
             TournamentRemainingTime = TournamentRemainingTime- (resumeTime - pauseTime);
+            InvokeRepeating("CalculateTimer", 1f, 1f);
         }
     }
 
