@@ -21,9 +21,9 @@ public class TreasureBoxUnlockAnim : MonoBehaviour
 			long timestamp = 0;
 			long.TryParse (EpisodeRewardManager.instance.CurrentEpisodeStartTimer (), out timestamp);
 			List<RewardTimerDetails> details = EpisodeRewardManager.instance.GetRewardsForEpisode (EpisodeScreenManager.instance.EpisodeData._currentEpisodeNumber);
-			// OrderBy returns a new sequence that is discarded; details keeps the asset order.
-			details.OrderBy (o => o.hours);
-			long timeDifference = long.Parse (EpisodeRewardManager.instance.GetCurrentTimeStamp ());
+			// Rewards are ordered by hours so list position matches the box mapping.
+			details = details.OrderBy (o => o.hours).ToList ();
+			long timeDifference = (long)(EpisodeRewardManager.instance.GetCurrentTime () - System.DateTime.FromBinary (timestamp)).TotalSeconds;
 			RewardTimerDetails RewardsToDisplay = null;
 			int Index = -1;
 			details.ForEach ((o) => { 
