@@ -170,9 +170,12 @@ public class UpdateManager : Singleton<UpdateManager>
         downloadingXML = false;
         if (EpisodeNumber != 0)
         {
-            // The flag is cleared, not set, so the episode is re-checked; it becomes 1 only after
-            // ParseXMLDataToList has all level files.
-            PlayerPrefs.SetInt("RuntimeEpisode_" + EpisodeNumber + "_xmlDownloaded", 0);
+            // For an episode not yet parsed, the flag is cleared, not set, so the episode is
+            // re-checked; it becomes 1 only after ParseXMLDataToList has all level files.
+            if (EpisodeDetails == null || EpisodeDetails.Find(o => o.EpisodeNumber == EpisodeNumber) == null)
+            {
+                PlayerPrefs.SetInt("RuntimeEpisode_" + EpisodeNumber + "_xmlDownloaded", 0);
+            }
             CheckAndCallDataParse(EpisodeNumber);
         }
 
