@@ -782,13 +782,17 @@ public partial class UserProfile : MonoBehaviour
             }
             else
             {
-                temp = firstPlayingDay.AddDays(1).ToString("yyyy-MM-dd");
+                temp = item.StartTime.TryParseDateTime(DateTime.UtcNow).ToString("yyyy-MM-dd");
                 if (count > Max)
                 {
                     Max = count;
                 }
                 count = 1;
             }
+        }
+        if (count > Max)
+        {
+            Max = count;
         }
         return Max;
     }
