@@ -96,7 +96,7 @@ public class VideoMatchBoxCoin : MonoBehaviour {
 		// A separate coin is spawned at the coin's final position and dropped 0.2 into the machine
 		// over 0.1 s. destroyCandy removes it 0.2 s later, after the drop has finished.
 		GameObject Candy =(GameObject)Instantiate (Resources.Load ("GamePlay/Strawberry"));
-		Candy.transform.SetParent (Candy.transform);
+		Candy.transform.SetParent (help.blockList [0][0]._Candy.parent);
 		Candy.name = "Strawberry";
 		Candy.transform.Find ("coin_trail_sprite").gameObject.SetActive (false);
 		Candy.transform.localScale = Vector3.one;
@@ -218,7 +218,7 @@ public class VideoMatchBoxCoin : MonoBehaviour {
 		help.blockList [4][4]._Candy.transform.Find("soda idle/coin_trail_sprite").gameObject.SetActive(false);
 		
 		GameObject Candy =(GameObject)Instantiate (Resources.Load ("GamePlay/Strawberry"));
-		Candy.transform.SetParent (Candy.transform);
+		Candy.transform.SetParent (help.blockList [4][4]._Candy.parent);
 		Candy.name = "Strawberry";
 		Candy.transform.Find ("coin_trail_sprite").gameObject.SetActive (false);
 		Candy.transform.localScale = Vector3.one;
