@@ -106,9 +106,8 @@ public class XMLReader
                 }
                 else
                 {
-                    // Passes a relative path, so File.Exists resolves it against the working
-                    // directory, not persistentDataPath.
-                    if (!FileExists(XMLLocation.PersistantLocation, directoryName + "/" + fileName))
+                    // Passes the full path under persistentDataPath to File.Exists.
+                    if (!FileExists(XMLLocation.PersistantLocation, Application.persistentDataPath + "/" + directoryName + "/" + fileName))
                     {
                         File.WriteAllBytes(Application.persistentDataPath + "/" + directoryName + "/" + fileName, bytes);
                     }
