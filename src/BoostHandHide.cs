@@ -45,9 +45,7 @@ public class BoostHandHide : MonoBehaviour
 			else
 			{
 				GameObject gameObject = Singleton<StackManager>.Instance.PeekScreen();
-				// Note the reverse test here: the top screen's name must be contained in
-				// PopupToCheck.
-				if (gameObject != null && (gameObject.name == PopupToCheck || (isContainsCheck && PopupToCheck.Contains(gameObject.name))) && ActiveStatus)
+				if (gameObject != null && (gameObject.name == PopupToCheck || (isContainsCheck && gameObject.name.Contains(PopupToCheck))) && ActiveStatus)
 				{
 					ParticleContainer.localScale = Vector3.one;
 				}

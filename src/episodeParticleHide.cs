@@ -35,7 +35,7 @@ public class episodeParticleHide : MonoBehaviour {
 			else {
 				GameObject obj=Singleton<LannoLin.Controllers.StackManager>.Instance.PeekScreen();
 				if (obj != null) {
-					if(obj.name == PopupToCheck ||(isContainsCheck && PopupToCheck.Contains(obj.name)))
+					if(obj.name == PopupToCheck ||(isContainsCheck && obj.name.Contains(PopupToCheck)))
 					{
 						if(ActiveStatus)
 						{
