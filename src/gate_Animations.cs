@@ -26,6 +26,7 @@ public class gate_Animations : MonoBehaviour {
 
 	void  OnEnable()
 	{
+		instance = this;
 		if (gate_anim != null) {
 			
 			// The gate counts as open when this episode number is lower than the episode holding
