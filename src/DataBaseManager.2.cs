@@ -88,7 +88,9 @@ public partial class DataBaseManager : Singleton<DataBaseManager> {
                 }
             } else {
                 PlayingFriendsData data = Singleton<FacebookManager>.Instance.lstPlayingFriendsData.Find(f => f.uniqueId == friendData.Unique_Id);
-                Singleton<FacebookManager>.Instance.lstFriendsLevelData.Add(new FriendsLevelData(data.id, friendData.LevelNo, friendData.LevelScore, friendData.Unique_Id));
+                if(data != null) {
+                    Singleton<FacebookManager>.Instance.lstFriendsLevelData.Add(new FriendsLevelData(data.id, friendData.LevelNo, friendData.LevelScore, friendData.Unique_Id));
+                }
             }
 
         }
@@ -134,6 +136,8 @@ public partial class DataBaseManager : Singleton<DataBaseManager> {
                             profileData.LastUnlockedLevel = keyValuePair.Value.N.TryParseInt(0);
                         } else if(keyValuePair.Key == "Gold") {
                             profileData.Gold = keyValuePair.Value.N.TryParseInt(0);
+                        } else if(keyValuePair.Key == "FB_Id") {
+                            profileData.FB_Id = keyValuePair.Value.S;
                         }
                     }
 

@@ -71,6 +71,7 @@ public class GameGems : MonoBehaviour
         if (doUpdatePosition)
         {
             OrientationDetector.OnOrientationChanged -= OnOrientationChanged;
+            GetComponent<RectTransform>().anchoredPosition = localposition;
         }
     }
 
@@ -80,6 +81,7 @@ public class GameGems : MonoBehaviour
 
         if (txtGems != null)
         {
+            StopAllCoroutines();
             // Zero is set directly because the "##,#" format prints an empty string for 0.
             if (currentBalance == 0)
             {
