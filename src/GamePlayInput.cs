@@ -254,19 +254,19 @@ public class GamePlayInput : MonoBehaviour {
 								if (l._Candy != null && (clickedBlock._Candy.name == l._Candy.name || l._Candy.name.Length > 8 || clickedBlock._Candy.name.Length > 8 || (clickedBlock._Candy.tag == "1" || clickedBlock._Candy.tag == "2" || clickedBlock._Candy.tag == "3" || clickedBlock._Candy.tag == "4" || clickedBlock._Candy.tag == "37" || clickedBlock._Candy.tag == "38") && (l._Candy.tag == "1" || l._Candy.tag == "2" || l._Candy.tag == "3" || l._Candy.tag == "4" || l._Candy.tag == "37" || l._Candy.tag == "38"))) {
 									continue;
 								} else if (l._Candy != null) {
-									((Transform)l._Candy.transform).GetComponent<tk2dSprite> ().color = new Color (1f, 1f, 1f, 0.5f);
-									if (l._Candy.transform.Find ("soda idle") && ((Transform)l._Candy.transform.Find ("soda idle").GetChild (0)).GetComponent<SpriteRenderer> () != null) {
-										((Transform)l._Candy.transform.Find ("soda idle").GetChild (0)).GetComponent<SpriteRenderer> ().color = new Color (1f, 1f, 1f, 0.5f);
+									l._Candy.transform.GetComponent<tk2dSprite> ().color = new Color (1f, 1f, 1f, 0.5f);
+									if (l._Candy.transform.Find ("soda idle") && l._Candy.transform.Find ("soda idle").GetChild (0).GetComponent<SpriteRenderer> () != null) {
+										l._Candy.transform.Find ("soda idle").GetChild (0).GetComponent<SpriteRenderer> ().color = new Color (1f, 1f, 1f, 0.5f);
 									}
 									// Tag "12" candies have extra child sprites and a TextMesh
 									// that are dimmed as well. Their child path uses the colour
 									// digit at name index 6.
 									if (l._Candy.tag == "12" && l._Candy.transform.Find ("main")) {
-										Color c = ((Transform)l._Candy.transform.Find ("main")).GetComponent<TextMesh> ().color;
-										((Transform)l._Candy.transform.Find ("main")).GetComponent<TextMesh> ().color = new Color (c.r, c.g, c.b, 0.5f);
-										((Transform)l._Candy.transform.Find ("Candy_" + l._Candy.name.Substring (6, 1) + "_Selected/gift_box_anim_stripe/gift-red-1")).GetComponent<SpriteRenderer> ().color = new Color (1f, 1f, 1f, 0.5f);
-                                        ((Transform)l._Candy.transform.Find("Candy_" + l._Candy.name.Substring(6, 1) + "_Selected/gift_box_anim_stripe/gift-red-2")).GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 0.5f);
-                                        ((Transform)l._Candy.transform.Find("Candy_" + l._Candy.name.Substring(6, 1) + "_Selected/gift_box_anim_stripe/gift-red-tag")).GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 0.5f);
+										Color c = l._Candy.transform.Find ("main").GetComponent<TextMesh> ().color;
+										l._Candy.transform.Find ("main").GetComponent<TextMesh> ().color = new Color (c.r, c.g, c.b, 0.5f);
+										l._Candy.transform.Find ("Candy_" + l._Candy.name.Substring (6, 1) + "_Selected/gift_box_anim_stripe/gift-red-1").GetComponent<SpriteRenderer> ().color = new Color (1f, 1f, 1f, 0.5f);
+                                        l._Candy.transform.Find("Candy_" + l._Candy.name.Substring(6, 1) + "_Selected/gift_box_anim_stripe/gift-red-2").GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 0.5f);
+                                        l._Candy.transform.Find("Candy_" + l._Candy.name.Substring(6, 1) + "_Selected/gift_box_anim_stripe/gift-red-tag").GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 0.5f);
                                     }
 								}
 							}
@@ -664,18 +664,18 @@ public class GamePlayInput : MonoBehaviour {
 			{
 				if(!GameProcess.instance.swapOnce && BM._Candy != null)
 				{
-					((Transform)BM._Candy.transform).GetComponent<tk2dSprite>().color = new Color(1f, 1f, 1f, 1f);
-					if(BM._Candy.transform.Find("soda idle") != null && ((Transform)BM._Candy.transform.Find("soda idle").GetChild(0)).GetComponent<SpriteRenderer>() != null)
+					BM._Candy.transform.GetComponent<tk2dSprite>().color = new Color(1f, 1f, 1f, 1f);
+					if(BM._Candy.transform.Find("soda idle") != null && BM._Candy.transform.Find("soda idle").GetChild(0).GetComponent<SpriteRenderer>() != null)
 					{
-						((Transform)BM._Candy.transform.Find("soda idle").GetChild(0)).GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 1f);
+						BM._Candy.transform.Find("soda idle").GetChild(0).GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 1f);
 					}
 					if(BM._Candy.tag == "12" && BM._Candy.transform.Find("main"))
 					{
-						Color c = ((Transform)BM._Candy.transform.Find("main")).GetComponent<TextMesh>().color;
-						((Transform)BM._Candy.transform.Find("main")).GetComponent<TextMesh>().color = new Color(c.r, c.g, c.b, 1f);
-                        ((Transform)BM._Candy.transform.Find("Candy_" + BM._Candy.name.Substring(6, 1) + "_Selected/gift_box_anim_stripe/gift-red-1")).GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 1f);
-                        ((Transform)BM._Candy.transform.Find("Candy_" + BM._Candy.name.Substring(6, 1) + "_Selected/gift_box_anim_stripe/gift-red-2")).GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 1f);
-                        ((Transform)BM._Candy.transform.Find("Candy_" + BM._Candy.name.Substring(6, 1) + "_Selected/gift_box_anim_stripe/gift-red-tag")).GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 1f);
+						Color c = BM._Candy.transform.Find("main").GetComponent<TextMesh>().color;
+						BM._Candy.transform.Find("main").GetComponent<TextMesh>().color = new Color(c.r, c.g, c.b, 1f);
+                        BM._Candy.transform.Find("Candy_" + BM._Candy.name.Substring(6, 1) + "_Selected/gift_box_anim_stripe/gift-red-1").GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 1f);
+                        BM._Candy.transform.Find("Candy_" + BM._Candy.name.Substring(6, 1) + "_Selected/gift_box_anim_stripe/gift-red-2").GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 1f);
+                        BM._Candy.transform.Find("Candy_" + BM._Candy.name.Substring(6, 1) + "_Selected/gift_box_anim_stripe/gift-red-tag").GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 1f);
                     }
 				}
 				if(!GamePlayUI.instance.isHelpOnScreen && !GamePlayUI.instance.isPowerInUse || (GamePlayUI.instance.HelpMatchCandyCount.Contains(BM))){
@@ -1008,17 +1008,17 @@ public class GamePlayInput : MonoBehaviour {
 																		TwoColorblockInLineCnt = TwoColorblockInLineCnt + 1;
 																		foreach (BlockManager l in GamePlay.instance.totalUsebleBlockList) {
 																			if (l._Candy != null && l._Candy.name.Contains (s)) {  //condition changed from "==" to "Contains" 
-																				((Transform)l._Candy.transform).GetComponent<tk2dSprite> ().color = new Color (1f, 1f, 1f, 1f);
+																				l._Candy.transform.GetComponent<tk2dSprite> ().color = new Color (1f, 1f, 1f, 1f);
 																				l._Block.GetComponent<PolygonCollider2D> ().enabled = true;
-																				if (l._Candy.transform.Find ("soda idle") && ((Transform)l._Candy.transform.Find ("soda idle").GetChild (0)).GetComponent<SpriteRenderer> () != null) {
-																					((Transform)l._Candy.transform.Find ("soda idle").GetChild (0)).GetComponent<SpriteRenderer> ().color = new Color (1f, 1f, 1f, 1f);
+																				if (l._Candy.transform.Find ("soda idle") && l._Candy.transform.Find ("soda idle").GetChild (0).GetComponent<SpriteRenderer> () != null) {
+																					l._Candy.transform.Find ("soda idle").GetChild (0).GetComponent<SpriteRenderer> ().color = new Color (1f, 1f, 1f, 1f);
 																				}
 																				if (l._Candy.tag == "12" && l._Candy.transform.Find ("main")) {
-																					Color c = ((Transform)l._Candy.transform.Find ("main")).GetComponent<TextMesh> ().color;
-																					((Transform)l._Candy.transform.Find ("main")).GetComponent<TextMesh> ().color = new Color (c.r, c.g, c.b, 1f);
-                                                                                    ((Transform)l._Candy.transform.Find("Candy_" + l._Candy.name.Substring(6, 1) + "_Selected/gift_box_anim_stripe/gift-red-1")).GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 1f);
-                                                                                    ((Transform)l._Candy.transform.Find("Candy_" + l._Candy.name.Substring(6, 1) + "_Selected/gift_box_anim_stripe/gift-red-2")).GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 1f);
-                                                                                    ((Transform)l._Candy.transform.Find("Candy_" + l._Candy.name.Substring(6, 1) + "_Selected/gift_box_anim_stripe/gift-red-tag")).GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 1f);
+																					Color c = l._Candy.transform.Find ("main").GetComponent<TextMesh> ().color;
+																					l._Candy.transform.Find ("main").GetComponent<TextMesh> ().color = new Color (c.r, c.g, c.b, 1f);
+                                                                                    l._Candy.transform.Find("Candy_" + l._Candy.name.Substring(6, 1) + "_Selected/gift_box_anim_stripe/gift-red-1").GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 1f);
+                                                                                    l._Candy.transform.Find("Candy_" + l._Candy.name.Substring(6, 1) + "_Selected/gift_box_anim_stripe/gift-red-2").GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 1f);
+                                                                                    l._Candy.transform.Find("Candy_" + l._Candy.name.Substring(6, 1) + "_Selected/gift_box_anim_stripe/gift-red-tag").GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 1f);
                                                                                 }
 																			}
 																		}
@@ -1160,12 +1160,12 @@ public class GamePlayInput : MonoBehaviour {
 															{
 																if(BM._Candy != null && BM._Candy.tag == "35")
 																{
-																	((Transform)BM._Candy.transform.Find ("soda idle/coin_anim_f")).GetComponent<Animator>().SetTrigger("CoinAnim");
+																	BM._Candy.transform.Find ("soda idle/coin_anim_f").GetComponent<Animator>().SetTrigger("CoinAnim");
 																}
 
 																if(BM._Candy != null && BM._Candy.tag == "36")
 																{
-																	((Transform)BM._Candy.transform.Find ("soda idle/gumball_machine")).GetComponent<Animator>().SetTrigger("CoinAnim");
+																	BM._Candy.transform.Find ("soda idle/gumball_machine").GetComponent<Animator>().SetTrigger("CoinAnim");
 																}
 
 															}
@@ -1212,16 +1212,16 @@ public class GamePlayInput : MonoBehaviour {
 											{
 												if(l._Candy != null && l._Candy.name == TwoColorblockInLine)
 												{ 
-													((Transform)l._Candy.transform).GetComponent<tk2dSprite> ().color = new Color (1f, 1f, 1f, 0.5f);
-													if(l._Candy.transform.Find ("soda idle") && ((Transform)l._Candy.transform.Find ("soda idle").GetChild (0)).GetComponent<SpriteRenderer> () != null) {
-														((Transform)l._Candy.transform.Find ("soda idle").GetChild (0)).GetComponent<SpriteRenderer> ().color = new Color (1f, 1f, 1f, 0.5f);
+													l._Candy.transform.GetComponent<tk2dSprite> ().color = new Color (1f, 1f, 1f, 0.5f);
+													if(l._Candy.transform.Find ("soda idle") && l._Candy.transform.Find ("soda idle").GetChild (0).GetComponent<SpriteRenderer> () != null) {
+														l._Candy.transform.Find ("soda idle").GetChild (0).GetComponent<SpriteRenderer> ().color = new Color (1f, 1f, 1f, 0.5f);
 													}
 													if (l._Candy.tag == "12" && l._Candy.transform.Find ("main")) {
-														Color c = ((Transform)l._Candy.transform.Find ("main")).GetComponent<TextMesh> ().color;
-														((Transform)l._Candy.transform.Find ("main")).GetComponent<TextMesh> ().color = new Color (c.r, c.g, c.b, 0.5f);
-														((Transform)l._Candy.transform.Find ("Candy_" + l._Candy.name.Substring (6, 1) + "_Selected/gift_box_anim_stripe/gift-red-1")).GetComponent<SpriteRenderer> ().color = new Color (1f, 1f, 1f, 0.5f);
-                                                        ((Transform)l._Candy.transform.Find("Candy_" + l._Candy.name.Substring(6, 1) + "_Selected/gift_box_anim_stripe/gift-red-2")).GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 0.5f);
-                                                        ((Transform)l._Candy.transform.Find("Candy_" + l._Candy.name.Substring(6, 1) + "_Selected/gift_box_anim_stripe/gift-red-tag")).GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 0.5f);
+														Color c = l._Candy.transform.Find ("main").GetComponent<TextMesh> ().color;
+														l._Candy.transform.Find ("main").GetComponent<TextMesh> ().color = new Color (c.r, c.g, c.b, 0.5f);
+														l._Candy.transform.Find ("Candy_" + l._Candy.name.Substring (6, 1) + "_Selected/gift_box_anim_stripe/gift-red-1").GetComponent<SpriteRenderer> ().color = new Color (1f, 1f, 1f, 0.5f);
+                                                        l._Candy.transform.Find("Candy_" + l._Candy.name.Substring(6, 1) + "_Selected/gift_box_anim_stripe/gift-red-2").GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 0.5f);
+                                                        l._Candy.transform.Find("Candy_" + l._Candy.name.Substring(6, 1) + "_Selected/gift_box_anim_stripe/gift-red-tag").GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 0.5f);
                                                     }
 												}
 											}
@@ -1494,7 +1494,7 @@ public class GamePlayInput : MonoBehaviour {
 			string candy_Selected_count = Candy.name.Substring(6, 1);
 			GameObject particle_parent = (GameObject)Instantiate(Resources.Load("GamePlay/arrow_hint_parent"));
 			particle_parent.name = "hint_parent_"+GamePlay.instance.GetBlockFromCandy(Candy.gameObject)._Block.name;
-			particle_parent.transform.SetParent(((Transform)ParticleContainer).transform);
+			particle_parent.transform.SetParent(ParticleContainer.transform);
 			Vector3 pos = Candy.transform.position;
 			pos.z = -4.21f;
 			particle_parent.transform.position = pos;
@@ -1701,13 +1701,13 @@ public class GamePlayInput : MonoBehaviour {
 		{
 			if(candyNo != 7)
 			{
-				((Transform)CSB.transform.Find("link_rainbow")).gameObject.SetActive(false);
-				((Transform)CSB.transform.Find("stripe_test_joint")).gameObject.SetActive(true);
+				CSB.transform.Find("link_rainbow").gameObject.SetActive(false);
+				CSB.transform.Find("stripe_test_joint").gameObject.SetActive(true);
 			}
 			else
 			{
-				((Transform)CSB.transform.Find("link_rainbow")).gameObject.SetActive(true);
-				((Transform)CSB.transform.Find("stripe_test_joint")).gameObject.SetActive(false);
+				CSB.transform.Find("link_rainbow").gameObject.SetActive(true);
+				CSB.transform.Find("stripe_test_joint").gameObject.SetActive(false);
 			}
 		}
 	}
