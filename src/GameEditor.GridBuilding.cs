@@ -40,8 +40,6 @@ public partial class GameEditor : MonoBehaviour
                 this.Candy.transform.position = new Vector3(this.BlockPosition_X, this.BlockPosition_Y, -1f);
                 this.Candy.name = "Candy_" + i + "_" + j;
                 this.Candy.transform.SetParent(this.CandyContainer.transform);
-                // The goal-path marking below is nested inside this check too, so it runs only
-                // when the stick list is non-empty.
                 if (this.stickBlock1RowId != null && this.stickBlock1RowId.Count > 0)
                 {
                     // The stick lists are parallel by index. This collects the index of every
@@ -116,27 +114,27 @@ public partial class GameEditor : MonoBehaviour
                             }
                         }
                     }
-                    // Goalpath[num] holds "row_col" strings for board num. The count test keeps
-                    // num inside the list.
-                    if (this.Goalpath != null && this.Goalpath.Count >= num + 1 && this.Goalpath[num] != null && this.Goalpath[num].Count > 0)
+                }
+                // Goalpath[num] holds "row_col" strings for board num. The count test keeps
+                // num inside the list.
+                if (this.Goalpath != null && this.Goalpath.Count >= num + 1 && this.Goalpath[num] != null && this.Goalpath[num].Count > 0)
+                {
+                    // Matches exact text on both parts, so "12_3" marks row 12, column 3. An
+                    // entry without '_' throws at index [1].
+                    int num3 = this.Goalpath[num].FindIndex((string o) => o.Split(new char[]
                     {
-                        // Matches exact text on both parts, so "12_3" marks row 12, column 3. An
-                        // entry without '_' throws at index [1].
-                        int num3 = this.Goalpath[num].FindIndex((string o) => o.Split(new char[]
-                        {
-                            '_'
-                        })[0] == i.ToString() && o.Split(new char[]
-                        {
-                            '_'
-                        })[1] == j.ToString());
-                        if (num3 != -1)
-                        {
-                            this.Block.transform.Find("goalPath").gameObject.SetActive(true);
-                        }
-                        else
-                        {
-                            this.Block.transform.Find("goalPath").gameObject.SetActive(false);
-                        }
+                        '_'
+                    })[0] == i.ToString() && o.Split(new char[]
+                    {
+                        '_'
+                    })[1] == j.ToString());
+                    if (num3 != -1)
+                    {
+                        this.Block.transform.Find("goalPath").gameObject.SetActive(true);
+                    }
+                    else
+                    {
+                        this.Block.transform.Find("goalPath").gameObject.SetActive(false);
                     }
                 }
                 this.BlockPosition_X += 0.7f;

@@ -200,6 +200,22 @@ public class EditorTests : IDisposable
         Assert.False(editor.ColorToDisplay_new[0][1]);
     }
 
+    // The game's own level 5 (its cat path on a board without sticks) loaded: its path stays
+    // marked on the cells of the grid that the main window's Generate builds anew, and only on those.
+    [Fact]
+    public void GeneratedGridMarksTheGoalPathOfABoardWithoutSticks()
+    {
+        GameEditor editor = OpenEditor(5);
+        Press("Path Of Levels", "Resource", "Menu");
+        Press("Load");
+
+        Press("Generate");
+
+        Transform GoalPath(int row, int col) => editor.BlockContainer.transform.Find("Block_" + row + "_" + col + "/goalPath");
+        Assert.True(GoalPath(3, 4).gameObject.activeSelf);
+        Assert.False(GoalPath(0, 0).gameObject.activeSelf);
+    }
+
     // LevelComparer copies the main file's board, moves and settings into the other files of the
     // same level number in the folder and its subfolders, each where it lies, keeping their own
     // other elements; levels outside the range typed in are left alone.
