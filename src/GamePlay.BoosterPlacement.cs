@@ -119,8 +119,8 @@ public partial class GamePlay : MonoBehaviour
                                 levelData.BoostPowerUsed++;
                             }
                         }
-                        // Boosters 7 and 9 are skipped once fewer than five normal candies were
-                        // found; 8 and 10 are not gated by this check.
+                        // Boosters 7 to 10 are skipped once fewer than five normal candies were
+                        // found; AfterMoveFlow places them once the board holds five.
                         if (power_id.power_id == 7 && !shouldCallBoostPowers)
                         {
                             // bosslevelDelay starts at 0, so on a boss level that is not in the
@@ -171,7 +171,7 @@ public partial class GamePlay : MonoBehaviour
                             // alongside the next booster.
                             StartCoroutine(AddPowerEffectToCandy(NormalBlocks[BlockIndex], 4, false, false, false, false, candyNo, "R"));
                         }
-                        else if (power_id.power_id == 8)
+                        else if (power_id.power_id == 8 && !shouldCallBoostPowers)
                         {
                             if (bossNo > 0 && bosslevelDelay == 0 && !GamePlayUI.instance.HelpLevelNoList.Contains(UserProfile.CurrentLevel))
                             {
@@ -308,7 +308,7 @@ public partial class GamePlay : MonoBehaviour
                             AddScore(jtg, new Vector3(), "-1");
                             StartCoroutine(AddPowerEffectToCandy(NormalBlocks[BlockIndex], 3, false, false, false, false, candyNo, "R"));
                         }
-                        else if (power_id.power_id == 10)
+                        else if (power_id.power_id == 10 && !shouldCallBoostPowers)
                         {
                             if (bossNo > 0 && bosslevelDelay == 0 && !GamePlayUI.instance.HelpLevelNoList.Contains(UserProfile.CurrentLevel))
                             {
