@@ -48,7 +48,7 @@ namespace LannoLin.Controllers
         {
             // Example: 1080x1920 gives 1.778 / 1.5 = 1.185, so the reference is 640x1138. A
             // 768x1024 screen gives 0.889, which is clamped to 1, so 640x960.
-            float AspectRatioScreen = (float)lastHeight / (float)lastWidth;
+            float AspectRatioScreen = (float)Screen.height / (float)Screen.width;
 
             AspectMultiplier = AspectRatioScreen / StandardScreenAspect;
 
