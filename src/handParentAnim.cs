@@ -55,7 +55,8 @@ public class handParentAnim : MonoBehaviour {
 
     /// <summary>
     /// Drags the hand across the blocks in list order, pulsing each candy it passes, and repeats
-    /// while the hint backdrop still exists.
+    /// until the object is destroyed. A pass shown over the hint backdrop is the last: it destroys
+    /// the backdrop, as BlackBgHelp.HandAnim does.
     /// </summary>
     public IEnumerator HandAnimWithList(List<BlockManager> blockViewlist)
     {
