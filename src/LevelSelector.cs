@@ -138,8 +138,8 @@ public class LevelSelector : MonoBehaviour
     {
         int.TryParse(this.inputLevelNo.text, out this.currentlevel);
         // The stored level is the number before the first '_'. Text that doesn't start with a
-        // number (an emptied field) keeps the value read above, 0, which the clamp makes 1.
-        this.currentlevel = inputLevelNo.text.Trim().Split('_')[0].TryParseInt(this.currentlevel);
+        // number (an emptied field) reads as 0, which the clamp makes 1.
+        this.currentlevel = inputLevelNo.text.Trim().Split('_')[0].TryParseInt(0);
         this.currentlevel = Mathf.Clamp(this.currentlevel, 1, 3000);
         UserProfile.SetCurrentLevel(this.currentlevel);
         UserProfile.LevelName = inputLevelNo.text;
